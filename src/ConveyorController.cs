@@ -1,0 +1,71 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ConveyorController : MonoBehaviour {
+
+    /// <summary>
+    /// Holds only bodies owned by the local player, so each client pushes just its own objects.
+    /// </summary>
+    List<Rigidbody> ObjectToTransport = new List<Rigidbody>();
+
+    Rigidbody lastObject;
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+
+    void FixedUpdate()
+    {
+        foreach(Rigidbody obj in ObjectToTransport)
+        {
+            if (!obj.isKinematic)
+            {
+                // Only pushes while speed is below 1, giving a rough speed cap along -right.
+                if (obj.velocity.magnitude < 1)
+                {
+                    obj.AddForce(-transform.right, ForceMode.Impulse);
+                }
+            }
+            else
+            {
+                // A kinematic body is stopped horizontally and queued for removal.
+                obj.velocity = new Vector3(0, obj.velocity.y, 0);
+                lastObject = obj;
+            }
+        }
+
+        // Only one body is removed per physics step, after the loop, because removing inside the
+        // foreach would break enumeration.
+        if(lastObject != null)
+        {
+            ObjectToTransport.Remove(lastObject);
+            lastObject = null;
+        }
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.GetComponent<PhotonView>() != null && other.gameObject.GetComponent<PhotonView>().owner == PhotonNetwork.player)
+        {
+            if (other.gameObject.GetComponent<Rigidbody>() != null && other.gameObject.tag != "Selector")
+            {
+                ObjectToTransport.Add(other.gameObject.GetComponent<Rigidbody>());
+            }
+        }
+    }
+
+    private void OnTriggerExit(Collider other)
+    {
+        if (other.gameObject.GetComponent<Rigidbody>() != null && other.gameObject.tag != "Selector")
+        {
+            Debug.Log("out");
+            // Exits are not filtered by ownership; removing a body that is not in the list does
+            // nothing.
+            lastObject = other.gameObject.GetComponent<Rigidbody>();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Behaviour with empty Start and Update; attaching it has no runtime effect.
+/// </summary>
+public class NucleusInfos : MonoBehaviour {
+    
+    // Use this for initialization
+    void Start () {
+
+    }
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,29 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace PrideRel
+{
+    public class LoadAssetWeb : MonoBehaviour {
+
+        public int version;
+        public string assetBundleName;
+
+        IEnumerator Start() {
+            UnityWebRequest www = UnityWebRequest.GetAssetBundle("http://www.my-server.com/myData.unity3d");
+            // Waits until the download completes before reading the bundle.
+            yield return www.Send();
+            AssetBundle loadedAssetBundle = DownloadHandlerAssetBundle.GetContent(www);
+
+            GameObject[] assetLoadRequest = loadedAssetBundle.LoadAllAssets<GameObject>();
+            yield return assetLoadRequest;
+            foreach (var gameObject in assetLoadRequest)
+            {
+                Debug.Log("Asset name: " + gameObject.name);
+            }
+            // false frees the bundle's data but keeps the assets already loaded.
+            loadedAssetBundle.Unload(false);
+            yield break;
+        }
+    }
+}

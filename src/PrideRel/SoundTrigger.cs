@@ -1,0 +1,43 @@
+using UnityEngine;
+
+namespace PrideRel
+{
+	public class SoundTrigger : MonoBehaviour {
+
+		public AudioSource SampleToPlay;
+
+
+		void Start () {
+
+			// Replaces any AudioSource assigned in the inspector with the first one found on this
+			// object or its children.
+			SampleToPlay = gameObject.GetComponentInChildren<AudioSource> ();
+
+			if (SampleToPlay == null) {
+				Debug.LogError ("No Sample to play assigned !");
+			}
+
+
+		}
+
+		private void OnTriggerEnter(Collider other)
+		{
+			if (other.tag == "Player") {
+
+				// Re-entering does not restart a sample that is still playing, while leaving
+				// always stops it.
+				if (!SampleToPlay.isPlaying) {
+					SampleToPlay.Play ();
+				}
+
+			}//if (other.tag == "Player")
+		}//private void OnTriggerEnter(Collider other)
+
+		private void OnTriggerExit(Collider other)
+		{
+			if (other.tag == "Player") {
+				SampleToPlay.Stop ();
+			}//if (other.tag == "Player")
+		}//private void OnTriggerExit(Collider other)
+	}
+}
