@@ -174,7 +174,7 @@ public class MetaverseLauncher : PunBehaviour {
 		// Each actor and viewer pair loads its own camera prefab from Resources; any other
 		// combination leaves _cameraInstance null, which later steps dereference.
 		if(Config.actorType == ActorType.ThirdPerson) {
-			if(Config.viewerType == ViewerType.Desktop) {
+			if(Config.viewerType == ViewerType.DesktopClassic) {
 				Object VALNODEX_Resource_Cube = Resources.Load("Actors/ActorCamera3P");
 				_cameraInstance =	(GameObject)Instantiate(VALNODEX_Resource_Cube);
 				Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
@@ -212,7 +212,7 @@ public class MetaverseLauncher : PunBehaviour {
 				Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
 				_cameraInstance.transform.localPosition = camerPos;
 			} else
-			if(Config.viewerType == ViewerType.Desktop) {
+			if(Config.viewerType == ViewerType.DesktopClassic) {
 				Object VALNODEX_Resource_Cube = Resources.Load("Actors/ActorCamera1P");
 				_cameraInstance =	(GameObject)Instantiate(VALNODEX_Resource_Cube);
 				Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
@@ -228,7 +228,7 @@ public class MetaverseLauncher : PunBehaviour {
 			// here.
 			if(Config.viewerType == ViewerType.Vive) {
 			} else {
-				INVRInputSelector newSelector = new VALNODEXSelectorCameraLookAt();
+				VALNODEXSelectorCameraLookAt newSelector = new VALNODEXSelectorCameraLookAt();
 				// The gaze selector follows the first Camera found under the camera instance.
 				newSelector.SelectorGameObject = _cameraInstance.GetComponentInChildren<Camera>().gameObject;
                 VALNODEXCanvasInputModule.Instance.RegisterSelector(newSelector);
@@ -238,9 +238,9 @@ public class MetaverseLauncher : PunBehaviour {
 			}
 		} else if(Config.actorType == ActorType.ThirdPerson) {
 			//Option canceled if user connected on mobile
-			if(Config.viewerType == ViewerType.Desktop ||
+			if(Config.viewerType == ViewerType.DesktopClassic ||
 			   Config.viewerType == ViewerType.DesktopAR) {
-				INVRInputSelector newSelector = new VALNODEXSelectorMouse();
+				VALNODEXSelectorMouse newSelector = new VALNODEXSelectorMouse();
 				newSelector.UseCursorSprite = false;
 				newSelector.SelectorGameObject = Camera.main.gameObject;
                 VALNODEXCanvasInputModule.Instance.RegisterSelector(newSelector);
@@ -257,7 +257,7 @@ public class MetaverseLauncher : PunBehaviour {
 		
 		GameObject ConnectionView;
 		GameObject SpawnView;
-		if(VALNODEXConfigManager.Instance.spawnInfos.spawnMode == SpawnMode.RandomPoints) {
+		if(VALNODEXConfigManager.Instance.spawnInfos.spawnMode == SpawnMode.Random) {
 			// Random.Range with ints excludes the upper bound, so EndIndex itself is never chosen;
 			// a StartIndex above the clamped end returns the start.
 			ConnectionView = actorSpawnSpots[UnityEngine.Random.Range(Mathf.Max(0, VALNODEXConfigManager.Instance.spawnInfos.StartIndex), Mathf.Min(actorSpawnSpots.Length - 1, VALNODEXConfigManager.Instance.spawnInfos.EndIndex))];
@@ -285,7 +285,7 @@ public class MetaverseLauncher : PunBehaviour {
 				// position.
 				spawnSpot.y = 0.0f;
 				
-				if(Config.viewerType == ViewerType.Desktop) {
+				if(Config.viewerType == ViewerType.DesktopClassic) {
 
 					Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
 
@@ -361,10 +361,10 @@ public class MetaverseLauncher : PunBehaviour {
 				_actorInstance.GetComponent<Rigidbody>().isKinematic = false;
 				_actorInstance.GetComponent<VALNODEXActorControllerVive>().enabled = true;
 
-				INVRInputSelector leftHandSelector = new VALNODEXSelectorHand();
+				VALNODEXSelectorHand leftHandSelector = new VALNODEXSelectorHand();
 				leftHandSelector.UseCursorSprite = false;
 
-				INVRInputSelector rightHandSelector = new VALNODEXSelectorHand();
+				VALNODEXSelectorHand rightHandSelector = new VALNODEXSelectorHand();
 
 				GameObject leftSelectorTarget = _actorInstance.transform.FindChild("ActorAvatar/LeftHandTarget").gameObject;
                 
@@ -444,7 +444,7 @@ public class MetaverseLauncher : PunBehaviour {
 				
 				_cameraInstance.GetComponent<VALNODEXCameraOculus>().SetTarget(_actorInstance);
 
-			} else if(Config.viewerType == ViewerType.Desktop) {
+			} else if(Config.viewerType == ViewerType.DesktopClassic) {
 				
 				_cameraInstance.transform.SetParent(_actorInstance.gameObject.transform, false);
 				

@@ -197,7 +197,7 @@ namespace PrideRel
                 VALNODEXConfigManager.Instance.viewerType == ViewerType.Vive ||
                 VALNODEXConfigManager.Instance.viewerType == ViewerType.Oculus ||
                 VALNODEXConfigManager.Instance.viewerType == ViewerType.OculusMobile ||
-                VALNODEXConfigManager.Instance.actorType == ActorType.Presenter && VALNODEXConfigManager.Instance.viewerType == ViewerType.Desktop)
+                VALNODEXConfigManager.Instance.actorType == ActorType.Presenter && VALNODEXConfigManager.Instance.viewerType == ViewerType.DesktopClassic)
             {
                 m_ViewerUIType = ViewerUIType.Holoboard;
             }
@@ -457,7 +457,7 @@ namespace PrideRel
                     // Run after all panels are registered, so the holoboard can read their states.
                     PresenterHoloBoardMode.Instance.CheckPanelsState();
 
-                    if (VALNODEXConfigManager.Instance.viewerType == ViewerType.Desktop)
+                    if (VALNODEXConfigManager.Instance.viewerType == ViewerType.DesktopClassic)
                     {
                         // UI line height in pixels: 30 on a desktop presenter and 24 on headsets.
                         MessageBroker.Default.Publish(new UserInterfaceLineHeightEvent { Height = 30 });

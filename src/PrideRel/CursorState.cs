@@ -1,0 +1,10 @@
+namespace PrideRel
+{
+	// In the order of VALNODEXSelectorBase.CursorSprites.
+	public enum CursorState
+	{
+		Hand,
+		Cross,
+		DragHorizontal
+	}
+}

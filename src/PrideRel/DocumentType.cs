@@ -1,0 +1,9 @@
+namespace PrideRel
+{
+	public enum DocumentType
+	{
+		Image,
+		Pdf,
+		Video
+	}
+}

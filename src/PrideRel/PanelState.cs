@@ -1,0 +1,9 @@
+namespace PrideRel
+{
+	public enum PanelState
+	{
+		Closed,
+		Opened,
+		Disabled
+	}
+}

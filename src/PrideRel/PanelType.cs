@@ -1,0 +1,11 @@
+namespace PrideRel
+{
+	public enum PanelType
+	{
+		Window,
+		Tab,
+		Toolbar,
+		HoloWindow,
+		HoloToolbar
+	}
+}

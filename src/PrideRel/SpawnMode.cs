@@ -1,0 +1,8 @@
+namespace PrideRel
+{
+	public enum SpawnMode
+	{
+		Point,
+		Random
+	}
+}

@@ -1,0 +1,16 @@
+namespace PrideRel
+{
+	public enum ViewerType
+	{
+		DesktopClassic,
+		DesktopAR,
+		Vive,
+		Oculus,
+		OculusMobile,
+		CastAR,
+		MobileVR,
+		MobileAR,
+		MobileARStereo,
+		CardboardMain
+	}
+}

@@ -1,0 +1,9 @@
+namespace PrideRel
+{
+	public enum ViewerUIType
+	{
+		None,
+		Flat,
+		Holoboard
+	}
+}

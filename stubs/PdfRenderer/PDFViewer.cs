@@ -1,0 +1,86 @@
+// Stand-in for Paroxe PDF Renderer's Paroxe.PdfRenderer.PDFViewer: keeps the document, page and
+// zoom it was given; renders nothing.
+using UnityEngine;
+
+namespace Paroxe.PdfRenderer
+{
+    public class PDFViewer : MonoBehaviour
+    {
+        public enum PageFittingType
+        {
+            ViewerWidth,
+            ViewerHeight,
+            WholePage,
+            Zoom
+        }
+
+        [SerializeField]
+        private string m_FileName = "";
+        [SerializeField]
+        private PDFAsset m_Asset;
+        [SerializeField]
+        private PageFittingType m_PageFitting = PageFittingType.ViewerWidth;
+        [SerializeField]
+        private float m_ZoomFactor = 1f;
+
+        private bool m_IsLoaded;
+        private int m_CurrentPageIndex;
+
+        public string FileName
+        {
+            get { return m_FileName; }
+            set { m_FileName = value; }
+        }
+
+        public PageFittingType PageFitting
+        {
+            get { return m_PageFitting; }
+            set { m_PageFitting = value; }
+        }
+
+        public float ZoomFactor
+        {
+            get { return m_ZoomFactor; }
+            set { m_ZoomFactor = value; }
+        }
+
+        // Host-facing: what is shown.
+        public PDFAsset LoadedAsset
+        {
+            get { return m_Asset; }
+        }
+
+        public bool IsLoaded
+        {
+            get { return m_IsLoaded; }
+        }
+
+        public int CurrentPageIndex
+        {
+            get { return m_CurrentPageIndex; }
+        }
+
+        public void LoadDocumentFromAsset(PDFAsset asset, int pageIndex)
+        {
+            m_Asset = asset;
+            m_FileName = asset != null ? asset.name : "";
+            Open(pageIndex);
+        }
+
+        // Reopens the asset, or the file named by FileName when the file name no longer matches it.
+        public void ReloadDocument(int pageIndex)
+        {
+            if (m_Asset != null && m_Asset.name != m_FileName)
+            {
+                m_Asset = null;
+            }
+            Open(pageIndex);
+        }
+
+        private void Open(int pageIndex)
+        {
+            m_IsLoaded = m_Asset != null || !string.IsNullOrEmpty(m_FileName);
+            m_CurrentPageIndex = m_IsLoaded ? System.Math.Max(0, pageIndex) : 0;
+        }
+    }
+}

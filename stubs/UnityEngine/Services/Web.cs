@@ -1,0 +1,360 @@
+// Stand-in for Unity's UnityEngine.WWW, Ping, AssetBundle, AssetBundleCreateRequest and
+// UnityEngine.Networking's UnityWebRequest and DownloadHandlerAssetBundle (engine stand-in, see README).
+// Requests read file:// URLs and http(s) URLs on the loopback host (127.0.0.1, ::1, localhost); any other
+// host is refused with an error text. Ping sends a real ICMP echo. Asset bundles are what the host
+// registers with AssetBundle.Register (no Unity bundle format is read).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    // One fetch of a URL, finished on a worker thread.
+    internal sealed class WebFetch
+    {
+        private static readonly HttpClient client = new HttpClient();
+        private volatile bool m_Done;
+
+        public readonly string url;
+        public byte[] bytes = new byte[0];
+        public string error;
+        public long responseCode;
+
+        public bool done
+        {
+            get { return m_Done; }
+        }
+
+        public WebFetch(string url)
+        {
+            this.url = url;
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
+            {
+                Finish("Malformed URL: " + url);
+            }
+            else if (uri.IsFile)
+            {
+                Task.Run(() => ReadFile(uri.LocalPath));
+            }
+            else if ((uri.Scheme == "http" || uri.Scheme == "https") && uri.IsLoopback)
+            {
+                Task.Run(() => Download(uri));
+            }
+            else
+            {
+                Finish("Refused: only file:// and loopback (127.0.0.1, localhost) URLs are reachable here: " + url);
+            }
+        }
+
+        private void ReadFile(string path)
+        {
+            try
+            {
+                bytes = File.ReadAllBytes(path);
+                Finish(null);
+            }
+            catch (Exception e)
+            {
+                Finish("Couldn't open file " + path + ": " + e.Message);
+            }
+        }
+
+        private async Task Download(Uri uri)
+        {
+            try
+            {
+                using (HttpResponseMessage response = await client.GetAsync(uri))
+                {
+                    bytes = await response.Content.ReadAsByteArrayAsync();
+                    responseCode = (long)response.StatusCode;
+                    Finish(response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
+                }
+            }
+            catch (Exception e)
+            {
+                Finish(e.Message);
+            }
+        }
+
+        private void Finish(string error)
+        {
+            this.error = error;
+            m_Done = true;
+        }
+
+        public string Text()
+        {
+            string s = Encoding.UTF8.GetString(bytes);
+            return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
+        }
+    }
+
+    public class WWW : CustomYieldInstruction
+    {
+        private readonly WebFetch m_Fetch;
+
+        public WWW(string url)
+        {
+            m_Fetch = new WebFetch(url);
+        }
+
+        public bool isDone
+        {
+            get { return m_Fetch.done; }
+        }
+
+        public float progress
+        {
+            get { return m_Fetch.done ? 1f : 0f; }
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !m_Fetch.done; }
+        }
+
+        // Null when the request succeeded (or is still running).
+        public string error
+        {
+            get { return m_Fetch.done ? m_Fetch.error : null; }
+        }
+
+        public byte[] bytes
+        {
+            get { return m_Fetch.done ? m_Fetch.bytes : new byte[0]; }
+        }
+
+        public string text
+        {
+            get { return m_Fetch.done ? m_Fetch.Text() : ""; }
+        }
+
+        public Texture2D texture
+        {
+            get
+            {
+                Texture2D tex = new Texture2D(2, 2);
+                LoadImageIntoTexture(tex);
+                return tex;
+            }
+        }
+
+        public void LoadImageIntoTexture(Texture2D tex)
+        {
+            tex.LoadEncoded(bytes);
+        }
+    }
+
+    // isDone becomes true when an echo reply arrives, with time in milliseconds; without a reply
+    // isDone stays false and time stays -1.
+    public sealed class Ping
+    {
+        private volatile bool m_Done;
+        private volatile int m_Time = -1;
+
+        public Ping(string address)
+        {
+            ip = address;
+            Task.Run(async () =>
+            {
+                try
+                {
+                    using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
+                    {
+                        System.Net.NetworkInformation.PingReply reply = await ping.SendPingAsync(address, 4000);
+                        if (reply.Status == System.Net.NetworkInformation.IPStatus.Success)
+                        {
+                            m_Time = (int)reply.RoundtripTime;
+                            m_Done = true;
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                    // No answer: stays not done, time -1.
+                }
+            });
+        }
+
+        public string ip { get; private set; }
+
+        public bool isDone
+        {
+            get { return m_Done; }
+        }
+
+        public int time
+        {
+            get { return m_Time; }
+        }
+    }
+
+    public class AssetBundle : Object
+    {
+        private static readonly Dictionary<string, Object[]> registered = new Dictionary<string, Object[]>();
+        private List<Object> m_Assets = new List<Object>();
+
+        // Host API: the assets a bundle at this file path or URL holds.
+        public static void Register(string pathOrUrl, params Object[] assets)
+        {
+            registered[Key(pathOrUrl)] = assets;
+        }
+
+        // A registered bundle, or an empty one for an existing file; null otherwise.
+        public static AssetBundle LoadFromFile(string path)
+        {
+            Object[] assets;
+            if (registered.TryGetValue(Key(path), out assets))
+            {
+                return Create(path, assets);
+            }
+            if (File.Exists(path))
+            {
+                return Create(path, new Object[0]);
+            }
+            Debug.LogError("Unable to open archive file: " + path);
+            return null;
+        }
+
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
+        {
+            AssetBundleCreateRequest request = new AssetBundleCreateRequest();
+            request.assetBundle = LoadFromFile(path);
+            request.Complete();
+            return request;
+        }
+
+        internal static AssetBundle FromDownload(string url)
+        {
+            Object[] assets;
+            return Create(url, registered.TryGetValue(Key(url), out assets) ? assets : new Object[0]);
+        }
+
+        public T[] LoadAllAssets<T>() where T : Object
+        {
+            List<T> result = new List<T>();
+            foreach (Object o in m_Assets)
+            {
+                T t = o as T;
+                if (t != null)
+                {
+                    result.Add(t);
+                }
+            }
+            return result.ToArray();
+        }
+
+        // The bundle's data is released; with true its loaded assets are destroyed too.
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects)
+            {
+                foreach (Object o in m_Assets)
+                {
+                    Object.Destroy(o);
+                }
+            }
+            m_Assets.Clear();
+        }
+
+        private static AssetBundle Create(string name, Object[] assets)
+        {
+            AssetBundle bundle = new AssetBundle();
+            bundle.name = name;
+            bundle.m_Assets.AddRange(assets);
+            return bundle;
+        }
+
+        private static string Key(string pathOrUrl)
+        {
+            Uri uri;
+            if (Uri.TryCreate(pathOrUrl, UriKind.Absolute, out uri) && !uri.IsFile)
+            {
+                return pathOrUrl;
+            }
+            return Path.GetFullPath(uri != null && uri.IsFile ? uri.LocalPath : pathOrUrl);
+        }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        public AssetBundle assetBundle { get; internal set; }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest
+    {
+        private readonly string m_Url;
+        private WebFetch m_Fetch;
+
+        private UnityWebRequest(string url)
+        {
+            m_Url = url;
+        }
+
+        public static UnityWebRequest GetAssetBundle(string uri)
+        {
+            return new UnityWebRequest(uri);
+        }
+
+        public string url
+        {
+            get { return m_Url; }
+        }
+
+        public bool isDone
+        {
+            get { return m_Fetch != null && m_Fetch.done; }
+        }
+
+        public string error
+        {
+            get { return isDone ? m_Fetch.error : null; }
+        }
+
+        // Starts the request; yield the result to wait for it.
+        public AsyncOperation Send()
+        {
+            if (m_Fetch == null)
+            {
+                m_Fetch = new WebFetch(m_Url);
+            }
+            return new WebRequestOperation(this);
+        }
+
+        private sealed class WebRequestOperation : AsyncOperation
+        {
+            private readonly UnityWebRequest m_Request;
+
+            public WebRequestOperation(UnityWebRequest request)
+            {
+                m_Request = request;
+            }
+
+            internal override bool CheckDone()
+            {
+                return m_Request.isDone;
+            }
+        }
+    }
+
+    public static class DownloadHandlerAssetBundle
+    {
+        // The downloaded bundle, or null if the request failed or has not finished.
+        public static AssetBundle GetContent(UnityWebRequest www)
+        {
+            if (!www.isDone || www.error != null)
+            {
+                return null;
+            }
+            return AssetBundle.FromDownload(www.url);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Valnodex.Tests
+{
+    // Each test starts from an empty engine, fresh data folders and no cached settings.
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string Root;
+
+        protected EngineTest()
+        {
+            EngineHost.Reset();
+            Root = Path.Combine(Path.GetTempPath(), "valnodex-tests", Guid.NewGuid().ToString("N"));
+            EngineHost.DataPath = Path.Combine(Root, "Data");
+            EngineHost.PersistentDataPath = Path.Combine(Root, "Persistent");
+            Directory.CreateDirectory(EngineHost.DataPath);
+            Directory.CreateDirectory(EngineHost.PersistentDataPath);
+            ResetSingleton(typeof(PrideRel.VALNODEXConfigManager), "instance");
+        }
+
+        // Where VALNODEXConfigManager looks for nucleus.ini: beside the folder above the data folder.
+        protected string IniPath
+        {
+            get { return Path.Combine(EngineHost.DataPath, "..", "nucleus.ini"); }
+        }
+
+        protected static void ResetSingleton(Type type, string field)
+        {
+            type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, null);
+        }
+
+        public virtual void Dispose()
+        {
+            EngineHost.Reset();
+        }
+    }
+}
