@@ -64,19 +64,6 @@ namespace UnityEngine
             get { return FindCanvas(transform.parent) == null; }
         }
 
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (Canvas c = FindCanvas(transform.parent); c != null; c = FindCanvas(c.transform.parent))
-                {
-                    root = c;
-                }
-                return root;
-            }
-        }
-
         // The nearest active, enabled canvas from t upwards.
         internal static Canvas FindCanvas(Transform t)
         {

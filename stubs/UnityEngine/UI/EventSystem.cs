@@ -27,11 +27,8 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        private readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
         }
 
         public bool used { get; private set; }
@@ -44,23 +41,6 @@ namespace UnityEngine.EventSystems
         public virtual void Reset()
         {
             used = false;
-        }
-
-        public BaseInputModule currentInputModule
-        {
-            get { return m_EventSystem == null ? null : m_EventSystem.currentInputModule; }
-        }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem == null ? null : m_EventSystem.currentSelectedGameObject; }
-            set
-            {
-                if (m_EventSystem != null)
-                {
-                    m_EventSystem.SetSelectedGameObject(value, this);
-                }
-            }
         }
     }
 
@@ -88,11 +68,6 @@ namespace UnityEngine.EventSystems
         {
             get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; }
         }
-
-        public Camera pressEventCamera
-        {
-            get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; }
-        }
     }
 
     public struct RaycastResult
@@ -107,21 +82,6 @@ namespace UnityEngine.EventSystems
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
-
-        public bool isValid
-        {
-            get { return module != null && gameObject != null; }
-        }
-
-        public void Clear()
-        {
-            this = default(RaycastResult);
-        }
-
-        public override string ToString()
-        {
-            return "Name: " + gameObject + ", module: " + module + ", distance: " + distance + ", depth: " + depth;
-        }
     }
 
     public abstract class BaseRaycaster : UIBehaviour
