@@ -11,6 +11,7 @@ using PrideRel;
 public class NucleusAuthentification  : Photon.PunBehaviour
 {
 	public bool ConnnectToLocalHotspot = true;
+	public string HotspotAddress = "192.168.173.1";
 	public bool AutoConnect = true;
 	public Button ConnectButton;
 	private bool autoConnectError;
@@ -94,7 +95,7 @@ public class NucleusAuthentification  : Photon.PunBehaviour
 		{
 			Debug.Log ("Try to connect to local hotspot");
 			PhotonNetwork.PhotonServerSettings.HostType = ServerSettings.HostingOption.SelfHosted;
-			PhotonNetwork.ConnectToMaster("192.168.173.1", 5055, String.Empty, "1.0");
+			PhotonNetwork.ConnectToMaster(HotspotAddress, 5055, String.Empty, "1.0");
 		 	AutoConnect = false;
 		}
 	}
@@ -308,7 +309,7 @@ public class NucleusAuthentification  : Photon.PunBehaviour
 	
 	private void verifCanConnect()
 	{
-		if (UserName != null && PassWord !=null)
+		if (UserName != null && PassWord !=null && UserName.Length >= 3 && PassWord.Length >= 5)
 		{
 			ConnectButton.interactable = true;
 		}

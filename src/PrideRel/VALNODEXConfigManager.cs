@@ -225,17 +225,10 @@ namespace PrideRel
 										_spawnInfos.StartIndex = 0;
 									}
 								}
-								// This else runs for every non-AutoLoad line, so auto-load stays
-								// on only if an AutoLoad line is the last parsed line of the file.
 								if ( parts[0] == "AutoLoad" && parts.Length == 2 )
 								{
 									_autoLoadInfos.on = true;
 									_autoLoadInfos.SceneName = parts[1];
-								}
-								else
-								{
-									_autoLoadInfos.on = false;
-									_autoLoadInfos.SceneName = string.Empty;
 								}
 							}
 						}

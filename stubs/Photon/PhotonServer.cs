@@ -281,7 +281,8 @@ public static class PhotonServer
             Send("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
             return;
         }
-        if (auth != null && auth.AuthType != CustomAuthenticationType.None)
+        // The sign-in service is the cloud's: a self-hosted server has none.
+        if (auth != null && auth.AuthType != CustomAuthenticationType.None && PhotonNetwork.PhotonServerSettings.HostType != ServerSettings.HostingOption.SelfHosted)
         {
             LastAuthParameters = ParseQuery(auth.AuthGetParameters);
             if (!acceptAuthentication)

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using Valnodex.Example;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +18,8 @@ namespace Valnodex.Tests
         protected EngineTest()
         {
             EngineHost.Reset();
+            PhotonServer.Reset();
+            EngineHost.LogToConsole = false;
             Root = Path.Combine(Path.GetTempPath(), "valnodex-tests", Guid.NewGuid().ToString("N"));
             EngineHost.DataPath = Path.Combine(Root, "Data");
             EngineHost.PersistentDataPath = Path.Combine(Root, "Persistent");
@@ -35,9 +39,23 @@ namespace Valnodex.Tests
             type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, null);
         }
 
+        // The login and home lobby scene, loaded as the program starts.
+        protected NucleusAuthentification StartHome(bool hotspot)
+        {
+            Scenes.Register();
+            SceneManager.LoadScene(Scenes.Home);
+            EngineHost.Frame();
+            NucleusAuthentification login = UnityEngine.Object.FindObjectOfType<NucleusAuthentification>();
+            login.HotspotAddress = "127.0.0.1";
+            login.ConnnectToLocalHotspot = hotspot;
+            EngineHost.Frames(4);
+            return login;
+        }
+
         public virtual void Dispose()
         {
             EngineHost.Reset();
+            PhotonServer.Reset();
         }
     }
 }

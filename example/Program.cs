@@ -1,0 +1,64 @@
+// Starts the program as Unity would: the login scene, frames, a user typing and clicking.
+using System;
+using System.IO;
+using PrideRel;
+using SmartLocalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Valnodex.Example
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "valnodex-example");
+            if (Directory.Exists(root))
+            {
+                Directory.Delete(root, true);
+            }
+            EngineHost.DataPath = Path.Combine(root, "Data");
+            EngineHost.PersistentDataPath = Path.Combine(root, "Persistent");
+            Directory.CreateDirectory(EngineHost.DataPath);
+            Directory.CreateDirectory(EngineHost.PersistentDataPath);
+            EngineHost.LogToConsole = false;
+
+            Scenes.Register();
+            SceneManager.LoadScene(Scenes.Home);
+            EngineHost.Frame();
+            NucleusAuthentification login = UnityEngine.Object.FindObjectOfType<NucleusAuthentification>();
+            login.HotspotAddress = "127.0.0.1";
+            // First the cloud, whose sign-in service refuses this machine.
+            login.ConnnectToLocalHotspot = false;
+            EngineHost.Frames(3);
+
+            Console.WriteLine("settings: " + Path.GetFullPath(Path.Combine(EngineHost.DataPath, "..", "nucleus.ini")));
+            Console.WriteLine("viewer: " + VALNODEXConfigManager.Instance.viewerType + ", actor: " + VALNODEXConfigManager.Instance.actorType);
+            Console.WriteLine("language: " + LanguageManager.Instance.CurrentlyLoadedCulture.englishName);
+            StartingPanelController panel = login.GetComponentInChildren<StartingPanelController>();
+            Console.WriteLine("login panel: " + panel.NucleusInfoText.text + " / " + panel.CommentsText.text);
+
+            InputField[] fields = panel.FirstConnectGroup.GetComponentsInChildren<InputField>();
+            Scenes.Type(fields[0], "alice");
+            Console.WriteLine("Connect enabled after the user name: " + login.ConnectButton.interactable);
+            Scenes.Type(fields[1], "secret1");
+            Console.WriteLine("Connect enabled after the password: " + login.ConnectButton.interactable);
+            Scenes.Click(login.ConnectButton);
+            EngineHost.Frames(3);
+            Console.WriteLine("cloud sign-in: connected " + PhotonNetwork.connected + ", panel says: " + panel.CommentsText.text);
+
+            // Then the local hotspot, which needs no sign-in.
+            login.ConnnectToLocalHotspot = true;
+            Scenes.Click(login.ConnectButton);
+            EngineHost.Frames(5);
+            Console.WriteLine("hotspot: connected " + PhotonNetwork.connected + ", in lobby " + PhotonNetwork.insideLobby + ", as " + PhotonNetwork.player.NickName);
+            MetaverseList list = UnityEngine.Object.FindObjectOfType<MetaverseList>();
+            Console.WriteLine("next: " + (list != null ? "the home lobby, " + list.grid.transform.childCount + " worlds" : "scene " + SceneManager.GetActiveScene().name));
+            foreach (MetaverseListCell cell in list.grid.GetComponentsInChildren<MetaverseListCell>())
+            {
+                Console.WriteLine("  " + cell.cellMetaverseName.text + " " + cell.cellNumUsers.text);
+            }
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using System.IO;
+using SmartLocalization;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Valnodex.Example;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J2: log in with saved or typed credentials, connect, join the lobby, auto-load a world.
+    public class LoginTests : EngineTest
+    {
+        string SavedCredentials
+        {
+            get { return Path.Combine(EngineHost.PersistentDataPath, "NuSet.con"); }
+        }
+
+        static StartingPanelController Panel(NucleusAuthentification login)
+        {
+            return login.GetComponentInChildren<StartingPanelController>(true);
+        }
+
+        [Fact]
+        public void SavedCredentialsConnectOnTheirOwnAndJoinTheLobby()
+        {
+            File.WriteAllLines(SavedCredentials, new[] { "alice", "secret1" });
+
+            NucleusAuthentification login = StartHome(true);
+
+            Assert.True(PhotonNetwork.connected);
+            Assert.True(PhotonNetwork.insideLobby);
+            Assert.Equal("alice", PhotonNetwork.player.NickName);
+            Assert.False(Panel(login).gameObject.activeSelf);
+            Assert.Equal(2, Object.FindObjectOfType<MetaverseList>().grid.transform.childCount);
+        }
+
+        [Fact]
+        public void ARefusedSignInShowsTheErrorAndTheManualLogin()
+        {
+            NucleusAuthentification login = StartHome(false);
+            StartingPanelController panel = Panel(login);
+
+            Assert.False(PhotonNetwork.connected);
+            Assert.True(panel.FirstConnectGroup.activeInHierarchy);
+            Assert.Equal("Error: " + PhotonServer.AuthenticationRefusedMessage, panel.CommentsText.text);
+
+            InputField[] fields = panel.FirstConnectGroup.GetComponentsInChildren<InputField>();
+            Scenes.Type(fields[0], "al");
+            Scenes.Type(fields[1], "secret1");
+            Assert.False(login.ConnectButton.interactable);
+            Scenes.Type(fields[0], "ali");
+            Scenes.Type(fields[1], "1234");
+            Assert.False(login.ConnectButton.interactable);
+            Scenes.Type(fields[1], "12345");
+            Assert.True(login.ConnectButton.interactable);
+
+            Scenes.Click(login.ConnectButton);
+            Assert.Equal(new[] { "ali", "12345" }, File.ReadAllLines(SavedCredentials));
+        }
+
+        [Fact]
+        public void AnAcceptedSignInConnectsWithTheUsersLogo()
+        {
+            File.WriteAllLines(SavedCredentials, new[] { "alice", "secret1" });
+            PhotonServer.AcceptCustomAuthentication(new Dictionary<string, object> { { "AvatarLogo", "file:///logo.png" } });
+
+            StartHome(false);
+
+            Assert.True(PhotonNetwork.connected);
+            Assert.Equal("alice", PhotonServer.LastAuthParameters["user_name"]);
+            Assert.Equal("file:///logo.png", PhotonNetwork.player.customProperties["AvatarLogo"]);
+        }
+
+        [Fact]
+        public void AutoLoadLoadsItsWorldOnceConnected()
+        {
+            File.WriteAllLines(IniPath, new[] { "AutoLoad=MetaverseMekanisk", "AccountType=Normal" });
+            EngineHost.RegisterScene("MetaverseMekanisk", () => new GameObject("World"));
+
+            StartHome(true);
+
+            Assert.Equal("MetaverseMekanisk", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void TheLanguageOfNucleusIniGivesItsTexts()
+        {
+            File.WriteAllLines(IniPath, new[] { "Language=de" });
+
+            NucleusAuthentification login = StartHome(false);
+
+            Assert.Equal("de", LanguageManager.Instance.CurrentlyLoadedCulture.languageCode);
+            Assert.Equal("Willkommen", Panel(login).NucleusInfoText.text);
+        }
+    }
+}
