@@ -1,5 +1,6 @@
 // Starts the program as Unity would: the login scene, frames, a user typing and clicking.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using PrideRel;
 using SmartLocalization;
@@ -23,8 +24,12 @@ namespace Valnodex.Example
             Directory.CreateDirectory(EngineHost.DataPath);
             Directory.CreateDirectory(EngineHost.PersistentDataPath);
             EngineHost.LogToConsole = false;
+            // A third-person desktop user, written before the settings are first read.
+            File.WriteAllLines(Path.Combine(root, "nucleus.ini"), new[] { "Language=en", "ActorType=ThirdPerson", "ViewerType=DesktopClassic", "AccountType=Normal" });
 
             Scenes.Register();
+            // Another user is already in the first world.
+            PhotonServer.AddRemotePlayer("bob", Scenes.Worlds[0][0]);
             SceneManager.LoadScene(Scenes.Home);
             EngineHost.Frame();
             NucleusAuthentification login = UnityEngine.Object.FindObjectOfType<NucleusAuthentification>();
@@ -59,6 +64,25 @@ namespace Valnodex.Example
             {
                 Console.WriteLine("  " + cell.cellMetaverseName.text + " " + cell.cellNumUsers.text);
             }
+
+            // The home lobby: select a world, see its details and who is in it, join it.
+            Scenes.Click(list.grid.GetComponentsInChildren<MetaverseListCell>()[0].cellMetaverseSelect);
+            EngineHost.Frames(2);
+            MetaverseInfos infos = UnityEngine.Object.FindObjectOfType<MetaverseInfos>();
+            Console.WriteLine("selected: " + infos.MetaverseName.text + " (" + infos.MetaverseDescription.text + "), " + infos.ActiveUser.text);
+            foreach (ActorsListCell cell in infos.ConnectedUserList.grid.GetComponentsInChildren<ActorsListCell>())
+            {
+                Console.WriteLine("  " + cell.cellActorName.text);
+            }
+            Scenes.Click(infos.btnJoin);
+            EngineHost.Frames(5);
+            Console.WriteLine("joined: " + PhotonNetwork.room.Name + " in scene " + SceneManager.GetActiveScene().name + " with " + PhotonNetwork.playerList.Length + " users");
+            GameObject avatar = PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
+            Console.WriteLine("avatar: " + avatar.name + " at " + avatar.transform.position + ", camera " + Camera.main.name + " under " + Camera.main.transform.root.name);
+            Console.WriteLine("panels: " + string.Join(", ", VALNODEXPanelManager.Instance.FramePanelsList.ConvertAll(p => p.PanelName + " " + p.Type)));
+            List<string> errors = EngineHost.LogLines.FindAll(l => l.StartsWith("Error: ") || l.StartsWith("Exception: "));
+            Console.WriteLine("errors logged: " + errors.Count);
+            errors.ForEach(l => Console.WriteLine("  " + l));
         }
     }
 }

@@ -19,10 +19,44 @@ namespace Valnodex.Example
             new[] { "Mekanisk", "MetaverseMekanisk", "The machine workshop." },
         };
 
+        // The spawn spots of every world, each with its view (SpawnInfos=P_n picks spot n).
+        public static readonly Vector3[] SpawnPoints =
+        {
+            new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(20, 0, 5), new Vector3(-10, 0, 8),
+        };
+
+        // The icons of the panels, in the skin atlas.
+        static readonly string[] Icons =
+        {
+            "ValnodexIconObjLib", "ValnodexIconSceneGraph", "ValnodexIconSelectionInspector", "ValnodexIconSpreadSheet",
+            "ValnodexIconLocation", "ValnodexIconMediaLib", "ValnodexIconActors", "ValnodexIconOptions", "ValnodexIconVoIP",
+        };
+
         public static void Register()
         {
             EngineHost.RegisterScene(Home, BuildHome);
-            EngineHost.Build(() => EngineHost.RegisterPrefab("Managers", BuildManagers()));
+            foreach (string[] world in Worlds)
+            {
+                EngineHost.RegisterScene(world[1], BuildWorld);
+            }
+            EngineHost.Build(() =>
+            {
+                EngineHost.RegisterPrefab("Managers", BuildManagers());
+                EngineHost.RegisterPrefab("Actors/ActorCamera3P", Camera3P());
+                EngineHost.RegisterPrefab("Actors/ActorCamera1P", Camera1P());
+                EngineHost.RegisterPrefab("Actors/ActorBase3P", Avatar<VALNODEXActorController3P>("ActorBase3P"));
+                EngineHost.RegisterPrefab("Actors/ActorBase1P", Avatar1P());
+                EngineHost.RegisterPrefab("SpatialUI/PresenterFlatModePrefab", PresenterFlatMode());
+                EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", PanelType.Toolbar, null));
+                EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", PanelType.Window, typeof(ButtonPinWindowAction)));
+                EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", PanelType.Tab, typeof(ButtonUnPinWindowAction)));
+            });
+            foreach (string icon in Icons)
+            {
+                Sprite sprite = Sprite.Create(null, new Rect(0, 0, 32, 32), Vector2.zero);
+                sprite.name = icon;
+                EngineHost.RegisterResource("SpatialUI/Textures/NucleusSkin/" + icon, sprite);
+            }
         }
 
         // As the scene file would set a serialized field, public or not.
@@ -84,7 +118,7 @@ namespace Valnodex.Example
         // The login and the home lobby.
         static void BuildHome()
         {
-            Node("EventSystem", null, typeof(EventSystem));
+            Node("EventSystem", null, typeof(EventSystem), typeof(VALNODEXCanvasInputModule));
             Transform canvas = Node("HomeCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)).transform;
 
             // The panel starts before the login, which shows it: the login is added last.
@@ -121,6 +155,168 @@ namespace Valnodex.Example
             Set(infos.ConnectedUserList, "cellPrefab", ActorCell());
 
             UI<NucleusInfos>("NucleusInfos", canvas);
+
+            // The viewer's camera and pointers, set up by the home launcher.
+            Transform homeRoot = Node("HomeRoot", null, typeof(HomeLauncher)).transform;
+            Node("RootHome", Node("ValnodexHome", homeRoot).transform);
+            Node("HomePanels", homeRoot);
+        }
+
+        // A world: spawn spots and their views, the launcher, pointer input and the panel manager.
+        static void BuildWorld()
+        {
+            Node("EventSystem", null, typeof(EventSystem), typeof(VALNODEXCanvasInputModule));
+            Transform spots = Node("LocationListContainer", null).transform;
+            Transform views = Node("ViewListContainer", null).transform;
+            for (int i = 0; i < SpawnPoints.Length; i++)
+            {
+                LocationProperties location = Node("Location" + i, spots, typeof(LocationProperties)).GetComponent<LocationProperties>();
+                location.transform.position = SpawnPoints[i];
+                location.LocationName = Node("Name", location.transform, typeof(TypogenicText)).GetComponent<TypogenicText>();
+                ViewProperties view = Node("View" + i, views, typeof(ViewProperties)).GetComponent<ViewProperties>();
+                view.transform.position = SpawnPoints[i];
+                view.spotUpDownRotation = Node("UpDown", view.transform);
+                view.spotZoom = Node("Zoom", view.spotUpDownRotation.transform);
+            }
+            Node("BtnClickSound", null, typeof(AudioSource));
+            Node("Root", null);
+            BuildPanelManager();
+            Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
+        }
+
+        // The panel contents and lists that SetActorObject moves into the panels; issue 5 fills them.
+        static void BuildPanelManager()
+        {
+            Transform manager = Node("VALNODEXPanelManager", null, typeof(RectTransform), typeof(VALNODEXPanelManager)).transform;
+            manager.GetComponent<VALNODEXPanelManager>().StartupConfig = ScriptableObject.CreateInstance<ValnodexStartupConfig>();
+            Transform grid = Node("OptionsGrid", UI<RectTransform>("ContentOptions", manager)).transform;
+            UI<Button>("LevelLoad", grid);
+            UI<Button>("LevelSave", grid);
+            UI<Toggle>("ToggleFPS", UI<RectTransform>("ShowFPS", grid));
+            foreach (string name in new[] { "ContentTools", "ContentPanelsAccess", "ContentSelectionEditModes", "ContentSelectionActions" })
+            {
+                IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
+                toolbar.ToolbarPanel = (RectTransform)toolbar.transform;
+            }
+            foreach (string name in new[] { "ObjectLibrary", "SceneGraph", "SpreadSheet", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "VoIP" })
+            {
+                UI<RectTransform>("Content" + name, manager);
+            }
+            Node("Popup_Text_Root", manager);
+
+            ValnodexInspectorBrowser inspector = UI<ValnodexInspectorBrowser>("ContentInspector", manager);
+            inspector.InspectorBrowser = List<InspectorList, InspectorListCell>(inspector.gameObject);
+            manager.GetComponent<VALNODEXPanelManager>().InspectorBrowser = inspector;
+            List<ActorsList, ActorsListCell>(manager.gameObject);
+            List<ViewsList, ViewsListCell>(manager.gameObject);
+            List<Viewer360SpotsList, Viewer360SpotsListCell>(manager.gameObject);
+            List<LocationsList, LocationsListCell>(manager.gameObject);
+            List<PrimitivesList, PrimitivesListCell>(manager.gameObject);
+            manager.gameObject.AddComponent<TeamSpeakClientNucleus>();
+            VoIPController voip = manager.gameObject.AddComponent<VoIPController>();
+            voip.enableVoIP = UI<Toggle>("EnableVoIP", manager);
+            voip.userName = UI<Text>("UserName", manager);
+            voip.serverName = UI<Text>("ServerName", manager);
+            voip.channelName = UI<Text>("ChannelName", manager);
+        }
+
+        static TList List<TList, TCell>(GameObject owner) where TList : UIList<TCell> where TCell : Component
+        {
+            TList list = owner.AddComponent<TList>();
+            list.grid = UI<VerticalLayoutGroup>(typeof(TList).Name, owner.transform);
+            Set(list, "cellPrefab", Cell<TCell>(typeof(TCell).Name));
+            return list;
+        }
+
+        // A list cell prefab whose unset public component fields each get a child of their type.
+        static T Cell<T>(string name) where T : Component
+        {
+            T cell = UI<T>(name, null);
+            foreach (FieldInfo field in typeof(T).GetFields())
+            {
+                if (typeof(Component).IsAssignableFrom(field.FieldType) && field.GetValue(cell) == null)
+                {
+                    field.SetValue(cell, Node(field.Name, cell.transform, typeof(RectTransform), field.FieldType).GetComponent(field.FieldType));
+                }
+            }
+            EngineHost.RegisterPrefab(null, cell.gameObject);
+            return cell;
+        }
+
+        static GameObject PresenterFlatMode()
+        {
+            GameObject presenter = Node("PresenterFlatModePrefab", null, typeof(RectTransform), typeof(Canvas), typeof(PresenterFlatMode));
+            Node("Panels", UI<CanvasGroup>("LeftTabPanel", presenter.transform).transform, typeof(RectTransform));
+            UI<CanvasGroup>("FloatingWindows", presenter.transform);
+            UI<CanvasGroup>("ToolBars", presenter.transform);
+            UI<RectTransform>("PopupInfos", presenter.transform);
+            UI<Text>("ViewFPS", presenter.transform);
+            return presenter;
+        }
+
+        // A window, tab or toolbar: a frame panel with its header and content.
+        static GameObject PanelContainer(string name, PanelType type, Type pin)
+        {
+            GameObject container = Node(name, null, typeof(RectTransform), typeof(CanvasGroup), typeof(UICollapsible));
+            ValnodexFramePanel panel = UI<ValnodexFramePanel>("FramePanel", container.transform);
+            panel.Type = type;
+            Transform header = UI<RectTransform>("Header", panel.transform);
+            UI<Text>("Title", header);
+            UI<Image>("Icon", header);
+            UI<Button>("ButtonClose", header).gameObject.AddComponent<ButtonCloseWindowAction>();
+            if (pin != null)
+            {
+                UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header).gameObject.AddComponent(pin);
+            }
+            UI<RectTransform>("Content", panel.transform);
+            return container;
+        }
+
+        static GameObject Camera3P()
+        {
+            VALNODEXCamera3P rig = Node("ActorCamera3P", null, typeof(VALNODEXCamera3P)).GetComponent<VALNODEXCamera3P>();
+            rig.dummyRotation = Node("DummyRotation", rig.transform);
+            Node("Camera_middle", rig.dummyRotation.transform, typeof(Camera)).tag = "MainCamera";
+            return rig.gameObject;
+        }
+
+        static GameObject Camera1P()
+        {
+            VALNODEXCamera1P rig = Node("ActorCamera1P", null, typeof(Camera), typeof(VALNODEXCamera1P)).GetComponent<VALNODEXCamera1P>();
+            rig.camera1P = rig.GetComponent<Camera>();
+            rig.tag = "MainCamera";
+            return rig.gameObject;
+        }
+
+        // A networked avatar: its controller, its name label and its shared pointer.
+        static GameObject Avatar<T>(string name) where T : VALNODEXActorController
+        {
+            GameObject avatar = Node(name, null, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(T), typeof(ActorNetwork));
+            Transform dummyCamera = Node("DummyCamera", avatar.transform).transform;
+            Set(avatar.GetComponent<T>(), "dummyCamera", dummyCamera);
+            Set(avatar.GetComponent<T>(), "dummyLookAt", Node("DummyLookAt", avatar.transform).transform);
+            ActorNetwork network = avatar.GetComponent<ActorNetwork>();
+            Set(network, "dummyCamera", dummyCamera);
+            Set(network, "ActorNameObject", UI<Text>("ActorName", avatar.transform).gameObject);
+            Node("Selector", avatar.transform, typeof(PhotonView), typeof(Animator), typeof(MeshRenderer), typeof(SelectorStateMachine));
+            return avatar;
+        }
+
+        // The first-person avatar also carries its three models; the camera follows the chosen one's head bone.
+        static GameObject Avatar1P()
+        {
+            GameObject avatar = Avatar<VALNODEXActorController1P>("ActorBase1P");
+            avatar.AddComponent<PhotonAnimatorView>();
+            avatar.GetComponent<VALNODEXActorController1P>().ActorAvatar = avatar.transform;
+            Node("ModelAvatarBase", avatar.transform, typeof(Animator));
+            Node("AstronautBase", avatar.transform, typeof(Animator));
+            Transform bone = Node("MercenarySoldier", avatar.transform, typeof(Animator)).transform;
+            foreach (string name in new[] { "CBH Dummy_Model", "CBH Pelvis", "CBH Spine", "CBH Spine1", "CBH Spine2", "CBH Neck", "CBH Head", "CBH Camera" })
+            {
+                bone = Node(name, bone).transform;
+            }
+            bone.localPosition = new Vector3(0, 1.7f, 0);
+            return avatar;
         }
 
         static MetaverseListCell MetaverseCell()

@@ -52,6 +52,17 @@ namespace Valnodex.Tests
             return login;
         }
 
+        // Logs in with saved credentials at the hotspot, then clicks a world's cell in the home lobby.
+        protected MetaverseInfos SelectWorld(int index)
+        {
+            File.WriteAllLines(Path.Combine(EngineHost.PersistentDataPath, "NuSet.con"), new[] { "alice", "secret1" });
+            StartHome(true);
+            MetaverseList list = UnityEngine.Object.FindObjectOfType<MetaverseList>();
+            Scenes.Click(list.grid.GetComponentsInChildren<MetaverseListCell>()[index].cellMetaverseSelect);
+            EngineHost.Frames(2);
+            return UnityEngine.Object.FindObjectOfType<MetaverseInfos>();
+        }
+
         public virtual void Dispose()
         {
             EngineHost.Reset();

@@ -77,7 +77,6 @@ namespace Valnodex.Tests
         public void AutoLoadLoadsItsWorldOnceConnected()
         {
             File.WriteAllLines(IniPath, new[] { "AutoLoad=MetaverseMekanisk", "AccountType=Normal" });
-            EngineHost.RegisterScene("MetaverseMekanisk", () => new GameObject("World"));
 
             StartHome(true);
 

@@ -1,0 +1,56 @@
+using System.Linq;
+using PrideRel;
+using SmartLocalization;
+using UnityEngine;
+using Valnodex.Example;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J3: browse the worlds in the home lobby, see a world's details and who is in it.
+    // J5: start the home scene for the configured viewer.
+    public class LobbyTests : EngineTest
+    {
+        static string[] UserNames(MetaverseInfos infos)
+        {
+            return infos.ConnectedUserList.grid.GetComponentsInChildren<ActorsListCell>().Select(c => c.cellActorName.text).ToArray();
+        }
+
+        [Fact]
+        public void SelectingAWorldShowsItsDetailsAndWhoIsInIt()
+        {
+            PhotonServer.AddRemotePlayer("bob", "Metaverse");
+            PhotonServer.AddRemotePlayer("carol", "Metaverse");
+
+            MetaverseInfos infos = SelectWorld(0);
+
+            Assert.Equal("Metaverse", infos.MetaverseName.text);
+            Assert.Equal("The demonstration world.", infos.MetaverseDescription.text);
+            Assert.Equal("2 " + LanguageManager.Instance.GetTextValue("Home.ActiveUsers"), infos.ActiveUser.text);
+            Assert.Equal(new[] { "bob", "carol" }, UserNames(infos));
+            Assert.Equal("2/10", Object.FindObjectOfType<MetaverseList>().grid.GetComponentsInChildren<MetaverseListCell>()[0].cellNumUsers.text);
+
+            Scenes.Click(Object.FindObjectOfType<MetaverseList>().grid.GetComponentsInChildren<MetaverseListCell>()[1].cellMetaverseSelect);
+            EngineHost.Frames(2);
+
+            Assert.Equal("Mekanisk", infos.MetaverseName.text);
+            Assert.Equal("The machine workshop.", infos.MetaverseDescription.text);
+            Assert.Equal(LanguageManager.Instance.GetTextValue("Home.ActiveUsersZero"), infos.ActiveUser.text);
+            Assert.Empty(UserNames(infos));
+            Assert.Equal(1, VALNODEXMetaverseManager.Instance.selectedMetaverse);
+        }
+
+        [Fact]
+        public void TheHomeSceneGivesTheDesktopViewerItsCameraAndGazePointer()
+        {
+            StartHome(true);
+
+            GameObject rig = GameObject.Find("RootHome").transform.GetChild(0).gameObject;
+            Assert.Equal("ActorCamera1P(Clone)", rig.name);
+            Assert.Same(rig.GetComponent<Camera>(), Camera.main);
+            VALNODEXSelectorBase selector = Assert.Single(VALNODEXCanvasInputModule.Instance.InputSelectors);
+            Assert.IsType<VALNODEXSelectorCameraLookAt>(selector);
+            Assert.Same(rig, selector.SelectorGameObject);
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using System.IO;
+using PrideRel;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Valnodex.Example;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J4: enter a world: join its room, spawn camera, pointers, avatar and panels; random or fixed spawn point.
+    public class WorldTests : EngineTest
+    {
+        // Enters the workshop world with these settings; returns the local avatar.
+        GameObject EnterWorkshop(params string[] settings)
+        {
+            File.WriteAllLines(IniPath, settings);
+            MetaverseInfos infos = SelectWorld(1);
+            Scenes.Click(infos.btnJoin);
+            EngineHost.Frames(4);
+            Assert.Equal("MetaverseMekanisk", SceneManager.GetActiveScene().name);
+            Assert.Equal("Mekanisk", PhotonNetwork.room.Name);
+            return PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
+        }
+
+        static void AssertPointerHandedToAvatar(GameObject avatar)
+        {
+            VALNODEXSelectorBase selector = Assert.Single(VALNODEXCanvasInputModule.Instance.InputSelectors);
+            Assert.Same(selector, avatar.GetComponentInChildren<SelectorStateMachine>().SelectorController);
+            Assert.Same(avatar, VALNODEXPanelManager.Instance.m_actorObject);
+        }
+
+        [Fact]
+        public void AThirdPersonDesktopUserSpawnsAtTheChosenPoint()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic", "SpawnInfos=P_2");
+
+            Assert.Equal("ActorBase3P(Clone)", avatar.name);
+            Assert.Equal(Scenes.SpawnPoints[2], avatar.transform.position);
+            Assert.Same(avatar.transform, Object.FindObjectOfType<VALNODEXCamera3P>().transform.parent);
+            Assert.IsType<VALNODEXSelectorMouse>(VALNODEXCanvasInputModule.Instance.InputSelectors[0]);
+            AssertPointerHandedToAvatar(avatar);
+            Assert.Contains(VALNODEXPanelManager.Instance.FramePanelsList, p => p.PanelName == "ActorsWindow");
+        }
+
+        [Fact]
+        public void AFirstPersonDesktopUserSpawnsWithinTheRandomRange()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=DesktopClassic", "SpawnInfos=R_1_3");
+
+            Assert.Equal("ActorBase1P(Clone)", avatar.name);
+            Assert.Contains(avatar.transform.position, new[] { Scenes.SpawnPoints[1], Scenes.SpawnPoints[2] });
+            Assert.Same(avatar.transform, Object.FindObjectOfType<VALNODEXCamera1P>().transform.parent);
+            Assert.IsType<VALNODEXSelectorCameraLookAt>(VALNODEXCanvasInputModule.Instance.InputSelectors[0]);
+            AssertPointerHandedToAvatar(avatar);
+        }
+
+        [Fact]
+        public void AWorldOpenedWithoutTheMetaverseManagerGoesBackToTheFirstScene()
+        {
+            Scenes.Register();
+            SceneManager.LoadScene(Scenes.Worlds[1][1]);
+            EngineHost.Frames(2);
+
+            Assert.Equal(Scenes.Home, SceneManager.GetActiveScene().name);
+        }
+    }
+}
