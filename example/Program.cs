@@ -27,15 +27,10 @@ namespace Valnodex.Example
             // A third-person desktop user, written before the settings are first read.
             File.WriteAllLines(Path.Combine(root, "nucleus.ini"), new[] { "Language=en", "ActorType=ThirdPerson", "ViewerType=DesktopClassic", "AccountType=Normal" });
 
-            Scenes.Register();
+            // First the cloud, whose sign-in service refuses this machine.
+            NucleusAuthentification login = Scenes.StartHome(false);
             // Another user is already in the first world.
             PhotonServer.AddRemotePlayer("bob", Scenes.Worlds[0][0]);
-            SceneManager.LoadScene(Scenes.Home);
-            EngineHost.Frame();
-            NucleusAuthentification login = UnityEngine.Object.FindObjectOfType<NucleusAuthentification>();
-            login.HotspotAddress = "127.0.0.1";
-            // First the cloud, whose sign-in service refuses this machine.
-            login.ConnnectToLocalHotspot = false;
             EngineHost.Frames(3);
 
             Console.WriteLine("settings: " + Path.GetFullPath(Path.Combine(EngineHost.DataPath, "..", "nucleus.ini")));

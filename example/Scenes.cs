@@ -4,6 +4,7 @@ using System.Reflection;
 using PrideRel;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Valnodex.Example
@@ -85,6 +86,18 @@ namespace Valnodex.Example
         public static T UI<T>(string name, Transform parent) where T : Component
         {
             return Node(name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>();
+        }
+
+        // Loads the login scene, as the program starts, with the hotspot at this machine.
+        public static NucleusAuthentification StartHome(bool hotspot)
+        {
+            Register();
+            SceneManager.LoadScene(Home);
+            EngineHost.Frame();
+            NucleusAuthentification login = UnityEngine.Object.FindObjectOfType<NucleusAuthentification>();
+            login.HotspotAddress = "127.0.0.1";
+            login.ConnnectToLocalHotspot = hotspot;
+            return login;
         }
 
         // What a user does: type into a field, click a button or toggle.

@@ -42,12 +42,7 @@ namespace Valnodex.Tests
         // The login and home lobby scene, loaded as the program starts.
         protected NucleusAuthentification StartHome(bool hotspot)
         {
-            Scenes.Register();
-            SceneManager.LoadScene(Scenes.Home);
-            EngineHost.Frame();
-            NucleusAuthentification login = UnityEngine.Object.FindObjectOfType<NucleusAuthentification>();
-            login.HotspotAddress = "127.0.0.1";
-            login.ConnnectToLocalHotspot = hotspot;
+            NucleusAuthentification login = Scenes.StartHome(hotspot);
             EngineHost.Frames(4);
             return login;
         }
