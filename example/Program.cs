@@ -75,6 +75,7 @@ namespace Valnodex.Example
             GameObject avatar = PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
             Console.WriteLine("avatar: " + avatar.name + " at " + avatar.transform.position + ", camera " + Camera.main.name + " under " + Camera.main.transform.root.name);
             Console.WriteLine("panels: " + string.Join(", ", VALNODEXPanelManager.Instance.FramePanelsList.ConvertAll(p => p.PanelName + " " + p.Type)));
+            Console.WriteLine("panels open: " + string.Join(", ", VALNODEXPanelManager.Instance.FramePanelsList.FindAll(p => p.State == PanelState.Opened).ConvertAll(p => p.PanelName + " " + p.Type)));
             List<string> errors = EngineHost.LogLines.FindAll(l => l.StartsWith("Error: ") || l.StartsWith("Exception: "));
             Console.WriteLine("errors logged: " + errors.Count);
             errors.ForEach(l => Console.WriteLine("  " + l));

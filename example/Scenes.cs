@@ -45,12 +45,16 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("Managers", BuildManagers());
                 EngineHost.RegisterPrefab("Actors/ActorCamera3P", Camera3P());
                 EngineHost.RegisterPrefab("Actors/ActorCamera1P", Camera1P());
+                // A mobile VR viewer's rig: a plain camera (the headset's lens rendering is not here).
+                GameObject dive = Node("ActorCameraDive", null, typeof(Camera));
+                dive.tag = "MainCamera";
+                EngineHost.RegisterPrefab("Actors/ActorCameraDive", dive);
                 EngineHost.RegisterPrefab("Actors/ActorBase3P", Avatar<VALNODEXActorController3P>("ActorBase3P"));
                 EngineHost.RegisterPrefab("Actors/ActorBase1P", Avatar1P());
                 EngineHost.RegisterPrefab("SpatialUI/PresenterFlatModePrefab", PresenterFlatMode());
-                EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", PanelType.Toolbar, null));
-                EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", PanelType.Window, typeof(ButtonPinWindowAction)));
-                EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", PanelType.Tab, typeof(ButtonUnPinWindowAction)));
+                EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
+                EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", typeof(ButtonPinWindowAction)));
+                EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction)));
             });
             foreach (string icon in Icons)
             {
@@ -200,7 +204,7 @@ namespace Valnodex.Example
         // The panel contents and lists that SetActorObject moves into the panels; issue 5 fills them.
         static void BuildPanelManager()
         {
-            Transform manager = Node("VALNODEXPanelManager", null, typeof(RectTransform), typeof(VALNODEXPanelManager)).transform;
+            Transform manager = Node("VALNODEXPanelManager", null, typeof(RectTransform), typeof(VALNODEXPanelManager), typeof(HiResScreenShots)).transform;
             manager.GetComponent<VALNODEXPanelManager>().StartupConfig = ScriptableObject.CreateInstance<ValnodexStartupConfig>();
             Transform grid = Node("OptionsGrid", UI<RectTransform>("ContentOptions", manager)).transform;
             UI<Button>("LevelLoad", grid);
@@ -211,6 +215,8 @@ namespace Valnodex.Example
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
                 toolbar.ToolbarPanel = (RectTransform)toolbar.transform;
             }
+            // The quick access toolbar's icon for the actors window.
+            UI<Toggle>("IconActors", manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = "ActorsWindow";
             foreach (string name in new[] { "ObjectLibrary", "SceneGraph", "SpreadSheet", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "VoIP" })
             {
                 UI<RectTransform>("Content" + name, manager);
@@ -263,16 +269,16 @@ namespace Valnodex.Example
             UI<CanvasGroup>("FloatingWindows", presenter.transform);
             UI<CanvasGroup>("ToolBars", presenter.transform);
             UI<RectTransform>("PopupInfos", presenter.transform);
-            UI<Text>("ViewFPS", presenter.transform);
+            UI<Text>("ViewFPS", presenter.transform).gameObject.AddComponent<FPSCounter>();
             return presenter;
         }
 
         // A window, tab or toolbar: a frame panel with its header and content.
-        static GameObject PanelContainer(string name, PanelType type, Type pin)
+        static GameObject PanelContainer(string name, Type pin)
         {
             GameObject container = Node(name, null, typeof(RectTransform), typeof(CanvasGroup), typeof(UICollapsible));
             ValnodexFramePanel panel = UI<ValnodexFramePanel>("FramePanel", container.transform);
-            panel.Type = type;
+            panel.InUse = true;
             Transform header = UI<RectTransform>("Header", panel.transform);
             UI<Text>("Title", header);
             UI<Image>("Icon", header);

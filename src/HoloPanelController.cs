@@ -76,8 +76,7 @@ public class HoloPanelController : MonoBehaviour
         tmp.x = holoCanvas.CanvasPos.x + (CameraNewRotation.x - CameraLastRotation.x) * 57.29578f;
         tmp.y = holoCanvas.CanvasPos.y + (CameraNewRotation.y - CameraLastRotation.y) * 57.29578f;
 
-        // Acos gives NaN once the dot product leaves -1..1. This happens when the hit is more than
-        // one unit from the board along an axis, since the vector is not normalized.
+        // Acos gives NaN once the dot product leaves -1..1, as rounding can do.
         if (!float.IsNaN(tmp.x) && !float.IsNaN(tmp.y))
         {
             holoCanvas.MoveHoloCanvas(tmp);
@@ -196,12 +195,12 @@ public class HoloPanelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns π/2 - acos(dot), the angle to the plane, and it is only correct for unit vectors.
-    /// For example, a dot of 0.5 gives about 0.524 rad.
+    /// Returns π/2 - acos(dot), the angle to the plane, with the vector normalized; the normal
+    /// must be a unit vector. For example, a dot of 0.5 gives about 0.524 rad.
     /// </summary>
     float AngleVectorPlane(Vector3 vector, Vector3 normal)
     {
-        float tmpDot = Vector3.Dot(vector, normal);
+        float tmpDot = Vector3.Dot(vector.normalized, normal);
         float tmpAcos = Mathf.Acos(tmpDot);
 
         float angle = (Mathf.PI / 2) - tmpAcos;

@@ -702,6 +702,7 @@ namespace PrideRel
                         panel1.Title = title;
                         panel1.transform.Find("Header/ButtonClose").GetComponent<ButtonCloseWindowAction>().target = panelName;
                         panel1.transform.Find("Header/ButtonPin").GetComponent<ButtonPinWindowAction>().target = panelContent;
+                        panel1.Type = PanelType.Window;
                         m_FramePanels.Add(panel1);
 
                         // Position floating windows
@@ -723,6 +724,7 @@ namespace PrideRel
                         // Holo windows cannot be pinned, so the pin button is hidden. They always
                         // start Closed, whatever IsActive says.
                         panel1.transform.Find("Header/ButtonPin").gameObject.SetActive(false);
+                        panel1.Type = panelType;
                         m_FramePanels.Add(panel1);
 
                         // Position floating windows
@@ -744,6 +746,7 @@ namespace PrideRel
                         panel1.Title = title;
                         panel1.transform.Find("Header/ButtonClose").GetComponent<ButtonCloseWindowAction>().target = panelName;
                         panel1.transform.Find("Header/ButtonUnPin").GetComponent<ButtonUnPinWindowAction>().target = panelContent;
+                        panel1.Type = panelType;
                         m_FramePanels.Add(panel1);
 
                         // Tabs start open or closed according to IsActive in the layout table.
@@ -831,6 +834,7 @@ namespace PrideRel
                     ValnodexFramePanel framePanel = toolbarObj.GetComponentInChildren<ValnodexFramePanel>();
                     framePanel.Content = panelContent;
                     framePanel.PanelName = panelName;
+                    framePanel.Type = panelType;
                     framePanel.State = m_HoloWindowsConfigs[panelName].IsActive ? PanelState.Opened : PanelState.Closed;
                     m_FramePanels.Add(framePanel);
 

@@ -269,9 +269,9 @@ namespace PrideRel
 				default:
 					break;
 			}
-			// Windows and tabs report every state change by PanelName; the presenter matches it
-			// against GameObject tags.
-			if (Type != PanelType.Toolbar && Type != PanelType.HoloToolbar ) {
+			// Windows and tabs holding their name's tag report every state change by PanelName; the
+			// presenter matches it against GameObject tags.
+			if (Type != PanelType.Toolbar && Type != PanelType.HoloToolbar && transform.parent.tag == PanelName) {
 				MessageBroker.Default.Publish (new WindowChangeStateEvent () { State= panelState, Target = PanelName});
 			}
 

@@ -58,6 +58,18 @@ namespace Valnodex.Tests
             return UnityEngine.Object.FindObjectOfType<MetaverseInfos>();
         }
 
+        // Enters the workshop world with these settings; returns the local avatar.
+        protected GameObject EnterWorkshop(params string[] settings)
+        {
+            File.WriteAllLines(IniPath, settings);
+            MetaverseInfos infos = SelectWorld(1);
+            Scenes.Click(infos.btnJoin);
+            EngineHost.Frames(4);
+            Assert.Equal("MetaverseMekanisk", SceneManager.GetActiveScene().name);
+            Assert.Equal("Mekanisk", PhotonNetwork.room.Name);
+            return PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
+        }
+
         public virtual void Dispose()
         {
             EngineHost.Reset();

@@ -10,18 +10,6 @@ namespace Valnodex.Tests
     // J4: enter a world: join its room, spawn camera, pointers, avatar and panels; random or fixed spawn point.
     public class WorldTests : EngineTest
     {
-        // Enters the workshop world with these settings; returns the local avatar.
-        GameObject EnterWorkshop(params string[] settings)
-        {
-            File.WriteAllLines(IniPath, settings);
-            MetaverseInfos infos = SelectWorld(1);
-            Scenes.Click(infos.btnJoin);
-            EngineHost.Frames(4);
-            Assert.Equal("MetaverseMekanisk", SceneManager.GetActiveScene().name);
-            Assert.Equal("Mekanisk", PhotonNetwork.room.Name);
-            return PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
-        }
-
         static void AssertPointerHandedToAvatar(GameObject avatar)
         {
             VALNODEXSelectorBase selector = Assert.Single(VALNODEXCanvasInputModule.Instance.InputSelectors);

@@ -1,0 +1,159 @@
+using System.IO;
+using PrideRel;
+using UniRx;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Valnodex.Example;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J6: the flat desktop UI of a third-person user: windows, tabs, toolbars, line height. J7: options.
+    public class PanelTests : EngineTest
+    {
+        static VALNODEXPanelManager Manager
+        {
+            get { return VALNODEXPanelManager.Instance; }
+        }
+
+        GameObject EnterAsThirdPerson()
+        {
+            return EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+        }
+
+        static ValnodexFramePanel Panel(string name, PanelType type)
+        {
+            return Manager.FramePanelsList.Find(p => p.PanelName == name && p.Type == type);
+        }
+
+        static float Alpha(ValnodexFramePanel panel)
+        {
+            return panel.GetComponentInParent<CanvasGroup>().alpha;
+        }
+
+        static void Click(ValnodexFramePanel panel, string button)
+        {
+            Scenes.Click(panel.transform.Find("Header/" + button));
+            EngineHost.Frame();
+        }
+
+        [Fact]
+        public void TheConfiguredWindowsStartOpenOrClosed()
+        {
+            EnterAsThirdPerson();
+
+            Assert.Equal(26, Manager.FramePanelsList.Count);
+            Assert.Equal(4, Manager.FramePanelsList.FindAll(p => p.Type == PanelType.Toolbar && p.State == PanelState.Opened).Count);
+            ValnodexFramePanel library = Panel("ObjectLibraryWindow", PanelType.Tab);
+            Assert.Equal(PanelState.Opened, library.State);
+            Assert.Equal(1, Alpha(library));
+            ValnodexFramePanel actors = Panel("ActorsWindow", PanelType.Tab);
+            Assert.Equal(PanelState.Closed, actors.State);
+            Assert.Equal(0, Alpha(actors));
+            Assert.Equal(PanelState.Closed, Panel("ObjectLibraryWindow", PanelType.Window).State);
+        }
+
+        [Fact]
+        public void ClosingUnpinningAndPinningMoveAWindowBetweenItsTabAndItsFloatingWindow()
+        {
+            EnterAsThirdPerson();
+            ValnodexFramePanel tab = Panel("ObjectLibraryWindow", PanelType.Tab);
+            ValnodexFramePanel window = Panel("ObjectLibraryWindow", PanelType.Window);
+
+            Click(tab, "ButtonUnPin");
+            Assert.Equal(PanelState.Opened, window.State);
+            Assert.Equal(PanelState.Closed, tab.State);
+            Assert.NotNull(window.transform.Find("Content/ContentObjectLibrary"));
+            Assert.Equal(1, Alpha(window));
+
+            Click(window, "ButtonPin");
+            Assert.Equal(PanelState.Closed, window.State);
+            Assert.Equal(PanelState.Opened, tab.State);
+            Assert.NotNull(tab.transform.Find("Content/ContentObjectLibrary"));
+
+            Click(tab, "ButtonClose");
+            Assert.Equal(PanelState.Closed, tab.State);
+            Assert.Equal(0, Alpha(tab));
+            Assert.Equal(0, ((RectTransform)tab.transform.parent).sizeDelta.y);
+        }
+
+        [Fact]
+        public void AToolbarIconOpensItsWindow()
+        {
+            EnterAsThirdPerson();
+            Toggle icon = GameObject.Find("IconActors").GetComponent<Toggle>();
+
+            icon.isOn = true;
+            EngineHost.Frame();
+
+            Assert.Equal(PanelState.Opened, Panel("ActorsWindow", PanelType.Tab).State);
+            Click(Panel("ActorsWindow", PanelType.Tab), "ButtonClose");
+            Assert.False(icon.isOn);
+        }
+
+        [Fact]
+        public void ALineHeightEventResizesAListsCells()
+        {
+            EnterAsThirdPerson();
+            LocationsList list = Manager.GetComponent<LocationsList>();
+
+            MessageBroker.Default.Publish(new UserInterfaceLineHeightEvent { Height = 30 });
+
+            LayoutElement cell = list.grid.GetComponentInChildren<LayoutElement>();
+            Assert.Equal(26, cell.minHeight);
+        }
+
+        [Fact]
+        public void TheFpsToggleShowsAndHidesTheCounter()
+        {
+            EnterAsThirdPerson();
+            Toggle toggle = GameObject.Find("ToggleFPS").GetComponent<Toggle>();
+            Text counter = Manager.PresenterFlatModeObject.transform.Find("ViewFPS").GetComponent<Text>();
+
+            toggle.isOn = true;
+            EngineHost.Frames(40);
+            Assert.True(counter.enabled);
+            Assert.Equal(counter.GetComponent<FPSCounter>().FramesPerSec.ToString(), counter.text);
+            toggle.isOn = false;
+            Assert.False(counter.enabled);
+        }
+
+        [Fact]
+        public void FlyModeSwitchesTheActorsFlyModeOnAHeadset()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=MobileVR");
+            VALNODEXActorController actor = avatar.GetComponent<VALNODEXActorController>();
+
+            Manager.ToggleFlyMode(true);
+            Assert.True(actor.FlyMode);
+            Manager.ToggleFlyMode(false);
+            Assert.False(actor.FlyMode);
+        }
+
+        [Fact]
+        public void GoingHomeLeavesTheRoomAndLoadsTheFirstScene()
+        {
+            EnterAsThirdPerson();
+
+            Manager.OnGotoHome();
+            EngineHost.Frames(4);
+
+            Assert.Null(PhotonNetwork.room);
+            Assert.Equal(Scenes.Home, SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void AScreenshotFileAppears()
+        {
+            EnterAsThirdPerson();
+
+            Manager.OnTakeScreenShoot();
+            EngineHost.Frame();
+
+            string shot = Manager.GetComponent<HiResScreenShots>().LastShotPath;
+            Assert.StartsWith(Path.Combine(Application.dataPath, "screenshots", "screen_" + Screen.width + "x" + Screen.height), Path.GetFullPath(shot));
+            Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(shot)[..4]);
+        }
+    }
+}
