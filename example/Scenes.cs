@@ -156,7 +156,7 @@ namespace Valnodex.Example
 
             MetaverseList metaverseList = UI<MetaverseList>("MetaverseList", canvas);
             metaverseList.grid = UI<VerticalLayoutGroup>("Grid", metaverseList.transform);
-            Set(metaverseList, "cellPrefab", MetaverseCell());
+            Set(metaverseList, "cellPrefab", Cell<MetaverseListCell>("MetaverseCell"));
 
             MetaverseInfos infos = UI<MetaverseInfos>("MetaverseInfos", canvas);
             infos.MetaverseName = UI<Text>("MetaverseName", infos.transform);
@@ -169,7 +169,7 @@ namespace Valnodex.Example
             infos.barProgress = UI<Scrollbar>("Progress", infos.transform);
             infos.ConnectedUserList = UI<HomeActorsList>("ConnectedUsers", infos.transform);
             infos.ConnectedUserList.grid = UI<VerticalLayoutGroup>("Grid", infos.ConnectedUserList.transform);
-            Set(infos.ConnectedUserList, "cellPrefab", ActorCell());
+            Set(infos.ConnectedUserList, "cellPrefab", Cell<ActorsListCell>("ActorCell"));
 
             UI<NucleusInfos>("NucleusInfos", canvas);
 
@@ -336,28 +336,6 @@ namespace Valnodex.Example
             }
             bone.localPosition = new Vector3(0, 1.7f, 0);
             return avatar;
-        }
-
-        static MetaverseListCell MetaverseCell()
-        {
-            MetaverseListCell cell = UI<MetaverseListCell>("MetaverseCell", null);
-            cell.cellBackground = UI<Image>("Background", cell.transform);
-            cell.cellMetaverseSelect = UI<Button>("Select", cell.transform);
-            cell.cellMetaverseName = UI<Text>("Name", cell.transform);
-            cell.cellNumUsers = UI<Text>("Users", cell.transform);
-            EngineHost.RegisterPrefab(null, cell.gameObject);
-            return cell;
-        }
-
-        static ActorsListCell ActorCell()
-        {
-            ActorsListCell cell = UI<ActorsListCell>("ActorCell", null);
-            cell.cellActorName = UI<Text>("Name", cell.transform);
-            cell.cellActorIsTalking = UI<Image>("Talking", cell.transform);
-            cell.cellFoundActor = UI<Button>("Found", cell.transform);
-            cell.cellRespawnActor = UI<Button>("Respawn", cell.transform);
-            EngineHost.RegisterPrefab(null, cell.gameObject);
-            return cell;
         }
     }
 }
