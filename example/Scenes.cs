@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Valnodex.Example
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string Home = "Home";
 
