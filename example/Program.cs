@@ -29,6 +29,8 @@ namespace Valnodex.Example
 
             // First the cloud, whose sign-in service refuses this machine.
             NucleusAuthentification login = Scenes.StartHome(false);
+            // The voice server the VoIP window's client connects to (StartWithVoIP is on by default).
+            TeamSpeakServer.Start("localhost", 9987, "secret", "Valnodex voice", "Channel_1");
             // Another user is already in the first world.
             PhotonServer.AddRemotePlayer("bob", Scenes.Worlds[0][0]);
             EngineHost.Frames(3);
@@ -76,6 +78,8 @@ namespace Valnodex.Example
             Console.WriteLine("avatar: " + avatar.name + " at " + avatar.transform.position + ", camera " + Camera.main.name + " under " + Camera.main.transform.root.name);
             Console.WriteLine("panels: " + string.Join(", ", VALNODEXPanelManager.Instance.FramePanelsList.ConvertAll(p => p.PanelName + " " + p.Type)));
             Console.WriteLine("panels open: " + string.Join(", ", VALNODEXPanelManager.Instance.FramePanelsList.FindAll(p => p.State == PanelState.Opened).ConvertAll(p => p.PanelName + " " + p.Type)));
+            VoIPController voip = VALNODEXPanelManager.Instance.GetComponent<VoIPController>();
+            Console.WriteLine("voice: " + voip.userName.text + " on " + voip.serverName.text + " in " + voip.channelName.text);
             List<string> errors = EngineHost.LogLines.FindAll(l => l.StartsWith("Error: ") || l.StartsWith("Exception: "));
             Console.WriteLine("errors logged: " + errors.Count);
             errors.ForEach(l => Console.WriteLine("  " + l));

@@ -237,6 +237,8 @@ namespace Valnodex.Example
             voip.userName = UI<Text>("UserName", manager);
             voip.serverName = UI<Text>("ServerName", manager);
             voip.channelName = UI<Text>("ChannelName", manager);
+            manager.GetComponent<TeamSpeakClientNucleus>().pushCtrlToTalk = true;
+            voip.enableVoIP.onValueChanged.AddListener(manager.GetComponent<TeamSpeakClientNucleus>().OnToggleVoIP);
         }
 
         static TList List<TList, TCell>(GameObject owner) where TList : UIList<TCell> where TCell : Component
@@ -317,6 +319,7 @@ namespace Valnodex.Example
             ActorNetwork network = avatar.GetComponent<ActorNetwork>();
             Set(network, "dummyCamera", dummyCamera);
             Set(network, "ActorNameObject", UI<Text>("ActorName", avatar.transform).gameObject);
+            avatar.transform.Find("ActorName").gameObject.AddComponent<Outline>();
             Node("Selector", avatar.transform, typeof(PhotonView), typeof(Animator), typeof(MeshRenderer), typeof(SelectorStateMachine));
             return avatar;
         }

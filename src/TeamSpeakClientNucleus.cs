@@ -16,8 +16,7 @@ public class TeamSpeakClientNucleus : MonoBehaviour
     private ushort clientID;
     public static bool didNotFindServer = false;
     /// <summary>
-    /// The two lists grow in step; only the status list is trimmed, so past ten events the label
-    /// pairs later statuses with earlier names.
+    /// The two lists grow in step and are trimmed together to the last ten events.
     /// </summary>
     private static List<int> onTalkStatusChange_status = new List<int> (); 
     private static List<string> onTalkStatusChange_ClientName = new List<string> ();
@@ -127,6 +126,7 @@ public class TeamSpeakClientNucleus : MonoBehaviour
         onTalkStatusChange_ClientName.Add (clientNickname);
         if (onTalkStatusChange_status.Count > 10)
             onTalkStatusChange_status.RemoveRange (0, onTalkStatusChange_status.Count - 10);
+        onTalkStatusChange_ClientName.RemoveRange (0, onTalkStatusChange_ClientName.Count - onTalkStatusChange_status.Count);
         onTalkStatusChange_labelText = string.Empty;
         for (int i =0;i < onTalkStatusChange_status.Count; i++)
         {

@@ -93,8 +93,8 @@ namespace PrideRel
         /// </summary>
         GameObject m_360ViewerInstance;
         /// <summary>
-        /// m_Panels[0] is the presenter prefab instance created by SetActorObject. ShowFPS and
-        /// UpdateActorList read index 0 in Flat mode, so SetActorObject must run first.
+        /// m_Panels[0] is the presenter prefab instance created by SetActorObject. ShowFPS
+        /// reads index 0 in Flat mode, so SetActorObject must run first.
         /// </summary>
         List<GameObject> m_Panels = new List<GameObject>();
         List<ValnodexFramePanel> m_FramePanels = new List<ValnodexFramePanel>();
@@ -920,9 +920,8 @@ namespace PrideRel
             Debug.Log("VALNODEXPanelManager.UpdateActorList()");
             if (m_ViewerUIType == ViewerUIType.Flat)
             {
-                // Flat mode only. It expects an ActorsList component on the flat presenter prefab
-                // itself.
-                m_Panels[0].GetComponent<ActorsList>().Refresh();
+                // Flat mode only.
+                gameObject.GetComponent<ActorsList>().Refresh();
             }
         }
 
