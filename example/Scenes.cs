@@ -197,6 +197,7 @@ namespace Valnodex.Example
             }
             Node("BtnClickSound", null, typeof(AudioSource));
             Node("Root", null);
+            BuildLevelEditor();
             BuildPanelManager();
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
         }

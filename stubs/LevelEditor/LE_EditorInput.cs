@@ -1,0 +1,56 @@
+// Stand-in for the level editor's input part (LE_LevelEditor.LEInput): the editor object that
+// creates the project's input devices, updates them each frame and, as their LE_IInputHandler,
+// moves the editor camera and cursor.
+using UnityEngine;
+
+namespace LE_LevelEditor.LEInput
+{
+    public class LE_EditorInput : MonoBehaviour, LE_IInputHandler
+    {
+        // The camera the editor moves, set in the scene.
+        public Camera EditorCamera;
+
+        private LE_InputDeviceBase[] m_devices = new LE_InputDeviceBase[0];
+
+        // The cursor in screen coordinates, and whether its action (a click) is held.
+        public Vector3 CursorPosition { get; private set; }
+        public bool IsCursorAction { get; private set; }
+
+        private void Start()
+        {
+            m_devices = new LE_InputDeviceBase[] { new LE_InputDeviceKeyboard(this), new LE_InputDeviceLook(this) };
+        }
+
+        private void Update()
+        {
+            foreach (LE_InputDeviceBase device in m_devices)
+            {
+                device.Update();
+            }
+        }
+
+        private void OnDestroy()
+        {
+            foreach (LE_InputDeviceBase device in m_devices)
+            {
+                device.Destroy();
+            }
+        }
+
+        public void SetCursorPosition(Vector3 p_cursorScreenCoords)
+        {
+            CursorPosition = p_cursorScreenCoords;
+        }
+
+        public void SetIsCursorAction(bool p_isCursorAction)
+        {
+            IsCursorAction = p_isCursorAction;
+        }
+
+        // The move between the two points is a velocity along the camera's own axes, per second.
+        public void MoveCamera(Vector3 p_fromScreenCoords, Vector3 p_toScreenCoords)
+        {
+            EditorCamera.transform.Translate((p_toScreenCoords - p_fromScreenCoords) * Time.deltaTime);
+        }
+    }
+}
