@@ -121,6 +121,7 @@ namespace Valnodex.Example
         {
             GameObject managers = Node("Managers", null);
             VALNODEXMetaverseManager metaverseManager = managers.AddComponent<VALNODEXMetaverseManager>();
+            managers.AddComponent<VALNODEXResourceManager>().LocalAssetMode = true;
             foreach (string[] world in Worlds)
             {
                 ValnodexMetaverseDefinition definition = ScriptableObject.CreateInstance<ValnodexMetaverseDefinition>();

@@ -8,9 +8,10 @@ namespace PrideRel
 
         public int version;
         public string assetBundleName;
+        public string bundleURL = "http://www.my-server.com/myData.unity3d";
 
         IEnumerator Start() {
-            UnityWebRequest www = UnityWebRequest.GetAssetBundle("http://www.my-server.com/myData.unity3d");
+            UnityWebRequest www = UnityWebRequest.GetAssetBundle(bundleURL);
             // Waits until the download completes before reading the bundle.
             yield return www.Send();
             AssetBundle loadedAssetBundle = DownloadHandlerAssetBundle.GetContent(www);

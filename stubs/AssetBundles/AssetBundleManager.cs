@@ -1,9 +1,11 @@
-// Stand-in for Unity's AssetBundle Manager sample (namespace AssetBundles): bundles are the
-// assets the host adds by bundle and asset name; nothing is downloaded.
+// Stand-in for Unity's AssetBundle Manager sample (namespace AssetBundles): a bundle is fetched
+// from the source URL plus its name (file:// or loopback, through the engine's web request) and
+// keeps its assets until it is unloaded.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace AssetBundles
 {
@@ -41,15 +43,38 @@ namespace AssetBundles
 
     public class AssetBundleLoadAssetOperationFull : AssetBundleLoadAssetOperation
     {
-        private readonly UnityEngine.Object m_asset;
+        private readonly UnityWebRequest m_request;
+        private readonly string m_bundleName;
+        private readonly string m_assetName;
+        private readonly Type m_type;
+        private UnityEngine.Object m_asset;
 
-        public AssetBundleLoadAssetOperationFull(UnityEngine.Object p_asset)
+        public AssetBundleLoadAssetOperationFull(UnityWebRequest p_request, string p_bundleName, string p_assetName, Type p_type)
         {
-            m_asset = p_asset;
+            m_type = p_type;
+            m_request = p_request;
+            m_bundleName = p_bundleName;
+            m_assetName = p_assetName;
+            m_request.Send();
         }
 
         public override bool IsDone()
         {
+            if (!m_request.isDone)
+            {
+                return false;
+            }
+            if (m_asset == null)
+            {
+                AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(m_request);
+                if (bundle == null)
+                {
+                    Debug.LogError("AssetBundleManager: can't load bundle " + m_request.url + ": " + m_request.error);
+                    return true;
+                }
+                AssetBundleManager.s_loadedBundles[m_bundleName] = bundle;
+                m_asset = Array.Find(bundle.LoadAllAssets<UnityEngine.Object>(), a => a.name == m_assetName && m_type.IsInstanceOfType(a));
+            }
             return true;
         }
 
@@ -61,29 +86,9 @@ namespace AssetBundles
 
     public static class AssetBundleManager
     {
-        private static readonly Dictionary<string, Dictionary<string, UnityEngine.Object>> s_bundles =
-            new Dictionary<string, Dictionary<string, UnityEngine.Object>>();
-        private static readonly HashSet<string> s_loadedBundles = new HashSet<string>();
+        internal static readonly Dictionary<string, AssetBundle> s_loadedBundles = new Dictionary<string, AssetBundle>();
 
         public static string BaseDownloadingURL { get; private set; }
-
-        // Host-facing: puts an asset into a bundle.
-        public static void AddAsset(string assetBundleName, string assetName, UnityEngine.Object asset)
-        {
-            Dictionary<string, UnityEngine.Object> bundle;
-            if (!s_bundles.TryGetValue(assetBundleName, out bundle))
-            {
-                bundle = new Dictionary<string, UnityEngine.Object>();
-                s_bundles[assetBundleName] = bundle;
-            }
-            bundle[assetName] = asset;
-        }
-
-        // Host-facing: the bundles loaded and not unloaded.
-        public static bool IsBundleLoaded(string assetBundleName)
-        {
-            return s_loadedBundles.Contains(assetBundleName);
-        }
 
         public static void SetSourceAssetBundleURL(string absolutePath)
         {
@@ -98,27 +103,17 @@ namespace AssetBundles
 
         public static AssetBundleLoadAssetOperation LoadAssetAsync(string assetBundleName, string assetName, Type type)
         {
-            Dictionary<string, UnityEngine.Object> bundle;
-            UnityEngine.Object asset = null;
-            if (!s_bundles.TryGetValue(assetBundleName, out bundle))
-            {
-                Debug.LogError("AssetBundleManager: no asset bundle '" + assetBundleName + "' at " + BaseDownloadingURL);
-            }
-            else
-            {
-                s_loadedBundles.Add(assetBundleName);
-                if (!bundle.TryGetValue(assetName, out asset) || !type.IsInstanceOfType(asset))
-                {
-                    Debug.LogError("AssetBundleManager: no " + type.Name + " '" + assetName + "' in bundle '" + assetBundleName + "'");
-                    asset = null;
-                }
-            }
-            return new AssetBundleLoadAssetOperationFull(asset);
+            return new AssetBundleLoadAssetOperationFull(UnityWebRequest.GetAssetBundle(BaseDownloadingURL + assetBundleName), assetBundleName, assetName, type);
         }
 
         public static void UnloadAssetBundle(string assetBundleName)
         {
-            s_loadedBundles.Remove(assetBundleName);
+            AssetBundle bundle;
+            if (assetBundleName != null && s_loadedBundles.TryGetValue(assetBundleName, out bundle))
+            {
+                bundle.Unload(false);
+                s_loadedBundles.Remove(assetBundleName);
+            }
         }
     }
 }

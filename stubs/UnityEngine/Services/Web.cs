@@ -1,8 +1,9 @@
 // Stand-in for Unity's UnityEngine.WWW, Ping, AssetBundle, AssetBundleCreateRequest and
 // UnityEngine.Networking's UnityWebRequest and DownloadHandlerAssetBundle (engine stand-in, see README).
 // Requests read file:// URLs and http(s) URLs on the loopback host (127.0.0.1, ::1, localhost); any other
-// host is refused with an error text. Ping sends a real ICMP echo. Asset bundles are what the host
-// registers with AssetBundle.Register (no Unity bundle format is read).
+// host is refused with an error text. Ping sends a real ICMP echo. An asset bundle file is plain text:
+// each line names a prefab or resource the host registered, which the bundle then holds (no Unity
+// bundle format is read).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -196,29 +197,17 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
-        private static readonly Dictionary<string, Object[]> registered = new Dictionary<string, Object[]>();
         private List<Object> m_Assets = new List<Object>();
 
-        // Host API: the assets a bundle at this file path or URL holds.
-        public static void Register(string pathOrUrl, params Object[] assets)
-        {
-            registered[Key(pathOrUrl)] = assets;
-        }
-
-        // A registered bundle, or an empty one for an existing file; null otherwise.
+        // The bundle in this file, or null if the file can't be read.
         public static AssetBundle LoadFromFile(string path)
         {
-            Object[] assets;
-            if (registered.TryGetValue(Key(path), out assets))
+            if (!File.Exists(path))
             {
-                return Create(path, assets);
+                Debug.LogError("Unable to open archive file: " + path);
+                return null;
             }
-            if (File.Exists(path))
-            {
-                return Create(path, new Object[0]);
-            }
-            Debug.LogError("Unable to open archive file: " + path);
-            return null;
+            return FromBytes(path, File.ReadAllBytes(path));
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)
@@ -229,10 +218,20 @@ namespace UnityEngine
             return request;
         }
 
-        internal static AssetBundle FromDownload(string url)
+        // Each non-empty line of the bundle's text names a registered prefab or resource.
+        internal static AssetBundle FromBytes(string name, byte[] bytes)
         {
-            Object[] assets;
-            return Create(url, registered.TryGetValue(Key(url), out assets) ? assets : new Object[0]);
+            AssetBundle bundle = new AssetBundle();
+            bundle.name = name;
+            foreach (string line in Encoding.UTF8.GetString(bytes).Split('\n'))
+            {
+                Object asset = line.Trim().Length > 0 ? Resources.Load(line.Trim()) : null;
+                if (asset != null)
+                {
+                    bundle.m_Assets.Add(asset);
+                }
+            }
+            return bundle;
         }
 
         public T[] LoadAllAssets<T>() where T : Object
@@ -261,24 +260,6 @@ namespace UnityEngine
             }
             m_Assets.Clear();
         }
-
-        private static AssetBundle Create(string name, Object[] assets)
-        {
-            AssetBundle bundle = new AssetBundle();
-            bundle.name = name;
-            bundle.m_Assets.AddRange(assets);
-            return bundle;
-        }
-
-        private static string Key(string pathOrUrl)
-        {
-            Uri uri;
-            if (Uri.TryCreate(pathOrUrl, UriKind.Absolute, out uri) && !uri.IsFile)
-            {
-                return pathOrUrl;
-            }
-            return Path.GetFullPath(uri != null && uri.IsFile ? uri.LocalPath : pathOrUrl);
-        }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
@@ -292,7 +273,7 @@ namespace UnityEngine.Networking
     public class UnityWebRequest
     {
         private readonly string m_Url;
-        private WebFetch m_Fetch;
+        internal WebFetch m_Fetch;
 
         private UnityWebRequest(string url)
         {
@@ -354,7 +335,7 @@ namespace UnityEngine.Networking
             {
                 return null;
             }
-            return AssetBundle.FromDownload(www.url);
+            return AssetBundle.FromBytes(www.url, www.m_Fetch.bytes);
         }
     }
 }
