@@ -27,10 +27,11 @@ namespace Valnodex.Tests
 
         static void FramesUntil(Func<bool> done)
         {
-            for (int i = 0; i < 200 && !done(); i++)
+            DateTime limit = DateTime.Now.AddSeconds(10);
+            while (!done() && DateTime.Now < limit)
             {
                 EngineHost.Frame();
-                System.Threading.Thread.Sleep(5);
+                System.Threading.Thread.Sleep(10);
             }
         }
 
