@@ -45,6 +45,7 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("Managers", BuildManagers());
                 EngineHost.RegisterPrefab("Actors/ActorCamera3P", Camera3P());
                 EngineHost.RegisterPrefab("Actors/ActorCamera1P", Camera1P());
+                EngineHost.RegisterPrefab("Actors/ActorCameraCastAR", CameraCastAR());
                 // A mobile VR viewer's rig: a plain camera (the headset's lens rendering is not here).
                 GameObject dive = Node("ActorCameraDive", null, typeof(Camera));
                 dive.tag = "MainCamera";

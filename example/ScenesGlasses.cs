@@ -1,0 +1,20 @@
+// The host's part for the projected-AR glasses viewer: its camera rig prefab.
+using PrideRel;
+using UnityEngine;
+
+namespace Valnodex.Example
+{
+    public static partial class Scenes
+    {
+        // The glasses SDK's interface and renderer, and the tracked camera that the rig turns.
+        static GameObject CameraCastAR()
+        {
+            GameObject rig = Node("ActorCameraCastAR", null, typeof(CastARInterface), typeof(CastARRenderer));
+            VALNODEXCameraCastAR camera = Node("CameraCastAR", rig.transform, typeof(Camera), typeof(CastARCamera), typeof(VALNODEXCameraCastAR)).GetComponent<VALNODEXCameraCastAR>();
+            camera.tag = "MainCamera";
+            camera.m_camera = camera.GetComponent<Camera>();
+            camera.dummyRotation = Node("DummyRotation", camera.transform);
+            return rig;
+        }
+    }
+}

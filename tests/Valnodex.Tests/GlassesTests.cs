@@ -1,0 +1,100 @@
+using System.IO;
+using CastAR;
+using PrideRel;
+using UnityEngine;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J28: the projected-AR glasses viewer, with one glasses unit and its wand plugged in.
+    public class GlassesTests : EngineTest
+    {
+        const ZaldeVik.EZaldeVikWandButtons ButtonA = (ZaldeVik.EZaldeVikWandButtons)1;
+
+        public GlassesTests()
+        {
+            CastARShell.NumVIBs = 1;
+            CastARShell.PortAPeripheral = ECastARVIBPeripheralTypes.CASTAR_VIB_PERIPHERAL_TYPE_WAND;
+        }
+
+        public override void Dispose()
+        {
+            CastARShell.NumVIBs = 0;
+            CastARShell.PortAPeripheral = ECastARVIBPeripheralTypes.CASTAR_VIB_PERIPHERAL_TYPE_NONE;
+            CastARShell.GlassesTracked = false;
+            CastARShell.HeadPose = Matrix4x4.identity;
+            Input.ResetAll();
+            base.Dispose();
+        }
+
+        // A glasses user goes straight from the login to the first world.
+        static GameObject EnterWithGlasses(string iniPath)
+        {
+            File.WriteAllLines(iniPath, new[] { "ActorType=ThirdPerson", "ViewerType=CastAR" });
+            File.WriteAllLines(Path.Combine(EngineHost.PersistentDataPath, "NuSet.con"), new[] { "alice", "secret1" });
+            Valnodex.Example.Scenes.StartHome(true);
+            EngineHost.Frames(10);
+            Assert.True(PhotonNetwork.inRoom);
+            return PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
+        }
+
+        [Fact]
+        public void TheGlassesStartAndTheCameraPosesAndCapturesItsEyes()
+        {
+            GameObject avatar = EnterWithGlasses(IniPath);
+            CastARInterface glasses = CastARInterface.Instance;
+            Assert.Equal(1, glasses.m_nNumVIBs);
+            Assert.True(glasses.IsPeripheralValid(0, ECastARVIBPeripheralPorts.CASTAR_VIB_PERIPHERAL_PORT_A));
+            CastARCamera camera = avatar.GetComponentInChildren<CastARCamera>();
+            Assert.Same(camera, CastARRenderer.Instance.m_CastARCameras[0]);
+
+            // The head 2 cm from the tracking origin, at the world scale of 0.02 the rig starts with.
+            CastARShell.GlassesTracked = true;
+            CastARShell.HeadPose = Matrix4x4.TRS(new Vector3(0, 0, -0.02f), Quaternion.identity, Vector3.one);
+            EngineHost.Frame();
+            Assert.True(camera.m_bTrackingValid);
+            Assert.True(Vector3.Distance(new Vector3(0, 0, 1), camera.transform.position) < 1e-4f);
+            Assert.Same(CastARRenderer.Instance.m_CompositeInfo[0].m_EyeTargets[1], camera.m_Camera.targetTexture);
+        }
+
+        [Fact]
+        public void TheRigTurnsTheActorAndClampsTheWorldScale()
+        {
+            GameObject avatar = EnterWithGlasses(IniPath);
+            float yaw = avatar.transform.eulerAngles.y;
+            Input.SetButton("Fire3", true);
+            Input.SetAxis("Mouse X", 10);
+            EngineHost.Frame();
+            Assert.Equal(yaw - 10, avatar.transform.eulerAngles.y, 3);
+
+            Input.SetAxis("X360DpadVertical", -1);
+            EngineHost.Frames(25);
+            Assert.Equal(0.01f, CastARInterface.Instance.m_Config.m_flWorldScale);
+            Input.SetAxis("X360DpadVertical", 10000);
+            EngineHost.Frame();
+            Assert.Equal(2f, CastARInterface.Instance.m_Config.m_flWorldScale);
+        }
+
+        [Fact]
+        public void TheWandsButtonsAndPoseReachTheWand()
+        {
+            ZaldeVikInterface device = ZaldeVikInterface.Instance;
+            device.m_nNumVIBs = 1;
+            device.m_bWandPresent = true;
+            device.m_bWandTracked = true;
+            device.m_WandPose = Matrix4x4.TRS(new Vector3(-1, 0, 0), Quaternion.identity, Vector3.one);
+            device.m_WandResults.m_nCurrentButtons = (uint)ButtonA;
+            device.m_WandResults.m_nToggledButtons = (uint)ButtonA;
+            ZaldeVikWand wand = new GameObject("Wand").AddComponent<ZaldeVikWand>();
+            EngineHost.Frame();
+
+            Assert.Equal(new Vector3(1, 0, 0), wand.transform.position);
+            Assert.True(wand.GetButtonDown(ButtonA));
+            Assert.False(wand.GetButtonUp(ButtonA));
+
+            device.m_WandResults.m_nCurrentButtons = 0;
+            EngineHost.Frame();
+            Assert.True(wand.GetButtonUp(ButtonA));
+        }
+    }
+}
