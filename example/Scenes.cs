@@ -55,6 +55,7 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
                 EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", typeof(ButtonPinWindowAction)));
                 EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction)));
+                RegisterViewers360();
             });
             foreach (string icon in Icons)
             {
@@ -197,6 +198,7 @@ namespace Valnodex.Example
             }
             Node("BtnClickSound", null, typeof(AudioSource));
             Node("Root", null);
+            BuildMedia();
             BuildPanelManager();
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
         }
@@ -222,6 +224,7 @@ namespace Valnodex.Example
                 UI<RectTransform>("Content" + name, manager);
             }
             Node("Popup_Text_Root", manager);
+            BuildMediaViewer(manager);
 
             ValnodexInspectorBrowser inspector = UI<ValnodexInspectorBrowser>("ContentInspector", manager);
             inspector.InspectorBrowser = List<InspectorList, InspectorListCell>(inspector.gameObject);

@@ -8,6 +8,7 @@ using UnityEngine.UI;
 public class PdfScaler : MonoBehaviour
 {
     private RectTransform parentRectTransform; 
+    private Vector2 zoneSize;
     // Use this for initialization 
     void Awake()
     {
@@ -17,7 +18,7 @@ public class PdfScaler : MonoBehaviour
         // Get Parentscale
         Vector2 parentScale = transform.parent.localScale;
 
-        Vector2 zoneDim = transform.GetComponent<RectTransform>().sizeDelta;
+        Vector2 zoneDim = zoneSize = transform.GetComponent<RectTransform>().sizeDelta;
 
         // A parent scale component of 0 makes that dimension infinite.
         zoneDim.x /= parentScale.x;
@@ -37,7 +38,7 @@ public class PdfScaler : MonoBehaviour
         // Get Parentscale
         Vector2 parentScale = transform.parent.localScale;
 
-        Vector2 zoneDim = transform.GetComponent<RectTransform>().sizeDelta;
+        Vector2 zoneDim = zoneSize;
 
         zoneDim.x /= parentScale.x;
         zoneDim.y /= parentScale.y;
@@ -55,7 +56,7 @@ public class PdfScaler : MonoBehaviour
         // Get Parentscale
         Vector2 parentScale = transform.parent.localScale;
 
-        Vector2 zoneDim = transform.GetComponent<RectTransform>().sizeDelta;
+        Vector2 zoneDim = zoneSize;
 
         zoneDim.x /= parentScale.x;
         zoneDim.y /= parentScale.y;

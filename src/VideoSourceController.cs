@@ -7,6 +7,8 @@ using PrideRel;
 
 public class VideoSourceController : MonoBehaviour
 {
+    public string PingAddress = "172.16.0.254";
+
     // Use this for initialization
     void Start()
     {
@@ -22,7 +24,7 @@ public class VideoSourceController : MonoBehaviour
     IEnumerator CheckConnectionTPixPro()
     {
         // Direct streaming is chosen only if this ping completes within the time limit.
-        Ping pingPixPro = new Ping("172.16.0.254");
+        Ping pingPixPro = new Ping(PingAddress);
         Debug.Log("test pixpro: " + pingPixPro.ip);
 
         float startTime = Time.time;

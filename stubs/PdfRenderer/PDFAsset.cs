@@ -5,5 +5,7 @@ namespace Paroxe.PdfRenderer
 {
     public class PDFAsset : ScriptableObject
     {
+        // Host-facing: the PDF file's bytes, as the editor imports them.
+        public byte[] Bytes = new byte[0];
     }
 }

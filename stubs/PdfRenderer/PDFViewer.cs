@@ -1,5 +1,7 @@
-// Stand-in for Paroxe PDF Renderer's Paroxe.PdfRenderer.PDFViewer: keeps the document, page and
-// zoom it was given; renders nothing.
+// Stand-in for Paroxe PDF Renderer's Paroxe.PdfRenderer.PDFViewer: reads the document's bytes from
+// its asset or file (a relative file name is taken in StreamingAssets), keeps page and zoom; renders nothing.
+using System.IO;
+using System.Text;
 using UnityEngine;
 
 namespace Paroxe.PdfRenderer
@@ -24,6 +26,7 @@ namespace Paroxe.PdfRenderer
         private float m_ZoomFactor = 1f;
 
         private bool m_IsLoaded;
+        private byte[] m_Document = new byte[0];
         private int m_CurrentPageIndex;
 
         public string FileName
@@ -48,6 +51,12 @@ namespace Paroxe.PdfRenderer
         public PDFAsset LoadedAsset
         {
             get { return m_Asset; }
+        }
+
+        // Host-facing: the bytes of the open document.
+        public byte[] Document
+        {
+            get { return m_Document; }
         }
 
         public bool IsLoaded
@@ -79,7 +88,9 @@ namespace Paroxe.PdfRenderer
 
         private void Open(int pageIndex)
         {
-            m_IsLoaded = m_Asset != null || !string.IsNullOrEmpty(m_FileName);
+            string path = string.IsNullOrEmpty(m_FileName) ? "" : Path.Combine(Application.streamingAssetsPath, m_FileName);
+            m_Document = m_Asset != null ? m_Asset.Bytes : File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+            m_IsLoaded = m_Document.Length > 4 && Encoding.ASCII.GetString(m_Document, 0, 5) == "%PDF-";
             m_CurrentPageIndex = m_IsLoaded ? System.Math.Max(0, pageIndex) : 0;
         }
     }

@@ -1,0 +1,214 @@
+using System.IO;
+using System.Text;
+using System.Threading;
+using Paroxe.PdfRenderer;
+using PrideRel;
+using UnityEngine;
+using UnityEngine.UI;
+using Valnodex.Example;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J10: a selected object's document in the media viewer. J11: 360 spots, the 360 viewers and the video source.
+    public class DocumentTests : EngineTest
+    {
+        static VALNODEXPanelManager Manager
+        {
+            get { return VALNODEXPanelManager.Instance; }
+        }
+
+        GameObject EnterAsThirdPerson()
+        {
+            return EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+        }
+
+        static Transform Content(string part)
+        {
+            return GameObject.Find("ContentMediaViewer").transform.Find("Content/" + part);
+        }
+
+        // What the panel manager does first when the object is selected (the inspector then takes the selection).
+        static T Select<T>(string document) where T : DocViewerBase
+        {
+            T target = GameObject.Find(document).GetComponent<T>();
+            target.ShowDataSheet(true);
+            EngineHost.Frame();
+            return target;
+        }
+
+        static ValnodexFramePanel MediaTab()
+        {
+            return Manager.FramePanelsList.Find(p => p.PanelName == "MediaViewerWindow" && p.Type == PanelType.Tab);
+        }
+
+        static void AssertShown(string part, string name)
+        {
+            foreach (string each in new[] { "DocImage", "DocPdf", "DocVideo" })
+            {
+                Assert.Equal(each == part, Content(each).gameObject.activeSelf);
+            }
+            Assert.Equal(name, GameObject.Find("MediaName").GetComponent<Text>().text);
+            Assert.Equal(PanelState.Opened, MediaTab().State);
+        }
+
+        [Fact]
+        public void AnImageDocumentOpensInTheMediaViewer()
+        {
+            EnterAsThirdPerson();
+            Assert.Equal(PanelState.Closed, MediaTab().State);
+
+            DocViewerImage image = Select<DocViewerImage>("Datasheet");
+
+            AssertShown("DocImage", "Datasheet");
+            Assert.Same(image.datasheet, Content("DocImage").GetComponent<Image>().sprite);
+        }
+
+        [Fact]
+        public void APdfDocumentOpensAtItsZoomOrFitsTheViewerWidth()
+        {
+            EnterAsThirdPerson();
+            string file = Path.Combine(EngineHost.DataPath, "manual.pdf");
+            File.WriteAllText(file, "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n"
+                + "3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 200 200]>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n", Encoding.ASCII);
+            DocViewerPdf document = GameObject.Find("Manual").GetComponent<DocViewerPdf>();
+            document.docPdf.Bytes = File.ReadAllBytes(file);
+            PDFViewer viewer = Content("DocPdf").GetComponent<PDFViewer>();
+
+            Select<DocViewerPdf>("Manual");
+
+            AssertShown("DocPdf", "Manual");
+            Assert.True(viewer.IsLoaded);
+            Assert.Equal(File.ReadAllBytes(file), viewer.Document);
+            Assert.Equal(PDFViewer.PageFittingType.Zoom, viewer.PageFitting);
+            Assert.Equal(0.6f, viewer.ZoomFactor);
+            document.docZoom = 0;
+            Select<DocViewerPdf>("Manual");
+            Assert.Equal(PDFViewer.PageFittingType.ViewerWidth, viewer.PageFitting);
+        }
+
+        [Fact]
+        public void ThePdfAreaKeepsItsSizeUnderAScaledParent()
+        {
+            EnterAsThirdPerson();
+            RectTransform area = (RectTransform)Content("DocPdf");
+
+            area.parent.localScale = new Vector3(2, 2, 1);
+            EngineHost.Frames(5);
+
+            Assert.Equal(new Vector2(120, 90), area.sizeDelta);
+        }
+
+        [Fact]
+        public void AVideoPlaysStopsWhenItsWindowClosesAndSelectingItAgainDoesNotRestartIt()
+        {
+            EnterAsThirdPerson();
+            MediaPlayerCtrl player = Content("DocVideo").GetComponent<MediaPlayerCtrl>();
+
+            DocViewerVideo video = Select<DocViewerVideo>("Film");
+            AssertShown("DocVideo", "Film");
+            Assert.Equal(video.VideoStreamingPath, player.m_strFileName);
+            Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, player.GetCurrentState());
+
+            Scenes.Click(MediaTab().transform.Find("Header/ButtonClose"));
+            EngineHost.Frame();
+            Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.STOPPED, player.GetCurrentState());
+            Select<DocViewerVideo>("Film");
+            AssertShown("DocVideo", "Film");
+            Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.STOPPED, player.GetCurrentState());
+        }
+
+        static Viewer360SpotsListCell SpotCell(int index)
+        {
+            return Manager.GetComponent<Viewer360SpotsList>().grid.GetComponentsInChildren<Viewer360SpotsListCell>()[index];
+        }
+
+        [Fact]
+        public void ASpotsPhotoViewerShowsItsSceneUntilSel1ClosesIt()
+        {
+            GameObject avatar = EnterAsThirdPerson();
+            Viewer360SpotsProperties hall = GameObject.Find("Hall").GetComponent<Viewer360SpotsProperties>();
+
+            Scenes.Click(SpotCell(0).cellShowContent);
+            EngineHost.Frame();
+
+            Assert.True(Manager.Viewer360Active);
+            Assert.Equal(hall.transform.position, avatar.transform.position);
+            Assert.False(avatar.GetComponent<VALNODEXActorController>().CanMove);
+            Assert.Equal(1 << 11, Camera.main.cullingMask);
+            Viewer360Controller viewer = Object.FindObjectOfType<Viewer360Controller>();
+            Assert.Same(hall.ContentMono, viewer.view360Middle.GetComponent<Renderer>().sharedMaterial);
+            Assert.Same(hall.ContentStereoLeft, viewer.view360Left.GetComponent<Renderer>().sharedMaterial);
+            Assert.Equal(Quaternion.Euler(0, 180, 0), viewer.transform.rotation);
+            Assert.Equal(Camera.main.transform.position, viewer.transform.position);
+            Mesh sphere = viewer.view360Middle.GetComponent<MeshFilter>().mesh;
+            Assert.Equal(Vector3.left, sphere.normals[0]);
+            Assert.Equal(new[] { 2, 0, 4 }, sphere.GetTriangles(0)[..3]);
+
+            Input.SetButton("Selection1L", true);
+            EngineHost.Frame();
+            Input.SetButton("Selection1L", false);
+            EngineHost.Frame();
+
+            Assert.False(Manager.Viewer360Active);
+            Assert.True(viewer == null);
+            Assert.Equal(-1, Camera.main.cullingMask);
+            Assert.True(avatar.GetComponent<VALNODEXActorController>().CanMove);
+        }
+
+        [Fact]
+        public void AVideoSpotEnablesThePlayerTheStreamingModeChose()
+        {
+            EnterAsThirdPerson();
+
+            foreach (StreamingMode mode in new[] { StreamingMode.Direct, StreamingMode.Online })
+            {
+                Manager.Viewer360StreamingMode = mode;
+                Scenes.Click(SpotCell(1).cellShowContent);
+                EngineHost.Frame();
+
+                GameObject video = GameObject.Find("Video360(Clone)");
+                Assert.Equal(mode == StreamingMode.Direct, video.GetComponent<MediaPlayerCtrl>().enabled);
+                Assert.Equal(mode == StreamingMode.Online, video.GetComponent<MovieStreamer>().enabled);
+                Assert.Equal(1 << 11, Camera.main.cullingMask);
+                Manager.Hide360Viewer();
+            }
+        }
+
+        [Fact]
+        public void TheCameraPingPicksDirectWhenAnsweredAndOnlineWithoutAnswer()
+        {
+            EnterAsThirdPerson();
+            Thread.Sleep(500);
+            EngineHost.Frames(10);
+            Assert.Equal(StreamingMode.Direct, Manager.Viewer360StreamingMode);
+
+            // The loopback broadcast address: the echo is refused on this machine and nothing leaves it.
+            VideoSourceController unanswered = new GameObject("Unanswered").AddComponent<VideoSourceController>();
+            unanswered.PingAddress = "127.255.255.255";
+            EngineHost.Frames(48, 0.1f);
+            Assert.Equal(StreamingMode.Direct, Manager.Viewer360StreamingMode);
+            EngineHost.Frames(5, 0.1f);
+            Assert.Equal(StreamingMode.Online, Manager.Viewer360StreamingMode);
+        }
+
+        [Fact]
+        public void GoingToASpotFliesTheThirdPersonCameraThere()
+        {
+            GameObject avatar = EnterAsThirdPerson();
+            Camera camera = avatar.GetComponentInChildren<VALNODEXCamera3P>().GetComponentInChildren<Camera>();
+            Vector3 hall = GameObject.Find("Hall").transform.position;
+            float distance = Vector3.Distance(hall, avatar.transform.position);
+            Assert.False(SpotCell(1).cellGotoSpot.gameObject.activeSelf);
+
+            Scenes.Click(SpotCell(0).cellGotoSpot);
+            EngineHost.Frames(30);
+            float halfway = Vector3.Distance(hall, avatar.transform.position);
+            Assert.InRange(halfway, 0.1f, distance - 0.1f);
+            EngineHost.Frames(120);
+
+            Assert.Equal(hall, avatar.transform.position);
+            Assert.Equal(hall + camera.transform.localPosition, camera.transform.position);
+        }
+    }
+}
