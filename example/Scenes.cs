@@ -55,6 +55,7 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
                 EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", typeof(ButtonPinWindowAction)));
                 EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction)));
+                RegisterGizmos();
             });
             foreach (string icon in Icons)
             {
@@ -194,6 +195,7 @@ namespace Valnodex.Example
                 view.transform.position = SpawnPoints[i];
                 view.spotUpDownRotation = Node("UpDown", view.transform);
                 view.spotZoom = Node("Zoom", view.spotUpDownRotation.transform);
+                Markers(location, view);
             }
             Node("BtnClickSound", null, typeof(AudioSource));
             Node("Root", null);
@@ -231,6 +233,7 @@ namespace Valnodex.Example
             List<Viewer360SpotsList, Viewer360SpotsListCell>(manager.gameObject);
             List<LocationsList, LocationsListCell>(manager.gameObject);
             List<PrimitivesList, PrimitivesListCell>(manager.gameObject);
+            ListToolbars(manager);
             manager.gameObject.AddComponent<TeamSpeakClientNucleus>();
             VoIPController voip = manager.gameObject.AddComponent<VoIPController>();
             voip.enableVoIP = UI<Toggle>("EnableVoIP", manager);
@@ -270,6 +273,8 @@ namespace Valnodex.Example
             UI<CanvasGroup>("ToolBars", presenter.transform);
             UI<RectTransform>("PopupInfos", presenter.transform);
             UI<Text>("ViewFPS", presenter.transform).gameObject.AddComponent<FPSCounter>();
+            List<ActorsList, ActorsListCell>(presenter);
+            List<ViewsList, ViewsListCell>(presenter);
             return presenter;
         }
 

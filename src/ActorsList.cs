@@ -41,12 +41,13 @@ public class ActorsList : UIList <ActorsListCell> {
         }
         else
         {
-            // Listeners are added on every update and never removed, so a reused cell would run
-            // them several times.
+            // The find listener is added on every update and never removed, so a reused cell runs
+            // it several times.
             cell.cellFoundActor.onClick.AddListener(() =>
             {
                 onCenterViewOnActor(actorPhotonId);
             });
+            cell.cellRespawnActor.onClick.RemoveAllListeners();
             cell.cellRespawnActor.onClick.AddListener(() =>
             {
                 onRespawnActor(actorPhotonId);
@@ -86,6 +87,7 @@ public class ActorsList : UIList <ActorsListCell> {
 
         PhotonView enemyActorPV = PhotonView.Find(actorId);
 
+        spawnSpots = FindObjectOfType<MetaverseLauncher>().actorSpawnSpots;
         // Random.Range with ints excludes the maximum, so every spot can be picked; spawnSpots
         // must not be empty.
         GameObject spawnLocation = spawnSpots[Random.Range(0, spawnSpots.Length)];

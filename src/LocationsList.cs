@@ -131,6 +131,11 @@ public class LocationsList : UIList<LocationsListCell>
 	
 	public void OnLocationDelete()
 	{
+		if (SelectedIndex >= 0 && SelectedIndex < LocationPropertiesList.Count)
+		{
+			DestroyImmediate(LocationListContainer.transform.GetChild(SelectedIndex).gameObject);
+			LocationPropertiesList.RemoveAt(SelectedIndex);
+		}
 		ClearAllCells();
 		Refresh();
 	}

@@ -16,7 +16,7 @@ using UniRx;
 public class MetaverseLauncher : PunBehaviour {
     //PRIVATE MEMBERS -------------------------------------------------------
     private VALNODEXResourceManager ResourceMgr;
-    private GameObject[] actorSpawnSpots;
+    public GameObject[] actorSpawnSpots;
     private GameObject[] MetaverseViews;
     private VALNODEXConfigManager Config;
 

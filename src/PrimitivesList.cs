@@ -45,11 +45,7 @@ public class PrimitivesList : UIList<PrimitivesListCell>
     public void delPrimitive(GameObject newPrimitive)
     {
         primitives.Remove(newPrimitive);
-
-        if (primitives.Count > 0)
-        {
-            Refresh();
-        }
+        Refresh();
     }
 
     public void OnCreateList()

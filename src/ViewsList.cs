@@ -33,6 +33,7 @@ public class ViewsList : UIList<ViewsListCell>
 
         // The lambdas capture this call's index and cell, so each row's buttons act on their own
         // view.
+        cell.cellSelect.onClick.RemoveAllListeners();
         cell.cellSelect.onClick.AddListener(() => OnViewSelect(index, cell));
 
         cell.cellGotoSpot.onClick.AddListener(() => onGotoSpot(index, cell));
@@ -56,6 +57,7 @@ public class ViewsList : UIList<ViewsListCell>
 
         if (viewListContainer != null)
         {
+            ViewPropertiesList.Clear();
             for (int i = 0; i < viewListContainer.transform.childCount; i++)
             {
                 ViewPropertiesList.Add(viewListContainer.transform.GetChild(i).gameObject.GetComponent<ViewProperties>());

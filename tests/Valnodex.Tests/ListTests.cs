@@ -1,0 +1,178 @@
+using System.Linq;
+using PrideRel;
+using UniRx;
+using UnityEngine;
+using Valnodex.Example;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J12 views, J13 locations, J14 actors, J15 networked objects: the list windows of a third-person desktop user.
+    public class ListTests : EngineTest
+    {
+        static VALNODEXPanelManager Manager
+        {
+            get { return VALNODEXPanelManager.Instance; }
+        }
+
+        GameObject EnterAsThirdPerson()
+        {
+            return EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+        }
+
+        // As a toolbar icon opens a window.
+        static void Open(string window)
+        {
+            MessageBroker.Default.Publish(new WindowChangeStateEvent { State = PanelState.Opened, Target = window });
+            EngineHost.Frame();
+        }
+
+        static T[] Rows<T>(UIList<T> list) where T : Component
+        {
+            return list.grid.GetComponentsInChildren<T>();
+        }
+
+        static void Click(Component target)
+        {
+            Scenes.Click(target);
+            EngineHost.Frame();
+        }
+
+        static void AssertNear(Vector3 expected, Vector3 actual)
+        {
+            Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " expected, " + actual + " found");
+        }
+
+        [Fact]
+        public void AViewIsCreatedFromTheCameraFlownToHiddenAndDeleted()
+        {
+            GameObject avatar = EnterAsThirdPerson();
+            ViewsList list = Manager.GetComponent<ViewsList>();
+            ViewsContentToolbar toolbar = Object.FindObjectOfType<ViewsContentToolbar>();
+            VALNODEXCamera3P rig = avatar.GetComponentInChildren<VALNODEXCamera3P>();
+            Transform camera = rig.GetComponentInChildren<Camera>().transform;
+            avatar.transform.position = new Vector3(3, 0, 4);
+            avatar.transform.localEulerAngles = new Vector3(0, 90, 0);
+            rig.dummyRotation.transform.localEulerAngles = new Vector3(20, 0, 0);
+            camera.localPosition = new Vector3(0, 1, -6);
+            Open("ViewsWindow");
+            Vector3 seen = camera.position;
+
+            Click(toolbar.BtnCreate);
+            ViewsListCell row = Rows(list)[0];
+            Assert.Equal(new[] { "New View", "View0", "View1", "View2", "View3" }, Rows(list).Select(r => r.cellLabel.text));
+
+            avatar.transform.position = Vector3.zero;
+            avatar.transform.rotation = Quaternion.identity;
+            rig.dummyRotation.transform.localEulerAngles = Vector3.zero;
+            camera.localPosition = new Vector3(0, 0, -5);
+            Click(row.cellGotoSpot);
+            EngineHost.Frames(31);
+            AssertNear(new Vector3(3, 0, 4), avatar.transform.position);
+            AssertNear(seen, camera.position);
+
+            GameObject marker = GameObject.Find("New View").GetComponent<ViewProperties>().spotZoom.transform.GetChild(0).gameObject;
+            row.cellShowSpots.isOn = true;
+            Assert.True(marker.activeSelf);
+            row.cellShowSpots.isOn = false;
+            Assert.False(marker.activeSelf);
+
+            // The row whose spot was shown is the selected one.
+            Click(toolbar.BtnDelete);
+            Assert.True(marker == null);
+            Assert.Equal(new[] { "View0", "View1", "View2", "View3" }, Rows(list).Select(r => r.cellLabel.text));
+        }
+
+        [Fact]
+        public void ALocationIsCreatedShownGoneToAndDeleted()
+        {
+            GameObject avatar = EnterAsThirdPerson();
+            LocationsList list = Manager.GetComponent<LocationsList>();
+            LocationContentToolbar toolbar = Object.FindObjectOfType<LocationContentToolbar>();
+            avatar.transform.position = new Vector3(5, 0, 5);
+            Open("LocationsWindow");
+
+            Click(toolbar.BtnCreate);
+            LocationProperties created = GameObject.Find("New Location").GetComponent<LocationProperties>();
+            Assert.Equal(new[] { "New Location", "Location0", "Location1", "Location2", "Location3" }, Rows(list).Select(r => r.cellLabel.text));
+            AssertNear(new Vector3(5, 0.5f, 5), created.GetLocationPosition());
+            Assert.False(created.IconLocationTag.activeSelf);
+            Rows(list)[0].cellShowLocation.isOn = true;
+            Assert.True(created.IconLocationTag.activeSelf);
+
+            Click(Rows(list)[2].cellGotoLocation);
+            Assert.Equal(Scenes.SpawnPoints[1], avatar.transform.position);
+
+            // Showing the new location selected its row; the go-to of row 2 selects nothing.
+            Click(toolbar.BtnDelete);
+            Assert.True(created == null);
+            Assert.Equal(new[] { "Location0", "Location1", "Location2", "Location3" }, Rows(list).Select(r => r.cellLabel.text));
+        }
+
+        [Fact]
+        public void TheActorsListShowsWhoIsInTheRoomGoesToOneRespawnsOneAndShowsWhoTalks()
+        {
+            GameObject avatar = EnterAsThirdPerson();
+            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
+            PhotonView bobView = PhotonServer.InstantiateAs(bob, "Actors/ActorBase3P", new Vector3(6, 0, 8), Quaternion.identity).GetComponent<PhotonView>();
+            EngineHost.Frame();
+            ActorsList list = Manager.PresenterFlatModeObject.GetComponent<ActorsList>();
+            ActorsListCell[] rows = Rows(list);
+            Assert.Equal(new[] { PhotonNetwork.player.NickName, "bob" }, rows.Select(r => r.cellActorName.text));
+            Assert.False(rows[0].cellFoundActor.gameObject.activeSelf);
+
+            Click(rows[1].cellFoundActor);
+            EngineHost.Frames(61);
+            AssertNear(bobView.transform.position, avatar.transform.position);
+
+            Click(rows[1].cellRespawnActor);
+            object[] teleport = Assert.Single(PhotonServer.SentRpcs(bobView, "Teleport"));
+            Assert.Contains((Vector3)teleport[0], Scenes.SpawnPoints);
+
+            PhotonServer.RpcAs(bob, bobView, "OnActorTalking", PhotonTargets.All, true);
+            EngineHost.Frame();
+            Assert.Equal(Color.green, rows[1].cellActorIsTalking.color);
+            PhotonServer.RpcAs(bob, bobView, "OnActorTalking", PhotonTargets.All, false);
+            EngineHost.Frame();
+            Assert.Equal(Color.black, rows[1].cellActorIsTalking.color);
+
+            PhotonServer.RemoveRemotePlayer(bob);
+            EngineHost.Frame();
+            Assert.Single(Rows(list));
+        }
+
+        [Fact]
+        public void PlayersJoiningRebuildThePresentersViewsListWithoutDoublingItsRowsOrClicks()
+        {
+            EnterAsThirdPerson();
+            PhotonServer.AddRemotePlayer("bob");
+            PhotonServer.AddRemotePlayer("carol");
+            EngineHost.Frame();
+            ViewsList list = Manager.PresenterFlatModeObject.GetComponent<ViewsList>();
+            Assert.Equal(4, Rows(list).Length);
+
+            Click(Rows(list)[1].cellSelect);
+            Assert.Equal(GuiSkin.colorSelected, Rows(list)[1].cellBackground.color);
+        }
+
+        [Fact]
+        public void ANetworkedObjectIsListedGoneToAndDeleted()
+        {
+            GameObject avatar = EnterAsThirdPerson();
+            EngineHost.Build(() => EngineHost.RegisterPrefab("Crate", new GameObject("Crate", typeof(PhotonView))));
+            GameObject crate = PhotonNetwork.Instantiate("Crate", new Vector3(0, 0, 10), Quaternion.identity, 0);
+            PrimitivesList list = Manager.GetComponent<PrimitivesList>();
+
+            list.AddPrimitive(crate);
+            PrimitivesListCell row = Assert.Single(Rows(list));
+            Assert.Equal(crate.name, row.cellLabel.text);
+            Click(row.cellGotoPrimitive);
+            EngineHost.Frames(61);
+            AssertNear(crate.transform.position, avatar.transform.position);
+
+            Click(row.cellKillPrimitive);
+            Assert.True(crate == null);
+            Assert.Empty(Rows(list));
+        }
+    }
+}
