@@ -40,7 +40,8 @@ namespace Valnodex.Tests
         {
             ActorNetwork actor = EnterWithVoice().GetComponent<ActorNetwork>();
             VoIPController voip = VALNODEXPanelManager.Instance.GetComponent<VoIPController>();
-            Image talking = VALNODEXPanelManager.Instance.GetComponent<ActorsList>().grid.GetComponentInChildren<ActorsListCell>().cellActorIsTalking;
+            // The actors list of the flat presenter, which talk events refresh.
+            System.Func<Color> talking = () => VALNODEXPanelManager.Instance.PresenterFlatModeObject.GetComponent<ActorsList>().grid.GetComponentInChildren<ActorsListCell>().cellActorIsTalking.color;
             Outline outline = actor.GetComponentInChildren<Outline>(true);
 
             Assert.True(voip.enableVoIP.isOn);
@@ -51,13 +52,13 @@ namespace Valnodex.Tests
             Assert.True(server.SetTalking(Client.GetClientID(), true));
             EngineHost.Frames(2);
             Assert.True(actor.RemoteStatusTalking);
-            Assert.Equal(Color.green, talking.color);
+            Assert.Equal(Color.green, talking());
             Assert.Equal(Color.green, outline.effectColor);
 
             Assert.True(server.SetTalking(Client.GetClientID(), false));
             EngineHost.Frames(2);
             Assert.False(actor.RemoteStatusTalking);
-            Assert.Equal(Color.black, talking.color);
+            Assert.Equal(Color.black, talking());
             Assert.Equal(Color.white, outline.effectColor);
 
             // Muted while talking: the talk stops, then the client leaves the server.
