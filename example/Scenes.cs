@@ -55,6 +55,7 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
                 EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", typeof(ButtonPinWindowAction)));
                 EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction)));
+                RegisterHoloBoard();
             });
             foreach (string icon in Icons)
             {
@@ -210,6 +211,7 @@ namespace Valnodex.Example
             UI<Button>("LevelLoad", grid);
             UI<Button>("LevelSave", grid);
             UI<Toggle>("ToggleFPS", UI<RectTransform>("ShowFPS", grid));
+            UI<Toggle>("ToggleFlyMode", UI<RectTransform>("FlyMode", grid));
             foreach (string name in new[] { "ContentTools", "ContentPanelsAccess", "ContentSelectionEditModes", "ContentSelectionActions" })
             {
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
@@ -222,9 +224,11 @@ namespace Valnodex.Example
                 UI<RectTransform>("Content" + name, manager);
             }
             Node("Popup_Text_Root", manager);
+            BuildSceneGraph(manager);
 
             ValnodexInspectorBrowser inspector = UI<ValnodexInspectorBrowser>("ContentInspector", manager);
             inspector.InspectorBrowser = List<InspectorList, InspectorListCell>(inspector.gameObject);
+            BuildInspector(inspector);
             manager.GetComponent<VALNODEXPanelManager>().InspectorBrowser = inspector;
             List<ActorsList, ActorsListCell>(manager.gameObject);
             List<ViewsList, ViewsListCell>(manager.gameObject);

@@ -12,9 +12,7 @@ public class InspectorList : UIList<InspectorListCell>
 		int ListLenght=0;
 		if(VALNODEXPanelManager.Instance.SelectedObject!=null)
 		{
-			// The count uses GetComponents<Transform> while UpdateCell indexes
-			// GetComponents<Component>, so the number of rows follows the Transform count.
-			Component[] components=VALNODEXPanelManager.Instance.SelectedObject.GetComponents<Transform>();
+			Component[] components=VALNODEXPanelManager.Instance.SelectedObject.GetComponents<Component>();
 			ListLenght=components.Length;
 		}
 		return ListLenght;

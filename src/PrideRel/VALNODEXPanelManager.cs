@@ -337,6 +337,11 @@ namespace PrideRel
         /// <param name="p_args">The clicked node.</param>
         void OnLeafNodePointerDown(object p_object, SceneGraphTreeBrowser.NodeClickEventArgs p_args)
         {
+            SelectedObject = ((SceneGraphLeafNode.SendMessageInitData)p_args.ClickedNode.SendMessageData).m_SceneObject;
+            foreach (SceneGraphLeafNode leaf in SceneGraphBrowser.GetComponentsInChildren<SceneGraphLeafNode>())
+            {
+                if (leaf.SceneObject == SelectedObject) leaf.ShowSelection(); else leaf.HideSelection();
+            }
         }
 
         #endregion

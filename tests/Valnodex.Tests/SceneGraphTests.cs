@@ -1,0 +1,170 @@
+using System.Linq;
+using System.Reflection;
+using LE_LevelEditor.Events;
+using PrideRel;
+using UniRx;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Valnodex.Example;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J8: the scene graph tree of the world's Root. J9: the inspector of the selected object.
+    public class SceneGraphTests : EngineTest
+    {
+        GameObject machine;
+
+        public SceneGraphTests()
+        {
+            // Managers of earlier tests never unsubscribe from the editor's static selection event.
+            typeof(LE_EventInterface).GetField("OnObjectSelectedInScene", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        static VALNODEXPanelManager Manager
+        {
+            get { return VALNODEXPanelManager.Instance; }
+        }
+
+        static InspectorController Editor
+        {
+            get { return Manager.InspectorBrowser.GetComponentInChildren<InspectorController>(); }
+        }
+
+        // Root holds a machine (an arm with its gripper, and a base) and a lamp; the tree is built again
+        // and the inspector's tab opened.
+        void EnterWithAMachine()
+        {
+            EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            Transform root = GameObject.Find("Root").transform;
+            machine = Scenes.Node("Machine", root, typeof(BoxCollider), typeof(Rigidbody));
+            machine.transform.position = new Vector3(1.5f, 2, -3);
+            machine.transform.eulerAngles = new Vector3(0, 90, 0);
+            machine.transform.localScale = new Vector3(2, 2, 2);
+            Scenes.Node("Gripper", Scenes.Node("Arm", machine.transform).transform);
+            Scenes.Node("Base", machine.transform);
+            Scenes.Node("Lamp", root);
+            Manager.SetSceneGraphObjects(true);
+            MessageBroker.Default.Publish(new WindowChangeStateEvent { State = PanelState.Opened, Target = "InspectorWindow" });
+            EngineHost.Frame();
+        }
+
+        void Select(GameObject selected)
+        {
+            LE_EventInterface.SelectObjectInScene(null, selected);
+            EngineHost.Frame();
+        }
+
+        static string[] Labels<T>() where T : Component
+        {
+            return Manager.SceneGraphBrowser.GetComponentsInChildren<T>().Select(n => n.GetComponentInChildren<Text>().text).ToArray();
+        }
+
+        [Fact]
+        public void RootsNestedChildrenGiveCategoryAndLeafNodes()
+        {
+            EnterWithAMachine();
+
+            Assert.Equal(new[] { "Machine", "Arm" }, Labels<SceneGraphCategoryNode>());
+            Assert.Equal(new[] { "Gripper", "Base", "Lamp" }, Labels<SceneGraphLeafNode>());
+        }
+
+        [Fact]
+        public void ClickingALeafSelectsItsObjectAndShowsIt()
+        {
+            EnterWithAMachine();
+            SceneGraphLeafNode[] leaves = Manager.SceneGraphBrowser.GetComponentsInChildren<SceneGraphLeafNode>();
+
+            foreach (SceneGraphLeafNode leaf in new[] { leaves[0], leaves[1] })
+            {
+                ExecuteEvents.Execute(leaf.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+            }
+
+            Assert.Equal("Base", Manager.SelectedObject.name);
+            Assert.Equal("Base", Manager.InspectorBrowser.ObjectName.text);
+            Assert.Equal(Color.white, leaves[0].GetComponentInChildren<Text>().color);
+            Assert.Equal(Color.green, leaves[1].GetComponentInChildren<Text>().color);
+        }
+
+        [Fact]
+        public void SelectingAnObjectFillsNameEnabledAndTransformFields()
+        {
+            EnterWithAMachine();
+
+            Select(machine);
+
+            Assert.Equal("Machine", Manager.InspectorBrowser.ObjectName.text);
+            Assert.True(Manager.InspectorBrowser.ObjectEnabled.isOn);
+            InspectorController editor = Editor;
+            Assert.Equal(new[] { 1.5f, 2, -3, 0, 90, 0, 2, 2, 2 },
+                new[] { editor.PosX, editor.PosY, editor.PosZ, editor.RotX, editor.RotY, editor.RotZ, editor.ScaleX, editor.ScaleY, editor.ScaleZ }.Select(f => float.Parse(f.text)));
+        }
+
+        [Fact]
+        public void TheHeaderRenamesAndDisablesTheObject()
+        {
+            EnterWithAMachine();
+            Select(machine);
+
+            Scenes.Type(Manager.InspectorBrowser.ObjectName, "Press");
+            Manager.InspectorBrowser.ObjectEnabled.isOn = false;
+
+            Assert.Equal("Press", machine.name);
+            Assert.False(machine.activeSelf);
+        }
+
+        [Fact]
+        public void TypingAPositionRotationOrScaleMovesTheObject()
+        {
+            EnterWithAMachine();
+            Select(machine);
+
+            Scenes.Type(Editor.PosX, "4");
+            Scenes.Type(Editor.RotY, "45");
+            Scenes.Type(Editor.ScaleZ, "3");
+
+            Assert.Equal(new Vector3(4, 2, -3), machine.transform.position);
+            Assert.Equal(45, machine.transform.eulerAngles.y, 3);
+            Assert.Equal(new Vector3(2, 2, 3), machine.transform.localScale);
+        }
+
+        [Fact]
+        public void AStepperClickChangesAValueByItsStep()
+        {
+            EnterWithAMachine();
+            Select(machine);
+            InputField posY = Editor.PosY;
+
+            Scenes.Click(posY.transform.Find("Stepper/Up"));
+            Assert.Equal("2.1", posY.text);
+            posY.DeactivateInputField();
+
+            Assert.Equal(2.1f, machine.transform.position.y, 4);
+        }
+
+        [Fact]
+        public void TheComponentListShowsEachComponent()
+        {
+            EnterWithAMachine();
+
+            Select(machine);
+
+            InspectorListCell[] cells = Manager.InspectorBrowser.InspectorBrowser.grid.GetComponentsInChildren<InspectorListCell>();
+            Assert.Equal(new[] { "Transform", "BoxCollider", "Rigidbody" }, cells.Select(c => c.cellComponentName.text));
+            Assert.Equal(new[] { true, false, false }, cells.Select(c => c.TransformField.activeSelf));
+        }
+
+        [Fact]
+        public void ASelectionOfNothingClearsTheFieldsTo0()
+        {
+            EnterWithAMachine();
+            Select(machine);
+
+            Select(null);
+
+            InspectorController editor = Editor;
+            Assert.All(new[] { editor.PosX, editor.PosY, editor.PosZ, editor.RotX, editor.RotY, editor.RotZ, editor.ScaleX, editor.ScaleY, editor.ScaleZ }, f => Assert.Equal("0", f.text));
+        }
+    }
+}
