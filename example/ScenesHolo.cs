@@ -1,6 +1,7 @@
-// The host's part: the presenter's holoboard and its holo window and toolbar containers.
+// The host's part: the presenter's holoboard (with its FPS counter) and its holo window and toolbar containers.
 using PrideRel;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Valnodex.Example
 {
@@ -12,6 +13,10 @@ namespace Valnodex.Example
             Node("FloatingWindows", board.transform);
             Node("ToolBars", board.transform);
             Node("PopupInfos", Node("CanvasPanel", Node("Popups", board.transform).transform).transform, typeof(RectTransform));
+            GameObject fps = UI<Text>("ViewFPS", board.transform).gameObject;
+            fps.AddComponent<CanvasGroup>();
+            fps.AddComponent<FPSCounter>();
+            fps.tag = "FPS";
             EngineHost.RegisterPrefab("SpatialUI/PresenterHoloBoardModePrefab", board);
             EngineHost.RegisterPrefab("SpatialUI/Components/HoloToolBarContainer", PanelContainer("HoloToolBarContainer", null));
 

@@ -2,6 +2,7 @@ using System.Reflection;
 using LE_LevelEditor.Events;
 using PrideRel;
 using UnityEngine;
+using UnityEngine.UI;
 using Valnodex.Example;
 using Xunit;
 
@@ -86,6 +87,22 @@ namespace Valnodex.Tests
             LE_EventInterface.SelectObjectInScene(null, null);
             Assert.Equal(1, Alpha(library));
             Assert.Equal(PanelState.Closed, editModes.State);
+        }
+
+        [Fact]
+        public void TheBoardsOptionsFadeTheCounterAndSwitchFlyMode()
+        {
+            EnterAsPresenter();
+            Transform options = VALNODEXPanelManager.Instance.transform.Find("ContentOptions/OptionsGrid");
+            CanvasGroup counter = GameObject.FindWithTag("FPS").GetComponent<CanvasGroup>();
+
+            options.Find("ShowFPS/ToggleFPS").GetComponent<Toggle>().isOn = true;
+            Assert.Equal(1, counter.alpha);
+            options.Find("ShowFPS/ToggleFPS").GetComponent<Toggle>().isOn = false;
+            Assert.Equal(0, counter.alpha);
+
+            options.Find("FlyMode/ToggleFlyMode").GetComponent<Toggle>().isOn = true;
+            Assert.True(avatar.GetComponent<VALNODEXActorController>().FlyMode);
         }
 
         [Fact]
