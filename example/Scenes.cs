@@ -58,6 +58,7 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction)));
                 RegisterViewers360();
                 RegisterGizmos();
+                RegisterHoloBoard();
             });
             foreach (string icon in Icons)
             {
@@ -217,6 +218,7 @@ namespace Valnodex.Example
             UI<Button>("LevelLoad", grid);
             UI<Button>("LevelSave", grid);
             UI<Toggle>("ToggleFPS", UI<RectTransform>("ShowFPS", grid));
+            UI<Toggle>("ToggleFlyMode", UI<RectTransform>("FlyMode", grid));
             foreach (string name in new[] { "ContentTools", "ContentPanelsAccess", "ContentSelectionEditModes", "ContentSelectionActions" })
             {
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
@@ -230,9 +232,11 @@ namespace Valnodex.Example
             }
             Node("Popup_Text_Root", manager);
             BuildMediaViewer(manager);
+            BuildSceneGraph(manager);
 
             ValnodexInspectorBrowser inspector = UI<ValnodexInspectorBrowser>("ContentInspector", manager);
             inspector.InspectorBrowser = List<InspectorList, InspectorListCell>(inspector.gameObject);
+            BuildInspector(inspector);
             manager.GetComponent<VALNODEXPanelManager>().InspectorBrowser = inspector;
             List<ActorsList, ActorsListCell>(manager.gameObject);
             List<ViewsList, ViewsListCell>(manager.gameObject);
