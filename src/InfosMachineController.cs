@@ -77,9 +77,9 @@ public class InfosMachineController : MonoBehaviour {
 				if (state)
 				{
 					//try creating the connection
-					ConnectionManager.CreateConnection(_rectIcon[i], _rectInfos[i]);
+					ConnectionManager.CreateConnection(_rectInfos[i], _rectIcon[i]);
 
-					Connection conn = ConnectionManager.FindConnection(_rectIcon[i], _rectInfos[i]);
+					Connection conn = ConnectionManager.FindConnection(_rectInfos[i], _rectIcon[i]);
 
 					// Point 0 belongs to the info panel end and point 1 to the icon end, matching
 					// the order passed to CreateConnection.
@@ -97,7 +97,7 @@ public class InfosMachineController : MonoBehaviour {
 				}
 				else
 				{
-					Connection conn = ConnectionManager.FindConnection(_rectIcon[i], _rectInfos[i]);
+					Connection conn = ConnectionManager.FindConnection(_rectInfos[i], _rectIcon[i]);
 					// Clearing both targets before CleanConnections lets the cleanup drop this
 					// connection.
 					conn.SetTargets(null, null);

@@ -230,10 +230,10 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
     public void OnToggleModeRegleur(bool state)
     {
         Debug.Log("OnToggleModeRegleur: " + state);
-        // Unlike the other modes, the toolbar label is not set here.
         if (state && groupViewModeController != null)
         {
             ModeState = 0;
+            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Setter");
             groupViewModeController.OnToggleModeRegleur();
             panelInfosARToolbar.SetActive(false);
             

@@ -390,11 +390,11 @@ namespace UnityEngine
                 }
                 foreach (Behaviour b in ready)
                 {
-                    s_PendingStart.Remove(b);
                     if (b.m_Destroyed || !b.isActiveAndEnabled)
                     {
                         continue;
                     }
+                    s_PendingStart.Remove(b);
                     b.m_Started = true;
                     object r = Messages.Call(b, "Start");
                     if (r is System.Collections.IEnumerator && b is MonoBehaviour)
