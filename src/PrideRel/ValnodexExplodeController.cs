@@ -21,7 +21,7 @@ namespace PrideRel
 
 		// Use this for initialization
 		void Start () {
-			// The result includes this transform too. Positions are stored by name, so children
+			// The result starts with this transform, which Update leaves in place. Positions are stored by name, so children
 			// that share a name share one stored position, and the last one wins.
 			transToExplode =  this.transform.GetComponentsInChildren<Transform>();
 			for(int i=0;i< transToExplode.Length;i++){
@@ -35,7 +35,7 @@ namespace PrideRel
 			// the next frame.
 			if(explodeCoeff != oldExplodeCoeff){
 				oldExplodeCoeff = explodeCoeff;
-				for(int i=0;i< transToExplode.Length;i++){
+				for(int i=1;i< transToExplode.Length;i++){
 					transToExplode[i].localPosition = originelPositions[transToExplode[i].name]*(1f+explodeCoeff*multiplier);
 				}
 			}

@@ -30,6 +30,7 @@ public static class PhotonServer
     private static Dictionary<string, object> acceptedAuthData;
     private static bool acceptAuthentication;
     private static readonly List<string> webLobbyUsers = new List<string>();
+    private static readonly Dictionary<PhotonPlayer, List<string>> received = new Dictionary<PhotonPlayer, List<string>>();
 
     // False: connecting fails with OnFailedToConnectToPhoton(DisconnectCause.ExceptionOnConnect).
     public static bool Online = true;
@@ -71,12 +72,32 @@ public static class PhotonServer
         }
         PhotonPlayer newPlayer = new PhotonPlayer(false, 0, nickName);
         AddToRoom(room, newPlayer);
+        foreach (CachedEvent e in room.cache)
+        {
+            if (e.viewIds == null)
+            {
+                Deliver(newPlayer, e.rpcViewId, e.method, e.args);
+            }
+        }
         if (room == PhotonNetwork.currentRoom)
         {
             Enqueue(() => Send("OnPhotonPlayerConnected", newPlayer));
         }
         RoomListChanged();
         return newPlayer;
+    }
+
+    // The RPCs the server delivered to a remote player, as "viewID:Method(arg, ...)", in order: those
+    // sent while it is in the room, and the buffered ones when it joins.
+    public static List<string> RpcsReceivedBy(PhotonPlayer remote)
+    {
+        List<string> list;
+        if (!received.TryGetValue(remote, out list))
+        {
+            list = new List<string>();
+            received[remote] = list;
+        }
+        return list;
     }
 
     // The remote player leaves its room on the next frame: its objects are destroyed, its cached
@@ -179,6 +200,7 @@ public static class PhotonServer
         instantiated.Clear();
         lastSerialized.Clear();
         webLobbyUsers.Clear();
+        received.Clear();
         PhotonView.ClearRegistry();
         RefuseCustomAuthentication();
         LastAuthParameters = null;
@@ -791,6 +813,14 @@ public static class PhotonServer
             e.args = parameters;
             room.cache.Add(e);
         }
+        bool toAll = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer;
+        foreach (PhotonPlayer p in room.players)
+        {
+            if (!p.isLocal && (p != sender || toAll) && (target != PhotonTargets.MasterClient || p.IsMasterClient))
+            {
+                Deliver(p, id, methodName, parameters);
+            }
+        }
         if (room != PhotonNetwork.currentRoom)
         {
             return;
@@ -820,6 +850,12 @@ public static class PhotonServer
                 receiver.ExecuteRpc(methodName, parameters, sender);
             }
         });
+    }
+
+    private static void Deliver(PhotonPlayer remote, int viewId, string method, object[] args)
+    {
+        string[] values = Array.ConvertAll(args ?? new object[0], a => Convert.ToString(a, System.Globalization.CultureInfo.InvariantCulture));
+        RpcsReceivedBy(remote).Add(viewId + ":" + method + "(" + string.Join(", ", values) + ")");
     }
 
     internal static void RequestOwnership(PhotonView view, PhotonPlayer requester)

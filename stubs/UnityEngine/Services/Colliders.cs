@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Collider, BoxCollider, SphereCollider, CapsuleCollider and Collision
 // (engine stand-in, see README). Colliders keep their shape; Physics casts rays and spheres against them
-// in world space through their Transform. No contact simulation.
+// in world space through their Transform; Contacts sends the contact messages. Nothing pushes bodies apart.
 using System;
 
 namespace UnityEngine
@@ -41,6 +41,14 @@ namespace UnityEngine
         {
             return Math.Max(Math.Abs(a), Math.Abs(b));
         }
+
+        // The shape in world space as the segment a..b grown by radius r (a sphere: a == b); false for a box.
+        internal virtual bool Core(out Vector3 a, out Vector3 b, out float r)
+        {
+            a = b = Vector3.zero;
+            r = 0f;
+            return false;
+        }
     }
 
     public class BoxCollider : Collider
@@ -73,6 +81,18 @@ namespace UnityEngine
             normal = rot * n;
             return hit;
         }
+
+        // The eight corners in world space; corner i has the +x half when bit 1 is set, +y bit 2, +z bit 4.
+        internal Vector3[] Corners()
+        {
+            Vector3[] corners = new Vector3[8];
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 half = new Vector3((i & 1) != 0 ? m_Size.x : -m_Size.x, (i & 2) != 0 ? m_Size.y : -m_Size.y, (i & 4) != 0 ? m_Size.z : -m_Size.z) * 0.5f;
+                corners[i] = transform.TransformPoint(m_Center + half);
+            }
+            return corners;
+        }
     }
 
     public class SphereCollider : Collider
@@ -97,6 +117,14 @@ namespace UnityEngine
             Vector3 s = transform.lossyScale;
             float r = m_Radius * MaxAbs(MaxAbs(s.x, s.y), s.z);
             return ShapeCast.Sphere(origin, dir, transform.TransformPoint(m_Center), r + radius, out distance, out normal);
+        }
+
+        internal override bool Core(out Vector3 a, out Vector3 b, out float r)
+        {
+            Vector3 s = transform.lossyScale;
+            a = b = transform.TransformPoint(m_Center);
+            r = m_Radius * MaxAbs(MaxAbs(s.x, s.y), s.z);
+            return true;
         }
     }
 
@@ -161,11 +189,24 @@ namespace UnityEngine
             Vector3 w = transform.rotation * axis * half;
             return ShapeCast.Capsule(origin, dir, c - w, c + w, r + radius, out distance, out normal);
         }
+
+        internal override bool Core(out Vector3 a, out Vector3 b, out float r)
+        {
+            Vector3 s = transform.lossyScale;
+            Vector3 axis = m_Direction == 0 ? Vector3.right : (m_Direction == 2 ? Vector3.forward : Vector3.up);
+            float axisScale = Math.Abs(m_Direction == 0 ? s.x : (m_Direction == 2 ? s.z : s.y));
+            r = m_Radius * (m_Direction == 0 ? MaxAbs(s.y, s.z) : (m_Direction == 2 ? MaxAbs(s.x, s.y) : MaxAbs(s.x, s.z)));
+            Vector3 c = transform.TransformPoint(m_Center);
+            Vector3 w = transform.rotation * axis * Math.Max(m_Height * axisScale * 0.5f - r, 0f);
+            a = c - w;
+            b = c + w;
+            return true;
+        }
     }
 
     public class Collision
     {
-        // For the host, which sends OnCollisionEnter(Collision) itself (there is no contact simulation).
+        // Made by Contacts for OnCollisionEnter/Stay/Exit (the host may send one itself too).
         public Collision(Collider collider, Vector3 relativeVelocity)
         {
             this.collider = collider;

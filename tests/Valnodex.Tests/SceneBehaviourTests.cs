@@ -1,0 +1,203 @@
+using PrideRel;
+using UnityEngine;
+using Valnodex.Example;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // A world's objects in a room: the scene's objects are built first, then the user joins, as a world loads.
+    public abstract class RoomTest : EngineTest
+    {
+        protected static void JoinRoom()
+        {
+            PhotonNetwork.ConnectUsingSettings("1");
+            EngineHost.Frames(2);
+            PhotonNetwork.JoinOrCreateRoom("Mekanisk", new RoomOptions(), TypedLobby.Default);
+            EngineHost.Frames(2);
+            Assert.True(PhotonNetwork.inRoom);
+        }
+
+        // A networked prefab registered once per test, made for its owner (local or remote).
+        protected static GameObject Spawn(PhotonPlayer owner, string name, Vector3 position, params System.Type[] components)
+        {
+            if (Resources.Load(name) == null)
+            {
+                EngineHost.Build(() => EngineHost.RegisterPrefab(name, Scenes.Node(name, null, components)));
+            }
+            return owner.isLocal ? PhotonNetwork.Instantiate(name, position, Quaternion.identity, 0) : PhotonServer.InstantiateAs(owner, name, position, Quaternion.identity);
+        }
+
+        // A user's avatar: tagged Player, with its body and capsule.
+        protected static GameObject Avatar(PhotonPlayer owner, Vector3 position)
+        {
+            GameObject avatar = Spawn(owner, "Avatar", position, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider));
+            avatar.tag = "Player";
+            return avatar;
+        }
+
+        protected static T Zone<T>(string name, Vector3 size) where T : Component
+        {
+            GameObject zone = Scenes.Node(name, null, typeof(BoxCollider), typeof(T));
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            zone.GetComponent<BoxCollider>().size = size;
+            return zone.GetComponent<T>();
+        }
+
+        protected static void MoveTo(GameObject avatar, Vector3 position)
+        {
+            avatar.transform.position = position;
+            EngineHost.Frames(3);
+        }
+    }
+
+    // J25: the world's behaviours: doors, lift, conveyor and its box pool, sound and occlusion zones.
+    public class SceneBehaviourTests : RoomTest
+    {
+        static void AssertRotation(Vector3 euler, Transform t)
+        {
+            Assert.True(Quaternion.Angle(Quaternion.Euler(euler), t.rotation) < 0.01f, t.eulerAngles.ToString());
+        }
+
+        [Fact]
+        public void TheDoorOpensWhenAPlayerEntersAndClosesWhenHeLeaves()
+        {
+            DoorController controller = Zone<DoorController>("DoorZone", new Vector3(4, 4, 4));
+            Transform door = Scenes.Node("Door", controller.transform).transform;
+            controller.DoorObject = door.gameObject;
+            JoinRoom();
+            GameObject avatar = Avatar(PhotonNetwork.player, new Vector3(0, 0, 10));
+
+            MoveTo(avatar, new Vector3(0, 0, 1));
+            EngineHost.Frames(65);
+            AssertRotation(new Vector3(0, 90, 0), door);
+
+            MoveTo(avatar, new Vector3(0, 0, 10));
+            EngineHost.Frames(65);
+            AssertRotation(Vector3.zero, door);
+        }
+
+        [Fact]
+        public void TheLiftCarriesAPlayerBetweenItsLevelsUntilHeStepsOff()
+        {
+            // The shaft's trigger reaches from above the top level to below the bottom one.
+            ElevatorSystem lift = Zone<ElevatorSystem>("Lift", new Vector3(4, 12, 4));
+            lift.GetComponent<BoxCollider>().center = new Vector3(0, -3, 0);
+            lift.PauseDuration = 1;
+            lift.ElevationDuration = 2;
+            Scenes.Node("MobileFloor", lift.transform, typeof(PhotonView));
+            JoinRoom();
+            GameObject avatar = Avatar(PhotonNetwork.player, new Vector3(0, 0.95f, 10));
+            MoveTo(avatar, new Vector3(0, 0.95f, 0));
+            Assert.True(avatar.GetComponent<Rigidbody>().isKinematic);
+
+            EngineHost.Frames(200);
+            Assert.Equal(-6.55f, avatar.transform.position.y, 3);
+            EngineHost.Frames(180);
+            Assert.Equal(0.95f, avatar.transform.position.y, 3);
+
+            MoveTo(avatar, new Vector3(5, 0.95f, 0));
+            Assert.False(avatar.GetComponent<Rigidbody>().isKinematic);
+            EngineHost.Frames(200);
+            Assert.Equal(0.95f, avatar.transform.position.y, 3);
+        }
+
+        [Fact]
+        public void TheConveyorPushesTheUsersOwnBodiesOnItAndLetsGoOfThoseThatLeave()
+        {
+            ConveyorController belt = Zone<ConveyorController>("Conveyor", new Vector3(10, 1, 2));
+            MeshRenderer renderer = belt.gameObject.AddComponent<MeshRenderer>();
+            renderer.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
+            belt.gameObject.AddComponent<ConveyorTextureOffset>().rend = renderer;
+            JoinRoom();
+            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
+            System.Type[] box = { typeof(PhotonView), typeof(Rigidbody), typeof(BoxCollider) };
+            Rigidbody mine = Spawn(PhotonNetwork.player, "Box", Vector3.zero, box).GetComponent<Rigidbody>();
+            Rigidbody theirs = Spawn(bob, "Box", new Vector3(2, 0, 0), box).GetComponent<Rigidbody>();
+
+            EngineHost.Frames(6);
+            Assert.Equal(new Vector3(-1, 0, 0), mine.velocity);
+            Assert.Equal(Vector3.zero, theirs.velocity);
+            Assert.Equal(new Vector2(Time.time * -0.5f, 0), renderer.materials[2].GetTextureOffset("_MainTex"));
+
+            MoveTo(mine.gameObject, new Vector3(20, 0, 0));
+            mine.velocity = Vector3.zero;
+            EngineHost.Frames(6);
+            Assert.Equal(Vector3.zero, mine.velocity);
+        }
+
+        [Fact]
+        public void TheMasterClientDropsAPooledBoxEveryIntervalOnEveryClient()
+        {
+            GameObject dropper = Scenes.Node("BoxDropper", null, typeof(PhotonView), typeof(PunSmartPoolBridge), typeof(BoxPoolController));
+            dropper.transform.position = new Vector3(0, 3, 0);
+            dropper.GetComponent<BoxPoolController>().pool = dropper.GetComponent<PunSmartPoolBridge>();
+            EngineHost.Build(() => EngineHost.RegisterPrefab("BoxPool", Scenes.Node("Box", null, typeof(Rigidbody), typeof(BoxCollider))));
+            JoinRoom();
+            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
+
+            EngineHost.Frames(130);
+            Rigidbody[] boxes = Object.FindObjectsOfType<Rigidbody>();
+            Assert.Equal(3, boxes.Length);
+            Assert.All(boxes, b => Assert.Equal(dropper.transform.position, b.transform.position));
+            Assert.Equal(2, PhotonServer.RpcsReceivedBy(bob).FindAll(rpc => rpc.StartsWith("1:PoolBridgeInstantiate(BoxPool,")).Count);
+        }
+
+        [Fact]
+        public void ASoundZonePlaysWhileAPlayerIsInside()
+        {
+            SoundTrigger zone = Zone<SoundTrigger>("SoundZone", new Vector3(4, 4, 4));
+            AudioSource sample = Scenes.Node("Sample", zone.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+            JoinRoom();
+            GameObject avatar = Avatar(PhotonNetwork.player, new Vector3(0, 0, 10));
+
+            MoveTo(avatar, Vector3.zero);
+            Assert.True(sample.isPlaying);
+            MoveTo(avatar, new Vector3(0, 0, 10));
+            Assert.False(sample.isPlaying);
+        }
+
+        [Fact]
+        public void AnOcclusionZoneOpensThePortalsOnTheSideTheLocalPlayerEntersFrom()
+        {
+            OcclusionPortalsController zone = Zone<OcclusionPortalsController>("OcclusionZone", new Vector3(4, 4, 4));
+            zone.firstPortal = Scenes.Node("First", null, typeof(OcclusionPortal)).GetComponent<OcclusionPortal>();
+            zone.secondPortal = Scenes.Node("Second", null, typeof(OcclusionPortal)).GetComponent<OcclusionPortal>();
+            JoinRoom();
+            GameObject mine = Avatar(PhotonNetwork.player, new Vector3(0, 0, 10));
+            GameObject theirs = Avatar(PhotonServer.AddRemotePlayer("bob"), new Vector3(0, 0, -10));
+
+            MoveTo(mine, new Vector3(0, 0, -1));
+            Assert.False(zone.firstPortal.open);
+            Assert.True(zone.secondPortal.open);
+            MoveTo(mine, new Vector3(0, 0, 10));
+            MoveTo(mine, new Vector3(0, 0, 1));
+            MoveTo(theirs, new Vector3(0, 0, -1));
+            Assert.True(zone.firstPortal.open);
+            Assert.False(zone.secondPortal.open);
+        }
+
+        [Fact]
+        public void LeavingTheLevelZoneUpwardsShowsOnlyTheUpperLevel()
+        {
+            LaZoneOcclusionPortalsController zone = Zone<LaZoneOcclusionPortalsController>("LevelZone", new Vector3(4, 2, 4));
+            zone.upPortal = Scenes.Node("Up", null, typeof(OcclusionPortal)).GetComponent<OcclusionPortal>();
+            zone.downPortal = Scenes.Node("Down", null, typeof(OcclusionPortal)).GetComponent<OcclusionPortal>();
+            zone.Turbine = Scenes.Node("Turbine", null);
+            zone.GrandChantier = Scenes.Node("GrandChantier", null);
+            JoinRoom();
+            GameObject avatar = Avatar(PhotonNetwork.player, Vector3.zero);
+            EngineHost.Frames(3);
+
+            MoveTo(avatar, new Vector3(0, 5, 0));
+            Assert.True(zone.upPortal.open);
+            Assert.False(zone.downPortal.open);
+            Assert.False(zone.Turbine.activeSelf);
+
+            MoveTo(avatar, Vector3.zero);
+            MoveTo(avatar, new Vector3(0, -5, 0));
+            Assert.False(zone.upPortal.open);
+            Assert.True(zone.downPortal.open);
+            Assert.True(zone.GrandChantier.activeSelf);
+        }
+    }
+}
