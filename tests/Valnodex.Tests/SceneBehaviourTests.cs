@@ -50,7 +50,7 @@ namespace Valnodex.Tests
         }
     }
 
-    // J25: the world's behaviours: doors, lift, conveyor and its box pool, sound and occlusion zones.
+    // J25: the world's behaviours: doors, lift, conveyor and its box pool, robot arm, sound and occlusion zones.
     public class SceneBehaviourTests : RoomTest
     {
         static void AssertRotation(Vector3 euler, Transform t)
@@ -140,6 +140,27 @@ namespace Valnodex.Tests
             Assert.Equal(3, boxes.Length);
             Assert.All(boxes, b => Assert.Equal(dropper.transform.position, b.transform.position));
             Assert.Equal(2, PhotonServer.RpcsReceivedBy(bob).FindAll(rpc => rpc.StartsWith("1:PoolBridgeInstantiate(BoxPool,")).Count);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void OnlyTheMasterClientRunsTheRobotArm(bool master)
+        {
+            RobotBrain robot = Scenes.Node("Robot", null, typeof(RobotBrain)).GetComponent<RobotBrain>();
+            Transform axis = robot.transform;
+            foreach (string name in new[] { "Base", "Axis1", "Axis2", "Axis3", "Axis4", "Axis5" })
+            {
+                axis = Scenes.Node(name, axis).transform;
+            }
+            if (!master)
+            {
+                PhotonServer.AddRemotePlayer("bob", "Mekanisk");
+            }
+            JoinRoom();
+
+            EngineHost.Frames(62);
+            AssertRotation(master ? new Vector3(0, 0, 180) : Vector3.zero, robot.transform.Find("Base/Axis1"));
         }
 
         [Fact]
