@@ -1,3 +1,4 @@
+using System.Reflection;
 using PrideRel;
 using UnityEngine;
 using Valnodex.Example;
@@ -50,7 +51,7 @@ namespace Valnodex.Tests
         }
     }
 
-    // J25: the world's behaviours: doors, lift, conveyor and its box pool, robot arm, sound and occlusion zones.
+    // J25: the world's behaviours: doors, lift, conveyor and its box pool, robot arm, boundary, sound and occlusion zones.
     public class SceneBehaviourTests : RoomTest
     {
         static void AssertRotation(Vector3 euler, Transform t)
@@ -161,6 +162,23 @@ namespace Valnodex.Tests
 
             EngineHost.Frames(62);
             AssertRotation(master ? new Vector3(0, 0, 180) : Vector3.zero, robot.transform.Find("Base/Axis1"));
+        }
+
+        [Fact]
+        public void TheBoundaryWallsEncloseTheAreaAtItsEdgesAboveTheGround()
+        {
+            MetaverseDelimiterController delimiter = Scenes.Node("Delimiter", null, typeof(MetaverseDelimiterController)).GetComponent<MetaverseDelimiterController>();
+            // The editor builds the walls when the component is edited, and the scene keeps them.
+            typeof(MetaverseDelimiterController).GetMethod("OnValidate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(delimiter, null);
+
+            Vector3[] directions = { Vector3.forward, Vector3.back, Vector3.right, Vector3.left, Vector3.down };
+            float[] reach = System.Array.ConvertAll(directions, d =>
+            {
+                RaycastHit hit;
+                Assert.True(Physics.Raycast(new Vector3(0, -9, 0), d, out hit));
+                return Vector3.Dot(hit.point, d);
+            });
+            Assert.Equal(new float[] { 25, 25, 25, 25, 10 }, reach);
         }
 
         [Fact]
