@@ -51,6 +51,7 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("Actors/ActorCameraDive", dive);
                 EngineHost.RegisterPrefab("Actors/ActorBase3P", Avatar<VALNODEXActorController3P>("ActorBase3P"));
                 EngineHost.RegisterPrefab("Actors/ActorBase1P", Avatar1P());
+                RegisterRigs();
                 EngineHost.RegisterPrefab("SpatialUI/PresenterFlatModePrefab", PresenterFlatMode());
                 EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
                 EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", typeof(ButtonPinWindowAction)));
@@ -197,6 +198,7 @@ namespace Valnodex.Example
             }
             Node("BtnClickSound", null, typeof(AudioSource));
             Node("Root", null);
+            Floor();
             BuildPanelManager();
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
         }
@@ -318,6 +320,7 @@ namespace Valnodex.Example
             Set(network, "dummyCamera", dummyCamera);
             Set(network, "ActorNameObject", UI<Text>("ActorName", avatar.transform).gameObject);
             Node("Selector", avatar.transform, typeof(PhotonView), typeof(Animator), typeof(MeshRenderer), typeof(SelectorStateMachine));
+            AvatarLooks(avatar);
             return avatar;
         }
 

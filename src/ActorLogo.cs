@@ -19,7 +19,9 @@ public class ActorLogo : MonoBehaviour {
             yield return www;
             www.LoadImageIntoTexture(tex);
             AvatarLogoPerso = new Material(AvatarLogo);
-            gameObject.GetComponent<SkinnedMeshRenderer>().materials[1] = AvatarLogoPerso;
+            Material[] materials = gameObject.GetComponent<SkinnedMeshRenderer>().materials;
+            materials[1] = AvatarLogoPerso;
+            gameObject.GetComponent<SkinnedMeshRenderer>().materials = materials;
             gameObject.GetComponent<SkinnedMeshRenderer>().materials[1].EnableKeyword("_DETAIL_MULX2");
             gameObject.GetComponent<SkinnedMeshRenderer>().materials[1].SetTexture("_DetailAlbedoMap", tex);
         }

@@ -19,6 +19,7 @@ namespace Valnodex.Tests
         {
             EngineHost.Reset();
             PhotonServer.Reset();
+            Input.ResetAll();
             EngineHost.LogToConsole = false;
             Root = Path.Combine(Path.GetTempPath(), "valnodex-tests", Guid.NewGuid().ToString("N"));
             EngineHost.DataPath = Path.Combine(Root, "Data");

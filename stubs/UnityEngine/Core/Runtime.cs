@@ -426,6 +426,7 @@ namespace UnityEngine
             }
             CallAll("Update");
             Animator.UpdateAll();
+            Animator.AnimatorIKAll();
             Invokes.Run();
             Coroutines.Resume(Coroutines.Wait.NextFrame);
             CallAll("LateUpdate");

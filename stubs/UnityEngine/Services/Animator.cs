@@ -3,7 +3,7 @@
 // controller assets are not read: the host registers StateMachineBehaviours per state
 // (AddStateBehaviour) and enters states (EnterState), which calls OnStateExit of the old state's
 // behaviours and OnStateEnter of the new state's. EngineHost.Frame calls Animator.UpdateAll() after
-// Update, which calls OnStateUpdate of each active animator's current state's behaviours.
+// Update, which calls OnStateUpdate of each active animator's current state's behaviours, then the IK pass (OnAnimatorIK of the scripts beside each animator).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -163,6 +163,17 @@ namespace UnityEngine
             list.Add(behaviour);
         }
 
+        // Where the IK pass last aimed the head, and at which weight.
+        public Vector3 lookAtPosition
+        {
+            get { return m_LookAtPosition; }
+        }
+
+        public float lookAtWeight
+        {
+            get { return m_LookAtWeight; }
+        }
+
         public string currentStateName
         {
             get { return m_State; }
@@ -195,6 +206,24 @@ namespace UnityEngine
                     foreach (StateMachineBehaviour b in a.BehavioursOf(a.m_State))
                     {
                         b.OnStateUpdate(a, new AnimatorStateInfo(a.m_State), 0);
+                    }
+                }
+            }
+        }
+
+        // The IK pass, after the state updates: OnAnimatorIK(layer 0) of the started scripts beside each active animator.
+        internal static void AnimatorIKAll()
+        {
+            foreach (Animator a in UnityEngine.Object.FindObjectsOfType<Animator>())
+            {
+                if (a != null && a.isActiveAndEnabled)
+                {
+                    foreach (Component c in a.gameObject.m_Components.ToArray())
+                    {
+                        if (c is MonoBehaviour && ((Behaviour)c).m_Started && ((Behaviour)c).isActiveAndEnabled)
+                        {
+                            Messages.Send(c, "OnAnimatorIK", new object[] { 0 });
+                        }
                     }
                 }
             }

@@ -1,0 +1,90 @@
+// The host's part: what every avatar carries beside its controller (name label, head look, logo), the Vive
+// viewer's rig and avatar, the world's floor and the pointer's cursor sprites, built in code.
+using NewtonVR;
+using PrideRel;
+using UnityEngine;
+
+namespace Valnodex.Example
+{
+    public static partial class Scenes
+    {
+        static void RegisterRigs()
+        {
+            EngineHost.RegisterPrefab("Actors/ActorCameraVive", CameraVive());
+            EngineHost.RegisterPrefab("Actors/ActorBaseVive1P", AvatarVive());
+            foreach (string cursor in new[] { "CursorHand", "CursorCross", "CursorDragHorizontal" })
+            {
+                Sprite sprite = Sprite.Create(null, new Rect(0, 0, 32, 32), Vector2.zero);
+                sprite.name = cursor;
+                EngineHost.RegisterResource("SpatialUI/Cursors/Sprite/" + cursor, sprite);
+            }
+        }
+
+        // The ground the avatars stand on: their capsules are 2 high and centred on the spawn spots.
+        static void Floor()
+        {
+            BoxCollider floor = Node("Floor", null, typeof(BoxCollider)).GetComponent<BoxCollider>();
+            floor.size = new Vector3(200, 1, 200);
+            floor.transform.position = new Vector3(0, -1.5f, 0);
+        }
+
+        // An avatar moves once spawned, shares where its user looks, shows its owner's name to the others, wears its owner's logo;
+        // the third-person avatar's head looks where its user looks.
+        static void AvatarLooks(GameObject avatar)
+        {
+            avatar.GetComponent<VALNODEXActorController>().CanMove = true;
+            avatar.GetComponent<PhotonView>().ObservedComponents.Add(avatar.GetComponent<ActorNetwork>());
+            avatar.transform.Find("ActorName").gameObject.AddComponent<FaceToOwnerActor>();
+            if (avatar.GetComponent<VALNODEXActorController3P>() != null)
+            {
+                ActorIK ik = avatar.AddComponent<ActorIK>();
+                Set(ik, "DummyCamera", avatar.transform.Find("DummyCamera"));
+                Set(ik, "DummyLookAt", avatar.transform.Find("DummyLookAt"));
+            }
+            SkinnedMeshRenderer body = Node("Body", avatar.transform, typeof(SkinnedMeshRenderer), typeof(ActorLogo)).GetComponent<SkinnedMeshRenderer>();
+            body.sharedMaterials = new[] { new Material((Shader)null) { name = "Suit" }, new Material((Shader)null) { name = "Badge" } };
+            body.GetComponent<ActorLogo>().AvatarLogo = new Material((Shader)null) { name = "AvatarLogo" };
+        }
+
+        // The room-scale rig: the headset camera and the two controllers, which the tracking moves.
+        static GameObject CameraVive()
+        {
+            GameObject rig = Node("ActorCameraVive", null, typeof(VALNODEXCameraVive), typeof(SteamVR_ControllerManager), typeof(VALNODEXPlayer));
+            VALNODEXPlayer player = rig.GetComponent<VALNODEXPlayer>();
+            player.Head = Node("Camera (eye)", rig.transform, typeof(Camera), typeof(VALNODEXHead)).GetComponent<VALNODEXHead>();
+            player.Head.tag = "MainCamera";
+            rig.GetComponent<VALNODEXCameraVive>().cameraVive = player.Head.GetComponent<Camera>();
+            player.LeftHand = Node("Controller (left)", rig.transform, typeof(VALNODEXHand)).GetComponent<VALNODEXHand>();
+            player.RightHand = Node("Controller (right)", rig.transform, typeof(VALNODEXHand)).GetComponent<VALNODEXHand>();
+            rig.GetComponent<SteamVR_ControllerManager>().left = player.LeftHand.gameObject;
+            rig.GetComponent<SteamVR_ControllerManager>().right = player.RightHand.gameObject;
+            return rig;
+        }
+
+        // The Vive avatar keeps its models and its head and hand targets under ActorAvatar, which follows the headset.
+        static GameObject AvatarVive()
+        {
+            GameObject avatar = Avatar<VALNODEXActorControllerVive>("ActorBaseVive1P");
+            Transform actorAvatar = Node("ActorAvatar", avatar.transform).transform;
+            avatar.GetComponent<VALNODEXActorControllerVive>().ActorAvatar = actorAvatar;
+            foreach (string model in new[] { "ModelAvatarBase", "AstronautBase", "MercenarySoldier" })
+            {
+                Node(model, actorAvatar, typeof(Animator));
+            }
+            Transform bone = actorAvatar.Find("MercenarySoldier");
+            foreach (string name in new[] { "CBH Dummy_Model", "CBH Pelvis", "CBH Spine", "CBH Spine1", "CBH Spine2", "CBH Neck", "CBH Head", "CBH Camera" })
+            {
+                bone = Node(name, bone).transform;
+            }
+            bone.localPosition = new Vector3(0, 1.7f, 0);
+            foreach (string target in new[] { "LeftHandTarget", "RightHandTarget", "HeadTarget" })
+            {
+                Node(target, actorAvatar, typeof(DynamicPositionRotation));
+            }
+            Transform selector = avatar.transform.Find("Selector");
+            selector.SetParent(Node("SelectorPlacer", actorAvatar.Find("RightHandTarget")).transform, false);
+            selector.name = "InteractionSelectorRight";
+            return avatar;
+        }
+    }
+}

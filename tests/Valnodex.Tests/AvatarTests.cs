@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using NewtonVR;
+using PrideRel;
+using UnityEngine;
+using UnityEngine.UI;
+using Valnodex.Example;
+using Valve.VR;
+using Xunit;
+
+namespace Valnodex.Tests
+{
+    // J16: move the avatar (walk, jump, fly) in first person, third person and Vive, through each viewer's rig.
+    // J24: avatar presentation: name label, head look from the network, logo.
+    public class AvatarTests : EngineTest
+    {
+        static void AssertNear(Vector3 expected, Vector3 actual)
+        {
+            Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", got " + actual);
+        }
+
+        [Fact]
+        public void AFirstPersonAvatarWalksWhereTheMouseTurnedItAndJumps()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=DesktopClassic");
+            Rigidbody body = avatar.GetComponent<Rigidbody>();
+
+            Input.SetAxis("Mouse X", 18);
+            EngineHost.Frame();
+            Input.SetAxis("Mouse X", 0);
+            Input.SetAxis("Vertical", 1);
+            EngineHost.Frames(3);
+
+            Assert.Equal(90, avatar.transform.eulerAngles.y, 2);
+            AssertNear(Vector3.right, body.velocity.normalized);
+            Assert.True(body.velocity.magnitude >= 7.99f);
+
+            Input.SetAxis("Vertical", 0);
+            Input.SetButton("GamepadX", true);
+            EngineHost.Frames(2);
+            Assert.Equal(30, body.velocity.y, 2);
+        }
+
+        [Fact]
+        public void AFlyingFirstPersonAvatarMovesAlongItsLook()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=DesktopClassic");
+            avatar.GetComponent<VALNODEXActorController>().FlyMode = true;
+
+            Input.SetAxis("Mouse Y", 6);
+            EngineHost.Frame();
+            Input.SetAxis("Mouse Y", 0);
+            Input.SetAxis("Vertical", 1);
+            EngineHost.Frames(2);
+
+            Vector3 look = Camera.main.transform.forward;
+            Assert.Equal(0.5f, look.y, 2);
+            AssertNear(look * 3, avatar.GetComponent<Rigidbody>().velocity);
+            Assert.False(avatar.GetComponent<Rigidbody>().useGravity);
+        }
+
+        [Fact]
+        public void AThirdPersonAvatarTurnsWithTheDraggedMouseAndMovesAndRises()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            Vector3 start = avatar.transform.position;
+            float yaw = avatar.transform.eulerAngles.y + 90;
+
+            Input.SetButton("Fire3", true);
+            Input.SetAxis("Mouse X", 90);
+            EngineHost.Frame();
+            Input.SetButton("Fire3", false);
+            Input.SetAxis("Mouse X", 0);
+            Input.SetAxis("Vertical", 1);
+            Input.SetAxis("Elevation", 1);
+            EngineHost.Frames(30);
+
+            Assert.Equal(yaw % 360, avatar.transform.eulerAngles.y, 2);
+            AssertNear(start + Quaternion.Euler(0, yaw, 0) * new Vector3(0, 2, 2), avatar.transform.position);
+        }
+
+        [Fact]
+        public void AViveAvatarMovesAlongTheTriggeredHandAndIsPlacedUnderTheHeadset()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=Vive");
+            VALNODEXHand left = VALNODEXPlayer.Instance.LeftHand;
+
+            left.transform.rotation = Quaternion.Euler(0, 90, 0);
+            left.Inputs[EVRButtonId.k_EButton_Axis1].SingleAxis = 1;
+            EngineHost.Frames(2);
+            Vector3 velocity = avatar.GetComponent<Rigidbody>().velocity;
+            AssertNear(new Vector3(10, 0, 0), new Vector3(velocity.x, 0, velocity.z));
+
+            left.Inputs[EVRButtonId.k_EButton_Axis1].SingleAxis = 0;
+            VALNODEXPlayer.Instance.Head.transform.localPosition = new Vector3(0.5f, 1.7f, -0.3f);
+            EngineHost.Frame();
+            avatar.GetComponent<VALNODEXActorController>().SetActorPosition(Scenes.SpawnPoints[3]);
+
+            Vector3 head = Camera.main.transform.position;
+            AssertNear(Scenes.SpawnPoints[3], new Vector3(head.x, Scenes.SpawnPoints[3].y, head.z));
+        }
+
+        [Fact]
+        public void AnotherUsersAvatarShowsItsNameToTheCameraAndLooksWhereItsUserLooks()
+        {
+            GameObject mine = EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
+            GameObject other = PhotonServer.InstantiateAs(bob, "Actors/ActorBase3P", new Vector3(5, 0, 20), Quaternion.identity);
+            EngineHost.Frames(2);
+
+            Transform label = other.transform.Find("ActorName");
+            Assert.Equal("bob", label.GetComponent<Text>().text);
+            Assert.True(Vector3.Dot(label.forward, (Camera.main.transform.position - label.position).normalized) > 0.999f);
+            Assert.False(mine.transform.Find("ActorName").gameObject.activeSelf);
+
+            PhotonServer.SendSerializedData(other.GetComponent<PhotonView>(), 20f, new Vector3(0, 1.6f, 0.5f));
+            EngineHost.Frames(2);
+            Animator animator = other.GetComponent<Animator>();
+            AssertNear(new Vector3(0, 1.6f, 0.5f) + other.transform.Find("DummyLookAt").position, animator.lookAtPosition);
+            Assert.Equal(1, animator.lookAtWeight);
+        }
+
+        [Fact]
+        public void TheLogoOfTheSignInIsWornOnTheAvatar()
+        {
+            string logo = Path.Combine(Root, "logo.png");
+            byte[] png = new byte[24];
+            new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 4, 0, 0, 0, 2 }.CopyTo(png, 0);
+            File.WriteAllBytes(logo, png);
+            PhotonServer.AcceptCustomAuthentication(new Dictionary<string, object> { { "AvatarLogo", new System.Uri(logo).AbsoluteUri } });
+            File.WriteAllLines(Path.Combine(EngineHost.PersistentDataPath, "NuSet.con"), new[] { "alice", "secret1" });
+            File.WriteAllLines(IniPath, new[] { "ActorType=ThirdPerson", "ViewerType=DesktopClassic" });
+            StartHome(false);
+            Scenes.Click(Object.FindObjectOfType<MetaverseList>().grid.GetComponentsInChildren<MetaverseListCell>()[1].cellMetaverseSelect);
+            EngineHost.Frames(2);
+            Scenes.Click(Object.FindObjectOfType<MetaverseInfos>().btnJoin);
+            EngineHost.Frames(6);
+
+            GameObject avatar = PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
+            SkinnedMeshRenderer body = avatar.GetComponentInChildren<SkinnedMeshRenderer>();
+            for (int i = 0; i < 200 && body.sharedMaterials[1].name == "Badge"; i++)
+            {
+                Thread.Sleep(10);
+                EngineHost.Frame();
+            }
+            Material worn = body.sharedMaterials[1];
+            Assert.StartsWith("AvatarLogo", worn.name);
+            Assert.True(worn.IsKeywordEnabled("_DETAIL_MULX2"));
+            Assert.Equal(4, worn.GetTexture("_DetailAlbedoMap").width);
+        }
+    }
+}
