@@ -48,6 +48,7 @@ namespace Valnodex.Example
                 // A mobile VR viewer's rig: a plain camera (the headset's lens rendering is not here).
                 GameObject dive = Node("ActorCameraDive", null, typeof(Camera));
                 dive.tag = "MainCamera";
+                dive.AddComponent<VALNODEXCameraDive>();
                 EngineHost.RegisterPrefab("Actors/ActorCameraDive", dive);
                 EngineHost.RegisterPrefab("Actors/ActorBase3P", Avatar<VALNODEXActorController3P>("ActorBase3P"));
                 EngineHost.RegisterPrefab("Actors/ActorBase1P", Avatar1P());

@@ -5,6 +5,7 @@ using NewtonVR;
 using PrideRel;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.VR;
 using Valnodex.Example;
 using Valve.VR;
 using Xunit;
@@ -78,6 +79,18 @@ namespace Valnodex.Tests
 
             Assert.Equal(yaw % 360, avatar.transform.eulerAngles.y, 2);
             AssertNear(start + Quaternion.Euler(0, yaw, 0) * new Vector3(0, 2, 2), avatar.transform.position);
+        }
+
+        [Fact]
+        public void AHeadsetTurnsAFirstPersonAvatarAndItsRigSitsTheHeadOnTheHeadBone()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=MobileVR");
+            InputTracking.SetLocalPose(VRNode.Head, new Vector3(0, 0.2f, 0), Quaternion.Euler(0, 90, 0));
+            EngineHost.Frame();
+
+            Assert.Equal(90, avatar.transform.eulerAngles.y, 2);
+            Transform rig = Object.FindObjectOfType<VALNODEXCameraDive>().transform;
+            AssertNear(avatar.GetComponent<VALNODEXActorController1P>().BoneCamera.position - new Vector3(0, 0.2f, 0), rig.position);
         }
 
         [Fact]
