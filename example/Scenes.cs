@@ -49,9 +49,11 @@ namespace Valnodex.Example
                 // A mobile VR viewer's rig: a plain camera (the headset's lens rendering is not here).
                 GameObject dive = Node("ActorCameraDive", null, typeof(Camera));
                 dive.tag = "MainCamera";
+                dive.AddComponent<VALNODEXCameraDive>();
                 EngineHost.RegisterPrefab("Actors/ActorCameraDive", dive);
                 EngineHost.RegisterPrefab("Actors/ActorBase3P", Avatar<VALNODEXActorController3P>("ActorBase3P"));
                 EngineHost.RegisterPrefab("Actors/ActorBase1P", Avatar1P());
+                RegisterRigs();
                 EngineHost.RegisterPrefab("SpatialUI/PresenterFlatModePrefab", PresenterFlatMode());
                 EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
                 EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", typeof(ButtonPinWindowAction)));
@@ -205,6 +207,7 @@ namespace Valnodex.Example
             Node("Root", null);
             BuildLevelEditor();
             BuildMedia();
+            Floor();
             BuildPanelManager();
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
         }
@@ -336,6 +339,7 @@ namespace Valnodex.Example
             Set(network, "ActorNameObject", UI<Text>("ActorName", avatar.transform).gameObject);
             avatar.transform.Find("ActorName").gameObject.AddComponent<Outline>();
             Node("Selector", avatar.transform, typeof(PhotonView), typeof(Animator), typeof(MeshRenderer), typeof(SelectorStateMachine));
+            AvatarLooks(avatar);
             return avatar;
         }
 
