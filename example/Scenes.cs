@@ -198,6 +198,7 @@ namespace Valnodex.Example
             Node("BtnClickSound", null, typeof(AudioSource));
             Node("Root", null);
             BuildPanelManager();
+            Teleporters();
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
         }
 
@@ -318,6 +319,7 @@ namespace Valnodex.Example
             Set(network, "dummyCamera", dummyCamera);
             Set(network, "ActorNameObject", UI<Text>("ActorName", avatar.transform).gameObject);
             Node("Selector", avatar.transform, typeof(PhotonView), typeof(Animator), typeof(MeshRenderer), typeof(SelectorStateMachine));
+            Pointer(avatar);
             return avatar;
         }
 

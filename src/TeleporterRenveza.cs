@@ -252,11 +252,11 @@ public class TeleporterRenveza : MonoBehaviour {
             }
 
             if (_DepthBoxKid != null) {
-				_DepthBoxKid.SetActive (false);
+				_DepthBoxKid.SetActive (true);
 			}
 
 			if (_DepthBoxLion != null) {
-				_DepthBoxLion.SetActive (true);
+				_DepthBoxLion.SetActive (false);
 			}
             if (_DepthBoxFountain != null)
             {
