@@ -46,12 +46,14 @@ namespace Valnodex.Tests
             EngineHost.Frames(2);
             Assert.Equal(SelectorState.OverDragObject, pointer.ActionState);
             Assert.True(pointer.GetComponent<Renderer>().enabled);
+            Assert.True(box.isKinematic);
             Follow();
             Input.SetButton("Selection2L", true);
             EngineHost.Frames(2);
             Assert.Equal(PhotonNetwork.player.ID, box.GetComponent<PhotonView>().ownerId);
             Assert.Same(box.gameObject, pointer.SelectedObject);
             Assert.True(animator.GetBool("IsMineSelectedObject"));
+            Assert.False(box.isKinematic);
 
             // Held over the owned box, the controller goes to FreeMove: the box rides on the pointer.
             animator.EnterState("FreeMove");

@@ -1,11 +1,14 @@
+using NewtonVR;
+using PrideRel;
 using UnityEngine;
 using UnityEngine.UI;
+using Valve.VR;
 using Valnodex.Example;
 using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J19: teleport: pads (instant, delayed, button), the viewpoint buttons.
+    // J19: teleport: pads (instant, delayed, button), the viewpoint buttons, the VR teleporter.
     public class TeleportTests : EngineTest
     {
         GameObject avatar;
@@ -83,6 +86,38 @@ namespace Valnodex.Tests
             Assert.True(renveza._DepthBoxFountain.activeSelf);
             Assert.Same(renveza._LionSelect, renveza._BtnLion_03.GetComponent<Image>().sprite);
             Assert.Same(renveza._Kid, renveza._BtnKid_02.GetComponent<Image>().sprite);
+        }
+
+        [Fact]
+        public void TheVrTeleporterTakesTheActorAndWhatItHoldsToWhereTheHandPointsOnTheWorld()
+        {
+            Pad("PadA");
+            // A VR rig whose right hand points down at the world's floor, holding a tool.
+            VALNODEXPlayer player = Scenes.Node("VRPlayer", null, typeof(VALNODEXPlayer)).GetComponent<VALNODEXPlayer>();
+            player.LeftHand = Scenes.Node("LeftHand", player.transform, typeof(VALNODEXHand)).GetComponent<VALNODEXHand>();
+            player.RightHand = Scenes.Node("RightHand", player.transform, typeof(VALNODEXHand)).GetComponent<VALNODEXHand>();
+            player.RightHand.transform.position = new Vector3(5, 3, 5);
+            player.RightHand.transform.rotation = Quaternion.Euler(90, 0, 0);
+            Transform tool = Scenes.Node("Tool", null, typeof(VALNODEXInteractable)).transform;
+            player.RightHand.CurrentlyInteracting = tool.GetComponent<VALNODEXInteractable>();
+            GameObject floor = Scenes.Node("Floor", null, typeof(BoxCollider));
+            floor.layer = LayerMask.NameToLayer("World");
+            floor.GetComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+            floor.transform.position = new Vector3(0, -0.5f, 0);
+
+            VALNODEXSelectorHand selector = new VALNODEXSelectorHand();
+            selector.hand = player.RightHand;
+            selector.SelectorGameObject = player.RightHand.gameObject;
+            VALNODEXCanvasInputModule.Instance.RegisterSelector(selector);
+            SelectorStateMachine pointer = avatar.GetComponentInChildren<SelectorStateMachine>();
+            pointer.SelectorController = selector;
+            pointer.gameObject.AddComponent<VALNODEXSelectorTeleporter>().ActorGameObject = avatar;
+            EngineHost.Frame();
+            player.RightHand.Inputs[EVRButtonId.k_EButton_Axis1].Press();
+            EngineHost.Frames(2);
+
+            Assert.Equal(new Vector3(5, 0.5f, 5), avatar.transform.position);
+            Assert.Equal(player.RightHand.transform.position, tool.position);
         }
     }
 }
