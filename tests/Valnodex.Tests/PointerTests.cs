@@ -13,6 +13,7 @@ namespace Valnodex.Tests
         // A third-person desktop user in the workshop, the pointer's controller states given.
         void Enter()
         {
+            Input.ResetAll();
             GameObject avatar = EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
             pointer = avatar.GetComponentInChildren<SelectorStateMachine>();
             animator = Scenes.PointerStates(avatar);
@@ -24,18 +25,23 @@ namespace Valnodex.Tests
             animator.EnterState(((SelectorState)animator.GetInteger("SelectorState")).ToString());
         }
 
-        // A draggable networked box that another user owns, under the mouse.
-        Rigidbody Box(PhotonPlayer owner)
+        // A networked thing with this tag that another user owns, under the mouse.
+        GameObject Thing(string tag, PhotonPlayer owner, params System.Type[] components)
         {
-            GameObject box = Scenes.Node("Box", null, typeof(BoxCollider), typeof(Rigidbody), typeof(PhotonView), typeof(CanDragNetwork));
-            box.tag = Tags.canDrag;
-            PhotonView view = box.GetComponent<PhotonView>();
+            GameObject thing = Scenes.Node(tag, null, components);
+            thing.tag = tag;
+            PhotonView view = thing.GetComponent<PhotonView>();
             view.ownerId = owner.ID;
             view.ownershipTransfer = OwnershipOption.Takeover;
             Transform cam = Camera.main.transform;
-            box.transform.position = cam.position + cam.forward * 5;
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(box.transform.position));
-            return box.GetComponent<Rigidbody>();
+            thing.transform.position = cam.position + cam.forward * 5;
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(thing.transform.position));
+            return thing;
+        }
+
+        Rigidbody Box(PhotonPlayer owner)
+        {
+            return Thing(Tags.canDrag, owner, typeof(BoxCollider), typeof(Rigidbody), typeof(PhotonView), typeof(CanDragNetwork)).GetComponent<Rigidbody>();
         }
 
         [Fact]
@@ -78,6 +84,32 @@ namespace Valnodex.Tests
             Assert.True(box.GetComponent<PhotonView>().enabled);
             EngineHost.Frames(12);
             Assert.True(Vector3.Distance(pointer.transform.forward * 200f, box.velocity) < 0.01f);
+        }
+
+        [Fact]
+        public void ThePointerSelectsADesignObjectAndTakesIt()
+        {
+            Enter();
+            GameObject chair = Thing(Tags.canDesign, PhotonServer.AddRemotePlayer("bob"), typeof(BoxCollider), typeof(PhotonView), typeof(LE_LevelEditor.Core.LE_Object));
+            EngineHost.Frames(2);
+            Assert.Equal(SelectorState.OverDesignObject, pointer.ActionState);
+            Follow();
+            Input.SetButton("Selection2L", true);
+            EngineHost.Frames(2);
+            Assert.Equal(PhotonNetwork.player.ID, chair.GetComponent<PhotonView>().ownerId);
+            Assert.Same(chair, pointer.SelectedObject);
+            Assert.True(animator.GetBool("IsMineSelectedObject"));
+
+            chair.GetComponent<LE_LevelEditor.Core.LE_Object>().EditMode = LE_LevelEditor.Core.LE_EditMode.Move;
+            EngineHost.Frame();
+            Assert.Equal((int)LE_LevelEditor.Core.LE_EditMode.Move, animator.GetInteger("SelectedObjectEditMode"));
+
+            // A level editor handle in front of it comes first.
+            GameObject handle = Scenes.Node("Handle", null, typeof(BoxCollider));
+            handle.layer = LayerMask.NameToLayer("DesignColliders");
+            handle.transform.position = Vector3.Lerp(Camera.main.transform.position, chair.transform.position, 0.5f);
+            EngineHost.Frame();
+            Assert.Equal(SelectorState.OverDesignHandle, pointer.ActionState);
         }
 
         [Fact]

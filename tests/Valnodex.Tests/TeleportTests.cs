@@ -15,6 +15,7 @@ namespace Valnodex.Tests
 
         TeleporterController Pad(string name)
         {
+            Input.ResetAll();
             avatar = avatar ?? EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
             return GameObject.Find(name).GetComponent<TeleporterController>();
         }
