@@ -209,6 +209,7 @@ namespace Valnodex.Example
             BuildMedia();
             Floor();
             BuildPanelManager();
+            Teleporters();
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
         }
 
@@ -340,6 +341,7 @@ namespace Valnodex.Example
             avatar.transform.Find("ActorName").gameObject.AddComponent<Outline>();
             Node("Selector", avatar.transform, typeof(PhotonView), typeof(Animator), typeof(MeshRenderer), typeof(SelectorStateMachine));
             AvatarLooks(avatar);
+            Pointer(avatar);
             return avatar;
         }
 
