@@ -46,11 +46,8 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("Actors/ActorCamera3P", Camera3P());
                 EngineHost.RegisterPrefab("Actors/ActorCamera1P", Camera1P());
                 EngineHost.RegisterPrefab("Actors/ActorCameraCastAR", CameraCastAR());
-                // A mobile VR viewer's rig: a plain camera (the headset's lens rendering is not here).
-                GameObject dive = Node("ActorCameraDive", null, typeof(Camera));
-                dive.tag = "MainCamera";
-                dive.AddComponent<VALNODEXCameraDive>();
-                EngineHost.RegisterPrefab("Actors/ActorCameraDive", dive);
+                EngineHost.RegisterPrefab("Actors/ActorCameraDive", CameraDive());
+                EngineHost.RegisterPrefab("SpatialUI/BarrelDistortionCalibration", BarrelDistortionCalibration());
                 EngineHost.RegisterPrefab("Actors/ActorBase3P", Avatar<VALNODEXActorController3P>("ActorBase3P"));
                 EngineHost.RegisterPrefab("Actors/ActorBase1P", Avatar1P());
                 RegisterRigs();
@@ -221,6 +218,7 @@ namespace Valnodex.Example
             Transform grid = Node("OptionsGrid", UI<RectTransform>("ContentOptions", manager)).transform;
             UI<Button>("LevelLoad", grid);
             UI<Button>("LevelSave", grid);
+            UI<Button>("BarrelDistortion", grid).gameObject.SetActive(false);
             UI<Toggle>("ToggleFPS", UI<RectTransform>("ShowFPS", grid));
             UI<Toggle>("ToggleFlyMode", UI<RectTransform>("FlyMode", grid));
             foreach (string name in new[] { "ContentTools", "ContentPanelsAccess", "ContentSelectionEditModes", "ContentSelectionActions" })

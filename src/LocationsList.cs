@@ -44,6 +44,7 @@ public class LocationsList : UIList<LocationsListCell>
 		LocationListContainer = GameObject.Find("LocationListContainer");
 		if (LocationListContainer != null)
 		{
+			LocationPropertiesList.Clear();
 			for (int i = 0; i < LocationListContainer.transform.childCount; i++) {
 				// Taken from each child's own subtree; a child without LocationProperties yields
 				// null and fails on the next line.

@@ -22,9 +22,9 @@ namespace Valnodex.Tests
             typeof(LE_EventInterface).GetField("OnObjectSelectedInScene", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
-        PresenterHoloBoardMode EnterAsPresenter()
+        PresenterHoloBoardMode EnterAsPresenter(string viewer = "DesktopClassic")
         {
-            avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=DesktopClassic");
+            avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=" + viewer);
             Assert.Empty(VALNODEXPanelManager.Instance.FramePanelsList);
             Scenes.Set(VALNODEXConfigManager.Instance, "_actorType", ActorType.Presenter);
             Scenes.Set(VALNODEXPanelManager.Instance, "m_ViewerUIType", ViewerUIType.Holoboard);
@@ -127,6 +127,45 @@ namespace Valnodex.Tests
             Assert.Equal(10, drag.holoCanvas.CanvasPos.x, 3);
             Assert.Equal(10, library.transform.parent.localEulerAngles.y, 3);
             Assert.True(board.transform.InverseTransformPoint(library.transform.position).x > 0);
+        }
+    
+        // J27: a mobile VR viewer whose lens distortion is drawn in software gets the calibration in its options.
+        [Fact]
+        public void TheLensCalibrationSetsTheEyesDistortionAndClosingRestoresTheCameras()
+        {
+            UnityEngine.VR.VRSettings.loadedDeviceName = "None";
+            try
+            {
+                EnterAsPresenter("MobileVR");
+                Transform button = VALNODEXPanelManager.Instance.transform.Find("ContentOptions/OptionsGrid/BarrelDistortion");
+                Assert.True(button.gameObject.activeSelf);
+                Scenes.Click(button);
+                EngineHost.Frame();
+
+                BarrelDistortionController calibration = Object.FindObjectOfType<BarrelDistortionController>();
+                Transform rig = Camera.main.transform.parent;
+                Camera left = rig.Find("Camera_left").GetComponent<Camera>();
+                int mask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration"));
+                Assert.Equal(mask, Camera.main.cullingMask);
+                Assert.Equal(mask, left.cullingMask);
+                Assert.True(left.GetComponent<BarrelDistortionEffect>().enabled);
+                Assert.False(avatar.GetComponent<VALNODEXActorController>().CanMove);
+
+                calibration.SlideDistortion.GetComponent<Scrollbar>().value = 0.8f;
+                calibration.SlideSize.GetComponent<Scrollbar>().value = 0.6f;
+                Assert.Equal(0.8f, rig.Find("Camera_right").GetComponent<BarrelDistortionEffect>().FOV_Radians);
+                Assert.Equal(0.6f, left.GetComponent<BarrelDistortionEffect>().ZOOM);
+
+                PressSel1();
+                Assert.True(calibration == null);
+                Assert.Equal(-1, Camera.main.cullingMask);
+                Assert.Equal(-1, left.cullingMask);
+                Assert.True(avatar.GetComponent<VALNODEXActorController>().CanMove);
+            }
+            finally
+            {
+                UnityEngine.VR.VRSettings.loadedDeviceName = "";
+            }
         }
     }
 }

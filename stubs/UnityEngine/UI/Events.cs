@@ -1,7 +1,9 @@
 // Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent) (engine stand-in, see README).
-// Only runtime listeners are modelled; they live in a non-serialized field, so Instantiate does not copy them.
+// Runtime listeners live in a non-serialized field, so Instantiate does not copy them; persistent calls
+// (a target and a method name, as a scene or prefab saves them) are copied, pointing at the clones.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -15,6 +17,32 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] private List<Delegate> m_Calls;
+        [SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        [Serializable]
+        private class PersistentCall
+        {
+            [SerializeField] public Object target;
+            [SerializeField] public string methodName;
+        }
+
+        // Host API (the editor's part): saves a call to the target's method, given the event's argument if it takes one.
+        public void AddPersistentListener(Object target, string methodName)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+        }
+
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (call.target != null)
+                {
+                    MethodInfo method = call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    method.Invoke(call.target, method.GetParameters().Length == 0 ? null : args);
+                }
+            }
+        }
 
         protected void AddCall(Delegate call)
         {
@@ -63,6 +91,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (Delegate call in GetCalls())
             {
                 ((UnityAction)call)();
@@ -85,6 +114,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(arg0);
             foreach (Delegate call in GetCalls())
             {
                 ((UnityAction<T0>)call)(arg0);
