@@ -64,7 +64,7 @@ namespace Valnodex.Tests
         [Fact]
         public void AThirdPersonAvatarTurnsWithTheDraggedMouseAndMovesAndRises()
         {
-            GameObject avatar = EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            GameObject avatar = EnterAsThirdPerson();
             Vector3 start = avatar.transform.position;
             float yaw = avatar.transform.eulerAngles.y + 90;
 
@@ -117,7 +117,7 @@ namespace Valnodex.Tests
         [Fact]
         public void AnotherUsersAvatarShowsItsNameToTheCameraAndLooksWhereItsUserLooks()
         {
-            GameObject mine = EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            GameObject mine = EnterAsThirdPerson();
             PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
             GameObject other = PhotonServer.InstantiateAs(bob, "Actors/ActorBase3P", new Vector3(5, 0, 20), Quaternion.identity);
             EngineHost.Frames(2);

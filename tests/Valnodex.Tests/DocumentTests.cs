@@ -13,16 +13,6 @@ namespace Valnodex.Tests
     // J10: a selected object's document in the media viewer. J11: 360 spots, the 360 viewers and the video source.
     public class DocumentTests : EngineTest
     {
-        static VALNODEXPanelManager Manager
-        {
-            get { return VALNODEXPanelManager.Instance; }
-        }
-
-        GameObject EnterAsThirdPerson()
-        {
-            return EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
-        }
-
         static Transform Content(string part)
         {
             return GameObject.Find("ContentMediaViewer").transform.Find("Content/" + part);

@@ -27,6 +27,9 @@ namespace Valnodex.Tests
             Directory.CreateDirectory(EngineHost.DataPath);
             Directory.CreateDirectory(EngineHost.PersistentDataPath);
             ResetSingleton(typeof(PrideRel.VALNODEXConfigManager), "instance");
+            TeamSpeakServer.Reset();
+            // Managers of earlier tests never unsubscribe from the level editor's static selection event.
+            typeof(LE_LevelEditor.Events.LE_EventInterface).GetField("OnObjectSelectedInScene", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
         // Where VALNODEXConfigManager looks for nucleus.ini: beside the folder above the data folder.
@@ -69,6 +72,17 @@ namespace Valnodex.Tests
             Assert.Equal("MetaverseMekanisk", SceneManager.GetActiveScene().name);
             Assert.Equal("Mekanisk", PhotonNetwork.room.Name);
             return PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
+        }
+
+        protected static PrideRel.VALNODEXPanelManager Manager
+        {
+            get { return PrideRel.VALNODEXPanelManager.Instance; }
+        }
+
+        // A third-person desktop user in the workshop world, with the flat panels.
+        protected GameObject EnterAsThirdPerson()
+        {
+            return EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
         }
 
         public virtual void Dispose()

@@ -23,7 +23,6 @@ namespace Valnodex.Tests
             CastARShell.PortAPeripheral = ECastARVIBPeripheralTypes.CASTAR_VIB_PERIPHERAL_TYPE_NONE;
             CastARShell.GlassesTracked = false;
             CastARShell.HeadPose = Matrix4x4.identity;
-            Input.ResetAll();
             base.Dispose();
         }
 

@@ -1,4 +1,3 @@
-using System.Reflection;
 using LE_LevelEditor.Events;
 using PrideRel;
 using UnityEngine;
@@ -15,12 +14,6 @@ namespace Valnodex.Tests
     public class HoloBoardTests : EngineTest
     {
         GameObject avatar;
-
-        public HoloBoardTests()
-        {
-            // Managers of earlier tests never unsubscribe from the editor's static selection event.
-            typeof(LE_EventInterface).GetField("OnObjectSelectedInScene", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        }
 
         PresenterHoloBoardMode EnterAsPresenter(string viewer = "DesktopClassic")
         {

@@ -13,12 +13,6 @@ namespace Valnodex.Tests
     // J26: the level editor's keyboard and gaze devices, the supervisor's level buttons, the virtual keyboard panel.
     public class LevelEditorTests : EngineTest
     {
-        public override void Dispose()
-        {
-            Input.ResetAll();
-            base.Dispose();
-        }
-
         static Vector3 MoveFor(params KeyCode[] keys)
         {
             Transform camera = UnityEngine.Object.FindObjectOfType<LE_EditorInput>().EditorCamera.transform;
@@ -32,7 +26,7 @@ namespace Valnodex.Tests
         [Fact]
         public void TheKeyboardMovesTheEditorCameraFasterWithShiftAndNotWithOpposingKeys()
         {
-            EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            EnterAsThirdPerson();
 
             Assert.Equal(new Vector3(0, 0, 6), MoveFor(KeyCode.W));
             Assert.Equal(new Vector3(-6, 6, 0), MoveFor(KeyCode.LeftArrow, KeyCode.E));

@@ -10,16 +10,6 @@ namespace Valnodex.Tests
     // J12 views, J13 locations, J14 actors, J15 networked objects: the list windows of a third-person desktop user.
     public class ListTests : EngineTest
     {
-        static VALNODEXPanelManager Manager
-        {
-            get { return VALNODEXPanelManager.Instance; }
-        }
-
-        GameObject EnterAsThirdPerson()
-        {
-            return EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
-        }
-
         // As a toolbar icon opens a window.
         static void Open(string window)
         {

@@ -12,16 +12,6 @@ namespace Valnodex.Tests
     // J6: the flat desktop UI of a third-person user: windows, tabs, toolbars, line height. J7: options.
     public class PanelTests : EngineTest
     {
-        static VALNODEXPanelManager Manager
-        {
-            get { return VALNODEXPanelManager.Instance; }
-        }
-
-        GameObject EnterAsThirdPerson()
-        {
-            return EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
-        }
-
         static ValnodexFramePanel Panel(string name, PanelType type)
         {
             return Manager.FramePanelsList.Find(p => p.PanelName == name && p.Type == type);

@@ -13,8 +13,7 @@ namespace Valnodex.Tests
         // A third-person desktop user in the workshop, the pointer's controller states given.
         void Enter()
         {
-            Input.ResetAll();
-            GameObject avatar = EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            GameObject avatar = EnterAsThirdPerson();
             pointer = avatar.GetComponentInChildren<SelectorStateMachine>();
             animator = Scenes.PointerStates(avatar);
         }

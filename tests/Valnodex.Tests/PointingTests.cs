@@ -41,7 +41,7 @@ namespace Valnodex.Tests
         [Fact]
         public void TheMouseOverAWorldButtonShowsItsCursorAndClicksIt()
         {
-            EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            EnterAsThirdPerson();
             Camera view = Camera.main;
             Button button = Board(view.transform, new Vector3(2, 0, 6));
             Texture2D hand = new Texture2D(32, 32);

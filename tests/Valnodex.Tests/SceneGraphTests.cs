@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using LE_LevelEditor.Events;
 using PrideRel;
 using UniRx;
@@ -16,17 +15,6 @@ namespace Valnodex.Tests
     {
         GameObject machine;
 
-        public SceneGraphTests()
-        {
-            // Managers of earlier tests never unsubscribe from the editor's static selection event.
-            typeof(LE_EventInterface).GetField("OnObjectSelectedInScene", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        }
-
-        static VALNODEXPanelManager Manager
-        {
-            get { return VALNODEXPanelManager.Instance; }
-        }
-
         static InspectorController Editor
         {
             get { return Manager.InspectorBrowser.GetComponentInChildren<InspectorController>(); }
@@ -36,7 +24,7 @@ namespace Valnodex.Tests
         // and the inspector's tab opened.
         void EnterWithAMachine()
         {
-            EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            EnterAsThirdPerson();
             Transform root = GameObject.Find("Root").transform;
             machine = Scenes.Node("Machine", root, typeof(BoxCollider), typeof(Rigidbody));
             machine.transform.position = new Vector3(1.5f, 2, -3);

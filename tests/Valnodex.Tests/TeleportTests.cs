@@ -15,8 +15,7 @@ namespace Valnodex.Tests
 
         TeleporterController Pad(string name)
         {
-            Input.ResetAll();
-            avatar = avatar ?? EnterWorkshop("ActorType=ThirdPerson", "ViewerType=DesktopClassic");
+            avatar = avatar ?? EnterAsThirdPerson();
             return GameObject.Find(name).GetComponent<TeleporterController>();
         }
 

@@ -13,14 +13,7 @@ namespace Valnodex.Tests
 
         public VoiceTests()
         {
-            TeamSpeakServer.Reset();
             server = TeamSpeakServer.Start("localhost", 9987, "secret", "Valnodex voice", "Lobby", "Channel_1");
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            TeamSpeakServer.Reset();
         }
 
         static TeamSpeakClient Client
