@@ -64,7 +64,13 @@ namespace Valnodex.Example
             Doc<DocViewerVideo>("Film", documents);
 
             Transform spots = Node("Viewer360ListContainer", null).transform;
-            Spot("Hall", spots, new Vector3(6, 0, 8)).IsLocalized = true;
+            Viewer360SpotsProperties hall = Spot("Hall", spots, new Vector3(6, 0, 8));
+            hall.IsLocalized = true;
+            // The zone where a player standing at the spot opens its view with the second button.
+            ActionView360 zone = Node("Zone", hall.transform, typeof(BoxCollider), typeof(ActionView360)).GetComponent<ActionView360>();
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            zone.GetComponent<BoxCollider>().size = new Vector3(2, 4, 2);
+            zone.props = hall;
             Spot("Camera360", spots, Vector3.zero).IsVideoStreaming = true;
 
             Node("VideoSource", null, typeof(VideoSourceController)).GetComponent<VideoSourceController>().PingAddress = "127.0.0.1";

@@ -147,6 +147,20 @@ namespace Valnodex.Tests
         }
 
         [Fact]
+        public void StandingInASpotsZoneTheSecondButtonOpensItsView()
+        {
+            GameObject avatar = EnterAsThirdPerson();
+            avatar.GetComponent<VALNODEXActorController>().SetActorPosition(GameObject.Find("Hall").transform.position);
+            EngineHost.Frame();
+            Assert.False(Manager.Viewer360Active);
+
+            Input.SetButton("Selection2L", true);
+            EngineHost.Frames(2);
+            Assert.True(Manager.Viewer360Active);
+            Assert.NotNull(Object.FindObjectOfType<Viewer360Controller>());
+        }
+
+        [Fact]
         public void AVideoSpotEnablesThePlayerTheStreamingModeChose()
         {
             EnterAsThirdPerson();
