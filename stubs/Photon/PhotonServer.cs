@@ -27,7 +27,6 @@ public static class PhotonServer
     private static List<Action> incoming = new List<Action>();
     private static readonly Dictionary<int, GameObject> instantiated = new Dictionary<int, GameObject>();
     private static readonly Dictionary<int, object[]> lastSerialized = new Dictionary<int, object[]>();
-    private static readonly List<KeyValuePair<string, object[]>> sentRpcs = new List<KeyValuePair<string, object[]>>();
     private static Dictionary<string, object> acceptedAuthData;
     private static bool acceptAuthentication;
     private static readonly List<string> webLobbyUsers = new List<string>();
@@ -174,13 +173,6 @@ public static class PhotonServer
         return lastSerialized.TryGetValue(view.viewID, out data) ? data : null;
     }
 
-    // The arguments of every RPC sent on this view under this name, by any player to any target, oldest first.
-    public static List<object[]> SentRpcs(PhotonView view, string methodName)
-    {
-        string key = view.viewID + " " + methodName;
-        return sentRpcs.FindAll(rpc => rpc.Key == key).ConvertAll(rpc => rpc.Value);
-    }
-
     // The connection drops: OnConnectionFail(cause), then OnDisconnectedFromPhoton, next frame.
     public static void DropConnection(DisconnectCause cause)
     {
@@ -207,7 +199,6 @@ public static class PhotonServer
         incoming.Clear();
         instantiated.Clear();
         lastSerialized.Clear();
-        sentRpcs.Clear();
         webLobbyUsers.Clear();
         received.Clear();
         PhotonView.ClearRegistry();
@@ -812,7 +803,6 @@ public static class PhotonServer
             return;
         }
         int id = view.viewID;
-        sentRpcs.Add(new KeyValuePair<string, object[]>(id + " " + methodName, parameters));
         bool buffered = target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered || target == PhotonTargets.AllBufferedViaServer;
         if (buffered && !room.offline)
         {

@@ -116,8 +116,9 @@ namespace Valnodex.Tests
             AssertNear(bobView.transform.position, avatar.transform.position);
 
             Click(rows[1].cellRespawnActor);
-            object[] teleport = Assert.Single(PhotonServer.SentRpcs(bobView, "Teleport"));
-            Assert.Contains((Vector3)teleport[0], Scenes.SpawnPoints);
+            string teleport = bobView.viewID + ":Teleport(";
+            string sent = Assert.Single(PhotonServer.RpcsReceivedBy(bob), rpc => rpc.StartsWith(teleport));
+            Assert.Contains(sent, Scenes.SpawnPoints.Select(p => teleport + p + ")"));
 
             PhotonServer.RpcAs(bob, bobView, "OnActorTalking", PhotonTargets.All, true);
             EngineHost.Frame();
