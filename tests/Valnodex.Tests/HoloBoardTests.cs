@@ -96,6 +96,8 @@ namespace Valnodex.Tests
 
             options.Find("FlyMode/ToggleFlyMode").GetComponent<Toggle>().isOn = true;
             Assert.True(avatar.GetComponent<VALNODEXActorController>().FlyMode);
+            options.Find("FlyMode/ToggleFlyMode").GetComponent<Toggle>().isOn = false;
+            Assert.False(avatar.GetComponent<VALNODEXActorController>().FlyMode);
         }
 
         [Fact]

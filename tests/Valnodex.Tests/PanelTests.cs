@@ -110,18 +110,6 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void FlyModeSwitchesTheActorsFlyModeOnAHeadset()
-        {
-            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=MobileVR");
-            VALNODEXActorController actor = avatar.GetComponent<VALNODEXActorController>();
-
-            Manager.ToggleFlyMode(true);
-            Assert.True(actor.FlyMode);
-            Manager.ToggleFlyMode(false);
-            Assert.False(actor.FlyMode);
-        }
-
-        [Fact]
         public void GoingHomeLeavesTheRoomAndLoadsTheFirstScene()
         {
             EnterAsThirdPerson();
