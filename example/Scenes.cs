@@ -47,6 +47,7 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("Actors/ActorCamera1P", Camera1P());
                 EngineHost.RegisterPrefab("Actors/ActorCameraCastAR", CameraCastAR());
                 EngineHost.RegisterPrefab("Actors/ActorCameraDive", CameraDive());
+                EngineHost.RegisterPrefab("Actors/ActorCameraOculus", CameraOculus());
                 EngineHost.RegisterPrefab("SpatialUI/BarrelDistortionCalibration", BarrelDistortionCalibration());
                 EngineHost.RegisterPrefab("Actors/ActorBase3P", Avatar<VALNODEXActorController3P>("ActorBase3P"));
                 EngineHost.RegisterPrefab("Actors/ActorBase1P", Avatar1P());
@@ -226,8 +227,9 @@ namespace Valnodex.Example
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
                 toolbar.ToolbarPanel = (RectTransform)toolbar.transform;
             }
-            // The quick access toolbar's icon for the actors window.
+            // The quick access toolbar's icons for the actors and options windows.
             UI<Toggle>("IconActors", manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = "ActorsWindow";
+            UI<Toggle>("IconOptions", manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = "OptionsWindow";
             foreach (string name in new[] { "ObjectLibrary", "SceneGraph", "SpreadSheet", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "VoIP" })
             {
                 UI<RectTransform>("Content" + name, manager);
@@ -292,22 +294,36 @@ namespace Valnodex.Example
             return presenter;
         }
 
-        // A window, tab or toolbar: a frame panel with its header and content.
+        // A window, tab or toolbar: a frame panel on its background, with its header along the top (icon, title, and
+        // its buttons at the right end) and its content below.
         static GameObject PanelContainer(string name, Type pin)
         {
+            Vector2 topLeft = new Vector2(0, 1), topRight = new Vector2(1, 1), top = new Vector2(0.5f, 1);
             GameObject container = Node(name, null, typeof(RectTransform), typeof(CanvasGroup), typeof(UICollapsible));
             ValnodexFramePanel panel = UI<ValnodexFramePanel>("FramePanel", container.transform);
+            panel.gameObject.AddComponent<Image>();
             panel.InUse = true;
-            Transform header = UI<RectTransform>("Header", panel.transform);
-            UI<Text>("Title", header);
-            UI<Image>("Icon", header);
-            UI<Button>("ButtonClose", header).gameObject.AddComponent<ButtonCloseWindowAction>();
+            Transform header = Anchor(UI<RectTransform>("Header", panel.transform), topLeft, topRight, top).transform;
+            Anchor(UI<Text>("Title", header), topLeft, topRight, top);
+            Anchor(UI<Image>("Icon", header), topLeft, topLeft, topLeft);
+            GameObject close = Anchor(UI<Button>("ButtonClose", header), topRight, topRight, topRight);
+            close.AddComponent<Image>();
+            close.AddComponent<ButtonCloseWindowAction>();
             if (pin != null)
             {
-                UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header).gameObject.AddComponent(pin);
+                Anchor(UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header), topRight, topRight, topRight).AddComponent(pin);
             }
-            UI<RectTransform>("Content", panel.transform);
+            Anchor(UI<RectTransform>("Content", panel.transform), Vector2.zero, topRight, new Vector2(0.5f, 0.5f)).GetComponent<RectTransform>().sizeDelta = Vector2.zero;
             return container;
+        }
+
+        static GameObject Anchor(Component node, Vector2 min, Vector2 max, Vector2 pivot)
+        {
+            RectTransform rect = (RectTransform)node.transform;
+            rect.anchorMin = min;
+            rect.anchorMax = max;
+            rect.pivot = pivot;
+            return node.gameObject;
         }
 
         static GameObject Camera3P()

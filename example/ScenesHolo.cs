@@ -1,6 +1,7 @@
 // The host's part: the presenter's holoboard (with its FPS counter) and its holo window and toolbar containers.
 using PrideRel;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Valnodex.Example
@@ -20,14 +21,24 @@ namespace Valnodex.Example
             EngineHost.RegisterPrefab("SpatialUI/PresenterHoloBoardModePrefab", board);
             EngineHost.RegisterPrefab("SpatialUI/Components/HoloToolBarContainer", PanelContainer("HoloToolBarContainer", null));
 
-            // A holo window's frame panel is a canvas on the board's sphere; the container, turned to the window's place, is its pivot.
+            // A holo window's frame panel is a world canvas (half a metre wide) on the board's sphere; the container,
+            // turned to the window's place, is its pivot. Its event trigger hands the pointer's drag to its controller.
             GameObject window = PanelContainer("HoloWindowContainer", typeof(ButtonPinWindowAction));
             GameObject canvas = window.transform.Find("FramePanel").gameObject;
-            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            canvas.AddComponent<GraphicRaycaster>();
             canvas.transform.localPosition = new Vector3(0, 0, board.GetComponent<PresenterHoloBoardMode>().HoloSize);
+            canvas.transform.localScale = Vector3.one * 0.005f;
             HoloPanelController controller = canvas.AddComponent<HoloPanelController>();
             controller.holoCanvas = new HoloCanvas();
             controller.holoCanvas.SetHoloCanvas("Canvas", canvas, Vector2.zero);
+            EventTrigger trigger = canvas.AddComponent<EventTrigger>();
+            foreach (EventTriggerType type in new[] { EventTriggerType.BeginDrag, EventTriggerType.Drag })
+            {
+                EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+                entry.callback.AddPersistentListener(controller, type == EventTriggerType.BeginDrag ? "OnDragBegin" : "OnDrag");
+                trigger.triggers.Add(entry);
+            }
             EngineHost.RegisterPrefab("SpatialUI/Components/HoloWindowContainer", window);
         }
     }

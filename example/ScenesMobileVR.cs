@@ -1,4 +1,4 @@
-// The host's part for the mobile VR viewer: its stereo rig and the lens calibration prefab.
+// The host's part for the mobile VR and headset viewers: their rigs and the lens calibration prefab.
 using PrideRel;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +19,8 @@ namespace Valnodex.Example
             return rig;
         }
 
-        // Two slide bars on the calibration layer, saved with calls to the controller's handlers.
+        // Two slide bars on the calibration layer, saved with calls to the controller's handlers; each spans
+        // the effect's own value (a field of view of 1.69 radians, a zoom of 1) and starts at it.
         static GameObject BarrelDistortionCalibration()
         {
             GameObject calibration = Node("BarrelDistortionCalibration", null, typeof(BarrelDistortionController));
@@ -27,13 +28,30 @@ namespace Valnodex.Example
             Transform canvas = UI<Canvas>("Canvas", calibration.transform).transform;
             controller.SlideDistortion = UI<UISlideBar>("SlideDistortion", canvas);
             controller.SlideSize = UI<UISlideBar>("SlideSize", canvas);
-            controller.SlideDistortion.gameObject.AddComponent<Scrollbar>().onValueChanged.AddPersistentListener(controller, "OnChangeDistotion");
-            controller.SlideSize.gameObject.AddComponent<Scrollbar>().onValueChanged.AddPersistentListener(controller, "OnChangeSize");
+            SlideBar(controller.SlideDistortion, 0, Mathf.PI, 1.69f).onValueChanged.AddPersistentListener(controller, "OnChangeDistotion");
+            SlideBar(controller.SlideSize, 0.5f, 2, 1).onValueChanged.AddPersistentListener(controller, "OnChangeSize");
             foreach (Transform node in calibration.GetComponentsInChildren<Transform>())
             {
                 node.gameObject.layer = LayerMask.NameToLayer("BarrelDistortionCalibration");
             }
             return calibration;
+        }
+
+        static Slider SlideBar(UISlideBar bar, float min, float max, float value)
+        {
+            Slider slider = bar.gameObject.AddComponent<Slider>();
+            slider.minValue = min;
+            slider.maxValue = max;
+            slider.value = value;
+            return slider;
+        }
+
+        // The headset rig: its eye camera, which the head's tracking turns.
+        static GameObject CameraOculus()
+        {
+            GameObject rig = Node("ActorCameraOculus", null, typeof(VALNODEXCameraOculus));
+            Node("CenterEyeAnchor", rig.transform, typeof(Camera)).tag = "MainCamera";
+            return rig;
         }
     }
 }

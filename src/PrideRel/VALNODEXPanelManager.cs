@@ -380,7 +380,7 @@ namespace PrideRel
             // actor.
             transform.Find("ContentOptions/OptionsGrid/ShowFPS/ToggleFPS").GetComponentInChildren<Toggle>().onValueChanged.AddListener(ShowFPS);
 
-            if (VALNODEXConfigManager.Instance.actorType == ActorType.Presenter)
+            if (m_ViewerUIType == ViewerUIType.Holoboard)
             {
 
                 Object prefabPresenter = Resources.Load("SpatialUI/PresenterHoloBoardModePrefab");
@@ -570,7 +570,7 @@ namespace PrideRel
                 }
             }
 
-            if (VALNODEXConfigManager.Instance.actorType == ActorType.Presenter)
+            if (m_ViewerUIType == ViewerUIType.Holoboard)
             {
                 PresenterHoloBoardMode.Instance.OnSnapPointOpenSelection(snapMap);
             }
@@ -593,7 +593,7 @@ namespace PrideRel
                 Debug.LogError("LE_LogicObjects: you have not set the LE_GUIInterface.delegates.SetObjects, but the provided object map is not empty. You have to set this delegate to update your object UI.");
             }
 
-            if (VALNODEXConfigManager.Instance.actorType == ActorType.Presenter)
+            if (m_ViewerUIType == ViewerUIType.Holoboard)
             {
                 PresenterHoloBoardMode.Instance.OnSnapPointCloseSelection();
             }

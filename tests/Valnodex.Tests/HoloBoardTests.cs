@@ -1,28 +1,23 @@
 using LE_LevelEditor.Events;
+using NewtonVR;
 using PrideRel;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.VR;
 using Valnodex.Example;
+using Valve.VR;
 using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J6 for a presenter: the holoboard as SetActorObject builds it for ActorType.Presenter. No start
-    // gives that type (the settings know FirstPerson and ThirdPerson only, and the world launcher spawns
-    // no presenter), so a first-person desktop user, for whom the manager builds no panels, gets the
-    // type and UI mode that Start gives a presenter at a desktop, and its avatar is handed on again.
+    // J6, J7, J17, J27 for headset users: the holoboard that SetActorObject builds in the Holoboard UI mode.
     public class HoloBoardTests : EngineTest
     {
         GameObject avatar;
 
-        PresenterHoloBoardMode EnterAsPresenter(string viewer = "DesktopClassic")
+        PresenterHoloBoardMode EnterWithHeadset(string viewer)
         {
-            avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=" + viewer);
-            Assert.Empty(VALNODEXPanelManager.Instance.FramePanelsList);
-            Scenes.Set(VALNODEXConfigManager.Instance, "_actorType", ActorType.Presenter);
-            Scenes.Set(VALNODEXPanelManager.Instance, "m_ViewerUIType", ViewerUIType.Holoboard);
-            VALNODEXPanelManager.Instance.SetActorObject(avatar);
-            EngineHost.Frame();
+            avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=" + viewer, "AccountType=Supervisor");
             return PresenterHoloBoardMode.Instance;
         }
 
@@ -44,29 +39,51 @@ namespace Valnodex.Tests
             EngineHost.Frames(2);
         }
 
-        [Fact]
-        public void Sel1TogglesTheBoardBesideTheAvatar()
+        // The board shown, and the options window opened by its icon on the quick access toolbar.
+        static Transform OpenOptions()
         {
-            PresenterHoloBoardMode board = EnterAsPresenter();
+            PressSel1();
+            Scenes.Click(Panel("QwickAccessToolBar").transform.Find("Content/ContentPanelsAccess/IconOptions"));
+            EngineHost.Frame();
+            return Panel("OptionsWindow").transform.Find("Content/ContentOptions/OptionsGrid");
+        }
+
+        // The headset's tracking turns the eye camera so that the gaze meets this point.
+        static void LookAt(Vector3 point)
+        {
+            Transform eye = Camera.main.transform;
+            eye.rotation = Quaternion.LookRotation(point - eye.position);
+            EngineHost.Frame();
+        }
+
+        [Fact]
+        public void Sel1TogglesTheBoardWithTheLibraryAndToolbarsBesideTheAvatar()
+        {
+            PresenterHoloBoardMode board = EnterWithHeadset("MobileVR");
             ValnodexFramePanel library = Panel("ObjectLibraryWindow");
+            ValnodexFramePanel tools = Panel("QwickAccessToolBar");
             Assert.Equal(PanelType.HoloWindow, library.Type);
+            Assert.Equal(PanelType.HoloToolbar, tools.Type);
             Assert.False(board.HoloBoardActive);
             Assert.Equal(0, Alpha(library));
 
             PressSel1();
             Assert.True(board.HoloBoardActive);
             Assert.Equal(1, Alpha(library));
+            Assert.Equal(PanelState.Opened, tools.State);
+            Assert.Equal(PanelState.Opened, Panel("GeneralToolsToolBar").State);
             Assert.Equal(avatar.transform.position + new Vector3(0, 0.6f, 0), board.transform.position);
 
             PressSel1();
             Assert.False(board.HoloBoardActive);
             Assert.Equal(0, Alpha(library));
+            Assert.Equal(PanelState.Closed, tools.State);
         }
 
         [Fact]
         public void ASelectionSwapsTheLibraryForTheSelectionToolbar()
         {
-            EnterAsPresenter();
+            EnterWithHeadset("MobileVR");
             PressSel1();
             ValnodexFramePanel library = Panel("ObjectLibraryWindow");
             ValnodexFramePanel editModes = Panel("SelectionEditModesToolBar");
@@ -85,54 +102,74 @@ namespace Valnodex.Tests
         [Fact]
         public void TheBoardsOptionsFadeTheCounterAndSwitchFlyMode()
         {
-            EnterAsPresenter();
-            Transform options = VALNODEXPanelManager.Instance.transform.Find("ContentOptions/OptionsGrid");
+            EnterWithHeadset("MobileVR");
+            Transform options = OpenOptions();
             CanvasGroup counter = GameObject.FindWithTag("FPS").GetComponent<CanvasGroup>();
 
-            options.Find("ShowFPS/ToggleFPS").GetComponent<Toggle>().isOn = true;
+            Scenes.Click(options.Find("ShowFPS/ToggleFPS"));
             Assert.Equal(1, counter.alpha);
-            options.Find("ShowFPS/ToggleFPS").GetComponent<Toggle>().isOn = false;
+            Scenes.Click(options.Find("ShowFPS/ToggleFPS"));
             Assert.Equal(0, counter.alpha);
 
-            options.Find("FlyMode/ToggleFlyMode").GetComponent<Toggle>().isOn = true;
+            Scenes.Click(options.Find("FlyMode/ToggleFlyMode"));
             Assert.True(avatar.GetComponent<VALNODEXActorController>().FlyMode);
-            options.Find("FlyMode/ToggleFlyMode").GetComponent<Toggle>().isOn = false;
+            Scenes.Click(options.Find("FlyMode/ToggleFlyMode"));
             Assert.False(avatar.GetComponent<VALNODEXActorController>().FlyMode);
         }
 
         [Fact]
-        public void DraggingAHoloWindowTurnsItAroundTheBoard()
+        public void TheGazeDragsAHoloWindowAroundTheBoard()
         {
-            PresenterHoloBoardMode board = EnterAsPresenter();
+            PresenterHoloBoardMode board = EnterWithHeadset("MobileVR");
             PressSel1();
             ValnodexFramePanel library = Panel("ObjectLibraryWindow");
             HoloPanelController drag = library.GetComponent<HoloPanelController>();
-            VALNODEXSelectorBase gaze = VALNODEXCanvasInputModule.Instance.InputSelectors[0];
-            Transform eye = Camera.main.transform;
-            Input.SetButton("Selection2L", true);
 
-            eye.position = board.transform.position;
-            eye.rotation = board.transform.rotation;
-            gaze.UpdateState();
-            drag.OnDragBegin();
-            eye.rotation = board.transform.rotation * Quaternion.Euler(0, 10, 0);
-            gaze.UpdateState();
-            drag.OnDrag();
+            // The gaze's second selection is a trigger: an axis held past half.
+            LookAt(library.transform.position);
+            Input.SetAxis("Selection2L", 1);
+            EngineHost.Frame();
+            LookAt(library.transform.position + board.transform.right * 0.3f);
+            Input.SetAxis("Selection2L", 0);
+            EngineHost.Frame();
 
-            Assert.Equal(10, drag.holoCanvas.CanvasPos.x, 3);
-            Assert.Equal(10, library.transform.parent.localEulerAngles.y, 3);
-            Assert.True(board.transform.InverseTransformPoint(library.transform.position).x > 0);
+            Assert.InRange(drag.holoCanvas.CanvasPos.x, 5, 20);
+            Assert.Equal(drag.holoCanvas.CanvasPos.x, library.transform.parent.localEulerAngles.y, 3);
+            Assert.True(board.transform.InverseTransformPoint(library.transform.position).x > 0.2f);
         }
-    
+
+        [Fact]
+        public void TheViveHandClicksAHoloWindowsCloseButton()
+        {
+            EnterWithHeadset("Vive");
+            VALNODEXHand right = VALNODEXPlayer.Instance.RightHand;
+            right.Inputs[EVRButtonId.k_EButton_Axis0].Press();
+            EngineHost.Frame();
+            right.Inputs[EVRButtonId.k_EButton_Axis0].Release();
+            EngineHost.Frame();
+            ValnodexFramePanel library = Panel("ObjectLibraryWindow");
+            Assert.Equal(1, Alpha(library));
+
+            RectTransform close = (RectTransform)library.transform.Find("Header/ButtonClose");
+            right.transform.rotation = Quaternion.LookRotation(close.TransformPoint(close.rect.center) - right.transform.position);
+            EngineHost.Frame();
+            right.Inputs[EVRButtonId.k_EButton_Axis1].Press();
+            EngineHost.Frame();
+            right.Inputs[EVRButtonId.k_EButton_Axis1].Release();
+            EngineHost.Frame();
+            Assert.Equal(PanelState.Closed, library.State);
+            Assert.Equal(0, Alpha(library));
+        }
+
         // J27: a mobile VR viewer whose lens distortion is drawn in software gets the calibration in its options.
         [Fact]
         public void TheLensCalibrationSetsTheEyesDistortionAndClosingRestoresTheCameras()
         {
-            UnityEngine.VR.VRSettings.loadedDeviceName = "None";
+            VRSettings.loadedDeviceName = "None";
             try
             {
-                EnterAsPresenter("MobileVR");
-                Transform button = VALNODEXPanelManager.Instance.transform.Find("ContentOptions/OptionsGrid/BarrelDistortion");
+                EnterWithHeadset("MobileVR");
+                Transform button = OpenOptions().Find("BarrelDistortion");
                 Assert.True(button.gameObject.activeSelf);
                 Scenes.Click(button);
                 EngineHost.Frame();
@@ -146,10 +183,12 @@ namespace Valnodex.Tests
                 Assert.True(left.GetComponent<BarrelDistortionEffect>().enabled);
                 Assert.False(avatar.GetComponent<VALNODEXActorController>().CanMove);
 
-                calibration.SlideDistortion.GetComponent<Scrollbar>().value = 0.8f;
-                calibration.SlideSize.GetComponent<Scrollbar>().value = 0.6f;
-                Assert.Equal(0.8f, rig.Find("Camera_right").GetComponent<BarrelDistortionEffect>().FOV_Radians);
-                Assert.Equal(0.6f, left.GetComponent<BarrelDistortionEffect>().ZOOM);
+                calibration.SlideDistortion.GetComponent<Slider>().value = 2.1f;
+                calibration.SlideSize.GetComponent<Slider>().value = 1.4f;
+                Assert.Equal(2.1f, rig.Find("Camera_right").GetComponent<BarrelDistortionEffect>().FOV_Radians);
+                Assert.Equal(2.1f, left.GetComponent<BarrelDistortionEffect>().FOV_Radians);
+                Assert.Equal(1.4f, left.GetComponent<BarrelDistortionEffect>().ZOOM);
+                Assert.Equal(1.4f, rig.Find("Camera_right").GetComponent<BarrelDistortionEffect>().ZOOM);
 
                 PressSel1();
                 Assert.True(calibration == null);
@@ -159,7 +198,7 @@ namespace Valnodex.Tests
             }
             finally
             {
-                UnityEngine.VR.VRSettings.loadedDeviceName = "";
+                VRSettings.loadedDeviceName = "";
             }
         }
     }

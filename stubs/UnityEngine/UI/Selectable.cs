@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI selectables: Selectable, Button, Toggle, ToggleGroup, Scrollbar, InputField
+// Stand-in for Unity's UnityEngine.UI selectables: Selectable, Button, Toggle, ToggleGroup, Scrollbar, Slider, InputField
 // (engine stand-in, see README). State that Instantiate copies is in [SerializeField] fields; events fire as Unity's do.
 using System;
 using System.Collections.Generic;
@@ -264,6 +264,53 @@ namespace UnityEngine.UI
         }
 
         public ScrollEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+    }
+
+    // A value between minValue and maxValue; onValueChanged fires when it changes.
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MaxValue = 1f;
+        [SerializeField] private float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set { m_MinValue = value; }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set { m_MaxValue = value; }
+        }
+
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float clamped = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                if (clamped == m_Value)
+                {
+                    return;
+                }
+                m_Value = clamped;
+                m_OnValueChanged.Invoke(m_Value);
+            }
+        }
+
+        public SliderEvent onValueChanged
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
