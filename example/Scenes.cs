@@ -330,6 +330,9 @@ namespace Valnodex.Example
         static GameObject Avatar<T>(string name) where T : VALNODEXActorController
         {
             GameObject avatar = Node(name, null, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(T), typeof(ActorNetwork));
+            // The prefab keeps its body off: the world launcher switches it on for the user's own first-person avatar.
+            avatar.GetComponent<Rigidbody>().isKinematic = true;
+            avatar.GetComponent<Rigidbody>().useGravity = false;
             Transform dummyCamera = Node("DummyCamera", avatar.transform).transform;
             Set(avatar.GetComponent<T>(), "dummyCamera", dummyCamera);
             Set(avatar.GetComponent<T>(), "dummyLookAt", Node("DummyLookAt", avatar.transform).transform);

@@ -25,22 +25,36 @@ namespace Valnodex.Tests
         public void AFirstPersonAvatarWalksWhereTheMouseTurnedItAndJumps()
         {
             GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=DesktopClassic");
-            Rigidbody body = avatar.GetComponent<Rigidbody>();
+            VALNODEXActorController1P controller = avatar.GetComponent<VALNODEXActorController1P>();
+            Vector3 start = avatar.transform.position;
 
             Input.SetAxis("Mouse X", 18);
             EngineHost.Frame();
             Input.SetAxis("Mouse X", 0);
             Input.SetAxis("Vertical", 1);
-            EngineHost.Frames(3);
-
-            Assert.Equal(90, avatar.transform.eulerAngles.y, 2);
-            AssertNear(Vector3.right, body.velocity.normalized);
-            Assert.True(body.velocity.magnitude >= 7.99f);
-
+            EngineHost.Frames(60);
             Input.SetAxis("Vertical", 0);
+            EngineHost.Frames(30);
+
+            // A second of W walks metres along the turned look, on the floor.
+            Vector3 walked = avatar.transform.position - start;
+            Assert.Equal(90, avatar.transform.eulerAngles.y, 2);
+            AssertNear(Vector3.right, walked.normalized);
+            Assert.True(walked.magnitude > 5, "walked " + walked);
+            Assert.True(controller.Grounded);
+
+            // A jump leaves the floor, and the avatar comes down on it again.
             Input.SetButton("GamepadX", true);
-            EngineHost.Frames(2);
-            Assert.Equal(30, body.velocity.y, 2);
+            EngineHost.Frames(30);
+            Assert.False(controller.Grounded);
+            Assert.True(avatar.transform.position.y > start.y + 1);
+            for (int i = 0; i < 1000 && !controller.Grounded; i++)
+            {
+                EngineHost.Frame();
+            }
+            EngineHost.Frames(5);
+            Assert.True(controller.Grounded);
+            Assert.Equal(start.y, avatar.transform.position.y, 3);
         }
 
         [Fact]
@@ -53,11 +67,14 @@ namespace Valnodex.Tests
             EngineHost.Frame();
             Input.SetAxis("Mouse Y", 0);
             Input.SetAxis("Vertical", 1);
-            EngineHost.Frames(2);
+            Vector3 start = avatar.transform.position;
+            EngineHost.Frames(30);
 
             Vector3 look = Camera.main.transform.forward;
+            Vector3 flown = avatar.transform.position - start;
             Assert.Equal(0.5f, look.y, 2);
-            AssertNear(look * 3, avatar.GetComponent<Rigidbody>().velocity);
+            AssertNear(look, flown.normalized);
+            Assert.True(flown.magnitude > 1, "flew " + flown);
             Assert.False(avatar.GetComponent<Rigidbody>().useGravity);
         }
 

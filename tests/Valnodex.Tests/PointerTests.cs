@@ -60,8 +60,9 @@ namespace Valnodex.Tests
             Assert.True(animator.GetBool("IsMineSelectedObject"));
             Assert.False(box.isKinematic);
 
-            // Held over the owned box, the controller goes to FreeMove: the box rides on the pointer.
+            // Held over the owned box, the controller goes to FreeMove: from its first update the box rides on the pointer.
             animator.EnterState("FreeMove");
+            EngineHost.Frame();
             Assert.Equal(SelectorState.FreeMove, pointer.ActionState);
             Assert.Same(pointer.transform, box.transform.parent);
             Assert.False(box.GetComponent<PhotonView>().enabled);
@@ -82,7 +83,8 @@ namespace Valnodex.Tests
             Assert.Null(box.transform.parent);
             Assert.True(box.GetComponent<PhotonView>().enabled);
             EngineHost.Frames(12);
-            Assert.True(Vector3.Distance(pointer.transform.forward * 200f, box.velocity) < 0.01f);
+            // Gravity pulls it down meanwhile; along the (level) pointer it keeps the kick's whole speed.
+            Assert.True(Vector3.Distance(pointer.transform.forward * 200f, new Vector3(box.velocity.x, 0, box.velocity.z)) < 0.01f);
         }
 
         [Fact]

@@ -44,6 +44,14 @@ namespace Valnodex.Tests
             return zone.GetComponent<T>();
         }
 
+        // The ground the world's bodies stand on: a slab 1 high, its top's centre at top.
+        protected static void Ground(Vector3 top, float width)
+        {
+            GameObject ground = Scenes.Node("Ground", null, typeof(BoxCollider));
+            ground.GetComponent<BoxCollider>().size = new Vector3(width, 1, width);
+            ground.transform.position = top + new Vector3(0, -0.5f, 0);
+        }
+
         protected static void MoveTo(GameObject avatar, Vector3 position)
         {
             avatar.transform.position = position;
@@ -65,6 +73,7 @@ namespace Valnodex.Tests
             DoorController controller = Zone<DoorController>("DoorZone", new Vector3(4, 4, 4));
             Transform door = Scenes.Node("Door", controller.transform).transform;
             controller.DoorObject = door.gameObject;
+            Ground(new Vector3(0, -1, 0), 40);
             JoinRoom();
             GameObject avatar = Avatar(PhotonNetwork.player, new Vector3(0, 0, 10));
 
@@ -86,6 +95,7 @@ namespace Valnodex.Tests
             lift.PauseDuration = 1;
             lift.ElevationDuration = 2;
             Scenes.Node("MobileFloor", lift.transform, typeof(PhotonView));
+            Ground(new Vector3(7, -0.05f, 0), 6);
             JoinRoom();
             GameObject avatar = Avatar(PhotonNetwork.player, new Vector3(0, 0.95f, 10));
             MoveTo(avatar, new Vector3(0, 0.95f, 0));
@@ -109,6 +119,7 @@ namespace Valnodex.Tests
             MeshRenderer renderer = belt.gameObject.AddComponent<MeshRenderer>();
             renderer.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
             belt.gameObject.AddComponent<ConveyorTextureOffset>().rend = renderer;
+            Ground(new Vector3(0, -0.5f, 0), 50);
             JoinRoom();
             PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
             System.Type[] box = { typeof(PhotonView), typeof(Rigidbody), typeof(BoxCollider) };
@@ -133,13 +144,15 @@ namespace Valnodex.Tests
             dropper.transform.position = new Vector3(0, 3, 0);
             dropper.GetComponent<BoxPoolController>().pool = dropper.GetComponent<PunSmartPoolBridge>();
             EngineHost.Build(() => EngineHost.RegisterPrefab("BoxPool", Scenes.Node("Box", null, typeof(Rigidbody), typeof(BoxCollider))));
+            Ground(Vector3.zero, 10);
             JoinRoom();
             PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
 
-            EngineHost.Frames(130);
-            Rigidbody[] boxes = Object.FindObjectsOfType<Rigidbody>();
-            Assert.Equal(3, boxes.Length);
-            Assert.All(boxes, b => Assert.Equal(dropper.transform.position, b.transform.position));
+            // The boxes fall from the dropper and pile up on the ground below it.
+            EngineHost.Frames(170);
+            Vector3[] boxes = System.Array.ConvertAll(Object.FindObjectsOfType<Rigidbody>(), b => b.transform.position);
+            System.Array.Sort(boxes, (a, b) => a.y.CompareTo(b.y));
+            Assert.Equal(new[] { new Vector3(0, 0.5f, 0), new Vector3(0, 1.5f, 0), new Vector3(0, 2.5f, 0) }, boxes);
             Assert.Equal(2, PhotonServer.RpcsReceivedBy(bob).FindAll(rpc => rpc.StartsWith("1:PoolBridgeInstantiate(BoxPool,")).Count);
         }
 

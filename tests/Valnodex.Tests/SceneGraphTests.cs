@@ -27,6 +27,7 @@ namespace Valnodex.Tests
             EnterAsThirdPerson();
             Transform root = GameObject.Find("Root").transform;
             machine = Scenes.Node("Machine", root, typeof(BoxCollider), typeof(Rigidbody));
+            machine.GetComponent<Rigidbody>().isKinematic = true;
             machine.transform.position = new Vector3(1.5f, 2, -3);
             machine.transform.eulerAngles = new Vector3(0, 90, 0);
             machine.transform.localScale = new Vector3(2, 2, 2);

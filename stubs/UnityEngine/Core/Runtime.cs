@@ -416,6 +416,7 @@ namespace UnityEngine
                 Time.s_FixedTime += Time.fixedDeltaTime;
                 Time.s_InFixedStep = true;
                 CallAll("FixedUpdate");
+                Rigidbody.Step();
                 Contacts.Step();
                 Coroutines.Resume(Coroutines.Wait.FixedUpdate);
                 Time.s_InFixedStep = false;

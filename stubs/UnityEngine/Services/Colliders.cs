@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Collider, BoxCollider, SphereCollider, CapsuleCollider and Collision
 // (engine stand-in, see README). Colliders keep their shape; Physics casts rays and spheres against them
-// in world space through their Transform; Contacts sends the contact messages. Nothing pushes bodies apart.
+// in world space through their Transform; Contacts sends the contact messages. Nothing pushes bodies apart;
+// a falling Rigidbody stops on the collider below it.
 using System;
 
 namespace UnityEngine

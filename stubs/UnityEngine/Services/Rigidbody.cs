@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEngine.Rigidbody, ForceMode and RigidbodyConstraints (engine stand-in, see
-// README). The body keeps its values; AddForce changes the velocity by ForceMode; MovePosition and
-// MoveRotation set the Transform. No simulation beyond that.
+// README). AddForce changes the velocity by ForceMode; MovePosition and MoveRotation set the Transform.
+// Each fixed step a non-kinematic body gets gravity (when on) and drag, and moves by its velocity on
+// the axes not frozen; moving down, it stops on top of the first solid collider below it and loses its
+// downward speed. No other collision response, no rotation.
 using System;
 
 namespace UnityEngine
@@ -141,6 +143,88 @@ namespace UnityEngine
         public void MoveRotation(Quaternion rotation)
         {
             transform.rotation = rotation;
+        }
+
+        const float Gravity = -9.81f;
+        // How far above its shapes a body looks for what is below it, so it finds what it rests on.
+        const float Skin = 0.01f;
+
+        // One fixed step of the bodies of the loaded, active objects.
+        internal static void Step()
+        {
+            float dt = Time.fixedDeltaTime;
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                if (body.m_IsKinematic)
+                {
+                    continue;
+                }
+                Vector3 v = body.m_Velocity;
+                if (body.m_UseGravity)
+                {
+                    v.y += Gravity * dt;
+                }
+                v = v * Math.Max(0f, 1f - body.m_Drag * dt);
+                if ((body.m_Constraints & RigidbodyConstraints.FreezePositionX) != 0)
+                {
+                    v.x = 0f;
+                }
+                if ((body.m_Constraints & RigidbodyConstraints.FreezePositionY) != 0)
+                {
+                    v.y = 0f;
+                }
+                if ((body.m_Constraints & RigidbodyConstraints.FreezePositionZ) != 0)
+                {
+                    v.z = 0f;
+                }
+                body.transform.position += new Vector3(v.x, 0f, v.z) * dt;
+                float fall = -v.y * dt;
+                if (fall > 0f && body.m_DetectCollisions && body.Below(ref fall))
+                {
+                    v.y = 0f;
+                }
+                body.transform.position += new Vector3(0f, -fall, 0f);
+                body.m_Velocity = v;
+            }
+        }
+
+        // Whether a solid collider of another body or of none lies within fall below this body's solid
+        // colliders; fall becomes the distance to its top (a little less than 0 lifts a body just sunk in it).
+        private bool Below(ref float fall)
+        {
+            float nearest = fall + Skin;
+            bool hit = false;
+            Collider[] others = Object.FindObjectsOfType<Collider>();
+            foreach (Collider own in GetComponentsInChildren<Collider>())
+            {
+                if (!own.enabled || own.isTrigger || own.attachedRigidbody != this)
+                {
+                    continue;
+                }
+                // Spheres and capsules cast their end spheres, boxes their corners.
+                Vector3 a, b;
+                float r;
+                Vector3[] starts = own.Core(out a, out b, out r) ? new[] { a, b } : own is BoxCollider ? ((BoxCollider)own).Corners() : new Vector3[0];
+                foreach (Vector3 start in starts)
+                {
+                    foreach (Collider other in others)
+                    {
+                        float t;
+                        Vector3 n;
+                        if (other.enabled && !other.isTrigger && other.attachedRigidbody != this && other.Cast(start + Vector3.up * Skin, Vector3.down, r, out t, out n) && t <= nearest)
+                        {
+                            nearest = t;
+                            hit = true;
+                        }
+                    }
+                }
+            }
+            if (hit)
+            {
+                // A body already resting there (to rounding) stays where it is.
+                fall = Math.Abs(nearest - Skin) < 1e-4f ? 0f : nearest - Skin;
+            }
+            return hit;
         }
 
         public void Sleep()
