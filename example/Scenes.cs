@@ -205,6 +205,7 @@ namespace Valnodex.Example
             BuildLevelEditor();
             BuildMedia();
             Floor();
+            PointerTargets();
             BuildPanelManager();
             Teleporters();
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));

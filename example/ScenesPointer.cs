@@ -1,6 +1,7 @@
-// The host's part: the avatar's shared pointer, the states of its animator controller, and the
-// teleport pads and viewpoint buttons of a world.
+// The host's part: the avatar's shared pointer and its animator controller, what the pointer works on in a world,
+// and the teleport pads and viewpoint buttons of a world.
 using System;
+using PrideRel;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,25 +9,36 @@ namespace Valnodex.Example
 {
     public static partial class Scenes
     {
-        // The pointer under the avatar: what it hits, what it shares with the others, its beam, and its
-        // body for pads (out of its own rays).
+        // The pointer of the avatar: what it hits, what it shares with the others, its looks per state, its animator
+        // controller, its beam, and its body for pads (out of its own rays). The third-person pointer and its beam hang
+        // under the DummyCamera, which the avatar's controller aims along the mouse ray.
         static void Pointer(GameObject avatar)
         {
             avatar.tag = Tags.player;
+            Transform holder = avatar.GetComponent<VALNODEXActorController3P>() != null ? avatar.transform.Find("DummyCamera") : avatar.transform;
             GameObject selector = avatar.transform.Find("Selector").gameObject;
+            selector.transform.SetParent(holder, false);
             selector.tag = Tags.selector;
             selector.layer = LayerMask.NameToLayer("Ignore Raycast");
             selector.AddComponent<SphereCollider>().isTrigger = true;
-            selector.GetComponent<SelectorStateMachine>().layerMask = LayerMask.GetMask("Default", "World");
-            selector.GetComponent<PhotonView>().ObservedComponents.Add(selector.GetComponent<SelectorStateMachine>());
-            Node("Beam", avatar.transform, typeof(LineRenderer));
+            SelectorStateMachine pointer = selector.GetComponent<SelectorStateMachine>();
+            pointer.layerMask = LayerMask.GetMask("Default", "World");
+            pointer.selectorIdle = new Material((Shader)null) { name = "SelectorIdle" };
+            pointer.selectorOverDesignObject = new Material((Shader)null) { name = "SelectorOverDesignObject" };
+            pointer.selectorOverDesignHandle = new Material((Shader)null) { name = "SelectorOverDesignHandle" };
+            pointer.selectorFreeMove = new Material((Shader)null) { name = "SelectorFreeMove" };
+            selector.GetComponent<PhotonView>().ObservedComponents.Add(pointer);
+            selector.GetComponent<Animator>().runtimeAnimatorController = SelectorController();
+            Node("Beam", holder, typeof(LineRenderer));
         }
 
-        // The selector controller's states, each with its behaviour, as the controller asset gives
-        // them to a spawned pointer's Animator; returns that Animator.
-        public static Animator PointerStates(GameObject avatar)
+        // The pointer's animator controller asset: a state per SelectorState with its behaviour, Idle first. Every state
+        // but Kick follows the state that the pointer names from what it hits. On a draggable object, Sel2 held once the
+        // object is its user's takes it to carry (FreeMove, the owner's pointer only); Sel2 again names Kick, which plays
+        // out for a second before the pointer is over the object again.
+        static RuntimeAnimatorController SelectorController()
         {
-            Animator animator = avatar.GetComponentInChildren<SelectorStateMachine>().GetComponent<Animator>();
+            RuntimeAnimatorController controller = new RuntimeAnimatorController();
             Type[] behaviours =
             {
                 typeof(SelectorBehaviourIdle), typeof(SelectorBehaviourOverUI), typeof(SelectorBehaviourOverDesignHandle), typeof(SelectorBehaviourOverDesignObject),
@@ -34,9 +46,39 @@ namespace Valnodex.Example
             };
             for (int i = 0; i < behaviours.Length; i++)
             {
-                animator.AddStateBehaviour(((SelectorState)i).ToString(), (StateMachineBehaviour)ScriptableObject.CreateInstance(behaviours[i]));
+                controller.AddState(((SelectorState)i).ToString(), behaviours[i]);
             }
-            return animator;
+            foreach (SelectorState from in Enum.GetValues(typeof(SelectorState)))
+            {
+                for (SelectorState to = SelectorState.Idle; to <= SelectorState.OverDragObject; to++)
+                {
+                    if (from != to && from != SelectorState.Kick)
+                    {
+                        controller.AddTransition(from.ToString(), to.ToString(), 0, new AnimatorCondition("SelectorState", AnimatorConditionMode.Equals, (int)to));
+                    }
+                }
+            }
+            controller.AddTransition("OverDragObject", "FreeMove", 0, new AnimatorCondition("IsMinePhotonView", AnimatorConditionMode.If),
+                new AnimatorCondition("IsMineSelectedObject", AnimatorConditionMode.If), new AnimatorCondition("SelButton2L", AnimatorConditionMode.If));
+            controller.AddTransition("FreeMove", "Kick", 0, new AnimatorCondition("SelectorState", AnimatorConditionMode.Equals, (int)SelectorState.Kick));
+            controller.AddTransition("Kick", "OverDragObject", 1);
+            return controller;
+        }
+
+        // What the pointer works on in a world: a networked crate that anyone may take, and the machine's datasheet as a
+        // level editor object that anyone may take.
+        static void PointerTargets()
+        {
+            GameObject crate = Node("Crate", null, typeof(BoxCollider), typeof(Rigidbody), typeof(PhotonView), typeof(CanDragNetwork));
+            crate.tag = Tags.canDrag;
+            crate.transform.position = new Vector3(2, -0.5f, -6);
+            crate.GetComponent<PhotonView>().ownershipTransfer = OwnershipOption.Takeover;
+            GameObject datasheet = GameObject.Find("Documents/Datasheet");
+            datasheet.tag = Tags.canDesign;
+            datasheet.transform.position = new Vector3(-2, -0.5f, -6);
+            datasheet.AddComponent<BoxCollider>();
+            datasheet.AddComponent<PhotonView>().ownershipTransfer = OwnershipOption.Takeover;
+            datasheet.AddComponent<LE_LevelEditor.Core.LE_Object>();
         }
 
         // Pads to a landing pad: an instant and a delayed one for the player, one for the pointer that waits for its button;

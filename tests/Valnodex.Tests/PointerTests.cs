@@ -1,114 +1,116 @@
+using LE_LevelEditor.Core;
 using UnityEngine;
 using Valnodex.Example;
 using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J18: the shared pointer: hover, take, carry and kick a networked object, see the others' pointers.
+    // J18: the shared pointer, through the mouse: hover, take, carry and kick the world's crate, select its level editor
+    // object, see the others' pointers.
     public class PointerTests : EngineTest
     {
         SelectorStateMachine pointer;
-        Animator animator;
+        PhotonPlayer bob;
 
-        // A third-person desktop user in the workshop, the pointer's controller states given.
+        // A third-person desktop user joins bob in the workshop: bob, there first, holds the world's objects.
         void Enter()
         {
-            GameObject avatar = EnterAsThirdPerson();
-            pointer = avatar.GetComponentInChildren<SelectorStateMachine>();
-            animator = Scenes.PointerStates(avatar);
+            bob = PhotonServer.AddRemotePlayer("bob", "Mekanisk");
+            pointer = EnterAsThirdPerson().GetComponentInChildren<SelectorStateMachine>();
         }
 
-        // The controller follows the state the pointer names.
-        void Follow()
+        static Vector3 MouseOver(Vector3 position)
         {
-            animator.EnterState(((SelectorState)animator.GetInteger("SelectorState")).ToString());
+            Vector3 mouse = Camera.main.WorldToScreenPoint(position);
+            Input.SetMousePosition(mouse);
+            EngineHost.Frames(2);
+            return mouse;
         }
 
-        // A networked thing with this tag that another user owns, under the mouse.
-        GameObject Thing(string tag, PhotonPlayer owner, params System.Type[] components)
+        static void Sel2(bool pressed)
         {
-            GameObject thing = Scenes.Node(tag, null, components);
-            thing.tag = tag;
-            PhotonView view = thing.GetComponent<PhotonView>();
-            view.ownerId = owner.ID;
-            view.ownershipTransfer = OwnershipOption.Takeover;
-            Transform cam = Camera.main.transform;
-            thing.transform.position = cam.position + cam.forward * 5;
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(thing.transform.position));
-            return thing;
+            Input.SetButton("Selection2L", pressed);
+            EngineHost.Frame();
         }
 
-        Rigidbody Box(PhotonPlayer owner)
+        Material Looks
         {
-            return Thing(Tags.canDrag, owner, typeof(BoxCollider), typeof(Rigidbody), typeof(PhotonView), typeof(CanDragNetwork)).GetComponent<Rigidbody>();
+            get { return pointer.GetComponent<Renderer>().sharedMaterial; }
         }
 
         [Fact]
-        public void ThePointerTakesCarriesAndKicksADraggableObject()
+        public void TheMouseTakesCarriesAndKicksTheCrate()
         {
             Enter();
-            Rigidbody box = Box(PhotonServer.AddRemotePlayer("bob"));
-            EngineHost.Frames(2);
+            Rigidbody crate = GameObject.Find("Crate").GetComponent<Rigidbody>();
+            PhotonView view = crate.GetComponent<PhotonView>();
+            Vector3 mouse = MouseOver(crate.transform.position + new Vector3(0, 0.3f, 0));
+            Assert.True(crate.isKinematic);
             Assert.Equal(SelectorState.OverDragObject, pointer.ActionState);
+            Assert.Same(pointer.selectorFreeMove, Looks);
             Assert.True(pointer.GetComponent<Renderer>().enabled);
-            Assert.True(box.isKinematic);
-            Follow();
-            Input.SetButton("Selection2L", true);
-            EngineHost.Frames(2);
-            Assert.Equal(PhotonNetwork.player.ID, box.GetComponent<PhotonView>().ownerId);
-            Assert.Same(box.gameObject, pointer.SelectedObject);
-            Assert.True(animator.GetBool("IsMineSelectedObject"));
-            Assert.False(box.isKinematic);
+            // The pointer sits on the mouse ray, in front of the crate.
+            Ray ray = Camera.main.ScreenPointToRay(mouse);
+            Assert.True(Vector3.Cross(ray.direction, pointer.transform.position - ray.origin).magnitude < 0.01f);
+            Assert.InRange(Vector3.Distance(pointer.transform.position, crate.transform.position), 0.3f, 1.2f);
 
-            // Held over the owned box, the controller goes to FreeMove: the box rides on the pointer.
-            animator.EnterState("FreeMove");
+            Sel2(true);
+            Sel2(false);
+            Assert.True(view.isMine);
             Assert.Equal(SelectorState.FreeMove, pointer.ActionState);
-            Assert.Same(pointer.transform, box.transform.parent);
-            Assert.False(box.GetComponent<PhotonView>().enabled);
-            Vector3 offset = box.transform.position - pointer.transform.position;
-            pointer.GetComponentInParent<PrideRel.VALNODEXActorController>().SetActorPosition(new Vector3(5, 0, 5));
-            EngineHost.Frames(2);
-            Assert.Equal(SelectorState.FreeMove, pointer.ActionState);
-            Assert.True(box.isKinematic);
-            Assert.Equal(pointer.transform.position + offset, box.transform.position);
+            Assert.Same(pointer.transform, crate.transform.parent);
+            Assert.False(view.enabled);
 
-            // A second press kicks it away along the pointer.
-            Input.SetButton("Selection2L", false);
-            EngineHost.Frame();
-            Input.SetButton("Selection2L", true);
-            EngineHost.Frame();
-            Assert.Equal(SelectorState.Kick, pointer.ActionState);
-            Follow();
-            Assert.Null(box.transform.parent);
-            Assert.True(box.GetComponent<PhotonView>().enabled);
-            EngineHost.Frames(12);
-            Assert.True(Vector3.Distance(pointer.transform.forward * 200f, box.velocity) < 0.01f);
+            // Moving the mouse up carries the crate up along with the pointer.
+            Vector3 start = crate.transform.position;
+            for (int i = 1; i <= 10; i++)
+            {
+                Input.SetMousePosition(mouse + new Vector3(0, 10 * i, 0));
+                EngineHost.Frame();
+            }
+            Assert.InRange(crate.transform.position.y - start.y, 0.5f, 1.2f);
+            Assert.Same(pointer.transform, crate.transform.parent);
+            Assert.True(crate.isKinematic);
+
+            // Sel2 again kicks it along the pointer: ten impulses of 20, the crate free and still the user's.
+            Sel2(true);
+            Sel2(false);
+            EngineHost.Frames(9);
+            Assert.Null(crate.transform.parent);
+            Assert.True(view.enabled && view.isMine);
+            Assert.False(crate.isKinematic);
+            Vector3 kick = pointer.transform.forward * 200;
+            Assert.Equal(kick.x, crate.velocity.x, 2);
+            Assert.Equal(kick.z, crate.velocity.z, 2);
         }
 
         [Fact]
-        public void ThePointerSelectsADesignObjectAndTakesIt()
+        public void TheMouseSelectsTheLevelEditorObjectAndTakesIt()
         {
             Enter();
-            GameObject chair = Thing(Tags.canDesign, PhotonServer.AddRemotePlayer("bob"), typeof(BoxCollider), typeof(PhotonView), typeof(LE_LevelEditor.Core.LE_Object));
-            EngineHost.Frames(2);
+            GameObject datasheet = GameObject.Find("Datasheet");
+            Animator animator = pointer.GetComponent<Animator>();
+            MouseOver(datasheet.transform.position);
             Assert.Equal(SelectorState.OverDesignObject, pointer.ActionState);
-            Follow();
-            Input.SetButton("Selection2L", true);
-            EngineHost.Frames(2);
-            Assert.Equal(PhotonNetwork.player.ID, chair.GetComponent<PhotonView>().ownerId);
-            Assert.Same(chair, pointer.SelectedObject);
+            Assert.Same(pointer.selectorOverDesignObject, Looks);
+
+            Sel2(true);
+            Sel2(false);
+            Assert.True(datasheet.GetComponent<PhotonView>().isMine);
+            Assert.Same(datasheet, pointer.SelectedObject);
             Assert.True(animator.GetBool("IsMineSelectedObject"));
 
-            chair.GetComponent<LE_LevelEditor.Core.LE_Object>().EditMode = LE_LevelEditor.Core.LE_EditMode.Move;
+            datasheet.GetComponent<LE_Object>().EditMode = LE_EditMode.Move;
             EngineHost.Frame();
-            Assert.Equal((int)LE_LevelEditor.Core.LE_EditMode.Move, animator.GetInteger("SelectedObjectEditMode"));
+            Assert.Equal((int)LE_EditMode.Move, animator.GetInteger("SelectedObjectEditMode"));
 
             // A level editor handle in front of it comes first.
             GameObject handle = Scenes.Node("Handle", null, typeof(BoxCollider));
             handle.layer = LayerMask.NameToLayer("DesignColliders");
-            handle.transform.position = Vector3.Lerp(Camera.main.transform.position, chair.transform.position, 0.5f);
+            handle.transform.position = Vector3.Lerp(Camera.main.transform.position, datasheet.transform.position, 0.5f);
             EngineHost.Frame();
             Assert.Equal(SelectorState.OverDesignHandle, pointer.ActionState);
+            Assert.Same(pointer.selectorOverDesignHandle, Looks);
         }
 
         [Fact]
@@ -117,35 +119,33 @@ namespace Valnodex.Tests
             Enter();
             Transform canvas = Scenes.Node("Menu", null, typeof(RectTransform), typeof(Canvas), typeof(UnityEngine.UI.GraphicRaycaster)).transform;
             GameObject menu = Scenes.UI<UnityEngine.UI.Image>("Page", canvas).gameObject;
-            menu.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 400);
-            Box(PhotonServer.AddRemotePlayer("bob"));
-            EngineHost.Frames(2);
+            menu.GetComponent<RectTransform>().sizeDelta = new Vector2(1200, 600);
+            MouseOver(GameObject.Find("Crate").transform.position);
             Assert.Equal(SelectorState.OverUI, pointer.ActionState);
-            Follow();
             Assert.False(pointer.GetComponent<Renderer>().enabled);
 
             menu.SetActive(false);
             EngineHost.Frames(2);
-            Follow();
             Assert.Equal(SelectorState.OverDragObject, pointer.ActionState);
             Assert.True(pointer.GetComponent<Renderer>().enabled);
         }
 
         [Fact]
-        public void AnotherUsersPointerShowsWhereItPointsAndItsButtons()
+        public void AnotherUsersPointerShowsWhereItPointsItsStateAndItsButtons()
         {
             Enter();
-            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
             GameObject avatar = PhotonServer.InstantiateAs(bob, "Actors/ActorBase3P", new Vector3(3, 0, 0), Quaternion.identity);
             SelectorStateMachine other = avatar.GetComponentInChildren<SelectorStateMachine>();
             EngineHost.Frame();
             Assert.Equal(pointer.transform.position, (Vector3)PhotonServer.LastSerializedData(pointer.photonView)[0]);
 
             PhotonServer.SendSerializedData(other.photonView, new Vector3(3, 0, 2), 0.05f, 0.025f);
+            PhotonServer.RpcAs(bob, other.photonView, "SetSelectorState", PhotonTargets.Others, (int)SelectorState.OverDesignObject);
             PhotonServer.RpcAs(bob, other.photonView, "SetButtons", PhotonTargets.Others, false, true);
             EngineHost.Frame();
             Assert.Equal(new Vector3(3, 0, 2), other.transform.position);
             Assert.True(other.GetComponent<Renderer>().enabled);
+            Assert.Same(other.selectorOverDesignObject, other.GetComponent<Renderer>().sharedMaterial);
             Assert.Equal(0.05f, other._eyesBeam.startWidth);
             Assert.True(other.GetComponent<Animator>().GetBool("SelButton2L"));
             Assert.False(other.GetComponent<Animator>().GetBool("SelButton1L"));
