@@ -1,6 +1,9 @@
 // Stand-in for the level editor's input part (LE_LevelEditor.LEInput): the editor object that
 // creates the project's input devices, updates them each frame and, as their LE_IInputHandler,
-// moves the editor camera and cursor.
+// moves the editor camera and cursor and selects what a click of the cursor hits: an object with an
+// LE_Object, or nothing (LE_EventInterface.OnObjectSelectedInScene).
+using LE_LevelEditor.Core;
+using LE_LevelEditor.Events;
 using UnityEngine;
 
 namespace LE_LevelEditor.LEInput
@@ -42,8 +45,19 @@ namespace LE_LevelEditor.LEInput
             CursorPosition = p_cursorScreenCoords;
         }
 
+        // The action starting is a click through the cursor, as seen from the editor camera.
         public void SetIsCursorAction(bool p_isCursorAction)
         {
+            if (p_isCursorAction && !IsCursorAction)
+            {
+                RaycastHit hit;
+                LE_Object clicked = null;
+                if (Physics.Raycast(EditorCamera.ScreenPointToRay(CursorPosition), out hit))
+                {
+                    clicked = hit.collider.GetComponentInParent<LE_Object>();
+                }
+                LE_EventInterface.SelectObjectInScene(this, clicked != null ? clicked.gameObject : null);
+            }
             IsCursorAction = p_isCursorAction;
         }
 

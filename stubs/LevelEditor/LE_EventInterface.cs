@@ -27,7 +27,7 @@ namespace LE_LevelEditor.Events
         public static event EventHandler OnLevelLoadRequested;
         public static event EventHandler OnLevelSaveRequested;
 
-        // Called by the editor (the host here) when an object is selected, or deselected with null.
+        // Called by the editor (LE_EditorInput's clicks) when an object is selected, or deselected with null.
         public static void SelectObjectInScene(object p_sender, GameObject p_selectedObject)
         {
             if (OnObjectSelectedInScene != null)

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text;
 using System.Threading;
+using LE_LevelEditor.LEInput;
 using Paroxe.PdfRenderer;
 using PrideRel;
 using UnityEngine;
@@ -42,16 +43,39 @@ namespace Valnodex.Tests
             Assert.Equal(PanelState.Opened, MediaTab().State);
         }
 
+        static void Sel2Click()
+        {
+            Input.SetButton("Selection2L", true);
+            EngineHost.Frame();
+            Input.SetButton("Selection2L", false);
+            EngineHost.Frame();
+        }
+
+        // J10 and J9 through the level editor's cursor.
         [Fact]
-        public void AnImageDocumentOpensInTheMediaViewer()
+        public void ClickingTheDatasheetOpensItsImageAndTheInspectorShowsItUntilAClickOnNothing()
         {
             EnterAsThirdPerson();
             Assert.Equal(PanelState.Closed, MediaTab().State);
+            // The datasheet stands under the level editor's cursor.
+            LE_EditorInput editor = Object.FindObjectOfType<LE_EditorInput>();
+            DocViewerImage image = GameObject.Find("Datasheet").GetComponent<DocViewerImage>();
+            image.transform.position = editor.EditorCamera.ScreenPointToRay(editor.CursorPosition).GetPoint(5);
 
-            DocViewerImage image = Select<DocViewerImage>("Datasheet");
-
+            Sel2Click();
             AssertShown("DocImage", "Datasheet");
             Assert.Same(image.datasheet, Content("DocImage").GetComponent<Image>().sprite);
+            Assert.Equal("Datasheet", Manager.InspectorBrowser.ObjectName.text);
+
+            // The keyboard moves the editor's view off it, and a click on nothing deselects.
+            Input.SetKey(KeyCode.D, true);
+            EngineHost.Frame(1f);
+            Input.SetKey(KeyCode.D, false);
+            Sel2Click();
+            Assert.Null(Manager.SelectedObject);
+            InspectorController fields = Manager.InspectorBrowser.GetComponentInChildren<InspectorController>(true);
+            Assert.All(new[] { fields.PosX, fields.PosY, fields.PosZ, fields.RotX, fields.RotY, fields.RotZ, fields.ScaleX, fields.ScaleY, fields.ScaleZ }, f => Assert.Equal("0", f.text));
+            Assert.Equal(PanelState.Disabled, Manager.FramePanelsList.Find(p => p.PanelName == "SelectionEditModesToolBar").State);
         }
 
         [Fact]

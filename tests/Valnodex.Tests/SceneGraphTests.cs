@@ -142,17 +142,5 @@ namespace Valnodex.Tests
             Assert.Equal(new[] { "Transform", "BoxCollider", "Rigidbody" }, cells.Select(c => c.cellComponentName.text));
             Assert.Equal(new[] { true, false, false }, cells.Select(c => c.TransformField.activeSelf));
         }
-
-        [Fact]
-        public void ASelectionOfNothingClearsTheFieldsTo0()
-        {
-            EnterWithAMachine();
-            Select(machine);
-
-            Select(null);
-
-            InspectorController editor = Editor;
-            Assert.All(new[] { editor.PosX, editor.PosY, editor.PosZ, editor.RotX, editor.RotY, editor.RotZ, editor.ScaleX, editor.ScaleY, editor.ScaleZ }, f => Assert.Equal("0", f.text));
-        }
     }
 }
