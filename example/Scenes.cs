@@ -206,6 +206,7 @@ namespace Valnodex.Example
             BuildLevelEditor();
             BuildMedia();
             Floor();
+            PointerTargets();
             BuildPanelManager();
             Teleporters();
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
