@@ -201,7 +201,10 @@ namespace Valnodex.Example
                 Markers(location, view);
             }
             Node("BtnClickSound", null, typeof(AudioSource));
-            Node("Root", null);
+            // The scene graph's root, with a small machine: an arm with its gripper, and a base.
+            Transform machine = Node("Machine", Node("Root", null).transform).transform;
+            Node("Gripper", Node("Arm", machine).transform);
+            Node("Base", machine);
             BuildLevelEditor();
             BuildMedia();
             Floor();

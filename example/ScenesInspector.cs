@@ -17,10 +17,17 @@ namespace Valnodex.Example
             manager.GetComponent<VALNODEXPanelManager>().SceneGraphBrowser = browser;
         }
 
+        // A node prefab with its label; a category's also has its fold toggle, which turns the toggle's icon.
         static GameObject TreeNode<T>(string name) where T : Component
         {
             T node = UI<T>(name, null);
             Set(node, "m_text", UI<Text>("Label", node.transform));
+            if (node is SceneGraphCategoryNode)
+            {
+                SceneGraphCategoryIconRotator rotator = UI<SceneGraphCategoryIconRotator>("Fold", node.transform);
+                rotator.ImageRectTransform = UI<Image>("Icon", rotator.transform).rectTransform;
+                rotator.gameObject.AddComponent<Toggle>().onValueChanged.AddPersistentListener(rotator, "RotateFromToggleState");
+            }
             EngineHost.RegisterPrefab(null, node.gameObject);
             return node.gameObject;
         }

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace PrideRel
 {
 	/// <summary>
 	/// The scene graph's tree view: one node object per Node, made from the leaf or the category
 	/// prefab under the browser and given its data by the uMyGUI_TreeBrowser_InitNode message.
+	/// A category node's toggle, when on, folds it: the nodes below it are hidden.
 	/// </summary>
 	public class SceneGraphTreeBrowser : MonoBehaviour
 	{
@@ -70,8 +72,10 @@ namespace PrideRel
 			BuildNodes(p_nodes);
 		}
 
-		private void BuildNodes(Node[] p_nodes)
+		// Returns what shows or hides these nodes; below a category they show only while it is unfolded.
+		private Action<bool> BuildNodes(Node[] p_nodes)
 		{
+			Action<bool> show = null;
 			foreach (Node node in p_nodes)
 			{
 				bool isLeaf = node.Children == null || node.Children.Length == 0;
@@ -79,6 +83,7 @@ namespace PrideRel
 				instance.transform.SetParent(transform, false);
 				instance.SendMessage("uMyGUI_TreeBrowser_InitNode", node.SendMessageData, SendMessageOptions.DontRequireReceiver);
 				m_nodeInstances.Add(instance);
+				show += instance.SetActive;
 				if (isLeaf)
 				{
 					Node clickedNode = node;
@@ -99,9 +104,13 @@ namespace PrideRel
 				}
 				if (!isLeaf)
 				{
-					BuildNodes(node.Children);
+					Toggle fold = instance.GetComponentInChildren<Toggle>(true);
+					Action<bool> showChildren = BuildNodes(node.Children);
+					fold.onValueChanged.AddListener((folded) => showChildren(!folded));
+					show += (shown) => showChildren(shown && !fold.isOn);
 				}
 			}
+			return show;
 		}
 	}
 }

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J8: the scene graph tree of the world's Root. J9: the inspector of the selected object.
+    // J8: the scene graph tree of the world's Root, its categories folding. J9: the inspector of the selected object.
     public class SceneGraphTests : EngineTest
     {
         GameObject machine;
@@ -20,20 +20,18 @@ namespace Valnodex.Tests
             get { return Manager.InspectorBrowser.GetComponentInChildren<InspectorController>(); }
         }
 
-        // Root holds a machine (an arm with its gripper, and a base) and a lamp; the tree is built again
-        // and the inspector's tab opened.
+        // The world's Root holds a machine (an arm with its gripper, and a base); it is given a collider, a body
+        // and a pose, and the scene graph's and the inspector's tabs are opened.
         void EnterWithAMachine()
         {
             EnterAsThirdPerson();
-            Transform root = GameObject.Find("Root").transform;
-            machine = Scenes.Node("Machine", root, typeof(BoxCollider), typeof(Rigidbody));
+            machine = GameObject.Find("Machine");
+            machine.AddComponent<BoxCollider>();
+            machine.AddComponent<Rigidbody>();
             machine.transform.position = new Vector3(1.5f, 2, -3);
             machine.transform.eulerAngles = new Vector3(0, 90, 0);
             machine.transform.localScale = new Vector3(2, 2, 2);
-            Scenes.Node("Gripper", Scenes.Node("Arm", machine.transform).transform);
-            Scenes.Node("Base", machine.transform);
-            Scenes.Node("Lamp", root);
-            Manager.SetSceneGraphObjects(true);
+            MessageBroker.Default.Publish(new WindowChangeStateEvent { State = PanelState.Opened, Target = "SceneGraphWindow" });
             MessageBroker.Default.Publish(new WindowChangeStateEvent { State = PanelState.Opened, Target = "InspectorWindow" });
             EngineHost.Frame();
         }
@@ -55,7 +53,46 @@ namespace Valnodex.Tests
             EnterWithAMachine();
 
             Assert.Equal(new[] { "Machine", "Arm" }, Labels<SceneGraphCategoryNode>());
-            Assert.Equal(new[] { "Gripper", "Base", "Lamp" }, Labels<SceneGraphLeafNode>());
+            Assert.Equal(new[] { "Gripper", "Base" }, Labels<SceneGraphLeafNode>());
+        }
+
+        static Toggle Fold(string category)
+        {
+            return Manager.SceneGraphBrowser.GetComponentsInChildren<SceneGraphCategoryNode>().First(n => n.SceneObject.name == category).GetComponentInChildren<Toggle>();
+        }
+
+        [Fact]
+        public void ACategorysToggleFoldsAndUnfoldsTheNodesBelowIt()
+        {
+            EnterWithAMachine();
+            Toggle fold = Fold("Machine");
+
+            Scenes.Click(fold);
+            Assert.Equal(new[] { "Machine" }, Labels<SceneGraphCategoryNode>());
+            Assert.Empty(Labels<SceneGraphLeafNode>());
+            Assert.Equal(270, fold.transform.Find("Icon").localEulerAngles.z, 3);
+
+            Scenes.Click(fold);
+            Assert.Equal(new[] { "Machine", "Arm" }, Labels<SceneGraphCategoryNode>());
+            Assert.Equal(new[] { "Gripper", "Base" }, Labels<SceneGraphLeafNode>());
+            Assert.Equal(0, fold.transform.Find("Icon").localEulerAngles.z, 3);
+            SceneGraphLeafNode gripper = Manager.SceneGraphBrowser.GetComponentInChildren<SceneGraphLeafNode>();
+            ExecuteEvents.Execute(gripper.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+            Assert.Equal("Gripper", Manager.SelectedObject.name);
+            Assert.Equal(Color.green, gripper.GetComponentInChildren<Text>().color);
+        }
+
+        [Fact]
+        public void UnfoldingACategoryKeepsAFoldedOneBelowItFolded()
+        {
+            EnterWithAMachine();
+
+            Scenes.Click(Fold("Arm"));
+            Scenes.Click(Fold("Machine"));
+            Scenes.Click(Fold("Machine"));
+
+            Assert.Equal(new[] { "Machine", "Arm" }, Labels<SceneGraphCategoryNode>());
+            Assert.Equal(new[] { "Base" }, Labels<SceneGraphLeafNode>());
         }
 
         [Fact]
