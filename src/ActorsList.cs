@@ -41,8 +41,10 @@ public class ActorsList : UIList <ActorsListCell> {
         }
         else
         {
-            // The find listener is added on every update and never removed, so a reused cell runs
-            // it several times.
+            // A reused cell may have been the local player's row, and its listeners are replaced.
+            cell.cellFoundActor.gameObject.SetActive(true);
+            cell.cellRespawnActor.gameObject.SetActive(true);
+            cell.cellFoundActor.onClick.RemoveAllListeners();
             cell.cellFoundActor.onClick.AddListener(() =>
             {
                 onCenterViewOnActor(actorPhotonId);

@@ -59,14 +59,14 @@ public class DocViewerController : MonoBehaviour {
     }
 
     public void SetCurrentDoc(string docName, string videoStreamingPath) {
-        // If the path equals the loaded one, nothing happens, so reselecting a video does not
-        // restart it and does not switch the sheet or name back to it.
+        // The video and its name are shown every time; only a path other than the loaded one is
+        // loaded, so reselecting a video does not restart it.
+        _documentType = DocumentType.Video;
+        _docImage.gameObject.SetActive(false);
+        _docPdf.gameObject.SetActive(false);
+        _docVideo.gameObject.SetActive(true);
+        _docName.text = docName;
         if (_docVideo.m_strFileName != videoStreamingPath) {
-            _documentType = DocumentType.Video;
-            _docImage.gameObject.SetActive(false);
-            _docPdf.gameObject.SetActive(false);
-            _docVideo.gameObject.SetActive(true);
-            _docName.text = docName;
             _docVideo.m_strFileName = videoStreamingPath;
             _docVideo.Load(videoStreamingPath);
         }

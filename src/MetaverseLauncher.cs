@@ -258,12 +258,12 @@ public class MetaverseLauncher : PunBehaviour {
 		GameObject ConnectionView;
 		GameObject SpawnView;
 		if(VALNODEXConfigManager.Instance.spawnInfos.spawnMode == SpawnMode.Random) {
-			// Random.Range with ints excludes the upper bound, so EndIndex itself is never chosen;
-			// a StartIndex above the clamped end returns the start.
-			ConnectionView = actorSpawnSpots[UnityEngine.Random.Range(Mathf.Max(0, VALNODEXConfigManager.Instance.spawnInfos.StartIndex), Mathf.Min(actorSpawnSpots.Length - 1, VALNODEXConfigManager.Instance.spawnInfos.EndIndex))];
+			// Random.Range with ints excludes the upper bound, so it is one past EndIndex, at most the
+			// spot count; a StartIndex above the clamped end returns the start.
+			ConnectionView = actorSpawnSpots[UnityEngine.Random.Range(Mathf.Max(0, VALNODEXConfigManager.Instance.spawnInfos.StartIndex), Mathf.Min(actorSpawnSpots.Length, VALNODEXConfigManager.Instance.spawnInfos.EndIndex + 1))];
 			// The view index is clamped by the spawn-spot count, so MetaverseViews needs at least
 			// as many entries as actorSpawnSpots.
-			SpawnView = MetaverseViews[UnityEngine.Random.Range(Mathf.Max(0, VALNODEXConfigManager.Instance.spawnInfos.StartIndex), Mathf.Min(actorSpawnSpots.Length - 1, VALNODEXConfigManager.Instance.spawnInfos.EndIndex))];
+			SpawnView = MetaverseViews[UnityEngine.Random.Range(Mathf.Max(0, VALNODEXConfigManager.Instance.spawnInfos.StartIndex), Mathf.Min(actorSpawnSpots.Length, VALNODEXConfigManager.Instance.spawnInfos.EndIndex + 1))];
 		} else if(VALNODEXConfigManager.Instance.spawnInfos.spawnMode == SpawnMode.Point) {
 			ConnectionView = actorSpawnSpots[Mathf.Min(actorSpawnSpots.Length - 1, VALNODEXConfigManager.Instance.spawnInfos.StartIndex)];
 			SpawnView = MetaverseViews[Mathf.Min(actorSpawnSpots.Length - 1, VALNODEXConfigManager.Instance.spawnInfos.StartIndex)];

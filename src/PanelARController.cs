@@ -112,6 +112,11 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         VuforiaBehaviour.Instance.RegisterVideoBgEventHandler(this);
 
         groupViewModeController = FindObjectOfType(typeof(GroupViewModeController)) as GroupViewModeController;
+        // Moves the machine's info panels into this panel; their own Start has filled their arrays.
+        if (groupViewModeController != null)
+        {
+            groupViewModeController.SetViewTypeMode();
+        }
 
         string currentLanguage = LanguageManager.Instance.CurrentlyLoadedCulture.languageCode;
         LanguageManager languageManager = LanguageManager.Instance;

@@ -48,7 +48,7 @@ namespace PrideRel {
                     modelAvatarBase.SetActive(true);
                     astronautBare.SetActive(false);
                     mercenarySoldierAvatar.SetActive(false);
-                    BoneCamera = transform.Find("ActorAvatar/ModelAvatarBase/baseAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
+                    BoneCamera = transform.Find("ModelAvatarBase/baseAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
                     avatarAnimator.runtimeAnimatorController = modelAvatarBase.GetComponent<Animator>().runtimeAnimatorController;
                     avatarAnimator.avatar = modelAvatarBase.GetComponent<Animator>().avatar;
                     modelAvatarBase.GetComponent<Animator>().enabled = false;
@@ -58,7 +58,7 @@ namespace PrideRel {
                     modelAvatarBase.SetActive(false);
                     astronautBare.SetActive(true);
                     mercenarySoldierAvatar.SetActive(false);
-                    BoneCamera = transform.Find("ActorAvatar/AstronautBase/AstronautAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
+                    BoneCamera = transform.Find("AstronautBase/AstronautAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
                     avatarAnimator.runtimeAnimatorController = astronautBare.GetComponent<Animator>().runtimeAnimatorController;
                     avatarAnimator.avatar = astronautBare.GetComponent<Animator>().avatar;
                     astronautBare.GetComponent<Animator>().enabled = false;

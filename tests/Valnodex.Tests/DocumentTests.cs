@@ -114,7 +114,7 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AVideoPlaysStopsWhenItsWindowClosesAndSelectingItAgainDoesNotRestartIt()
+        public void AVideoPlaysStopsWhenItsWindowClosesAndSelectingItAgainAfterAnImageShowsItWithoutRestartingIt()
         {
             EnterAsThirdPerson();
             MediaPlayerCtrl player = Content("DocVideo").GetComponent<MediaPlayerCtrl>();
@@ -127,6 +127,8 @@ namespace Valnodex.Tests
             Scenes.Click(MediaTab().transform.Find("Header/ButtonClose"));
             EngineHost.Frame();
             Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.STOPPED, player.GetCurrentState());
+            Select<DocViewerImage>("Datasheet");
+            AssertShown("DocImage", "Datasheet");
             Select<DocViewerVideo>("Film");
             AssertShown("DocVideo", "Film");
             Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.STOPPED, player.GetCurrentState());

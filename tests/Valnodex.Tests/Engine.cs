@@ -13,9 +13,15 @@ namespace Valnodex.Tests
     // Each test starts from an empty engine, fresh data folders and no cached settings.
     public abstract class EngineTest : IDisposable
     {
-        protected readonly string Root;
+        protected string Root;
 
         protected EngineTest()
+        {
+            Restart();
+        }
+
+        // As the program starts anew.
+        protected void Restart()
         {
             EngineHost.Reset();
             PhotonServer.Reset();

@@ -133,6 +133,31 @@ namespace Valnodex.Tests
         }
 
         [Fact]
+        public void AfterSomeoneLeavesTheReusedRowsOfOtherUsersHaveTheirButtonsAndGoOnlyToThem()
+        {
+            // bob was in the world first; a leave moves each row before it into the next row's cell.
+            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob", Scenes.Worlds[1][0]);
+            GameObject avatar = EnterAsThirdPerson();
+            PhotonServer.InstantiateAs(bob, "Actors/ActorBase3P", new Vector3(-6, 0, 8), Quaternion.identity);
+            PhotonPlayer carol = PhotonServer.AddRemotePlayer("carol");
+            Transform carols = PhotonServer.InstantiateAs(carol, "Actors/ActorBase3P", new Vector3(6, 0, 8), Quaternion.identity).transform;
+            PhotonPlayer dave = PhotonServer.AddRemotePlayer("dave");
+            PhotonServer.InstantiateAs(dave, "Actors/ActorBase3P", new Vector3(0, 0, 20), Quaternion.identity);
+            EngineHost.Frame();
+            PhotonServer.RemoveRemotePlayer(dave);
+            EngineHost.Frame();
+            ActorsListCell[] rows = Rows(Manager.PresenterFlatModeObject.GetComponent<ActorsList>());
+            Assert.Equal(new[] { "bob", PhotonNetwork.player.NickName, "carol" }, rows.Select(r => r.cellActorName.text));
+
+            // bob's row is the cell the user's own row had; carol's is the one dave's had.
+            Assert.True(rows[0].cellFoundActor.gameObject.activeSelf);
+            Assert.True(rows[0].cellRespawnActor.gameObject.activeSelf);
+            Click(rows[2].cellFoundActor);
+            EngineHost.Frames(61);
+            AssertNear(carols.position, avatar.transform.position);
+        }
+
+        [Fact]
         public void PlayersJoiningRebuildThePresentersViewsListWithoutDoublingItsRowsOrClicks()
         {
             EnterAsThirdPerson();

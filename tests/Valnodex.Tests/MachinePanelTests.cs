@@ -163,7 +163,6 @@ namespace Valnodex.Tests
         public void EachRoleModeShowsItsEntriesAndLabelsTheToolbarInTheCurrentLanguage()
         {
             Open("DesktopAR");
-            machine.SetViewTypeMode();
             PanelARController panel = PanelARController.Instance;
             Assert.False(vr.gameObject.activeSelf);
             Click(icons[0]);
@@ -195,7 +194,6 @@ namespace Valnodex.Tests
         public void AnInfoToggleDrawsALineBetweenIconAndBubbleAndRemovesItWhenOff()
         {
             Open("DesktopAR");
-            machine.SetViewTypeMode();
             PanelARController panel = PanelARController.Instance;
 
             Click(icons[0]);
@@ -267,7 +265,6 @@ namespace Valnodex.Tests
         public void ThePdfOpensFullScreenInArAndClosesBackIntoItsBubble()
         {
             Open("DesktopAR");
-            machine.SetViewTypeMode();
             Click(icons[0]);
             Assert.True(pdf.Header.activeSelf);
             Assert.False(pdf.PdfDoc.activeSelf);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using PrideRel;
 using UnityEngine;
@@ -31,12 +32,20 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AFirstPersonDesktopUserSpawnsWithinTheRandomRange()
+        public void AFirstPersonDesktopUserSpawnsOnEverySpotOfTheRandomRange()
         {
-            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=DesktopClassic", "SpawnInfos=R_1_3");
+            // R_2_3 names the last two of the four spots: entering again and again lands on both, and on no other.
+            HashSet<Vector3> spots = new HashSet<Vector3>();
+            GameObject avatar = null;
+            for (int i = 0; i < 24 && spots.Count < 2; i++)
+            {
+                Restart();
+                avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=DesktopClassic", "SpawnInfos=R_2_3");
+                spots.Add(avatar.transform.position);
+            }
+            Assert.Equal(new HashSet<Vector3> { Scenes.SpawnPoints[2], Scenes.SpawnPoints[3] }, spots);
 
             Assert.Equal("ActorBase1P(Clone)", avatar.name);
-            Assert.Contains(avatar.transform.position, new[] { Scenes.SpawnPoints[1], Scenes.SpawnPoints[2] });
             Assert.Same(avatar.transform, Object.FindObjectOfType<VALNODEXCamera1P>().transform.parent);
             Assert.IsType<VALNODEXSelectorCameraLookAt>(VALNODEXCanvasInputModule.Instance.InputSelectors[0]);
             AssertPointerHandedToAvatar(avatar);
