@@ -142,9 +142,11 @@ namespace Valnodex.Example
             Node("EventSystem", null, typeof(EventSystem), typeof(VALNODEXCanvasInputModule));
             Transform canvas = Node("HomeCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)).transform;
 
-            // The panel starts before the login, which shows it: the login is added last.
+            // A scene's objects start in the order they were made: the panel, made first, hides its fields
+            // before the login, its parent, shows them for a manual login.
+            StartingPanelController startingPanel = UI<StartingPanelController>("StartingPanel", null);
             Transform loginNode = Node("Login", canvas, typeof(RectTransform)).transform;
-            StartingPanelController startingPanel = UI<StartingPanelController>("StartingPanel", loginNode);
+            startingPanel.transform.SetParent(loginNode, false);
             NucleusAuthentification login = loginNode.gameObject.AddComponent<NucleusAuthentification>();
             startingPanel.NucleusInfoText = UI<Text>("NucleusInfoText", startingPanel.transform);
             startingPanel.CommentsText = UI<Text>("CommentsText", startingPanel.transform);

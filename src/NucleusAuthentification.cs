@@ -240,6 +240,8 @@ public class NucleusAuthentification  : Photon.PunBehaviour
 		Debug.Log(debugMessage);
 		autoConnectError = true;
 		CheckAndAuthentificate();
+		// The manual login's texts above replace the error the panel may have shown first: show it again.
+		StartingPanel.OnCustomAuthenticationFailed(debugMessage);
 	}
 	
 	private void OnLanguageChanged(LanguageManager languageManager)

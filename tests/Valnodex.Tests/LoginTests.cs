@@ -60,6 +60,26 @@ namespace Valnodex.Tests
             Assert.Equal(new[] { "ali", "12345" }, File.ReadAllLines(SavedCredentials));
         }
 
+        [Theory]
+        [InlineData("al", "1234")]
+        [InlineData]
+        public void SavedCredentialsThatFailTheLengthRuleOrAnEmptyFileLeaveTheFieldsToTypeOthers(params string[] saved)
+        {
+            File.WriteAllLines(SavedCredentials, saved);
+
+            NucleusAuthentification login = StartHome(true);
+            StartingPanelController panel = Panel(login);
+            Assert.False(PhotonNetwork.connected);
+            Assert.True(panel.FirstConnectGroup.activeInHierarchy);
+
+            InputField[] fields = panel.FirstConnectGroup.GetComponentsInChildren<InputField>();
+            Scenes.Type(fields[0], "alice");
+            Scenes.Type(fields[1], "secret1");
+            Scenes.Click(login.ConnectButton);
+            EngineHost.Frames(3);
+            Assert.True(PhotonNetwork.insideLobby);
+        }
+
         [Fact]
         public void AnAcceptedSignInConnectsWithTheUsersLogo()
         {
