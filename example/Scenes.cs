@@ -53,12 +53,16 @@ namespace Valnodex.Example
                 RegisterRigs();
                 EngineHost.RegisterPrefab("SpatialUI/PresenterFlatModePrefab", PresenterFlatMode());
                 EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
-                EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", typeof(ButtonPinWindowAction)));
+                EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", FloatingWindow());
                 EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction)));
                 RegisterViewers360();
                 RegisterGizmos();
                 RegisterHoloBoard();
             });
+            foreach (string cursor in new[] { "CursorDragHorizontal", "CursorDragVertical", "CursorDragBoth" })
+            {
+                EngineHost.RegisterResource("SpatialUI/Cursors/Native/" + cursor, new Texture2D(32, 32) { name = cursor });
+            }
             foreach (string icon in Icons)
             {
                 Sprite sprite = Sprite.Create(null, new Rect(0, 0, 32, 32), Vector2.zero);
@@ -227,9 +231,18 @@ namespace Valnodex.Example
             {
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
                 toolbar.ToolbarPanel = (RectTransform)toolbar.transform;
+                Set(toolbar, "m_iconSize", 24);
+                Set(toolbar, "m_iconInset", 4);
             }
-            // The quick access toolbar's icon for the actors window.
-            UI<Toggle>("IconActors", manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = "ActorsWindow";
+            // The general toolbar's buttons: home and screenshot.
+            VALNODEXPanelManager panels = manager.GetComponent<VALNODEXPanelManager>();
+            Icon<Button>("BtnHome", manager.Find("ContentTools")).onClick.AddListener(panels.OnGotoHome);
+            Icon<Button>("BtnScreenshot", manager.Find("ContentTools")).onClick.AddListener(panels.OnTakeScreenShoot);
+            // The quick access toolbar's icons, each opening and closing its window.
+            foreach (string window in new[] { "ObjectLibrary", "SceneGraph", "Inspector", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "Options", "VoIP" })
+            {
+                Icon<Toggle>("Icon" + window, manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = window + "Window";
+            }
             foreach (string name in new[] { "ObjectLibrary", "SceneGraph", "SpreadSheet", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "VoIP" })
             {
                 UI<RectTransform>("Content" + name, manager);
@@ -256,6 +269,15 @@ namespace Valnodex.Example
             voip.channelName = UI<Text>("ChannelName", manager);
             manager.GetComponent<TeamSpeakClientNucleus>().pushCtrlToTalk = true;
             voip.enableVoIP.onValueChanged.AddListener(manager.GetComponent<TeamSpeakClientNucleus>().OnToggleVoIP);
+        }
+
+        // An icon of a toolbar, in its layout.
+        static T Icon<T>(string name, Transform toolbar) where T : Component
+        {
+            T icon = UI<T>(name, toolbar);
+            icon.gameObject.AddComponent<LayoutElement>();
+            toolbar.GetComponent<IconToolbarController>().IconList.Add((RectTransform)icon.transform);
+            return icon;
         }
 
         static TList List<TList, TCell>(GameObject owner) where TList : UIList<TCell> where TCell : Component
@@ -310,6 +332,16 @@ namespace Valnodex.Example
             }
             UI<RectTransform>("Content", panel.transform);
             return container;
+        }
+
+        // A floating window, dragged by its header.
+        static GameObject FloatingWindow()
+        {
+            GameObject window = PanelContainer("WindowContainer", typeof(ButtonPinWindowAction));
+            ValnodexDragPanel drag = window.transform.Find("FramePanel/Header").gameObject.AddComponent<ValnodexDragPanel>();
+            drag.TargetRectTransform = (RectTransform)window.transform;
+            drag.DragTarget = ValnodexDragPanel.FlatDragTarget.Position;
+            return window;
         }
 
         static GameObject Camera3P()

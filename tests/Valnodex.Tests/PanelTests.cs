@@ -69,17 +69,27 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AToolbarIconOpensItsWindow()
+        public void EachQuickAccessIconOpensAndClosesItsWindow()
         {
             EnterAsThirdPerson();
-            Toggle icon = GameObject.Find("IconActors").GetComponent<Toggle>();
 
-            icon.isOn = true;
+            // The object library starts open, its icon on.
+            Toggle library = GameObject.Find("IconObjectLibrary").GetComponent<Toggle>();
+            Assert.True(library.isOn);
+            Scenes.Click(library);
             EngineHost.Frame();
+            Assert.Equal(PanelState.Closed, Panel("ObjectLibraryWindow", PanelType.Tab).State);
 
-            Assert.Equal(PanelState.Opened, Panel("ActorsWindow", PanelType.Tab).State);
-            Click(Panel("ActorsWindow", PanelType.Tab), "ButtonClose");
-            Assert.False(icon.isOn);
+            foreach (string window in new[] { "SceneGraph", "Inspector", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "Options", "VoIP" })
+            {
+                Toggle icon = GameObject.Find("Icon" + window).GetComponent<Toggle>();
+                Scenes.Click(icon);
+                EngineHost.Frame();
+                ValnodexFramePanel tab = Panel(window + "Window", PanelType.Tab);
+                Assert.Equal(PanelState.Opened, tab.State);
+                Click(tab, "ButtonClose");
+                Assert.False(icon.isOn);
+            }
         }
 
         [Fact]
@@ -110,11 +120,11 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void GoingHomeLeavesTheRoomAndLoadsTheFirstScene()
+        public void TheHomeButtonLeavesTheRoomAndLoadsTheFirstScene()
         {
             EnterAsThirdPerson();
 
-            Manager.OnGotoHome();
+            Scenes.Click(GameObject.Find("BtnHome").transform);
             EngineHost.Frames(4);
 
             Assert.Null(PhotonNetwork.room);
@@ -122,11 +132,11 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AScreenshotFileAppears()
+        public void TheScreenshotButtonWritesAFile()
         {
             EnterAsThirdPerson();
 
-            Manager.OnTakeScreenShoot();
+            Scenes.Click(GameObject.Find("BtnScreenshot").transform);
             EngineHost.Frame();
 
             string shot = Manager.GetComponent<HiResScreenShots>().LastShotPath;
