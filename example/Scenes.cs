@@ -255,18 +255,20 @@ namespace Valnodex.Example
             inspector.InspectorBrowser = List<InspectorList, InspectorListCell>(inspector.gameObject);
             BuildInspector(inspector);
             manager.GetComponent<VALNODEXPanelManager>().InspectorBrowser = inspector;
-            List<ActorsList, ActorsListCell>(manager.gameObject);
-            List<ViewsList, ViewsListCell>(manager.gameObject);
-            List<Viewer360SpotsList, Viewer360SpotsListCell>(manager.gameObject);
-            List<LocationsList, LocationsListCell>(manager.gameObject);
+            // The lists' rows and the VoIP controls sit in their windows' contents.
+            List<ActorsList, ActorsListCell>(manager.gameObject, manager.Find("ContentActors"));
+            List<ViewsList, ViewsListCell>(manager.gameObject, manager.Find("ContentViews"));
+            List<Viewer360SpotsList, Viewer360SpotsListCell>(manager.gameObject, manager.Find("ContentMediaViewer360"));
+            List<LocationsList, LocationsListCell>(manager.gameObject, manager.Find("ContentLocations"));
             List<PrimitivesList, PrimitivesListCell>(manager.gameObject);
             ListToolbars(manager);
             manager.gameObject.AddComponent<TeamSpeakClientNucleus>();
             VoIPController voip = manager.gameObject.AddComponent<VoIPController>();
-            voip.enableVoIP = UI<Toggle>("EnableVoIP", manager);
-            voip.userName = UI<Text>("UserName", manager);
-            voip.serverName = UI<Text>("ServerName", manager);
-            voip.channelName = UI<Text>("ChannelName", manager);
+            Transform voipContent = manager.Find("ContentVoIP");
+            voip.enableVoIP = UI<Toggle>("EnableVoIP", voipContent);
+            voip.userName = UI<Text>("UserName", voipContent);
+            voip.serverName = UI<Text>("ServerName", voipContent);
+            voip.channelName = UI<Text>("ChannelName", voipContent);
             manager.GetComponent<TeamSpeakClientNucleus>().pushCtrlToTalk = true;
             voip.enableVoIP.onValueChanged.AddListener(manager.GetComponent<TeamSpeakClientNucleus>().OnToggleVoIP);
         }
@@ -280,10 +282,11 @@ namespace Valnodex.Example
             return icon;
         }
 
-        static TList List<TList, TCell>(GameObject owner) where TList : UIList<TCell> where TCell : Component
+        // A list on its owner, its grid under content (the owner when null).
+        static TList List<TList, TCell>(GameObject owner, Transform content = null) where TList : UIList<TCell> where TCell : Component
         {
             TList list = owner.AddComponent<TList>();
-            list.grid = UI<VerticalLayoutGroup>(typeof(TList).Name, owner.transform);
+            list.grid = UI<VerticalLayoutGroup>(typeof(TList).Name, content != null ? content : owner.transform);
             Set(list, "cellPrefab", Cell<TCell>(typeof(TCell).Name));
             return list;
         }
@@ -311,7 +314,8 @@ namespace Valnodex.Example
             UI<CanvasGroup>("ToolBars", presenter.transform);
             UI<RectTransform>("PopupInfos", presenter.transform);
             UI<Text>("ViewFPS", presenter.transform).gameObject.AddComponent<FPSCounter>();
-            List<ActorsList, ActorsListCell>(presenter);
+            // Its actors list fills the manager's grid in the Actors window; its views list has its own grid.
+            Set(presenter.AddComponent<ActorsList>(), "cellPrefab", Cell<ActorsListCell>("ActorsListCell"));
             List<ViewsList, ViewsListCell>(presenter);
             return presenter;
         }

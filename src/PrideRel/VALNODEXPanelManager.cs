@@ -510,6 +510,9 @@ namespace PrideRel
                     RegisterFramePanel(PresenterFlatModeObject.transform, "VoIPWindow", PanelType.Tab, PanelContent.VoIP);
 
                     PresenterFlatModeObject.GetComponent<PresenterFlatMode>().actorObject = m_actorObject;
+                    // The presenter's actors list, the one joins, leaves and talk refresh, fills the
+                    // Actors window's grid.
+                    PresenterFlatModeObject.GetComponent<ActorsList>().grid = GetComponent<ActorsList>().grid;
                     // The flat UI follows the main camera. Camera.main must exist at this point.
                     PresenterFlatModeObject.transform.SetParent(Camera.main.transform, false);
 
@@ -533,8 +536,8 @@ namespace PrideRel
             SetSceneGraphObjects(true);
 
             // Each list component must be on this same GameObject, or GetComponent returns null
-            // and the call throws.
-            gameObject.GetComponent<ActorsList>().OnCreateList();
+            // and the call throws. In Flat mode the actors list is the presenter's.
+            (PresenterFlatModeObject != null ? PresenterFlatModeObject : gameObject).GetComponent<ActorsList>().OnCreateList();
             gameObject.GetComponent<ViewsList>().OnCreateList();
             gameObject.GetComponent<Viewer360SpotsList>().OnCreateList();
             gameObject.GetComponent<LocationsList>().OnCreateList();

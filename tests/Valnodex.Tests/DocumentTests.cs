@@ -108,6 +108,13 @@ namespace Valnodex.Tests
             Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.STOPPED, player.GetCurrentState());
         }
 
+        // The user opens the 360 spots window with its quick access icon.
+        static void OpenSpots()
+        {
+            Scenes.Click(GameObject.Find("IconMediaViewer360").transform);
+            EngineHost.Frame();
+        }
+
         static Viewer360SpotsListCell SpotCell(int index)
         {
             return Manager.GetComponent<Viewer360SpotsList>().grid.GetComponentsInChildren<Viewer360SpotsListCell>()[index];
@@ -117,6 +124,7 @@ namespace Valnodex.Tests
         public void ASpotsPhotoViewerShowsItsSceneUntilSel1ClosesIt()
         {
             GameObject avatar = EnterAsThirdPerson();
+            OpenSpots();
             Viewer360SpotsProperties hall = GameObject.Find("Hall").GetComponent<Viewer360SpotsProperties>();
 
             Scenes.Click(SpotCell(0).cellShowContent);
@@ -164,6 +172,7 @@ namespace Valnodex.Tests
         public void AVideoSpotEnablesThePlayerTheStreamingModeChose()
         {
             EnterAsThirdPerson();
+            OpenSpots();
 
             foreach (StreamingMode mode in new[] { StreamingMode.Direct, StreamingMode.Online })
             {
@@ -200,6 +209,7 @@ namespace Valnodex.Tests
         public void GoingToASpotFliesTheThirdPersonCameraThere()
         {
             GameObject avatar = EnterAsThirdPerson();
+            OpenSpots();
             Camera camera = avatar.GetComponentInChildren<VALNODEXCamera3P>().GetComponentInChildren<Camera>();
             Vector3 hall = GameObject.Find("Hall").transform.position;
             float distance = Vector3.Distance(hall, avatar.transform.position);

@@ -2,6 +2,7 @@ using System.Linq;
 using PrideRel;
 using UniRx;
 using UnityEngine;
+using UnityEngine.UI;
 using Valnodex.Example;
 using Xunit;
 
@@ -31,6 +32,33 @@ namespace Valnodex.Tests
         static void AssertNear(Vector3 expected, Vector3 actual)
         {
             Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " expected, " + actual + " found");
+        }
+
+        // The user clicks a quick access icon; returns the window's tab, whose active rows show.
+        static ValnodexFramePanel OpenByIcon(string window)
+        {
+            Click(GameObject.Find("Icon" + window).transform);
+            ValnodexFramePanel tab = Manager.FramePanelsList.Find(p => p.PanelName == window + "Window" && p.Type == PanelType.Tab);
+            Assert.Equal(1, tab.GetComponentInParent<CanvasGroup>().alpha);
+            return tab;
+        }
+
+        [Fact]
+        public void AWindowOpenedByItsIconShowsItsRowsAndTheActorsWindowFollowsAJoin()
+        {
+            EnterAsThirdPerson();
+
+            Assert.Equal(new[] { "View0", "View1", "View2", "View3" }, OpenByIcon("Views").GetComponentsInChildren<ViewsListCell>().Select(r => r.cellLabel.text));
+            Assert.Equal(4, OpenByIcon("Locations").GetComponentsInChildren<LocationsListCell>().Length);
+            Assert.Equal(new[] { "Hall", "Camera360" }, OpenByIcon("MediaViewer360").GetComponentsInChildren<Viewer360SpotsListCell>().Select(r => r.cellLabel.text));
+            VoIPController voip = Manager.GetComponent<VoIPController>();
+            Assert.Same(voip.enableVoIP, OpenByIcon("VoIP").GetComponentInChildren<Toggle>());
+            ValnodexFramePanel actors = OpenByIcon("Actors");
+            Assert.Equal(new[] { PhotonNetwork.player.NickName }, actors.GetComponentsInChildren<ActorsListCell>().Select(r => r.cellActorName.text));
+
+            PhotonServer.AddRemotePlayer("bob");
+            EngineHost.Frame();
+            Assert.Equal(new[] { PhotonNetwork.player.NickName, "bob" }, actors.GetComponentsInChildren<ActorsListCell>().Select(r => r.cellActorName.text));
         }
 
         [Fact]
@@ -105,7 +133,7 @@ namespace Valnodex.Tests
             GameObject avatar = EnterAsThirdPerson();
             PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
             PhotonView bobView = PhotonServer.InstantiateAs(bob, "Actors/ActorBase3P", new Vector3(6, 0, 8), Quaternion.identity).GetComponent<PhotonView>();
-            EngineHost.Frame();
+            Open("ActorsWindow");
             ActorsList list = Manager.PresenterFlatModeObject.GetComponent<ActorsList>();
             ActorsListCell[] rows = Rows(list);
             Assert.Equal(new[] { PhotonNetwork.player.NickName, "bob" }, rows.Select(r => r.cellActorName.text));
