@@ -308,16 +308,42 @@ namespace Valnodex.Example
 
         static GameObject PresenterFlatMode()
         {
-            GameObject presenter = Node("PresenterFlatModePrefab", null, typeof(RectTransform), typeof(Canvas), typeof(PresenterFlatMode));
-            Node("Panels", UI<CanvasGroup>("LeftTabPanel", presenter.transform).transform, typeof(RectTransform));
-            UI<CanvasGroup>("FloatingWindows", presenter.transform);
-            UI<CanvasGroup>("ToolBars", presenter.transform);
+            // A world-space canvas before the camera, one canvas unit a thousandth of a metre (its Coeff).
+            GameObject presenter = Node("PresenterFlatModePrefab", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(PresenterFlatMode));
+            presenter.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            presenter.transform.localScale = Vector3.one / presenter.GetComponent<PresenterFlatMode>().Coeff;
+            // The tabs along the left edge, the toolbars along the top, the windows over the whole view,
+            // the FPS counter in the top right corner.
+            Transform tabs = UI<CanvasGroup>("LeftTabPanel", presenter.transform).transform;
+            Anchor(tabs, Vector2.zero, new Vector2(0, 1), new Vector2(0, 0.5f));
+            Stretch(Node("Panels", tabs, typeof(RectTransform)).transform);
+            Stretch(UI<CanvasGroup>("FloatingWindows", presenter.transform).transform);
+            Anchor(UI<CanvasGroup>("ToolBars", presenter.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1)).sizeDelta = new Vector2(0, 30);
             UI<RectTransform>("PopupInfos", presenter.transform);
-            UI<Text>("ViewFPS", presenter.transform).gameObject.AddComponent<FPSCounter>();
-            // Its actors list fills the manager's grid in the Actors window; its views list has its own grid.
+            Text fps = UI<Text>("ViewFPS", presenter.transform);
+            fps.gameObject.AddComponent<FPSCounter>();
+            Anchor(fps.transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).sizeDelta = new Vector2(60, 20);
+            // Its actors list fills the manager's grid in the Actors window; its views list, at the right edge, has its own.
             Set(presenter.AddComponent<ActorsList>(), "cellPrefab", Cell<ActorsListCell>("ActorsListCell"));
-            List<ViewsList, ViewsListCell>(presenter);
+            ViewsList views = List<ViewsList, ViewsListCell>(presenter);
+            Anchor(views.grid.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(1, 0.5f));
             return presenter;
+        }
+
+        static RectTransform Stretch(Transform node)
+        {
+            RectTransform rect = Anchor(node, Vector2.zero, new Vector2(1, 1), new Vector2(0.5f, 0.5f));
+            rect.sizeDelta = Vector2.zero;
+            return rect;
+        }
+
+        static RectTransform Anchor(Transform node, Vector2 min, Vector2 max, Vector2 pivot)
+        {
+            RectTransform rect = (RectTransform)node;
+            rect.anchorMin = min;
+            rect.anchorMax = max;
+            rect.pivot = pivot;
+            return rect;
         }
 
         // A window, tab or toolbar: a frame panel with its header and content.
@@ -326,15 +352,18 @@ namespace Valnodex.Example
             GameObject container = Node(name, null, typeof(RectTransform), typeof(CanvasGroup), typeof(UICollapsible));
             ValnodexFramePanel panel = UI<ValnodexFramePanel>("FramePanel", container.transform);
             panel.InUse = true;
-            Transform header = UI<RectTransform>("Header", panel.transform);
-            UI<Text>("Title", header);
-            UI<Image>("Icon", header);
-            UI<Button>("ButtonClose", header).gameObject.AddComponent<ButtonCloseWindowAction>();
+            // The panel fills its container, the header its top (the panel sets its height), the content the rest;
+            // the header's background takes the pointer, its title and icon let it through, its buttons sit at its right end.
+            Stretch(panel.transform);
+            Transform header = Anchor(UI<Image>("Header", panel.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
+            Stretch(UI<Text>("Title", header).transform).GetComponent<Text>().raycastTarget = false;
+            Anchor(UI<Image>("Icon", header).transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1)).GetComponent<Image>().raycastTarget = false;
+            Anchor(UI<Button>("ButtonClose", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject.AddComponent<ButtonCloseWindowAction>();
             if (pin != null)
             {
-                UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header).gameObject.AddComponent(pin);
+                Anchor(UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject.AddComponent(pin);
             }
-            UI<RectTransform>("Content", panel.transform);
+            Stretch(UI<RectTransform>("Content", panel.transform));
             return container;
         }
 
@@ -342,6 +371,8 @@ namespace Valnodex.Example
         static GameObject FloatingWindow()
         {
             GameObject window = PanelContainer("WindowContainer", typeof(ButtonPinWindowAction));
+            // Placed from the top left corner.
+            Anchor(window.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
             ValnodexDragPanel drag = window.transform.Find("FramePanel/Header").gameObject.AddComponent<ValnodexDragPanel>();
             drag.TargetRectTransform = (RectTransform)window.transform;
             drag.DragTarget = ValnodexDragPanel.FlatDragTarget.Position;

@@ -23,7 +23,8 @@ namespace Valnodex.Example
             // A holo window's frame panel is a canvas on the board's sphere; the container, turned to the window's place, is its pivot.
             GameObject window = PanelContainer("HoloWindowContainer", typeof(ButtonPinWindowAction));
             GameObject canvas = window.transform.Find("FramePanel").gameObject;
-            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            canvas.AddComponent<GraphicRaycaster>();
             canvas.transform.localPosition = new Vector3(0, 0, board.GetComponent<PresenterHoloBoardMode>().HoloSize);
             HoloPanelController controller = canvas.AddComponent<HoloPanelController>();
             controller.holoCanvas = new HoloCanvas();

@@ -58,13 +58,18 @@ namespace Valnodex.Example
                 Set(renveza, "_Spawn" + spots[i], spawn);
                 Set(renveza, "_" + spots[i], Sprite.Create(null, new Rect(0, 0, 32, 32), Vector2.zero));
                 Set(renveza, "_" + spots[i] + "Select", Sprite.Create(null, new Rect(0, 0, 32, 32), Vector2.zero));
-                Transform panel = Node("Panel" + spots[i], spawn.transform, typeof(RectTransform), typeof(Canvas)).transform;
+                // The board stands 3 m ahead of its spot, at eye height, its buttons side by side.
+                RectTransform panel = (RectTransform)Node("Panel" + spots[i], spawn.transform, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)).transform;
                 panel.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
-                foreach (string spot in spots)
+                panel.localPosition = new Vector3(0, 1.5f, 3);
+                panel.sizeDelta = new Vector2(3.5f, 1);
+                for (int j = 0; j < spots.Length; j++)
                 {
-                    Button button = UI<Button>(spot, panel);
+                    Button button = UI<Button>(spots[j], panel);
                     button.gameObject.AddComponent<Image>();
-                    Set(renveza, "_Btn" + spot + "_0" + (i + 1), button);
+                    ((RectTransform)button.transform).anchoredPosition = new Vector2(1.2f * (j - 1), 0);
+                    ((RectTransform)button.transform).sizeDelta = new Vector2(1, 1);
+                    Set(renveza, "_Btn" + spots[j] + "_0" + (i + 1), button);
                 }
             }
         }

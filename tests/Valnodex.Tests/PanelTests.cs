@@ -69,6 +69,30 @@ namespace Valnodex.Tests
         }
 
         [Fact]
+        public void AFloatingWindowFollowsTheMouseDraggingItsHeader()
+        {
+            EnterAsThirdPerson();
+            Click(Panel("ObjectLibraryWindow", PanelType.Tab), "ButtonUnPin");
+            Transform header = Panel("ObjectLibraryWindow", PanelType.Window).transform.Find("Header");
+            Vector3 start = Camera.main.WorldToScreenPoint(header.position);
+            Input.SetMousePosition(start);
+            EngineHost.Frame();
+
+            // A held mouse button reads 1 on its axis too, as Unity's input manager gives it.
+            Input.SetButton("Selection2L", true);
+            Input.SetAxis("Selection2L", 1);
+            EngineHost.Frame();
+            Input.SetMousePosition(start + new Vector3(100, -50, 0));
+            EngineHost.Frame();
+            Input.SetButton("Selection2L", false);
+            Input.SetAxis("Selection2L", 0);
+            EngineHost.Frame();
+
+            Vector3 moved = Camera.main.WorldToScreenPoint(header.position) - start;
+            Assert.True(Vector3.Distance(new Vector3(100, -50, 0), moved) < 0.5f, moved.ToString());
+        }
+
+        [Fact]
         public void EachQuickAccessIconOpensAndClosesItsWindow()
         {
             EnterAsThirdPerson();

@@ -71,13 +71,19 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AViewpointButtonMovesTheActorAndHidesThatViewpointsDepthBox()
+        public void AViewpointBoardsButtonClickedWithTheMouseMovesTheActorAndHidesThatViewpointsDepthBox()
         {
             Pad("PadA");
             TeleporterRenveza renveza = Object.FindObjectOfType<TeleporterRenveza>();
-            Vector3 offset = new Vector3(1, 0, 2);
+            // Standing by the first viewpoint, facing its board.
+            Vector3 offset = new Vector3(1, 0, -2);
             avatar.transform.position = renveza._SpawnKid.transform.position + offset;
-            Scenes.Click(renveza._BtnLion_01);
+            avatar.transform.rotation = Quaternion.identity;
+            EngineHost.Frame();
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(renveza._BtnLion_01.transform.position));
+            Input.SetButton("Selection2L", true);
+            EngineHost.Frame();
+            Input.SetButton("Selection2L", false);
             EngineHost.Frame();
 
             Assert.Equal(renveza._SpawnLion.transform.position + offset, avatar.transform.position);
