@@ -6,11 +6,16 @@ namespace Valnodex.Example
 {
     public static partial class Scenes
     {
-        // The glasses SDK's interface and renderer, and the tracked camera that the rig turns.
+        // The glasses SDK's interface and renderer, and the tracked camera that the rig turns and carries.
         static GameObject CameraCastAR()
         {
             GameObject rig = Node("ActorCameraCastAR", null, typeof(CastARInterface), typeof(CastARRenderer));
             VALNODEXCameraCastAR camera = Node("CameraCastAR", rig.transform, typeof(Camera), typeof(CastARCamera), typeof(VALNODEXCameraCastAR)).GetComponent<VALNODEXCameraCastAR>();
+            // The tracking's origin is the rig, which moves and turns with the actor.
+            CastARCamera glasses = camera.GetComponent<CastARCamera>();
+            glasses.m_OriginTransform = rig.transform;
+            glasses.m_bUseOriginTranslation = true;
+            glasses.m_bUseOriginRotationY = true;
             camera.tag = "MainCamera";
             camera.m_camera = camera.GetComponent<Camera>();
             camera.dummyRotation = Node("DummyRotation", camera.transform);

@@ -1,8 +1,9 @@
 // The host's part: what every avatar carries beside its controller (name label, head look, logo), the Vive
-// viewer's rig and avatar, the world's floor and the pointer's cursor sprites, built in code.
+// viewer's rig and avatar, the desktop AR camera, the world's floor and the pointer's cursor sprites, built in code.
 using NewtonVR;
 using PrideRel;
 using UnityEngine;
+using Vuforia;
 
 namespace Valnodex.Example
 {
@@ -12,6 +13,7 @@ namespace Valnodex.Example
         {
             EngineHost.RegisterPrefab("Actors/ActorCameraVive", CameraVive());
             EngineHost.RegisterPrefab("Actors/ActorBaseVive1P", AvatarVive());
+            EngineHost.RegisterPrefab("Actors/ActorCameraAR", CameraAR());
             foreach (string cursor in new[] { "CursorHand", "CursorCross", "CursorDragHorizontal" })
             {
                 Sprite sprite = Sprite.Create(null, new Rect(0, 0, 32, 32), Vector2.zero);
@@ -20,10 +22,12 @@ namespace Valnodex.Example
             }
         }
 
-        // The ground the avatars stand on: their capsules are 2 high and centred on the spawn spots.
+        // The ground the avatars stand on (their capsules are 2 high and centred on the spawn spots), on the
+        // layer the VR teleporter lands on.
         static void Floor()
         {
             BoxCollider floor = Node("Floor", null, typeof(BoxCollider)).GetComponent<BoxCollider>();
+            floor.gameObject.layer = LayerMask.NameToLayer("World");
             floor.size = new Vector3(200, 1, 200);
             floor.transform.position = new Vector3(0, -1.5f, 0);
         }
@@ -81,10 +85,20 @@ namespace Valnodex.Example
             {
                 Node(target, actorAvatar, typeof(DynamicPositionRotation));
             }
+            // The right hand's pointer, which also teleports the avatar where it points on the world.
             Transform selector = avatar.transform.Find("Selector");
             selector.SetParent(Node("SelectorPlacer", actorAvatar.Find("RightHandTarget")).transform, false);
             selector.name = "InteractionSelectorRight";
+            selector.gameObject.AddComponent<VALNODEXSelectorTeleporter>().ActorGameObject = avatar;
             return avatar;
+        }
+
+        // The desktop AR viewer's camera: the device camera that Vuforia drives, kept in focus.
+        static GameObject CameraAR()
+        {
+            GameObject rig = Node("ActorCameraAR", null, typeof(Camera), typeof(VuforiaBehaviour), typeof(VuforiaFocusMode));
+            rig.tag = "MainCamera";
+            return rig;
         }
     }
 }

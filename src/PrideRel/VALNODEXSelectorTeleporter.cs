@@ -31,7 +31,8 @@ namespace PrideRel
 
         private void LateUpdate()
         {
-            if (m_SelectorStateMachine.SelectorController.IsActive() && m_SelectorStateMachine.SelectorController.ButtonSel2LeftDown() && m_SelectorStateMachine.ActionState == SelectorState.Idle)
+            // Another user's copy of the pointer has no controller here.
+            if (m_SelectorStateMachine.SelectorController != null && m_SelectorStateMachine.SelectorController.IsActive() && m_SelectorStateMachine.SelectorController.ButtonSel2LeftDown() && m_SelectorStateMachine.ActionState == SelectorState.Idle)
             {
                 RaycastHit hit;
                 // The ray is limited to 1000 units and the state machine's layerMask. The hit is

@@ -47,13 +47,21 @@ namespace Valnodex.Tests
             CastARCamera camera = avatar.GetComponentInChildren<CastARCamera>();
             Assert.Same(camera, CastARRenderer.Instance.m_CastARCameras[0]);
 
-            // The head 2 cm from the tracking origin, at the world scale of 0.02 the rig starts with.
+            // The head 2 cm from the tracking origin, the rig, at the world scale of 0.02 the rig starts with.
             CastARShell.GlassesTracked = true;
             CastARShell.HeadPose = Matrix4x4.TRS(new Vector3(0, 0, -0.02f), Quaternion.identity, Vector3.one);
             EngineHost.Frame();
+            Transform rig = camera.transform.parent;
             Assert.True(camera.m_bTrackingValid);
-            Assert.True(Vector3.Distance(new Vector3(0, 0, 1), camera.transform.position) < 1e-4f);
+            Assert.True(Vector3.Distance(rig.TransformPoint(new Vector3(0, 0, 1)), camera.transform.position) < 1e-4f);
             Assert.Same(CastARRenderer.Instance.m_CompositeInfo[0].m_EyeTargets[1], camera.m_Camera.targetTexture);
+            // Turning the actor turns the view about it.
+            Vector3 seen = camera.transform.position;
+            Input.SetButton("Fire3", true);
+            Input.SetAxis("Mouse X", 90);
+            EngineHost.Frame();
+            Assert.True(Vector3.Distance(seen, camera.transform.position) > 1);
+            Assert.True(Vector3.Distance(rig.TransformPoint(new Vector3(0, 0, 1)), camera.transform.position) < 1e-4f);
         }
 
         [Fact]

@@ -95,35 +95,23 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void TheVrTeleporterTakesTheActorAndWhatItHoldsToWhereTheHandPointsOnTheWorld()
+        public void TheVrTeleporterTakesAViveUserAndWhatItHoldsToWhereTheHandPointsOnTheWorld()
         {
-            Pad("PadA");
-            // A VR rig whose right hand points down at the world's floor, holding a tool.
-            VALNODEXPlayer player = Scenes.Node("VRPlayer", null, typeof(VALNODEXPlayer)).GetComponent<VALNODEXPlayer>();
-            player.LeftHand = Scenes.Node("LeftHand", player.transform, typeof(VALNODEXHand)).GetComponent<VALNODEXHand>();
-            player.RightHand = Scenes.Node("RightHand", player.transform, typeof(VALNODEXHand)).GetComponent<VALNODEXHand>();
-            player.RightHand.transform.position = new Vector3(5, 3, 5);
-            player.RightHand.transform.rotation = Quaternion.Euler(90, 0, 0);
+            avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=Vive");
+            // The right hand, beside the user, points down at the floor ahead, holding a tool.
+            VALNODEXHand right = VALNODEXPlayer.Instance.RightHand;
+            right.transform.position = avatar.transform.position + new Vector3(1, 1, 0);
+            right.transform.rotation = Quaternion.Euler(45, 0, 0);
             Transform tool = Scenes.Node("Tool", null, typeof(VALNODEXInteractable)).transform;
-            player.RightHand.CurrentlyInteracting = tool.GetComponent<VALNODEXInteractable>();
-            GameObject floor = Scenes.Node("Floor", null, typeof(BoxCollider));
-            floor.layer = LayerMask.NameToLayer("World");
-            floor.GetComponent<BoxCollider>().size = new Vector3(100, 1, 100);
-            floor.transform.position = new Vector3(0, -0.5f, 0);
-
-            VALNODEXSelectorHand selector = new VALNODEXSelectorHand();
-            selector.hand = player.RightHand;
-            selector.SelectorGameObject = player.RightHand.gameObject;
-            VALNODEXCanvasInputModule.Instance.RegisterSelector(selector);
-            SelectorStateMachine pointer = avatar.GetComponentInChildren<SelectorStateMachine>();
-            pointer.SelectorController = selector;
-            pointer.gameObject.AddComponent<VALNODEXSelectorTeleporter>().ActorGameObject = avatar;
+            right.CurrentlyInteracting = tool.GetComponent<VALNODEXInteractable>();
+            Vector3 aimed = right.transform.position + new Vector3(0, -2, 2);
             EngineHost.Frame();
-            player.RightHand.Inputs[EVRButtonId.k_EButton_Axis1].Press();
-            EngineHost.Frames(2);
 
-            Assert.Equal(new Vector3(5, 0.5f, 5), avatar.transform.position);
-            Assert.Equal(player.RightHand.transform.position, tool.position);
+            right.Inputs[EVRButtonId.k_EButton_Axis1].Press();
+            EngineHost.Frame();
+
+            Assert.True(Vector3.Distance(aimed + new Vector3(0, 0.5f, 0), avatar.transform.position) < 1e-4f, avatar.transform.position.ToString());
+            Assert.Equal(right.transform.position, tool.position);
         }
     }
 }

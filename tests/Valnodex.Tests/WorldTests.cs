@@ -43,6 +43,20 @@ namespace Valnodex.Tests
         }
 
         [Fact]
+        public void ADesktopArUserEntersWithTheArCameraTheMouseAndTheFlatPanels()
+        {
+            File.WriteAllLines(IniPath, new[] { "ActorType=ThirdPerson", "ViewerType=DesktopAR" });
+            Scenes.Click(SelectWorld(1).btnJoin);
+            EngineHost.Frames(4);
+
+            Assert.Equal("Mekanisk", PhotonNetwork.room.Name);
+            Assert.Equal("ActorCameraAR(Clone)", Camera.main.name);
+            Assert.IsType<VALNODEXSelectorMouse>(Assert.Single(VALNODEXCanvasInputModule.Instance.InputSelectors));
+            Assert.Same(Camera.main.transform, VALNODEXPanelManager.Instance.PresenterFlatModeObject.transform.parent);
+            Assert.DoesNotContain(EngineHost.LogLines, l => l.StartsWith("Exception: "));
+        }
+
+        [Fact]
         public void AWorldOpenedWithoutTheMetaverseManagerGoesBackToTheFirstScene()
         {
             Scenes.Register();
