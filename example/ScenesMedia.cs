@@ -1,5 +1,7 @@
 // The host's part for documents and 360 views: the media viewer's content, the 360 viewer prefabs,
 // the world's documents and 360 spots, and the 360 camera's source check (its address at this machine).
+using System;
+using System.IO;
 using System.Text;
 using Paroxe.PdfRenderer;
 using PrideRel;
@@ -10,7 +12,8 @@ namespace Valnodex.Example
 {
     public static partial class Scenes
     {
-        // The photo sphere (one sphere per eye layer and a mono one) and the video sphere with its two players.
+        // The photo sphere (one sphere per eye layer and a mono one) and the video sphere with its two players,
+        // whose film is a blank placeholder in the streaming assets.
         static void RegisterViewers360()
         {
             Viewer360Controller viewer = Node("Viewer360", null, typeof(Viewer360Controller)).GetComponent<Viewer360Controller>();
@@ -18,9 +21,16 @@ namespace Valnodex.Example
             viewer.view360Middle = Sphere("Middle", viewer.transform, 11);
             viewer.view360Right = Sphere("Right", viewer.transform, 12);
             EngineHost.RegisterPrefab("SpatialUI/Viewer360", viewer.gameObject);
+            string film = Path.Combine(Application.streamingAssetsPath, "Video360.mp4");
+            Directory.CreateDirectory(Application.streamingAssetsPath);
+            File.WriteAllBytes(film, new byte[0]);
             GameObject video = Sphere("Video360", null, 11);
-            video.AddComponent<MovieStreamer>().enabled = false;
-            video.AddComponent<MediaPlayerCtrl>().enabled = false;
+            MovieStreamer streamer = video.AddComponent<MovieStreamer>();
+            streamer.sourceUrl = new Uri(film).AbsoluteUri;
+            streamer.enabled = false;
+            MediaPlayerCtrl player = video.AddComponent<MediaPlayerCtrl>();
+            player.m_strFileName = "Video360.mp4";
+            player.enabled = false;
             EngineHost.RegisterPrefab("SpatialUI/Video360", video);
         }
 

@@ -1,5 +1,5 @@
-// Stand-in for the MoviePlayer asset's MovieStreamer: plays its source while enabled (keeps the
-// state only; streams nothing).
+// Stand-in for the MoviePlayer asset's MovieStreamer: plays its source, if it has one, while enabled
+// (keeps the state only; streams nothing).
 using UnityEngine;
 
 public class MovieStreamer : MonoBehaviour
@@ -15,7 +15,7 @@ public class MovieStreamer : MonoBehaviour
 
     private void OnEnable()
     {
-        m_isPlaying = true;
+        m_isPlaying = !string.IsNullOrEmpty(sourceUrl);
     }
 
     private void OnDisable()

@@ -169,7 +169,7 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AVideoSpotEnablesThePlayerTheStreamingModeChose()
+        public void AVideoSpotPlaysItsFilmInThePlayerTheStreamingModeChose()
         {
             EnterAsThirdPerson();
             OpenSpots();
@@ -181,8 +181,8 @@ namespace Valnodex.Tests
                 EngineHost.Frame();
 
                 GameObject video = GameObject.Find("Video360(Clone)");
-                Assert.Equal(mode == StreamingMode.Direct, video.GetComponent<MediaPlayerCtrl>().enabled);
-                Assert.Equal(mode == StreamingMode.Online, video.GetComponent<MovieStreamer>().enabled);
+                Assert.Equal(mode == StreamingMode.Direct, video.GetComponent<MediaPlayerCtrl>().GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING);
+                Assert.Equal(mode == StreamingMode.Online, video.GetComponent<MovieStreamer>().IsPlaying);
                 Assert.Equal(1 << 11, Camera.main.cullingMask);
                 Manager.Hide360Viewer();
             }
