@@ -32,12 +32,13 @@ namespace Valnodex.Example
             floor.transform.position = new Vector3(0, -1.5f, 0);
         }
 
-        // An avatar moves once spawned, shares where its user looks, shows its owner's name to the others, wears its owner's logo;
-        // the third-person avatar's head looks where its user looks.
+        // An avatar moves once spawned, shares where its user looks and where it is, shows its owner's name to the others,
+        // wears its owner's logo; the third-person avatar's head looks where its user looks.
         static void AvatarLooks(GameObject avatar)
         {
             avatar.GetComponent<VALNODEXActorController>().CanMove = true;
             avatar.GetComponent<PhotonView>().ObservedComponents.Add(avatar.GetComponent<ActorNetwork>());
+            avatar.GetComponent<PhotonView>().ObservedComponents.Add(avatar.transform);
             avatar.transform.Find("ActorName").gameObject.AddComponent<FaceToOwnerActor>();
             if (avatar.GetComponent<VALNODEXActorController3P>() != null)
             {

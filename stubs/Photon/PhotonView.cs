@@ -337,7 +337,8 @@ public class PhotonView : Photon.MonoBehaviour
         return true;
     }
 
-    // Calls OnPhotonSerializeView(stream, info) on each observed component, in order, on one stream.
+    // Calls OnPhotonSerializeView(stream, info) on each observed component, in order, on one stream;
+    // an observed Transform writes, or reads back, its local position and rotation.
     internal void Serialize(PhotonStream stream)
     {
         PhotonMessageInfo info = new PhotonMessageInfo(owner, this);
@@ -345,6 +346,21 @@ public class PhotonView : Photon.MonoBehaviour
         {
             if (component == null)
             {
+                continue;
+            }
+            Transform observed = component as Transform;
+            if (observed != null)
+            {
+                if (stream.isWriting)
+                {
+                    stream.SendNext(observed.localPosition);
+                    stream.SendNext(observed.localRotation);
+                }
+                else
+                {
+                    observed.localPosition = (Vector3)stream.ReceiveNext();
+                    observed.localRotation = (Quaternion)stream.ReceiveNext();
+                }
                 continue;
             }
             MethodInfo method = null;

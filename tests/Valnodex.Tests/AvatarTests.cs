@@ -13,7 +13,7 @@ using Xunit;
 namespace Valnodex.Tests
 {
     // J16: move the avatar (walk, jump, fly) in first person, third person and Vive, through each viewer's rig.
-    // J24: avatar presentation: name label, head look from the network, logo.
+    // J24: avatar presentation: name label, head look and place from the network, logo.
     public class AvatarTests : EngineTest
     {
         static void AssertNear(Vector3 expected, Vector3 actual)
@@ -127,11 +127,38 @@ namespace Valnodex.Tests
             Assert.True(Vector3.Dot(label.forward, (Camera.main.transform.position - label.position).normalized) > 0.999f);
             Assert.False(mine.transform.Find("ActorName").gameObject.activeSelf);
 
-            PhotonServer.SendSerializedData(other.GetComponent<PhotonView>(), 20f, new Vector3(0, 1.6f, 0.5f));
+            PhotonServer.SendSerializedData(other.GetComponent<PhotonView>(), 20f, new Vector3(0, 1.6f, 0.5f), other.transform.position, other.transform.rotation);
             EngineHost.Frames(2);
             Animator animator = other.GetComponent<Animator>();
             AssertNear(new Vector3(0, 1.6f, 0.5f) + other.transform.Find("DummyLookAt").position, animator.lookAtPosition);
             Assert.Equal(1, animator.lookAtWeight);
+        }
+
+        [Fact]
+        public void AvatarsAreSeenWhereTheirUsersMoveThem()
+        {
+            GameObject mine = EnterAsThirdPerson();
+            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
+            GameObject other = PhotonServer.InstantiateAs(bob, "Actors/ActorBaseVive1P", new Vector3(5, 0, 20), Quaternion.identity);
+            EngineHost.Frame();
+
+            Vector3 there = new Vector3(-4, 0, 12);
+            Quaternion turned = Quaternion.Euler(0, 90, 0);
+            PhotonServer.SendSerializedData(other.GetComponent<PhotonView>(), 0f, Vector3.zero, there, turned);
+            EngineHost.Frame();
+            AssertNear(there, other.transform.position);
+            Assert.Equal(turned, other.transform.rotation);
+
+            // The user walks: the others are sent where the avatar is.
+            Vector3 start = mine.transform.position;
+            Input.SetAxis("Vertical", 1);
+            EngineHost.Frames(30);
+            Input.SetAxis("Vertical", 0);
+            EngineHost.Frames(2);
+            object[] sent = PhotonServer.LastSerializedData(mine.GetComponent<PhotonView>());
+            Assert.True(Vector3.Distance(start, mine.transform.position) > 1);
+            Assert.Equal(mine.transform.position, (Vector3)sent[2]);
+            Assert.DoesNotContain(EngineHost.LogLines, l => l.StartsWith("Exception: "));
         }
 
         [Fact]
