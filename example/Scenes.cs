@@ -330,6 +330,7 @@ namespace Valnodex.Example
             return presenter;
         }
 
+        // A node that fills its parent.
         static RectTransform Stretch(Transform node)
         {
             RectTransform rect = Anchor(node, Vector2.zero, new Vector2(1, 1), new Vector2(0.5f, 0.5f));
@@ -337,6 +338,7 @@ namespace Valnodex.Example
             return rect;
         }
 
+        // A node's anchors in its parent and its pivot.
         static RectTransform Anchor(Transform node, Vector2 min, Vector2 max, Vector2 pivot)
         {
             RectTransform rect = (RectTransform)node;
