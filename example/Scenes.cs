@@ -54,12 +54,16 @@ namespace Valnodex.Example
                 RegisterRigs();
                 EngineHost.RegisterPrefab("SpatialUI/PresenterFlatModePrefab", PresenterFlatMode());
                 EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
-                EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", PanelContainer("WindowContainer", typeof(ButtonPinWindowAction)));
+                EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", FloatingWindow());
                 EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction)));
                 RegisterViewers360();
                 RegisterGizmos();
                 RegisterHoloBoard();
             });
+            foreach (string cursor in new[] { "CursorDragHorizontal", "CursorDragVertical", "CursorDragBoth" })
+            {
+                EngineHost.RegisterResource("SpatialUI/Cursors/Native/" + cursor, new Texture2D(32, 32) { name = cursor });
+            }
             foreach (string icon in Icons)
             {
                 Sprite sprite = Sprite.Create(null, new Rect(0, 0, 32, 32), Vector2.zero);
@@ -143,9 +147,11 @@ namespace Valnodex.Example
             Node("EventSystem", null, typeof(EventSystem), typeof(VALNODEXCanvasInputModule));
             Transform canvas = Node("HomeCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)).transform;
 
-            // The panel starts before the login, which shows it: the login is added last.
+            // A scene's objects start in the order they were made: the panel, made first, hides its fields
+            // before the login, its parent, shows them for a manual login.
+            StartingPanelController startingPanel = UI<StartingPanelController>("StartingPanel", null);
             Transform loginNode = Node("Login", canvas, typeof(RectTransform)).transform;
-            StartingPanelController startingPanel = UI<StartingPanelController>("StartingPanel", loginNode);
+            startingPanel.transform.SetParent(loginNode, false);
             NucleusAuthentification login = loginNode.gameObject.AddComponent<NucleusAuthentification>();
             startingPanel.NucleusInfoText = UI<Text>("NucleusInfoText", startingPanel.transform);
             startingPanel.CommentsText = UI<Text>("CommentsText", startingPanel.transform);
@@ -230,10 +236,18 @@ namespace Valnodex.Example
             {
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
                 toolbar.ToolbarPanel = (RectTransform)toolbar.transform;
+                Set(toolbar, "m_iconSize", 24);
+                Set(toolbar, "m_iconInset", 4);
             }
-            // The quick access toolbar's icons for the actors and options windows.
-            UI<Toggle>("IconActors", manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = "ActorsWindow";
-            UI<Toggle>("IconOptions", manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = "OptionsWindow";
+            // The general toolbar's buttons: home and screenshot.
+            VALNODEXPanelManager panels = manager.GetComponent<VALNODEXPanelManager>();
+            Icon<Button>("BtnHome", manager.Find("ContentTools")).onClick.AddListener(panels.OnGotoHome);
+            Icon<Button>("BtnScreenshot", manager.Find("ContentTools")).onClick.AddListener(panels.OnTakeScreenShoot);
+            // The quick access toolbar's icons, each opening and closing its window.
+            foreach (string window in new[] { "ObjectLibrary", "SceneGraph", "Inspector", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "Options", "VoIP" })
+            {
+                Icon<Toggle>("Icon" + window, manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = window + "Window";
+            }
             foreach (string name in new[] { "ObjectLibrary", "SceneGraph", "SpreadSheet", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "VoIP" })
             {
                 UI<RectTransform>("Content" + name, manager);
@@ -246,26 +260,38 @@ namespace Valnodex.Example
             inspector.InspectorBrowser = List<InspectorList, InspectorListCell>(inspector.gameObject);
             BuildInspector(inspector);
             manager.GetComponent<VALNODEXPanelManager>().InspectorBrowser = inspector;
-            List<ActorsList, ActorsListCell>(manager.gameObject);
-            List<ViewsList, ViewsListCell>(manager.gameObject);
-            List<Viewer360SpotsList, Viewer360SpotsListCell>(manager.gameObject);
-            List<LocationsList, LocationsListCell>(manager.gameObject);
+            // The lists' rows and the VoIP controls sit in their windows' contents.
+            List<ActorsList, ActorsListCell>(manager.gameObject, manager.Find("ContentActors"));
+            List<ViewsList, ViewsListCell>(manager.gameObject, manager.Find("ContentViews"));
+            List<Viewer360SpotsList, Viewer360SpotsListCell>(manager.gameObject, manager.Find("ContentMediaViewer360"));
+            List<LocationsList, LocationsListCell>(manager.gameObject, manager.Find("ContentLocations"));
             List<PrimitivesList, PrimitivesListCell>(manager.gameObject);
             ListToolbars(manager);
             manager.gameObject.AddComponent<TeamSpeakClientNucleus>();
             VoIPController voip = manager.gameObject.AddComponent<VoIPController>();
-            voip.enableVoIP = UI<Toggle>("EnableVoIP", manager);
-            voip.userName = UI<Text>("UserName", manager);
-            voip.serverName = UI<Text>("ServerName", manager);
-            voip.channelName = UI<Text>("ChannelName", manager);
+            Transform voipContent = manager.Find("ContentVoIP");
+            voip.enableVoIP = UI<Toggle>("EnableVoIP", voipContent);
+            voip.userName = UI<Text>("UserName", voipContent);
+            voip.serverName = UI<Text>("ServerName", voipContent);
+            voip.channelName = UI<Text>("ChannelName", voipContent);
             manager.GetComponent<TeamSpeakClientNucleus>().pushCtrlToTalk = true;
             voip.enableVoIP.onValueChanged.AddListener(manager.GetComponent<TeamSpeakClientNucleus>().OnToggleVoIP);
         }
 
-        static TList List<TList, TCell>(GameObject owner) where TList : UIList<TCell> where TCell : Component
+        // An icon of a toolbar, in its layout.
+        static T Icon<T>(string name, Transform toolbar) where T : Component
+        {
+            T icon = UI<T>(name, toolbar);
+            icon.gameObject.AddComponent<LayoutElement>();
+            toolbar.GetComponent<IconToolbarController>().IconList.Add((RectTransform)icon.transform);
+            return icon;
+        }
+
+        // A list on its owner, its grid under content (the owner when null).
+        static TList List<TList, TCell>(GameObject owner, Transform content = null) where TList : UIList<TCell> where TCell : Component
         {
             TList list = owner.AddComponent<TList>();
-            list.grid = UI<VerticalLayoutGroup>(typeof(TList).Name, owner.transform);
+            list.grid = UI<VerticalLayoutGroup>(typeof(TList).Name, content != null ? content : owner.transform);
             Set(list, "cellPrefab", Cell<TCell>(typeof(TCell).Name));
             return list;
         }
@@ -287,47 +313,79 @@ namespace Valnodex.Example
 
         static GameObject PresenterFlatMode()
         {
-            GameObject presenter = Node("PresenterFlatModePrefab", null, typeof(RectTransform), typeof(Canvas), typeof(PresenterFlatMode));
-            Node("Panels", UI<CanvasGroup>("LeftTabPanel", presenter.transform).transform, typeof(RectTransform));
-            UI<CanvasGroup>("FloatingWindows", presenter.transform);
-            UI<CanvasGroup>("ToolBars", presenter.transform);
+            // A world-space canvas before the camera, one canvas unit a thousandth of a metre (its Coeff).
+            GameObject presenter = Node("PresenterFlatModePrefab", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(PresenterFlatMode));
+            presenter.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            presenter.transform.localScale = Vector3.one / presenter.GetComponent<PresenterFlatMode>().Coeff;
+            // The tabs along the left edge, the toolbars along the top, the windows over the whole view,
+            // the FPS counter in the top right corner.
+            Transform tabs = UI<CanvasGroup>("LeftTabPanel", presenter.transform).transform;
+            Anchor(tabs, Vector2.zero, new Vector2(0, 1), new Vector2(0, 0.5f));
+            Stretch(Node("Panels", tabs, typeof(RectTransform)).transform);
+            Stretch(UI<CanvasGroup>("FloatingWindows", presenter.transform).transform);
+            Anchor(UI<CanvasGroup>("ToolBars", presenter.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1)).sizeDelta = new Vector2(0, 30);
             UI<RectTransform>("PopupInfos", presenter.transform);
-            UI<Text>("ViewFPS", presenter.transform).gameObject.AddComponent<FPSCounter>();
-            List<ActorsList, ActorsListCell>(presenter);
-            List<ViewsList, ViewsListCell>(presenter);
+            Text fps = UI<Text>("ViewFPS", presenter.transform);
+            fps.gameObject.AddComponent<FPSCounter>();
+            Anchor(fps.transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).sizeDelta = new Vector2(60, 20);
+            // Its actors list fills the manager's grid in the Actors window; its views list, at the right edge, has its own.
+            Set(presenter.AddComponent<ActorsList>(), "cellPrefab", Cell<ActorsListCell>("ActorsListCell"));
+            ViewsList views = List<ViewsList, ViewsListCell>(presenter);
+            Anchor(views.grid.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(1, 0.5f));
             return presenter;
         }
 
-        // A window, tab or toolbar: a frame panel on its background, with its header along the top (icon, title, and
-        // its buttons at the right end) and its content below.
+        // A node that fills its parent.
+        static RectTransform Stretch(Transform node)
+        {
+            RectTransform rect = Anchor(node, Vector2.zero, new Vector2(1, 1), new Vector2(0.5f, 0.5f));
+            rect.sizeDelta = Vector2.zero;
+            return rect;
+        }
+
+        // A node's anchors in its parent and its pivot.
+        static RectTransform Anchor(Transform node, Vector2 min, Vector2 max, Vector2 pivot)
+        {
+            RectTransform rect = (RectTransform)node;
+            rect.anchorMin = min;
+            rect.anchorMax = max;
+            rect.pivot = pivot;
+            return rect;
+        }
+
+        // A window, tab or toolbar: a frame panel with its header and content.
         static GameObject PanelContainer(string name, Type pin)
         {
-            Vector2 topLeft = new Vector2(0, 1), topRight = new Vector2(1, 1), top = new Vector2(0.5f, 1);
             GameObject container = Node(name, null, typeof(RectTransform), typeof(CanvasGroup), typeof(UICollapsible));
             ValnodexFramePanel panel = UI<ValnodexFramePanel>("FramePanel", container.transform);
-            panel.gameObject.AddComponent<Image>();
             panel.InUse = true;
-            Transform header = Anchor(UI<RectTransform>("Header", panel.transform), topLeft, topRight, top).transform;
-            Anchor(UI<Text>("Title", header), topLeft, topRight, top);
-            Anchor(UI<Image>("Icon", header), topLeft, topLeft, topLeft);
-            GameObject close = Anchor(UI<Button>("ButtonClose", header), topRight, topRight, topRight);
+            // The panel fills its container, the header its top (the panel sets its height), the content the rest;
+            // the header's background takes the pointer, its title and icon let it through, its buttons sit at its right end.
+            Stretch(panel.transform);
+            Transform header = Anchor(UI<Image>("Header", panel.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
+            Stretch(UI<Text>("Title", header).transform).GetComponent<Text>().raycastTarget = false;
+            Anchor(UI<Image>("Icon", header).transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1)).GetComponent<Image>().raycastTarget = false;
+            GameObject close = Anchor(UI<Button>("ButtonClose", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject;
             close.AddComponent<Image>();
             close.AddComponent<ButtonCloseWindowAction>();
             if (pin != null)
             {
-                Anchor(UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header), topRight, topRight, topRight).AddComponent(pin);
+                Anchor(UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject.AddComponent(pin);
             }
-            Anchor(UI<RectTransform>("Content", panel.transform), Vector2.zero, topRight, new Vector2(0.5f, 0.5f)).GetComponent<RectTransform>().sizeDelta = Vector2.zero;
+            Stretch(UI<RectTransform>("Content", panel.transform));
             return container;
         }
 
-        static GameObject Anchor(Component node, Vector2 min, Vector2 max, Vector2 pivot)
+        // A floating window, dragged by its header.
+        static GameObject FloatingWindow()
         {
-            RectTransform rect = (RectTransform)node.transform;
-            rect.anchorMin = min;
-            rect.anchorMax = max;
-            rect.pivot = pivot;
-            return node.gameObject;
+            GameObject window = PanelContainer("WindowContainer", typeof(ButtonPinWindowAction));
+            // Placed from the top left corner.
+            Anchor(window.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
+            ValnodexDragPanel drag = window.transform.Find("FramePanel/Header").gameObject.AddComponent<ValnodexDragPanel>();
+            drag.TargetRectTransform = (RectTransform)window.transform;
+            drag.DragTarget = ValnodexDragPanel.FlatDragTarget.Position;
+            return window;
         }
 
         static GameObject Camera3P()

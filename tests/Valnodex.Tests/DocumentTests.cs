@@ -134,6 +134,13 @@ namespace Valnodex.Tests
             Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.STOPPED, player.GetCurrentState());
         }
 
+        // The user opens the 360 spots window with its quick access icon.
+        static void OpenSpots()
+        {
+            Scenes.Click(GameObject.Find("IconMediaViewer360").transform);
+            EngineHost.Frame();
+        }
+
         static Viewer360SpotsListCell SpotCell(int index)
         {
             return Manager.GetComponent<Viewer360SpotsList>().grid.GetComponentsInChildren<Viewer360SpotsListCell>()[index];
@@ -143,6 +150,7 @@ namespace Valnodex.Tests
         public void ASpotsPhotoViewerShowsItsSceneUntilSel1ClosesIt()
         {
             GameObject avatar = EnterAsThirdPerson();
+            OpenSpots();
             Viewer360SpotsProperties hall = GameObject.Find("Hall").GetComponent<Viewer360SpotsProperties>();
 
             Scenes.Click(SpotCell(0).cellShowContent);
@@ -187,9 +195,10 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AVideoSpotEnablesThePlayerTheStreamingModeChose()
+        public void AVideoSpotPlaysItsFilmInThePlayerTheStreamingModeChose()
         {
             EnterAsThirdPerson();
+            OpenSpots();
 
             foreach (StreamingMode mode in new[] { StreamingMode.Direct, StreamingMode.Online })
             {
@@ -198,8 +207,8 @@ namespace Valnodex.Tests
                 EngineHost.Frame();
 
                 GameObject video = GameObject.Find("Video360(Clone)");
-                Assert.Equal(mode == StreamingMode.Direct, video.GetComponent<MediaPlayerCtrl>().enabled);
-                Assert.Equal(mode == StreamingMode.Online, video.GetComponent<MovieStreamer>().enabled);
+                Assert.Equal(mode == StreamingMode.Direct, video.GetComponent<MediaPlayerCtrl>().GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING);
+                Assert.Equal(mode == StreamingMode.Online, video.GetComponent<MovieStreamer>().IsPlaying);
                 Assert.Equal(1 << 11, Camera.main.cullingMask);
                 Manager.Hide360Viewer();
             }
@@ -226,6 +235,7 @@ namespace Valnodex.Tests
         public void GoingToASpotFliesTheThirdPersonCameraThere()
         {
             GameObject avatar = EnterAsThirdPerson();
+            OpenSpots();
             Camera camera = avatar.GetComponentInChildren<VALNODEXCamera3P>().GetComponentInChildren<Camera>();
             Vector3 hall = GameObject.Find("Hall").transform.position;
             float distance = Vector3.Distance(hall, avatar.transform.position);

@@ -125,11 +125,13 @@ namespace Valnodex.Tests
             ValnodexFramePanel library = Panel("ObjectLibraryWindow");
             HoloPanelController drag = library.GetComponent<HoloPanelController>();
 
-            // The gaze's second selection is a trigger: an axis held past half.
-            LookAt(library.transform.position);
+            // The gaze takes the window by its header; its second selection is a trigger, an axis held past half.
+            RectTransform header = (RectTransform)library.transform.Find("Header");
+            Vector3 grip = header.TransformPoint(header.rect.center);
+            LookAt(grip);
             Input.SetAxis("Selection2L", 1);
             EngineHost.Frame();
-            LookAt(library.transform.position + board.transform.right * 0.3f);
+            LookAt(grip + board.transform.right * 0.3f);
             Input.SetAxis("Selection2L", 0);
             EngineHost.Frame();
 

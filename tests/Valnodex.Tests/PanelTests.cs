@@ -69,17 +69,51 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AToolbarIconOpensItsWindow()
+        public void AFloatingWindowFollowsTheMouseDraggingItsHeader()
         {
             EnterAsThirdPerson();
-            Toggle icon = GameObject.Find("IconActors").GetComponent<Toggle>();
-
-            icon.isOn = true;
+            Click(Panel("ObjectLibraryWindow", PanelType.Tab), "ButtonUnPin");
+            Transform header = Panel("ObjectLibraryWindow", PanelType.Window).transform.Find("Header");
+            Vector3 start = Camera.main.WorldToScreenPoint(header.position);
+            Input.SetMousePosition(start);
             EngineHost.Frame();
 
-            Assert.Equal(PanelState.Opened, Panel("ActorsWindow", PanelType.Tab).State);
-            Click(Panel("ActorsWindow", PanelType.Tab), "ButtonClose");
-            Assert.False(icon.isOn);
+            // A held mouse button reads 1 on its axis too, as Unity's input manager gives it.
+            Input.SetButton("Selection2L", true);
+            Input.SetAxis("Selection2L", 1);
+            EngineHost.Frame();
+            Input.SetMousePosition(start + new Vector3(100, -50, 0));
+            EngineHost.Frame();
+            Input.SetButton("Selection2L", false);
+            Input.SetAxis("Selection2L", 0);
+            EngineHost.Frame();
+
+            Vector3 moved = Camera.main.WorldToScreenPoint(header.position) - start;
+            Assert.True(Vector3.Distance(new Vector3(100, -50, 0), moved) < 0.5f, moved.ToString());
+        }
+
+        [Fact]
+        public void EachQuickAccessIconOpensAndClosesItsWindow()
+        {
+            EnterAsThirdPerson();
+
+            // The object library starts open, its icon on.
+            Toggle library = GameObject.Find("IconObjectLibrary").GetComponent<Toggle>();
+            Assert.True(library.isOn);
+            Scenes.Click(library);
+            EngineHost.Frame();
+            Assert.Equal(PanelState.Closed, Panel("ObjectLibraryWindow", PanelType.Tab).State);
+
+            foreach (string window in new[] { "SceneGraph", "Inspector", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "Options", "VoIP" })
+            {
+                Toggle icon = GameObject.Find("Icon" + window).GetComponent<Toggle>();
+                Scenes.Click(icon);
+                EngineHost.Frame();
+                ValnodexFramePanel tab = Panel(window + "Window", PanelType.Tab);
+                Assert.Equal(PanelState.Opened, tab.State);
+                Click(tab, "ButtonClose");
+                Assert.False(icon.isOn);
+            }
         }
 
         [Fact]
@@ -110,11 +144,11 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void GoingHomeLeavesTheRoomAndLoadsTheFirstScene()
+        public void TheHomeButtonLeavesTheRoomAndLoadsTheFirstScene()
         {
             EnterAsThirdPerson();
 
-            Manager.OnGotoHome();
+            Scenes.Click(GameObject.Find("BtnHome").transform);
             EngineHost.Frames(4);
 
             Assert.Null(PhotonNetwork.room);
@@ -122,11 +156,11 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void AScreenshotFileAppears()
+        public void TheScreenshotButtonWritesAFile()
         {
             EnterAsThirdPerson();
 
-            Manager.OnTakeScreenShoot();
+            Scenes.Click(GameObject.Find("BtnScreenshot").transform);
             EngineHost.Frame();
 
             string shot = Manager.GetComponent<HiResScreenShots>().LastShotPath;
