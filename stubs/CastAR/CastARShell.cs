@@ -33,8 +33,6 @@ namespace CastAR
         public static Matrix4x4 WandPose = Matrix4x4.identity;
 
         public static bool Initialized { get; private set; }
-        public static ECastARInitFlags InitFlags { get; private set; }
-        public static bool DebugWindowShown { get; private set; }
         public static int FrameCount { get; private set; }
 
         private static readonly Dictionary<string, TCastARInterfaceConfig> configs = new Dictionary<string, TCastARInterfaceConfig>();
@@ -52,8 +50,6 @@ namespace CastAR
         public static bool CastAR_Init(int versionMajor, int versionMinor, int versionRevision, string appName, ECastARInitFlags flags)
         {
             Initialized = InitSucceeds;
-            InitFlags = flags;
-            DebugWindowShown = Initialized && (flags & ECastARInitFlags.CASTAR_INIT_DEBUG_WINDOW) != 0;
             return Initialized;
         }
 
@@ -69,13 +65,11 @@ namespace CastAR
 
         public static void CastAR_ShowDebugWindow(bool show)
         {
-            DebugWindowShown = show;
         }
 
         public static void CastAR_Shutdown()
         {
             Initialized = false;
-            DebugWindowShown = false;
         }
 
         // Configs are kept by name for the process's life.

@@ -1,5 +1,5 @@
 // Stand-in for Paroxe PDF Renderer's Paroxe.PdfRenderer.PDFViewer: reads the document's bytes from
-// its asset or file (a relative file name is taken in StreamingAssets), keeps page and zoom; renders nothing.
+// its asset or file (a relative file name is taken in StreamingAssets), keeps the zoom; renders nothing.
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -27,7 +27,6 @@ namespace Paroxe.PdfRenderer
 
         private bool m_IsLoaded;
         private byte[] m_Document = new byte[0];
-        private int m_CurrentPageIndex;
 
         public string FileName
         {
@@ -47,12 +46,6 @@ namespace Paroxe.PdfRenderer
             set { m_ZoomFactor = value; }
         }
 
-        // Host-facing: what is shown.
-        public PDFAsset LoadedAsset
-        {
-            get { return m_Asset; }
-        }
-
         // Host-facing: the bytes of the open document.
         public byte[] Document
         {
@@ -64,16 +57,11 @@ namespace Paroxe.PdfRenderer
             get { return m_IsLoaded; }
         }
 
-        public int CurrentPageIndex
-        {
-            get { return m_CurrentPageIndex; }
-        }
-
         public void LoadDocumentFromAsset(PDFAsset asset, int pageIndex)
         {
             m_Asset = asset;
             m_FileName = asset != null ? asset.name : "";
-            Open(pageIndex);
+            Open();
         }
 
         // Reopens the asset, or the file named by FileName when the file name no longer matches it.
@@ -83,15 +71,14 @@ namespace Paroxe.PdfRenderer
             {
                 m_Asset = null;
             }
-            Open(pageIndex);
+            Open();
         }
 
-        private void Open(int pageIndex)
+        private void Open()
         {
             string path = string.IsNullOrEmpty(m_FileName) ? "" : Path.Combine(Application.streamingAssetsPath, m_FileName);
             m_Document = m_Asset != null ? m_Asset.Bytes : File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
             m_IsLoaded = m_Document.Length > 4 && Encoding.ASCII.GetString(m_Document, 0, 5) == "%PDF-";
-            m_CurrentPageIndex = m_IsLoaded ? System.Math.Max(0, pageIndex) : 0;
         }
     }
 }

@@ -10,15 +10,6 @@ namespace ExitGames.Client.Photon
     // Photon's Hashtable: a dictionary whose indexer gives null for a missing key.
     public class Hashtable : Dictionary<object, object>
     {
-        public Hashtable()
-        {
-        }
-
-        internal Hashtable(IDictionary<object, object> copy)
-            : base(copy)
-        {
-        }
-
         public new object this[object key]
         {
             get

@@ -58,16 +58,6 @@ public static class PhotonNetwork
         }
     }
 
-    public static PhotonPlayer[] otherPlayers
-    {
-        get
-        {
-            List<PhotonPlayer> list = new List<PhotonPlayer>(playerList);
-            list.Remove(localPlayer);
-            return list.ToArray();
-        }
-    }
-
     public static bool isMasterClient
     {
         get { return localPlayer.IsMasterClient; }
@@ -95,22 +85,6 @@ public static class PhotonNetwork
                 return currentRoom != null ? ClientState.Joined : ClientState.ConnectedToMaster;
             }
             return state;
-        }
-    }
-
-    public static ConnectionState connectionState
-    {
-        get
-        {
-            if (offline || connected)
-            {
-                return ConnectionState.Connected;
-            }
-            if (state == ClientState.Authenticating)
-            {
-                return ConnectionState.Connecting;
-            }
-            return state == ClientState.Disconnecting ? ConnectionState.Disconnecting : ConnectionState.Disconnected;
         }
     }
 

@@ -173,25 +173,6 @@ public static class PhotonServer
         return lastSerialized.TryGetValue(view.viewID, out data) ? data : null;
     }
 
-    // The connection drops: OnConnectionFail(cause), then OnDisconnectedFromPhoton, next frame.
-    public static void DropConnection(DisconnectCause cause)
-    {
-        if (PhotonNetwork.offline || !PhotonNetwork.connected)
-        {
-            return;
-        }
-        Enqueue(() =>
-        {
-            Send("OnConnectionFail", cause);
-            CompleteDisconnect();
-        });
-    }
-
-    public static Room GetRoom(string roomName)
-    {
-        return FindRoom(roomName);
-    }
-
     // Forgets every room, player, queued answer and setting (for tests, with EngineHost.Reset).
     public static void Reset()
     {
@@ -401,7 +382,7 @@ public static class PhotonServer
             {
                 if (room.IsVisible)
                 {
-                    list.Add(new RoomInfo(room.Name, room.PlayerCount, room.MaxPlayers, room.IsOpen, room.IsVisible, new Hashtable(room.CustomProperties)));
+                    list.Add(new RoomInfo(room.Name, room.PlayerCount, room.MaxPlayers, room.IsOpen, room.IsVisible));
                 }
             }
         }
@@ -636,15 +617,6 @@ public static class PhotonServer
         PhotonNetwork.currentRoom = null;
         PhotonNetwork.localPlayer.ID = -1;
         RoomListChanged();
-    }
-
-    internal static void PlayerPropertiesChanged(PhotonPlayer changedPlayer, Hashtable changed)
-    {
-        Room room = changedPlayer.room;
-        if (room != null && room == PhotonNetwork.currentRoom)
-        {
-            Enqueue(() => Send("OnPhotonPlayerPropertiesChanged", new object[] { new object[] { changedPlayer, changed } }));
-        }
     }
 
     // ---- Instantiation ----

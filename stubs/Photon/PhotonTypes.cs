@@ -60,31 +60,6 @@ public class PhotonPlayer
     public Hashtable customProperties
     {
         get { return customPropertiesField; }
-        internal set { customPropertiesField = value; }
-    }
-
-    // Merges the given properties (a null value removes the key); players in the same room
-    // get OnPhotonPlayerPropertiesChanged(object[] { player, changed }).
-    public void SetCustomProperties(Hashtable propertiesToSet)
-    {
-        if (propertiesToSet == null)
-        {
-            return;
-        }
-        Hashtable changed = new Hashtable();
-        foreach (KeyValuePair<object, object> pair in propertiesToSet)
-        {
-            if (pair.Value == null)
-            {
-                customPropertiesField.Remove(pair.Key);
-            }
-            else
-            {
-                customPropertiesField[pair.Key] = pair.Value;
-            }
-            changed[pair.Key] = pair.Value;
-        }
-        PhotonServer.PlayerPropertiesChanged(this, changed);
     }
 
     public override string ToString()
@@ -100,17 +75,15 @@ public class RoomInfo
     protected int maxPlayersField;
     protected bool openField = true;
     protected bool visibleField = true;
-    protected Hashtable customPropertiesField = new Hashtable();
     protected int playerCountField;
 
-    internal RoomInfo(string name, int playerCount, int maxPlayers, bool open, bool visible, Hashtable properties)
+    internal RoomInfo(string name, int playerCount, int maxPlayers, bool open, bool visible)
     {
         nameField = name;
         playerCountField = playerCount;
         maxPlayersField = maxPlayers;
         openField = open;
         visibleField = visible;
-        customPropertiesField = properties ?? new Hashtable();
     }
 
     public string Name
@@ -138,11 +111,6 @@ public class RoomInfo
         get { return visibleField; }
     }
 
-    public Hashtable CustomProperties
-    {
-        get { return customPropertiesField; }
-    }
-
     public override string ToString()
     {
         return "Room: '" + nameField + "' " + (visibleField ? "visible" : "hidden") + "," + (openField ? "open" : "closed") + " " + PlayerCount + "/" + maxPlayersField + " players.";
@@ -162,8 +130,7 @@ public class Room : RoomInfo
     internal readonly Dictionary<int, int> lastViewNumber = new Dictionary<int, int>();
 
     internal Room(string name, RoomOptions options, bool offline)
-        : base(name, 0, options != null ? options.MaxPlayers : 0, options == null || options.IsOpen, options == null || options.IsVisible,
-            options != null && options.CustomRoomProperties != null ? new Hashtable(options.CustomRoomProperties) : new Hashtable())
+        : base(name, 0, options != null ? options.MaxPlayers : 0, options == null || options.IsOpen, options == null || options.IsVisible)
     {
         this.offline = offline;
     }
@@ -191,7 +158,6 @@ public class RoomOptions
     public bool IsVisible = true;
     public bool IsOpen = true;
     public byte MaxPlayers;
-    public Hashtable CustomRoomProperties;
 }
 
 public class TypedLobby
@@ -217,21 +183,11 @@ public class AuthenticationValues
 {
     public CustomAuthenticationType AuthType = CustomAuthenticationType.None;
     public string AuthGetParameters = string.Empty;
-    public string UserId;
-
-    public AuthenticationValues()
-    {
-    }
 
     public virtual void AddAuthParameter(string key, string value)
     {
         string separator = string.IsNullOrEmpty(AuthGetParameters) ? "" : "&";
         AuthGetParameters = AuthGetParameters + separator + Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(value ?? string.Empty);
-    }
-
-    public override string ToString()
-    {
-        return "AuthenticationValues UserId: " + UserId + ", GetParameters: " + AuthGetParameters + " AuthType: " + AuthType;
     }
 }
 
@@ -246,14 +202,6 @@ public enum ClientState
     Leaving,
     Disconnecting,
     Disconnected
-}
-
-public enum ConnectionState
-{
-    Disconnected,
-    Connecting,
-    Connected,
-    Disconnecting
 }
 
 public enum DisconnectCause
@@ -291,6 +239,4 @@ public class ServerSettings
     public HostingOption HostType = HostingOption.NotSet;
     public CloudRegionCode PreferredRegion = CloudRegionCode.eu;
     public string AppID = string.Empty;
-    public string ServerAddress = string.Empty;
-    public int ServerPort = 5055;
 }

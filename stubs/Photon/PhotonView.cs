@@ -63,11 +63,6 @@ public class PhotonStream
         get { return write; }
     }
 
-    public bool isReading
-    {
-        get { return !write; }
-    }
-
     public int Count
     {
         get { return data.Count; }
@@ -87,7 +82,7 @@ public class PhotonStream
     {
         if (write)
         {
-            Debug.LogError("Error: you cannot read this stream, it is being written. Check isReading first.");
+            Debug.LogError("Error: you cannot read this stream, it is being written. Check isWriting first.");
             return null;
         }
         return readIndex < data.Count ? data[readIndex++] : null;
@@ -248,16 +243,6 @@ public class PhotonView : Photon.MonoBehaviour
     public void RequestOwnership()
     {
         PhotonServer.RequestOwnership(this, PhotonNetwork.player);
-    }
-
-    public void TransferOwnership(PhotonPlayer newOwner)
-    {
-        TransferOwnership(newOwner.ID);
-    }
-
-    public void TransferOwnership(int newOwnerId)
-    {
-        ownerId = newOwnerId;
     }
 
     // Calls the [PunRPC] method on every component of this object that declares it.

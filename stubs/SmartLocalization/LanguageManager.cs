@@ -11,13 +11,11 @@ namespace SmartLocalization
     {
         public string languageCode;
         public string englishName;
-        public string nativeName;
 
-        public SmartCultureInfo(string languageCode, string englishName, string nativeName)
+        public SmartCultureInfo(string languageCode, string englishName)
         {
             this.languageCode = languageCode;
             this.englishName = englishName;
-            this.nativeName = nativeName;
         }
     }
 
@@ -79,8 +77,7 @@ namespace SmartLocalization
             supported = new List<SmartCultureInfo>();
             foreach (KeyValuePair<string, string> entry in Read("Languages"))
             {
-                string[] names = entry.Value.Split('|');
-                supported.Add(new SmartCultureInfo(entry.Key, names[0], names.Length > 1 ? names[1] : names[0]));
+                supported.Add(new SmartCultureInfo(entry.Key, entry.Value));
             }
             if (supported.Count > 0)
             {

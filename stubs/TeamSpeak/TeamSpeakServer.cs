@@ -77,11 +77,6 @@ public class TeamSpeakServer
         return AddMember(nickname, FindChannel(channelName), 0);
     }
 
-    public void Leave(ushort clientID)
-    {
-        members.Remove(clientID);
-    }
-
     // Returns false for an unknown client, for no change, or when the client's input is deactivated.
     public bool SetTalking(ushort clientID, bool talking)
     {

@@ -1,14 +1,10 @@
 // Stand-in for the ZaldeVik glasses SDK's ZaldeVikCamera (renamed CastAR SDK; device SDK stand-in, see README).
 using UnityEngine;
 
-// A player's glasses camera: registers with the scene's renderer, keeps the pose of its last
-// tracking update and counts its captures.
+// A player's glasses camera: registers with the scene's renderer; tracking and capture do nothing.
 public class ZaldeVikCamera : MonoBehaviour
 {
     public int m_nPlayerIndex;
-    public Vector3 m_HeadPosition = Vector3.zero;
-    public Quaternion m_HeadOrientation = Quaternion.identity;
-    public int m_nCaptureCount;
 
     public virtual void Awake()
     {
@@ -21,12 +17,9 @@ public class ZaldeVikCamera : MonoBehaviour
 
     public virtual void ZaldeVikTrackingUpdate()
     {
-        m_HeadPosition = transform.position;
-        m_HeadOrientation = transform.rotation;
     }
 
     public virtual void ZaldeVikCapture()
     {
-        m_nCaptureCount++;
     }
 }

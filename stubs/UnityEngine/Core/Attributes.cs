@@ -50,11 +50,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute
     {
-        public string fileName { get; set; }
-
-        public string menuName { get; set; }
-
-        public int order { get; set; }
     }
 
     public abstract class PropertyAttribute : Attribute

@@ -186,17 +186,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_All)
-            {
-                if (c.m_Owner == (object)owner && c.m_Routine == routine)
-                {
-                    c.m_Done = true;
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_All)

@@ -94,7 +94,6 @@ namespace UnityEngine
             s_SceneNames.Clear();
             s_SceneBuilders.Clear();
             s_Resources.Clear();
-            PlayerPrefs.DeleteAll();
             LogLines.Clear();
             QuitRequested = false;
         }

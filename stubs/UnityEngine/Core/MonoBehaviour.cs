@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.MonoBehaviour (engine stand-in, see README): coroutines and Invoke.
+// Stand-in for Unity's UnityEngine.MonoBehaviour (engine stand-in, see README): coroutines.
 using System;
 using System.Collections;
 
@@ -23,46 +23,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             Coroutines.Stop(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
         }
     }
 

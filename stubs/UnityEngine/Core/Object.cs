@@ -32,13 +32,6 @@ namespace UnityEngine
             m_Name = value;
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return m_InstanceId;
-        }
-
         public override string ToString()
         {
             return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
@@ -212,19 +205,5 @@ namespace UnityEngine
             this.position = position;
             this.rotation = rotation;
         }
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

@@ -143,25 +143,5 @@ namespace UnityEngine
                 m_Pivot = r.m_Pivot;
             }
         }
-
-        // Bottom-left, top-left, top-right, bottom-right.
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.x, r.y, 0f);
-            fourCornersArray[1] = new Vector3(r.x, r.y + r.height, 0f);
-            fourCornersArray[2] = new Vector3(r.x + r.width, r.y + r.height, 0f);
-            fourCornersArray[3] = new Vector3(r.x + r.width, r.y, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            Matrix4x4 m = localToWorldMatrix;
-            for (int i = 0; i < 4; i++)
-            {
-                fourCornersArray[i] = m.MultiplyPoint3x4(fourCornersArray[i]);
-            }
-        }
     }
 }

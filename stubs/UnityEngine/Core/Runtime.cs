@@ -318,7 +318,6 @@ namespace UnityEngine
             if (c is MonoBehaviour)
             {
                 Coroutines.StopAll((MonoBehaviour)c);
-                Invokes.Cancel((MonoBehaviour)c, null);
             }
             if (b.m_Awoken)
             {
@@ -429,7 +428,6 @@ namespace UnityEngine
             CallAll("Update");
             Animator.UpdateAll();
             Animator.AnimatorIKAll();
-            Invokes.Run();
             Coroutines.Resume(Coroutines.Wait.NextFrame);
             CallAll("LateUpdate");
             Coroutines.Resume(Coroutines.Wait.EndOfFrame);
@@ -465,7 +463,6 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_BuildDepth = 0;
             Coroutines.Clear();
-            Invokes.Clear();
         }
     }
 
@@ -583,66 +580,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-    }
-
-    internal static class Invokes
-    {
-        sealed class Entry
-        {
-            public MonoBehaviour owner;
-            public string name;
-            public float time;
-            public float rate;
-        }
-
-        static readonly List<Entry> s_All = new List<Entry>();
-
-        internal static void Add(MonoBehaviour owner, string name, float delay, float rate)
-        {
-            s_All.Add(new Entry { owner = owner, name = name, time = Time.time + delay, rate = rate });
-        }
-
-        internal static void Cancel(MonoBehaviour owner, string name)
-        {
-            s_All.RemoveAll(e => e.owner == (object)owner && (name == null || e.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return s_All.Exists(e => e.owner == (object)owner && (name == null || e.name == name));
-        }
-
-        internal static void Run()
-        {
-            foreach (Entry e in s_All.ToArray())
-            {
-                if (!s_All.Contains(e) || e.time > Time.time)
-                {
-                    continue;
-                }
-                if (e.rate > 0f)
-                {
-                    e.time += e.rate;
-                }
-                else
-                {
-                    s_All.Remove(e);
-                }
-                if (e.owner.m_Destroyed)
-                {
-                    s_All.Remove(e);
-                }
-                else if (e.owner.gameObject.IsLiveActive)
-                {
-                    Messages.Call(e.owner, e.name);
-                }
-            }
-        }
-
-        internal static void Clear()
-        {
-            s_All.Clear();
         }
     }
 }

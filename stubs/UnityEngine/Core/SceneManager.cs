@@ -34,29 +34,6 @@ namespace UnityEngine.SceneManagement
             get { return Info == null ? -1 : Info.buildIndex; }
         }
 
-        public bool isLoaded
-        {
-            get { return Info != null && Info.loaded; }
-        }
-
-        public bool IsValid()
-        {
-            return Info != null;
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            var roots = new List<GameObject>();
-            foreach (GameObject go in Runtime.LiveObjects())
-            {
-                if (go.transform.parent == null && go.m_SceneHandle == m_Handle)
-                {
-                    roots.Add(go);
-                }
-            }
-            return roots.ToArray();
-        }
-
         public static bool operator ==(Scene a, Scene b)
         {
             return a.m_Handle == b.m_Handle;
@@ -85,7 +62,6 @@ namespace UnityEngine.SceneManagement
             public int handle;
             public string name;
             public int buildIndex;
-            public bool loaded;
         }
 
         sealed class Pending
@@ -200,15 +176,8 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
             {
                 Runtime.DestroySceneObjects();
-                foreach (Record r in s_Scenes)
-                {
-                    if (r.handle != DontDestroyHandle)
-                    {
-                        r.loaded = false;
-                    }
-                }
             }
-            var record = new Record { handle = s_NextHandle++, name = EngineHost.s_SceneNames[index], buildIndex = index, loaded = true };
+            var record = new Record { handle = s_NextHandle++, name = EngineHost.s_SceneNames[index], buildIndex = index };
             s_Scenes.Add(record);
             if (mode == LoadSceneMode.Single)
             {
@@ -235,8 +204,8 @@ namespace UnityEngine.SceneManagement
         {
             s_Scenes.Clear();
             s_Pending.Clear();
-            s_Scenes.Add(new Record { handle = DontDestroyHandle, name = "DontDestroyOnLoad", buildIndex = -1, loaded = true });
-            s_Scenes.Add(new Record { handle = DefaultHandle, name = "", buildIndex = -1, loaded = true });
+            s_Scenes.Add(new Record { handle = DontDestroyHandle, name = "DontDestroyOnLoad", buildIndex = -1 });
+            s_Scenes.Add(new Record { handle = DefaultHandle, name = "", buildIndex = -1 });
             s_NextHandle = DefaultHandle + 1;
             s_ActiveHandle = DefaultHandle;
             s_LoadingHandle = 0;

@@ -6,7 +6,6 @@ namespace UnityEngine
     public static class Time
     {
         static float s_DeltaTime;
-        static float s_UnscaledDeltaTime;
         static float s_Time;
         static float s_UnscaledTime;
         static float s_LevelLoadTime;
@@ -24,24 +23,9 @@ namespace UnityEngine
             get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return s_UnscaledDeltaTime; }
-        }
-
         public static float time
         {
             get { return s_InFixedStep ? s_FixedTime : s_Time; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return s_UnscaledTime; }
-        }
-
-        public static float fixedTime
-        {
-            get { return s_FixedTime; }
         }
 
         // Simulated: the sum of the frames' unscaled steps, so runs are repeatable.
@@ -58,7 +42,6 @@ namespace UnityEngine
         internal static void BeginFrame(float unscaledDelta)
         {
             s_FrameCount++;
-            s_UnscaledDeltaTime = unscaledDelta;
             s_UnscaledTime += unscaledDelta;
             s_DeltaTime = unscaledDelta * timeScale;
             s_Time += s_DeltaTime;
@@ -72,7 +55,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_DeltaTime = s_UnscaledDeltaTime = s_Time = s_UnscaledTime = s_LevelLoadTime = 0f;
+            s_DeltaTime = s_Time = s_UnscaledTime = s_LevelLoadTime = 0f;
             s_FixedTime = s_FixedAccumulator = 0f;
             s_FrameCount = 0;
             s_InFixedStep = false;

@@ -165,11 +165,6 @@ namespace UnityEngine
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         public void Translate(Vector3 translation)
         {
             Translate(translation, Space.Self);
@@ -315,11 +310,6 @@ namespace UnityEngine
             return false;
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -329,16 +319,6 @@ namespace UnityEngine
             List<Transform> list = m_Parent.m_Children;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         // "a/b/c" from this transform's children; empty parts (a trailing '/') are skipped.

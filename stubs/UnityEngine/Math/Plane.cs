@@ -27,11 +27,6 @@ namespace UnityEngine
             set { m_Distance = value; }
         }
 
-        public float GetDistanceToPoint(Vector3 point)
-        {
-            return Vector3.Dot(m_Normal, point) + m_Distance;
-        }
-
         // enter is the distance along the ray; false when parallel or behind the origin.
         public bool Raycast(Ray ray, out float enter)
         {

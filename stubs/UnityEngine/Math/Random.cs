@@ -3,12 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random s_Random = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            s_Random = new System.Random(seed);
-        }
+        static readonly System.Random s_Random = new System.Random();
 
         // Upper bound exclusive; returns min when max <= min.
         public static int Range(int min, int max)

@@ -5,8 +5,7 @@
 // Update: each active animator with a controller enters the controller's first state the first time, calls
 // OnStateUpdate of its current state's behaviours (each animator has its own instances), then takes the first
 // transition out of that state whose conditions hold and whose exit time has passed: OnStateExit of the old
-// state's behaviours, OnStateEnter of the new state's. The host may also enter a state itself (EnterState).
-// Then the IK pass (OnAnimatorIK of the scripts beside each animator).
+// state's behaviours, OnStateEnter of the new state's. Then the IK pass (OnAnimatorIK of the scripts beside each animator).
 using System;
 using System.Collections.Generic;
 
@@ -107,18 +106,6 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        private string m_Name;
-
-        internal AnimatorStateInfo(string name)
-        {
-            m_Name = name;
-        }
-
-        // The state's name, or its "Layer.State" path.
-        public bool IsName(string name)
-        {
-            return m_Name != null && (name == m_Name || name.EndsWith("." + m_Name));
-        }
     }
 
     public class Animator : Behaviour
@@ -209,16 +196,6 @@ namespace UnityEngine
             return GetFloat(name) != 0f;
         }
 
-        public void SetTrigger(string name)
-        {
-            SetBool(name, true);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            SetBool(name, false);
-        }
-
         public void SetLookAtPosition(Vector3 lookAtPosition)
         {
             m_LookAtPosition = lookAtPosition;
@@ -227,27 +204,6 @@ namespace UnityEngine
         public void SetLookAtWeight(float weight)
         {
             m_LookAtWeight = weight;
-        }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo(m_State);
-        }
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour
-        {
-            foreach (StateMachineBehaviour[] list in Behaviours.Values)
-            {
-                foreach (StateMachineBehaviour b in list)
-                {
-                    T t = b as T;
-                    if (t != null)
-                    {
-                        return t;
-                    }
-                }
-            }
-            return null;
         }
 
         // ---- host API ----
@@ -262,26 +218,21 @@ namespace UnityEngine
             get { return m_LookAtWeight; }
         }
 
-        public string currentStateName
-        {
-            get { return m_State; }
-        }
-
-        public void EnterState(string stateName)
+        private void EnterState(string stateName)
         {
             string old = m_State;
             if (old != null)
             {
                 foreach (StateMachineBehaviour b in BehavioursOf(old))
                 {
-                    b.OnStateExit(this, new AnimatorStateInfo(old), 0);
+                    b.OnStateExit(this, new AnimatorStateInfo(), 0);
                 }
             }
             m_State = stateName;
             m_StateTime = 0f;
             foreach (StateMachineBehaviour b in BehavioursOf(stateName))
             {
-                b.OnStateEnter(this, new AnimatorStateInfo(stateName), 0);
+                b.OnStateEnter(this, new AnimatorStateInfo(), 0);
             }
         }
 
@@ -304,7 +255,7 @@ namespace UnityEngine
                     a.m_StateTime += Time.deltaTime;
                     foreach (StateMachineBehaviour b in a.BehavioursOf(a.m_State))
                     {
-                        b.OnStateUpdate(a, new AnimatorStateInfo(a.m_State), 0);
+                        b.OnStateUpdate(a, new AnimatorStateInfo(), 0);
                     }
                     a.FollowTransition();
                 }

@@ -195,13 +195,6 @@ namespace UnityEngine
             return new Vector3(r.x + (clip.x / w + 1f) * 0.5f * r.width, r.y + (clip.y / w + 1f) * 0.5f * r.height, -view.z);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            Rect r = pixelRect;
-            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
-        }
-
         // position.z is the distance in front of the camera.
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -222,12 +215,6 @@ namespace UnityEngine
             Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
             Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, m_FarClipPlane));
             return new Ray(near, far - near);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return ScreenPointToRay(new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z));
         }
 
         private static float Clamp01(float v)

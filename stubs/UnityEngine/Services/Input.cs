@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input, KeyCode, Touch and TouchPhase (engine stand-in, see README).
+// Stand-in for Unity's UnityEngine.Input and KeyCode (engine stand-in, see README).
 // Input is state the host sets: Set* methods below. "Down"/"Up" are true for the frame in which the
 // host set them; EngineHost.Frame calls Input.EndFrame() at the end of each frame to clear them.
 using System.Collections.Generic;
@@ -17,32 +17,17 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
     }
 
-    public enum TouchPhase
-    {
-        Began, Moved, Stationary, Ended, Canceled
-    }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-    }
-
     public static class Input
     {
-        // Pressed/released state by name: keys are stored as "key:<KeyCode>", mouse buttons as "mouse:<n>".
+        // Pressed/released state by name: keys are stored as "key:<KeyCode>", buttons as "button:<name>".
         private static readonly HashSet<string> held = new HashSet<string>();
         private static readonly HashSet<string> down = new HashSet<string>();
         private static readonly HashSet<string> up = new HashSet<string>();
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        private static Touch[] touchList = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount { get { return touchList.Length; } }
-        public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
+        // No touch screen: the host touches nothing.
+        public static int touchCount { get { return 0; } }
 
         // ---- host API ----
         public static void SetKey(KeyCode key, bool pressed)
@@ -55,11 +40,6 @@ namespace UnityEngine
             Set("button:" + buttonName, pressed);
         }
 
-        public static void SetMouseButton(int button, bool pressed)
-        {
-            Set("mouse:" + button, pressed);
-        }
-
         public static void SetAxis(string axisName, float value)
         {
             axes[axisName] = value;
@@ -70,11 +50,6 @@ namespace UnityEngine
             mousePosition = position;
         }
 
-        public static void SetTouches(params Touch[] current)
-        {
-            touchList = current == null ? new Touch[0] : (Touch[])current.Clone();
-        }
-
         // Clears every input state (for tests).
         public static void ResetAll()
         {
@@ -82,7 +57,6 @@ namespace UnityEngine
             down.Clear();
             up.Clear();
             axes.Clear();
-            touchList = new Touch[0];
             mousePosition = Vector3.zero;
         }
 
@@ -119,11 +93,6 @@ namespace UnityEngine
             return down.Contains("key:" + key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return up.Contains("key:" + key);
-        }
-
         public static bool GetButton(string buttonName)
         {
             return held.Contains("button:" + buttonName);
@@ -139,30 +108,16 @@ namespace UnityEngine
             return up.Contains("button:" + buttonName);
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return held.Contains("mouse:" + button);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return down.Contains("mouse:" + button);
-        }
-
+        // The host sets no mouse button: its clicks go through the event system or SetButton.
         public static bool GetMouseButtonUp(int button)
         {
-            return up.Contains("mouse:" + button);
+            return false;
         }
 
         public static float GetAxis(string axisName)
         {
             float value;
             return axes.TryGetValue(axisName, out value) ? value : 0f;
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return touchList[index];
         }
     }
 }

@@ -53,30 +53,14 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         public void SetFloat(string name, float value)
         {
             SetVector(name, new Vector4(value, 0f, 0f, 0f));
         }
 
-        public float GetFloat(string name)
-        {
-            return GetVector(name).x;
-        }
-
         public void SetInt(string name, int value)
         {
             SetFloat(name, value);
-        }
-
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
         }
 
         public void SetColor(string name, Color value)
@@ -141,23 +125,12 @@ namespace UnityEngine
             m_TexST[i] = new Vector4(value.x, value.y, st.z, st.w);
         }
 
-        public Vector2 GetTextureScale(string name)
-        {
-            int i = m_TexNames.IndexOf(name);
-            return i < 0 ? new Vector2(1f, 1f) : new Vector2(m_TexST[i].x, m_TexST[i].y);
-        }
-
         public void EnableKeyword(string keyword)
         {
             if (!m_Keywords.Contains(keyword))
             {
                 m_Keywords.Add(keyword);
             }
-        }
-
-        public void DisableKeyword(string keyword)
-        {
-            m_Keywords.Remove(keyword);
         }
 
         public bool IsKeywordEnabled(string keyword)

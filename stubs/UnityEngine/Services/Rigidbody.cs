@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Rigidbody, ForceMode and RigidbodyConstraints (engine stand-in, see
-// README). AddForce changes the velocity by ForceMode; MovePosition and MoveRotation set the Transform.
+// README). AddForce changes the velocity by ForceMode; MovePosition sets the Transform.
 // Each fixed step a non-kinematic body gets gravity (when on) and drag, and moves by its velocity on
 // the axes not frozen; moving down, it stops on top of the first solid collider below it and loses its
 // downward speed. No other collision response, no rotation.
@@ -30,19 +30,11 @@ namespace UnityEngine
         [SerializeField] private RigidbodyConstraints m_Constraints;
         [SerializeField] private bool m_DetectCollisions = true;
         private Vector3 m_Velocity;
-        private Vector3 m_AngularVelocity;
-        private bool m_Sleeping;
 
         public Vector3 velocity
         {
             get { return m_Velocity; }
             set { m_Velocity = value; }
-        }
-
-        public Vector3 angularVelocity
-        {
-            get { return m_AngularVelocity; }
-            set { m_AngularVelocity = value; }
         }
 
         public float mass
@@ -132,17 +124,11 @@ namespace UnityEngine
                 change.z = 0f;
             }
             m_Velocity = m_Velocity + change;
-            m_Sleeping = false;
         }
 
         public void MovePosition(Vector3 position)
         {
             transform.position = position;
-        }
-
-        public void MoveRotation(Quaternion rotation)
-        {
-            transform.rotation = rotation;
         }
 
         const float Gravity = -9.81f;
@@ -227,14 +213,9 @@ namespace UnityEngine
             return hit;
         }
 
+        // Bodies don't sleep here.
         public void Sleep()
         {
-            m_Sleeping = true;
-        }
-
-        public bool IsSleeping()
-        {
-            return m_Sleeping;
         }
     }
 }

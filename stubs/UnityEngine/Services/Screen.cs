@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Screen, SleepTimeout, Cursor, CursorMode, SystemInfo, RuntimePlatform
-// and TouchScreenKeyboardType (engine stand-in, see README). Plain values; the host sets the screen size
-// with Screen.SetResolution.
+// and TouchScreenKeyboardType (engine stand-in, see README). Plain values; the screen is 1280 x 720.
 using System.Security.Cryptography;
 using System.Text;
 
@@ -8,17 +7,9 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; private set; } = 1280;
-        public static int height { get; private set; } = 720;
-        public static bool fullScreen { get; set; }
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
-        }
     }
 
     public static class SleepTimeout
@@ -36,12 +27,10 @@ namespace UnityEngine
     {
         // The last cursor set, for the host to inspect.
         public static Texture2D currentTexture { get; private set; }
-        public static Vector2 currentHotspot { get; private set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             currentTexture = texture;
-            currentHotspot = hotspot;
         }
     }
 

@@ -23,7 +23,6 @@ namespace UnityEngine
         public readonly string url;
         public byte[] bytes = new byte[0];
         public string error;
-        public long responseCode;
 
         public bool done
         {
@@ -72,7 +71,6 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await client.GetAsync(uri))
                 {
                     bytes = await response.Content.ReadAsByteArrayAsync();
-                    responseCode = (long)response.StatusCode;
                     Finish(response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
                 }
             }

@@ -78,14 +78,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static void ForceUpdateCanvases()
-        {
-            foreach (Canvas c in FindObjectsOfType<Canvas>())
-            {
-                c.UpdateRootRect();
-            }
-        }
-
         // As the engine does, a root screen-space canvas covers the screen: in pixels for an overlay canvas,
         // or on the plane planeDistance in front of its camera for a camera canvas.
         internal void UpdateRootRect()

@@ -133,11 +133,6 @@ namespace UnityEngine.EventSystems
             get { return m_CurrentSelected; }
         }
 
-        public BaseInputModule currentInputModule
-        {
-            get { return m_CurrentInputModule; }
-        }
-
         public bool alreadySelecting
         {
             get { return m_SelectionGuard; }

@@ -1,6 +1,4 @@
-// Stand-in for Unity's raycasters: UnityEngine.UI.GraphicRaycaster and UnityEngine.EventSystems.PhysicsRaycaster
-// (engine stand-in, see README).
-using System;
+// Stand-in for Unity's UnityEngine.UI.GraphicRaycaster (engine stand-in, see README).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -119,43 +117,6 @@ namespace UnityEngine.UI
             for (int i = 0; i < t.childCount; i++)
             {
                 CollectGraphics(t.GetChild(i), root, graphics);
-            }
-        }
-    }
-}
-
-namespace UnityEngine.EventSystems
-{
-    // Hits the colliders under the pointer through the camera on this object.
-    [RequireComponent(typeof(Camera))]
-    public class PhysicsRaycaster : BaseRaycaster
-    {
-        public override Camera eventCamera
-        {
-            get { return GetComponent<Camera>(); }
-        }
-
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
-        {
-            Camera cam = eventCamera;
-            if (cam == null)
-            {
-                return;
-            }
-            Ray ray = cam.ScreenPointToRay(eventData.position);
-            RaycastHit[] hits = Physics.RaycastAll(ray, cam.farClipPlane - cam.nearClipPlane, cam.cullingMask);
-            Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
-            foreach (RaycastHit hit in hits)
-            {
-                RaycastResult result = new RaycastResult();
-                result.gameObject = hit.collider.gameObject;
-                result.module = this;
-                result.distance = hit.distance;
-                result.index = resultAppendList.Count;
-                result.worldPosition = hit.point;
-                result.worldNormal = hit.normal;
-                result.screenPosition = eventData.position;
-                resultAppendList.Add(result);
             }
         }
     }

@@ -331,7 +331,6 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] protected string m_Text = String.Empty;
-        [SerializeField] private int m_CharacterLimit;
         [SerializeField] private TouchScreenKeyboardType m_KeyboardType;
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
@@ -343,10 +342,6 @@ namespace UnityEngine.UI
             set
             {
                 string newText = value ?? String.Empty;
-                if (m_CharacterLimit > 0 && newText.Length > m_CharacterLimit)
-                {
-                    newText = newText.Substring(0, m_CharacterLimit);
-                }
                 if (newText == m_Text)
                 {
                     return;
@@ -354,12 +349,6 @@ namespace UnityEngine.UI
                 m_Text = newText;
                 m_OnValueChanged.Invoke(m_Text);
             }
-        }
-
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set { m_CharacterLimit = Math.Max(0, value); }
         }
 
         public TouchScreenKeyboardType keyboardType
