@@ -11,15 +11,12 @@ namespace PrideRel
 		[SerializeField]
 		private Text m_text;
 
-		public GameObject SceneObject;
-
 		public void uMyGUI_TreeBrowser_InitNode(object p_data)
 		{
 			SendMessageInitData data = p_data as SendMessageInitData;
 			if (data != null && m_text != null)
 			{
 				m_text.text = data.m_SceneObject.name;
-				SceneObject = data.m_SceneObject;
 			}
 		}
 

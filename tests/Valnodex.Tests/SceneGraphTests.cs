@@ -58,7 +58,7 @@ namespace Valnodex.Tests
 
         static Toggle Fold(string category)
         {
-            return Manager.SceneGraphBrowser.GetComponentsInChildren<SceneGraphCategoryNode>().First(n => n.SceneObject.name == category).GetComponentInChildren<Toggle>();
+            return Manager.SceneGraphBrowser.GetComponentsInChildren<SceneGraphCategoryNode>().First(n => n.GetComponentInChildren<Text>().text == category).GetComponentInChildren<Toggle>();
         }
 
         [Fact]
