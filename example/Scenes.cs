@@ -226,15 +226,24 @@ namespace Valnodex.Example
         {
             Transform manager = Node("VALNODEXPanelManager", null, typeof(RectTransform), typeof(VALNODEXPanelManager), typeof(HiResScreenShots)).transform;
             manager.GetComponent<VALNODEXPanelManager>().StartupConfig = ScriptableObject.CreateInstance<ValnodexStartupConfig>();
+            // The options, a row each, with their images.
             Transform grid = Node("OptionsGrid", UI<RectTransform>("ContentOptions", manager)).transform;
-            UI<Button>("LevelLoad", grid);
-            UI<Button>("LevelSave", grid);
-            UI<Button>("BarrelDistortion", grid).gameObject.SetActive(false);
-            UI<Toggle>("ToggleFPS", UI<RectTransform>("ShowFPS", grid));
-            UI<Toggle>("ToggleFlyMode", UI<RectTransform>("FlyMode", grid));
+            Selectable[] options =
+            {
+                UI<Button>("LevelLoad", grid), UI<Button>("LevelSave", grid), UI<Button>("BarrelDistortion", grid),
+                UI<Toggle>("ToggleFPS", UI<RectTransform>("ShowFPS", grid)), UI<Toggle>("ToggleFlyMode", UI<RectTransform>("FlyMode", grid)),
+            };
+            for (int i = 0; i < options.Length; i++)
+            {
+                options[i].gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(90, 20);
+                ((RectTransform)(i < 3 ? options[i].transform : options[i].transform.parent)).anchoredPosition = new Vector2(0, 40 - 22 * i);
+            }
+            options[2].gameObject.SetActive(false);
+            // The toolbars' icons lie side by side over the whole toolbar.
             foreach (string name in new[] { "ContentTools", "ContentPanelsAccess", "ContentSelectionEditModes", "ContentSelectionActions" })
             {
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
+                Stretch(toolbar.transform).gameObject.AddComponent<HorizontalLayoutGroup>();
                 toolbar.ToolbarPanel = (RectTransform)toolbar.transform;
                 Set(toolbar, "m_iconSize", 24);
                 Set(toolbar, "m_iconInset", 4);
@@ -278,10 +287,11 @@ namespace Valnodex.Example
             voip.enableVoIP.onValueChanged.AddListener(manager.GetComponent<TeamSpeakClientNucleus>().OnToggleVoIP);
         }
 
-        // An icon of a toolbar, in its layout.
+        // An icon of a toolbar, with its image, in its layout.
         static T Icon<T>(string name, Transform toolbar) where T : Component
         {
             T icon = UI<T>(name, toolbar);
+            icon.gameObject.AddComponent<Image>();
             icon.gameObject.AddComponent<LayoutElement>();
             toolbar.GetComponent<IconToolbarController>().IconList.Add((RectTransform)icon.transform);
             return icon;
@@ -317,13 +327,14 @@ namespace Valnodex.Example
             GameObject presenter = Node("PresenterFlatModePrefab", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(PresenterFlatMode));
             presenter.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             presenter.transform.localScale = Vector3.one / presenter.GetComponent<PresenterFlatMode>().Coeff;
-            // The tabs along the left edge, the toolbars along the top, the windows over the whole view,
+            // The tabs along the left edge, the toolbars side by side along the top, the windows over the whole view,
             // the FPS counter in the top right corner.
             Transform tabs = UI<CanvasGroup>("LeftTabPanel", presenter.transform).transform;
             Anchor(tabs, Vector2.zero, new Vector2(0, 1), new Vector2(0, 0.5f));
             Stretch(Node("Panels", tabs, typeof(RectTransform)).transform);
             Stretch(UI<CanvasGroup>("FloatingWindows", presenter.transform).transform);
-            Anchor(UI<CanvasGroup>("ToolBars", presenter.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1)).sizeDelta = new Vector2(0, 30);
+            Transform toolbars = Node("ToolBars", presenter.transform, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup)).transform;
+            Anchor(toolbars, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1)).sizeDelta = new Vector2(0, 30);
             UI<RectTransform>("PopupInfos", presenter.transform);
             Text fps = UI<Text>("ViewFPS", presenter.transform);
             fps.gameObject.AddComponent<FPSCounter>();
@@ -361,8 +372,10 @@ namespace Valnodex.Example
             panel.InUse = true;
             // The panel fills its container, the header its top (the panel sets its height), the content the rest;
             // the header's background takes the pointer, its title and icon let it through, its buttons sit at its right end.
+            // A toolbar's header, which no line height sizes, has no height.
             Stretch(panel.transform);
-            Transform header = Anchor(UI<Image>("Header", panel.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
+            RectTransform header = Anchor(UI<Image>("Header", panel.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
+            header.sizeDelta = Vector2.zero;
             Stretch(UI<Text>("Title", header).transform).GetComponent<Text>().raycastTarget = false;
             Anchor(UI<Image>("Icon", header).transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1)).GetComponent<Image>().raycastTarget = false;
             GameObject close = Anchor(UI<Button>("ButtonClose", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject;

@@ -1,4 +1,4 @@
-// The host's part: the presenter's holoboard (with its FPS counter) and its holo window and toolbar containers.
+// The host's part: the presenter's holoboard (with its FPS counter) and its holo window and toolbar containers, world canvases on the board.
 using PrideRel;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -19,16 +19,13 @@ namespace Valnodex.Example
             fps.AddComponent<FPSCounter>();
             fps.tag = "FPS";
             EngineHost.RegisterPrefab("SpatialUI/PresenterHoloBoardModePrefab", board);
-            EngineHost.RegisterPrefab("SpatialUI/Components/HoloToolBarContainer", PanelContainer("HoloToolBarContainer", null));
+            GameObject toolbar = PanelContainer("HoloToolBarContainer", null);
+            HoloFramePanel(toolbar, board);
+            EngineHost.RegisterPrefab("SpatialUI/Components/HoloToolBarContainer", toolbar);
 
-            // A holo window's frame panel is a world canvas (half a metre wide) on the board's sphere; the container,
-            // turned to the window's place, is its pivot. Its event trigger hands the pointer's drag to its controller.
+            // A holo window's event trigger hands the pointer's drag to its controller.
             GameObject window = PanelContainer("HoloWindowContainer", typeof(ButtonPinWindowAction));
-            GameObject canvas = window.transform.Find("FramePanel").gameObject;
-            canvas.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
-            canvas.AddComponent<GraphicRaycaster>();
-            canvas.transform.localPosition = new Vector3(0, 0, board.GetComponent<PresenterHoloBoardMode>().HoloSize);
-            canvas.transform.localScale = Vector3.one * 0.005f;
+            GameObject canvas = HoloFramePanel(window, board);
             HoloPanelController controller = canvas.AddComponent<HoloPanelController>();
             controller.holoCanvas = new HoloCanvas();
             controller.holoCanvas.SetHoloCanvas("Canvas", canvas, Vector2.zero);
@@ -40,6 +37,18 @@ namespace Valnodex.Example
                 trigger.triggers.Add(entry);
             }
             EngineHost.RegisterPrefab("SpatialUI/Components/HoloWindowContainer", window);
+        }
+
+        // A holo window's or toolbar's frame panel is a world canvas (a window half a metre wide) on the board's sphere;
+        // the container, turned to the panel's place, is its pivot.
+        static GameObject HoloFramePanel(GameObject container, GameObject board)
+        {
+            GameObject canvas = container.transform.Find("FramePanel").gameObject;
+            canvas.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            canvas.AddComponent<GraphicRaycaster>();
+            canvas.transform.localPosition = new Vector3(0, 0, board.GetComponent<PresenterHoloBoardMode>().HoloSize);
+            canvas.transform.localScale = Vector3.one * 0.005f;
+            return canvas;
         }
     }
 }

@@ -50,7 +50,10 @@ namespace Valnodex.Example
             string[] names = { "PosX", "PosY", "PosZ", "RotX", "RotY", "RotZ", "ScaleX", "ScaleY", "ScaleZ" };
             for (int i = 0; i < names.Length; i++)
             {
+                // The fields, with their images, three to a row.
                 InputField field = UI<InputField>(names[i], editor.transform);
+                field.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(28, 18);
+                field.GetComponent<RectTransform>().anchoredPosition = new Vector2(30 * (i % 3 - 1), 10 - 22 * (i / 3));
                 Action edit = edits[i];
                 field.onEndEdit.AddListener(text => edit());
                 Set(editor, names[i], field);

@@ -8,13 +8,17 @@ namespace Valnodex.Example
     public static partial class Scenes
     {
         // The tracked rig: the main camera between the two eye cameras, whose lens distortion is off until calibrated.
+        // The screen is split: the left half shows the main camera's and the left eye's view, the right half the right eye's.
         static GameObject CameraDive()
         {
             GameObject rig = Node("ActorCameraDive", null, typeof(VALNODEXCameraDive));
             Node("Camera_middle", rig.transform, typeof(Camera)).tag = "MainCamera";
+            rig.GetComponentInChildren<Camera>().rect = new Rect(0, 0, 0.5f, 1);
             foreach (string eye in new[] { "Camera_left", "Camera_right" })
             {
-                Node(eye, rig.transform, typeof(Camera), typeof(BarrelDistortionEffect)).GetComponent<BarrelDistortionEffect>().enabled = false;
+                GameObject camera = Node(eye, rig.transform, typeof(Camera), typeof(BarrelDistortionEffect));
+                camera.GetComponent<BarrelDistortionEffect>().enabled = false;
+                camera.GetComponent<Camera>().rect = new Rect(eye == "Camera_left" ? 0 : 0.5f, 0, 0.5f, 1);
             }
             return rig;
         }

@@ -65,20 +65,24 @@ namespace Valnodex.Example
             return controller;
         }
 
-        // What the pointer works on in a world: a networked crate that anyone may take, and the machine's datasheet as a
-        // level editor object that anyone may take.
+        // What the pointer works on in a world: a networked crate that anyone may take, and the machine's documents (its
+        // datasheet, manual and film), side by side, as level editor objects that anyone may take.
         static void PointerTargets()
         {
             GameObject crate = Node("Crate", null, typeof(BoxCollider), typeof(Rigidbody), typeof(PhotonView), typeof(CanDragNetwork));
             crate.tag = Tags.canDrag;
             crate.transform.position = new Vector3(2, -0.5f, -6);
             crate.GetComponent<PhotonView>().ownershipTransfer = OwnershipOption.Takeover;
-            GameObject datasheet = GameObject.Find("Documents/Datasheet");
-            datasheet.tag = Tags.canDesign;
-            datasheet.transform.position = new Vector3(-2, -0.5f, -6);
-            datasheet.AddComponent<BoxCollider>();
-            datasheet.AddComponent<PhotonView>().ownershipTransfer = OwnershipOption.Takeover;
-            datasheet.AddComponent<LE_LevelEditor.Core.LE_Object>();
+            float x = -2;
+            foreach (Transform document in GameObject.Find("Documents").transform)
+            {
+                document.tag = Tags.canDesign;
+                document.position = new Vector3(x, -0.5f, -6);
+                document.gameObject.AddComponent<BoxCollider>();
+                document.gameObject.AddComponent<PhotonView>().ownershipTransfer = OwnershipOption.Takeover;
+                document.gameObject.AddComponent<LE_LevelEditor.Core.LE_Object>();
+                x -= 2;
+            }
         }
 
         // Pads to a landing pad: an instant and a delayed one for the player, one for the pointer that waits for its button;

@@ -1,9 +1,11 @@
 // Stand-in for the level editor's input part (LE_LevelEditor.LEInput): the editor object that
 // creates the project's input devices, updates them each frame and, as their LE_IInputHandler,
-// moves the editor camera and cursor and selects what a click of the cursor hits: an object with an
-// LE_Object, or nothing (LE_EventInterface.OnObjectSelectedInScene).
+// moves the editor camera and cursor and selects what a click of the cursor, seen from the camera the user sees,
+// hits: an object with an LE_Object, or nothing (LE_EventInterface.OnObjectSelectedInScene); a click while one of
+// the project's input module's selectors is on a canvas is the panel's, not the scene's.
 using LE_LevelEditor.Core;
 using LE_LevelEditor.Events;
+using PrideRel;
 using UnityEngine;
 
 namespace LE_LevelEditor.LEInput
@@ -45,14 +47,15 @@ namespace LE_LevelEditor.LEInput
             CursorPosition = p_cursorScreenCoords;
         }
 
-        // The action starting is a click through the cursor, as seen from the editor camera.
+        // The action starting is a click through the cursor, as seen from the main camera, unless it is on a panel.
         public void SetIsCursorAction(bool p_isCursorAction)
         {
-            if (p_isCursorAction && !IsCursorAction)
+            VALNODEXCanvasInputModule module = VALNODEXCanvasInputModule.Instance;
+            if (p_isCursorAction && !IsCursorAction && (module == null || !module.InputSelectors.Exists(s => s.OnCanvas)))
             {
                 RaycastHit hit;
                 LE_Object clicked = null;
-                if (Physics.Raycast(EditorCamera.ScreenPointToRay(CursorPosition), out hit))
+                if (Physics.Raycast(Camera.main.ScreenPointToRay(CursorPosition), out hit))
                 {
                     clicked = hit.collider.GetComponentInParent<LE_Object>();
                 }

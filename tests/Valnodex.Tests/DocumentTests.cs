@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 using System.Threading;
-using LE_LevelEditor.LEInput;
 using Paroxe.PdfRenderer;
 using PrideRel;
 using UnityEngine;
@@ -19,18 +18,24 @@ namespace Valnodex.Tests
             return GameObject.Find("ContentMediaViewer").transform.Find("Content/" + part);
         }
 
-        // What the panel manager does first when the object is selected (the inspector then takes the selection).
+        // A mobile VR user, who selects a document by looking at it and pulling the trigger.
+        void EnterWithHeadset()
+        {
+            EnterWorkshop("ActorType=FirstPerson", "ViewerType=MobileVR", "AccountType=Supervisor");
+        }
+
         static T Select<T>(string document) where T : DocViewerBase
         {
             T target = GameObject.Find(document).GetComponent<T>();
-            target.ShowDataSheet(true);
-            EngineHost.Frame();
+            LookAt(target.transform.position);
+            PullTrigger();
             return target;
         }
 
+        // The media viewer's tab, or its holo window for a headset user.
         static ValnodexFramePanel MediaTab()
         {
-            return Manager.FramePanelsList.Find(p => p.PanelName == "MediaViewerWindow" && p.Type == PanelType.Tab);
+            return Manager.FramePanelsList.Find(p => p.PanelName == "MediaViewerWindow" && p.Type != PanelType.Window);
         }
 
         static void AssertShown(string part, string name)
@@ -43,45 +48,30 @@ namespace Valnodex.Tests
             Assert.Equal(PanelState.Opened, MediaTab().State);
         }
 
-        static void Sel2Click()
-        {
-            Input.SetButton("Selection2L", true);
-            EngineHost.Frame();
-            Input.SetButton("Selection2L", false);
-            EngineHost.Frame();
-        }
-
-        // J10 and J9 through the level editor's cursor.
+        // J10 and J9 through the level editor's cursor: a mobile VR user looks at the datasheet and pulls the trigger.
         [Fact]
-        public void ClickingTheDatasheetOpensItsImageAndTheInspectorShowsItUntilAClickOnNothing()
+        public void LookingAtTheDatasheetAndPullingTheTriggerOpensItsImageAndTheInspectorShowsItUntilATriggerOnNothing()
         {
-            EnterAsThirdPerson();
+            EnterWithHeadset();
             Assert.Equal(PanelState.Closed, MediaTab().State);
-            // The datasheet stands under the level editor's cursor.
-            LE_EditorInput editor = Object.FindObjectOfType<LE_EditorInput>();
-            DocViewerImage image = GameObject.Find("Datasheet").GetComponent<DocViewerImage>();
-            image.transform.position = editor.EditorCamera.ScreenPointToRay(editor.CursorPosition).GetPoint(5);
 
-            Sel2Click();
+            DocViewerImage image = Select<DocViewerImage>("Datasheet");
             AssertShown("DocImage", "Datasheet");
             Assert.Same(image.datasheet, Content("DocImage").GetComponent<Image>().sprite);
             Assert.Equal("Datasheet", Manager.InspectorBrowser.ObjectName.text);
 
-            // The keyboard moves the editor's view off it, and a click on nothing deselects.
-            Input.SetKey(KeyCode.D, true);
-            EngineHost.Frame(1f);
-            Input.SetKey(KeyCode.D, false);
-            Sel2Click();
+            // Looking up at the sky, the trigger deselects.
+            LookAt(Camera.main.transform.position + Vector3.up);
+            PullTrigger();
             Assert.Null(Manager.SelectedObject);
             InspectorController fields = Manager.InspectorBrowser.GetComponentInChildren<InspectorController>(true);
             Assert.All(new[] { fields.PosX, fields.PosY, fields.PosZ, fields.RotX, fields.RotY, fields.RotZ, fields.ScaleX, fields.ScaleY, fields.ScaleZ }, f => Assert.Equal("0", f.text));
-            Assert.Equal(PanelState.Disabled, Manager.FramePanelsList.Find(p => p.PanelName == "SelectionEditModesToolBar").State);
         }
 
         [Fact]
         public void APdfDocumentOpensAtItsZoomOrFitsTheViewerWidth()
         {
-            EnterAsThirdPerson();
+            EnterWithHeadset();
             string file = Path.Combine(EngineHost.DataPath, "manual.pdf");
             File.WriteAllText(file, "%PDF-1.4\n1 0 obj<</Type/Catalog/Pages 2 0 R>>endobj\n2 0 obj<</Type/Pages/Kids[3 0 R]/Count 1>>endobj\n"
                 + "3 0 obj<</Type/Page/Parent 2 0 R/MediaBox[0 0 200 200]>>endobj\ntrailer<</Root 1 0 R>>\n%%EOF\n", Encoding.ASCII);
@@ -116,7 +106,7 @@ namespace Valnodex.Tests
         [Fact]
         public void AVideoPlaysStopsWhenItsWindowClosesAndSelectingItAgainAfterAnImageShowsItWithoutRestartingIt()
         {
-            EnterAsThirdPerson();
+            EnterWithHeadset();
             MediaPlayerCtrl player = Content("DocVideo").GetComponent<MediaPlayerCtrl>();
 
             DocViewerVideo video = Select<DocViewerVideo>("Film");

@@ -80,6 +80,30 @@ namespace Valnodex.Tests
             return PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
         }
 
+        // The headset's tracking turns the eye camera so that the gaze meets this point.
+        protected static void LookAt(Vector3 point)
+        {
+            Transform eye = Camera.main.transform;
+            eye.rotation = Quaternion.LookRotation(point - eye.position);
+            EngineHost.Frame();
+        }
+
+        // A mobile VR user's second selection is a trigger: an axis pulled past half, then let go.
+        protected static void PullTrigger()
+        {
+            Input.SetAxis("Selection2L", 1);
+            EngineHost.Frame();
+            Input.SetAxis("Selection2L", 0);
+            EngineHost.Frame();
+        }
+
+        // The centre of a UI element in the world.
+        protected static Vector3 Centre(Transform element)
+        {
+            RectTransform rect = (RectTransform)element;
+            return rect.TransformPoint(rect.rect.center);
+        }
+
         protected static PrideRel.VALNODEXPanelManager Manager
         {
             get { return PrideRel.VALNODEXPanelManager.Instance; }

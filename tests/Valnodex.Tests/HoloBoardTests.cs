@@ -39,21 +39,19 @@ namespace Valnodex.Tests
             EngineHost.Frames(2);
         }
 
-        // The board shown, and the options window opened by its icon on the quick access toolbar.
-        static Transform OpenOptions()
+        // The board shown, and a window opened by the gaze on its icon on the quick access toolbar.
+        static void OpenByGaze(string window)
         {
             PressSel1();
-            Scenes.Click(Panel("QwickAccessToolBar").transform.Find("Content/ContentPanelsAccess/IconOptions"));
-            EngineHost.Frame();
-            return Panel("OptionsWindow").transform.Find("Content/ContentOptions/OptionsGrid");
+            LookAt(Centre(Panel("QwickAccessToolBar").transform.Find("Content/ContentPanelsAccess/Icon" + window)));
+            PullTrigger();
+            Assert.Equal(PanelState.Opened, Panel(window + "Window").State);
         }
 
-        // The headset's tracking turns the eye camera so that the gaze meets this point.
-        static void LookAt(Vector3 point)
+        static Transform OpenOptions()
         {
-            Transform eye = Camera.main.transform;
-            eye.rotation = Quaternion.LookRotation(point - eye.position);
-            EngineHost.Frame();
+            OpenByGaze("Options");
+            return Panel("OptionsWindow").transform.Find("Content/ContentOptions/OptionsGrid");
         }
 
         [Fact]
@@ -126,8 +124,7 @@ namespace Valnodex.Tests
             HoloPanelController drag = library.GetComponent<HoloPanelController>();
 
             // The gaze takes the window by its header; its second selection is a trigger, an axis held past half.
-            RectTransform header = (RectTransform)library.transform.Find("Header");
-            Vector3 grip = header.TransformPoint(header.rect.center);
+            Vector3 grip = Centre(library.transform.Find("Header"));
             LookAt(grip);
             Input.SetAxis("Selection2L", 1);
             EngineHost.Frame();
@@ -138,6 +135,24 @@ namespace Valnodex.Tests
             Assert.InRange(drag.holoCanvas.CanvasPos.x, 5, 20);
             Assert.Equal(drag.holoCanvas.CanvasPos.x, library.transform.parent.localEulerAngles.y, 3);
             Assert.True(board.transform.InverseTransformPoint(library.transform.position).x > 0.2f);
+        }
+
+        // J9: the trigger on a panel is the panel's: the gaze on an inspector field keeps what the gaze selected.
+        [Fact]
+        public void TheTriggerOnAnInspectorFieldKeepsTheSelection()
+        {
+            EnterWithHeadset("MobileVR");
+            OpenByGaze("Inspector");
+            GameObject datasheet = GameObject.Find("Datasheet");
+            LookAt(datasheet.transform.position);
+            PullTrigger();
+            Assert.Same(datasheet, Manager.SelectedObject);
+
+            InspectorController fields = Manager.InspectorBrowser.GetComponentInChildren<InspectorController>();
+            LookAt(Centre(fields.PosX.transform));
+            PullTrigger();
+            Assert.Same(datasheet, Manager.SelectedObject);
+            Assert.Equal("Datasheet", Manager.InspectorBrowser.ObjectName.text);
         }
 
         [Fact]
@@ -152,8 +167,7 @@ namespace Valnodex.Tests
             ValnodexFramePanel library = Panel("ObjectLibraryWindow");
             Assert.Equal(1, Alpha(library));
 
-            RectTransform close = (RectTransform)library.transform.Find("Header/ButtonClose");
-            right.transform.rotation = Quaternion.LookRotation(close.TransformPoint(close.rect.center) - right.transform.position);
+            right.transform.rotation = Quaternion.LookRotation(Centre(library.transform.Find("Header/ButtonClose")) - right.transform.position);
             EngineHost.Frame();
             right.Inputs[EVRButtonId.k_EButton_Axis1].Press();
             EngineHost.Frame();

@@ -92,23 +92,32 @@ namespace Valnodex.Tests
             Assert.True(Vector3.Distance(new Vector3(100, -50, 0), moved) < 0.5f, moved.ToString());
         }
 
+        // The mouse clicks what its ray meets.
+        static void MouseClick(Transform target)
+        {
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(Centre(target)));
+            EngineHost.Frame();
+            Input.SetButton("Selection2L", true);
+            EngineHost.Frame();
+            Input.SetButton("Selection2L", false);
+            EngineHost.Frame();
+        }
+
         [Fact]
-        public void EachQuickAccessIconOpensAndClosesItsWindow()
+        public void EachQuickAccessIconOpensAndClosesItsWindowUnderTheMouse()
         {
             EnterAsThirdPerson();
 
             // The object library starts open, its icon on.
             Toggle library = GameObject.Find("IconObjectLibrary").GetComponent<Toggle>();
             Assert.True(library.isOn);
-            Scenes.Click(library);
-            EngineHost.Frame();
+            MouseClick(library.transform);
             Assert.Equal(PanelState.Closed, Panel("ObjectLibraryWindow", PanelType.Tab).State);
 
             foreach (string window in new[] { "SceneGraph", "Inspector", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "Options", "VoIP" })
             {
                 Toggle icon = GameObject.Find("Icon" + window).GetComponent<Toggle>();
-                Scenes.Click(icon);
-                EngineHost.Frame();
+                MouseClick(icon.transform);
                 ValnodexFramePanel tab = Panel(window + "Window", PanelType.Tab);
                 Assert.Equal(PanelState.Opened, tab.State);
                 Click(tab, "ButtonClose");

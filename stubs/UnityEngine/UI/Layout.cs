@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.UI layout components: LayoutElement, LayoutGroup, VerticalLayoutGroup,
-// ContentSizeFitter (engine stand-in, see README). They keep their values; no layout is computed.
+// Stand-in for Unity's UnityEngine.UI layout components: LayoutElement, LayoutGroup, Horizontal- and VerticalLayoutGroup,
+// ContentSizeFitter (engine stand-in, see README). They keep their values; a horizontal group lays its children out.
 using System;
 using UnityEngine.EventSystems;
 
@@ -42,6 +42,38 @@ namespace UnityEngine.UI
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
+    }
+
+    // Lays its active children side by side from its top left corner, each at its layout element's minimum size
+    // (its own size where none is set), after every frame's updates.
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        private void LateUpdate()
+        {
+            float x = 0f;
+            foreach (Transform child in transform)
+            {
+                RectTransform rect = child as RectTransform;
+                if (rect == null || !child.gameObject.activeSelf)
+                {
+                    continue;
+                }
+                LayoutElement element = child.GetComponent<LayoutElement>();
+                Vector2 size = rect.rect.size;
+                if (element != null && element.minWidth >= 0f)
+                {
+                    size.x = element.minWidth;
+                }
+                if (element != null && element.minHeight >= 0f)
+                {
+                    size.y = element.minHeight;
+                }
+                rect.anchorMin = rect.anchorMax = rect.pivot = new Vector2(0f, 1f);
+                rect.sizeDelta = size;
+                rect.anchoredPosition = new Vector2(x, 0f);
+                x += size.x;
+            }
+        }
     }
 
     [RequireComponent(typeof(RectTransform))]
