@@ -422,6 +422,8 @@ namespace Valnodex.Example
         {
             GameObject avatar = Node(name, null, typeof(PhotonView), typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(T), typeof(ActorNetwork));
             // The prefab keeps its body off: the world launcher switches it on for the user's own first-person avatar.
+            // Its mass is what the controllers' impulses are sized for.
+            avatar.GetComponent<Rigidbody>().mass = 10;
             avatar.GetComponent<Rigidbody>().isKinematic = true;
             avatar.GetComponent<Rigidbody>().useGravity = false;
             Transform dummyCamera = Node("DummyCamera", avatar.transform).transform;

@@ -65,7 +65,7 @@ namespace Valnodex.Example
             return controller;
         }
 
-        // What the pointer works on in a world: a networked crate that anyone may take, and the machine's documents (its
+        // What the pointer works on in a world: a networked crate that anyone may take (its view shares where it is), and the machine's documents (its
         // datasheet, manual and film), side by side, as level editor objects that anyone may take.
         static void PointerTargets()
         {
@@ -73,6 +73,7 @@ namespace Valnodex.Example
             crate.tag = Tags.canDrag;
             crate.transform.position = new Vector3(2, -0.5f, -6);
             crate.GetComponent<PhotonView>().ownershipTransfer = OwnershipOption.Takeover;
+            crate.GetComponent<PhotonView>().ObservedComponents.Add(crate.transform);
             float x = -2;
             foreach (Transform document in GameObject.Find("Documents").transform)
             {

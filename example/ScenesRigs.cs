@@ -66,12 +66,14 @@ namespace Valnodex.Example
             return rig;
         }
 
-        // The Vive avatar keeps its models and its head and hand targets under ActorAvatar, which follows the headset.
+        // The Vive avatar keeps its models and its head and hand targets under ActorAvatar, which follows the headset
+        // and which its view shares.
         static GameObject AvatarVive()
         {
             GameObject avatar = Avatar<VALNODEXActorControllerVive>("ActorBaseVive1P");
             Transform actorAvatar = Node("ActorAvatar", avatar.transform).transform;
             avatar.GetComponent<VALNODEXActorControllerVive>().ActorAvatar = actorAvatar;
+            avatar.GetComponent<PhotonView>().ObservedComponents.Add(actorAvatar);
             foreach (string model in new[] { "ModelAvatarBase", "AstronautBase", "MercenarySoldier" })
             {
                 Node(model, actorAvatar, typeof(Animator));

@@ -33,25 +33,27 @@ namespace Valnodex.Tests
             Input.SetAxis("Mouse X", 0);
             Input.SetAxis("Vertical", 1);
             EngineHost.Frames(60);
+            float speed = controller.Velocity.magnitude;
             Input.SetAxis("Vertical", 0);
             EngineHost.Frames(30);
 
-            // A second of W walks metres along the turned look, on the floor.
+            // A second of W walks along the turned look at about the forward speed, on the floor.
             Vector3 walked = avatar.transform.position - start;
             Assert.Equal(90, avatar.transform.eulerAngles.y, 2);
             AssertNear(Vector3.right, walked.normalized);
-            Assert.True(walked.magnitude > 5, "walked " + walked);
+            Assert.InRange(speed, 6.5f, 9);
+            Assert.InRange(walked.magnitude, 6, 9);
             Assert.True(controller.Grounded);
 
-            // A jump leaves the floor, and the avatar comes down on it again.
+            // A jump leaves the floor, under a metre, and the avatar comes down on it again.
             Input.SetButton("GamepadX", true);
-            EngineHost.Frames(30);
-            Assert.False(controller.Grounded);
-            Assert.True(avatar.transform.position.y > start.y + 1);
-            for (int i = 0; i < 1000 && !controller.Grounded; i++)
+            float top = start.y;
+            for (int i = 0; i < 1000 && (i < 5 || !controller.Grounded); i++)
             {
                 EngineHost.Frame();
+                top = Mathf.Max(top, avatar.transform.position.y);
             }
+            Assert.InRange(top - start.y, 0.2f, 1);
             EngineHost.Frames(5);
             Assert.True(controller.Grounded);
             Assert.Equal(start.y, avatar.transform.position.y, 3);
@@ -159,12 +161,14 @@ namespace Valnodex.Tests
             GameObject other = PhotonServer.InstantiateAs(bob, "Actors/ActorBaseVive1P", new Vector3(5, 0, 20), Quaternion.identity);
             EngineHost.Frame();
 
-            Vector3 there = new Vector3(-4, 0, 12);
+            // Bob's body is where he stands in his room, under his headset.
+            Vector3 there = new Vector3(-4, 0, 12), standing = new Vector3(1, 0, 2);
             Quaternion turned = Quaternion.Euler(0, 90, 0);
-            PhotonServer.SendSerializedData(other.GetComponent<PhotonView>(), 0f, Vector3.zero, there, turned);
+            PhotonServer.SendSerializedData(other.GetComponent<PhotonView>(), 0f, Vector3.zero, there, turned, standing, turned);
             EngineHost.Frame();
             AssertNear(there, other.transform.position);
             Assert.Equal(turned, other.transform.rotation);
+            AssertNear(there + turned * standing, other.GetComponent<VALNODEXActorController>().ActorAvatar.position);
 
             // The user walks: the others are sent where the avatar is.
             Vector3 start = mine.transform.position;

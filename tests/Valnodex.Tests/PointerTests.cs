@@ -82,6 +82,11 @@ namespace Valnodex.Tests
             Vector3 kick = pointer.transform.forward * 200;
             Assert.Equal(kick.x, crate.velocity.x, 2);
             Assert.Equal(kick.z, crate.velocity.z, 2);
+
+            // The others see it where the kick takes it.
+            EngineHost.Frames(5);
+            Assert.True(Vector3.Distance(start, crate.transform.position) > 5);
+            Assert.Equal(crate.transform.position, (Vector3)PhotonServer.LastSerializedData(view)[0]);
         }
 
         [Fact]

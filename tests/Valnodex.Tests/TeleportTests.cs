@@ -112,6 +112,12 @@ namespace Valnodex.Tests
 
             Assert.True(Vector3.Distance(aimed + new Vector3(0, 0.5f, 0), avatar.transform.position) < 1e-4f, avatar.transform.position.ToString());
             Assert.Equal(right.transform.position, tool.position);
+
+            // Landed with its lower end in the floor, the user's body then stands on it.
+            right.Inputs[EVRButtonId.k_EButton_Axis1].Release();
+            EngineHost.Frames(10);
+            Assert.Equal(aimed.y + 1, avatar.transform.position.y, 3);
+            Assert.Equal(aimed.z, avatar.transform.position.z, 3);
         }
     }
 }

@@ -2,7 +2,8 @@
 // README). AddForce changes the velocity by ForceMode; MovePosition sets the Transform.
 // Each fixed step a non-kinematic body gets gravity (when on) and drag, and moves by its velocity on
 // the axes not frozen; moving down, it stops on top of the first solid collider below it and loses its
-// downward speed. No other collision response, no rotation.
+// downward speed; one whose lower end starts inside the collider below is lifted onto its top. No other
+// collision response, no rotation.
 using System;
 
 namespace UnityEngine
@@ -175,7 +176,8 @@ namespace UnityEngine
         }
 
         // Whether a solid collider of another body or of none lies within fall below this body's solid
-        // colliders; fall becomes the distance to its top (a little less than 0 lifts a body just sunk in it).
+        // colliders; fall becomes the distance to its top (less than 0 lifts a body sunk in it). A shape's
+        // higher starts find the top of a collider its lowest start is inside, from which the lowest start rests on it.
         private bool Below(ref float fall)
         {
             float nearest = fall + Skin;
@@ -191,15 +193,17 @@ namespace UnityEngine
                 Vector3 a, b;
                 float r;
                 Vector3[] starts = own.Core(out a, out b, out r) ? new[] { a, b } : own is BoxCollider ? ((BoxCollider)own).Corners() : new Vector3[0];
+                float lowest = float.PositiveInfinity;
+                Array.ForEach(starts, start => lowest = Math.Min(lowest, start.y));
                 foreach (Vector3 start in starts)
                 {
                     foreach (Collider other in others)
                     {
                         float t;
                         Vector3 n;
-                        if (other.enabled && !other.isTrigger && other.attachedRigidbody != this && other.Cast(start + Vector3.up * Skin, Vector3.down, r, out t, out n) && t <= nearest)
+                        if (other.enabled && !other.isTrigger && other.attachedRigidbody != this && other.Cast(start + Vector3.up * Skin, Vector3.down, r, out t, out n) && t - (start.y - lowest) <= nearest)
                         {
-                            nearest = t;
+                            nearest = t - (start.y - lowest);
                             hit = true;
                         }
                     }
