@@ -336,7 +336,9 @@ namespace Valnodex.Example
             Transform toolbars = Node("ToolBars", presenter.transform, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup)).transform;
             Anchor(toolbars, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1)).sizeDelta = new Vector2(0, 30);
             UI<RectTransform>("PopupInfos", presenter.transform);
+            // The counter starts hidden, as its option starts off.
             Text fps = UI<Text>("ViewFPS", presenter.transform);
+            fps.enabled = false;
             fps.gameObject.AddComponent<FPSCounter>();
             Anchor(fps.transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).sizeDelta = new Vector2(60, 20);
             // Its actors list fills the manager's grid in the Actors window; its views list, at the right edge, has its own.

@@ -14,8 +14,10 @@ namespace Valnodex.Example
             Node("FloatingWindows", board.transform);
             Node("ToolBars", board.transform);
             Node("PopupInfos", Node("CanvasPanel", Node("Popups", board.transform).transform).transform, typeof(RectTransform));
+            // The counter starts hidden, as its option starts off.
             GameObject fps = UI<Text>("ViewFPS", board.transform).gameObject;
-            fps.AddComponent<CanvasGroup>();
+            fps.AddComponent<CanvasGroup>().alpha = 0;
+            fps.GetComponent<CanvasGroup>().blocksRaycasts = fps.GetComponent<CanvasGroup>().interactable = false;
             fps.AddComponent<FPSCounter>();
             fps.tag = "FPS";
             EngineHost.RegisterPrefab("SpatialUI/PresenterHoloBoardModePrefab", board);

@@ -7,16 +7,19 @@ namespace Valnodex.Example
 {
     public static partial class Scenes
     {
-        // The tracked rig: the main camera between the two eye cameras, whose lens distortion is off until calibrated.
-        // The screen is split: the left half shows the main camera's and the left eye's view, the right half the right eye's.
+        // The tracked rig: the main camera between the two eye cameras, whose lens distortion (its shader a blank
+        // placeholder) is off until calibrated. The screen is split: the left half shows the main camera's and the left
+        // eye's view, the right half the right eye's.
         static GameObject CameraDive()
         {
             GameObject rig = Node("ActorCameraDive", null, typeof(VALNODEXCameraDive));
             Node("Camera_middle", rig.transform, typeof(Camera)).tag = "MainCamera";
             rig.GetComponentInChildren<Camera>().rect = new Rect(0, 0, 0.5f, 1);
+            Shader distortion = new Shader { name = "BarrelDistortion" };
             foreach (string eye in new[] { "Camera_left", "Camera_right" })
             {
                 GameObject camera = Node(eye, rig.transform, typeof(Camera), typeof(BarrelDistortionEffect));
+                camera.GetComponent<BarrelDistortionEffect>().BarrelDistortionShader = distortion;
                 camera.GetComponent<BarrelDistortionEffect>().enabled = false;
                 camera.GetComponent<Camera>().rect = new Rect(eye == "Camera_left" ? 0 : 0.5f, 0, 0.5f, 1);
             }

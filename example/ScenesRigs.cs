@@ -1,8 +1,9 @@
 // The host's part: what every avatar carries beside its controller (name label, head look, logo), the Vive
-// viewer's rig and avatar, the desktop AR camera, the world's floor and the pointer's cursor sprites, built in code.
+// viewer's rig and avatar, the desktop AR camera and its AR panel, the world's floor and the pointer's cursor sprites, built in code.
 using NewtonVR;
 using PrideRel;
 using UnityEngine;
+using UnityEngine.UI;
 using Vuforia;
 
 namespace Valnodex.Example
@@ -96,12 +97,43 @@ namespace Valnodex.Example
             return avatar;
         }
 
-        // The desktop AR viewer's camera: the device camera that Vuforia drives, kept in focus.
+        // The desktop AR viewer's camera: the device camera that Vuforia drives, kept in focus, with the AR panel: its
+        // line infos, its info area where a machine's bubbles open, shown with the area's toolbar and its label, and the
+        // role mode and language toggles.
         static GameObject CameraAR()
         {
             GameObject rig = Node("ActorCameraAR", null, typeof(Camera), typeof(VuforiaBehaviour), typeof(VuforiaFocusMode));
             rig.tag = "MainCamera";
+            PanelARController panel = Node("PanelAR", rig.transform, typeof(RectTransform), typeof(Canvas), typeof(PanelARController)).GetComponent<PanelARController>();
+            panel.panelInfosLigne = UI<RectTransform>("PanelInfosLigne", panel.transform).gameObject;
+            PanelInfosARController infos = UI<PanelInfosARController>("PanelInfosAR", panel.transform);
+            panel.panelInfosAR = infos.gameObject;
+            panel.panelInfosARToolbar = infos.Toolbar = UI<RectTransform>("Toolbar", infos.transform).gameObject;
+            UI<Text>("Label", infos.Toolbar.transform);
+            ToggleGroup modes = UI<ToggleGroup>("Modes", panel.transform);
+            panel.ToggleModeSetter = ARToggle("ToggleModeSetter", modes, true, panel, "OnToggleModeRegleur");
+            panel.ToggleModeMaintenance = ARToggle("ToggleModeMaintenance", modes, false, panel, "OnToggleModeMaintenance");
+            panel.ToggleModeLogistic = ARToggle("ToggleModeLogistic", modes, false, panel, "OnToggleModeLogistique");
+            panel.ToggleModeQuality = ARToggle("ToggleModeQuality", modes, false, panel, "OnToggleModeQualite");
+            panel.ToggleGroupLanguage = UI<ToggleGroup>("Languages", panel.transform);
+            panel.ToggleDeutsh = ARToggle("ToggleDeutsh", panel.ToggleGroupLanguage, false, null, null);
+            panel.ToggleEnglish = ARToggle("ToggleEnglish", panel.ToggleGroupLanguage, true, null, null);
+            panel.ToggleFrench = ARToggle("ToggleFrench", panel.ToggleGroupLanguage, false, null, null);
             return rig;
+        }
+
+        // A toggle of the AR panel in its group, with its label, calling the panel's handler when there is one.
+        static Toggle ARToggle(string name, ToggleGroup group, bool on, PanelARController panel, string handler)
+        {
+            Toggle toggle = UI<Toggle>(name, group.transform.parent);
+            UI<Text>("Label", toggle.transform);
+            toggle.isOn = on;
+            toggle.group = group;
+            if (handler != null)
+            {
+                toggle.onValueChanged.AddPersistentListener(panel, handler);
+            }
+            return toggle;
         }
     }
 }

@@ -238,7 +238,7 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         if (state && groupViewModeController != null)
         {
             ModeState = 0;
-            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Setter");
+            panelInfosARToolbar.GetComponentInChildren<Text>(true).text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Setter");
             groupViewModeController.OnToggleModeRegleur();
             panelInfosARToolbar.SetActive(false);
             
@@ -251,7 +251,7 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         if (state && groupViewModeController != null)
         {
             ModeState = 1;
-            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Maintenance");
+            panelInfosARToolbar.GetComponentInChildren<Text>(true).text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Maintenance");
             groupViewModeController.OnToggleModeMaintenance();
             panelInfosARToolbar.SetActive(false);
         }
@@ -263,7 +263,7 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         if (state && groupViewModeController != null)
         {
             ModeState = 2;
-            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Logistic");
+            panelInfosARToolbar.GetComponentInChildren<Text>(true).text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Logistic");
             groupViewModeController.OnToggleModeLogistique();
             panelInfosARToolbar.SetActive(false);
         }
@@ -275,7 +275,7 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         if (state && groupViewModeController != null)
         {
             ModeState = 3;
-            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Quality");
+            panelInfosARToolbar.GetComponentInChildren<Text>(true).text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Quality");
             groupViewModeController.OnToggleModeQualite();
             panelInfosARToolbar.SetActive(false);
         }
@@ -302,19 +302,19 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         // Any other ModeState leaves the toolbar label as it is.
         if (ModeState == 0)
         {
-            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Setter");
+            panelInfosARToolbar.GetComponentInChildren<Text>(true).text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Setter");
         }
         else if (ModeState == 1)
         {
-            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Maintenance");
+            panelInfosARToolbar.GetComponentInChildren<Text>(true).text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Maintenance");
         }
         else if (ModeState == 2)
         {
-            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Logistic");
+            panelInfosARToolbar.GetComponentInChildren<Text>(true).text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Logistic");
         }
         else if (ModeState == 3)
         {
-            panelInfosARToolbar.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Quality");
+            panelInfosARToolbar.GetComponentInChildren<Text>(true).text = LanguageManager.Instance.GetTextValue("Qubes.Mode.Quality");
         }
     }
 }

@@ -208,8 +208,12 @@ namespace Valnodex.Tests
         public void TheCameraPingPicksDirectWhenAnsweredAndOnlineWithoutAnswer()
         {
             EnterAsThirdPerson();
-            Thread.Sleep(500);
-            EngineHost.Frames(10);
+            // The echo comes back within a second or so of real time, well within the check's five seconds of game time.
+            for (int i = 0; i < 100 && Manager.Viewer360StreamingMode != StreamingMode.Direct; i++)
+            {
+                Thread.Sleep(20);
+                EngineHost.Frame();
+            }
             Assert.Equal(StreamingMode.Direct, Manager.Viewer360StreamingMode);
 
             // The loopback broadcast address: the echo is refused on this machine and nothing leaves it.

@@ -103,6 +103,7 @@ namespace Valnodex.Tests
             EnterWithHeadset("MobileVR");
             Transform options = OpenOptions();
             CanvasGroup counter = GameObject.FindWithTag("FPS").GetComponent<CanvasGroup>();
+            Assert.Equal(0, counter.alpha);
 
             Scenes.Click(options.Find("ShowFPS/ToggleFPS"));
             Assert.Equal(1, counter.alpha);
@@ -197,6 +198,7 @@ namespace Valnodex.Tests
                 Assert.Equal(mask, Camera.main.cullingMask);
                 Assert.Equal(mask, left.cullingMask);
                 Assert.True(left.GetComponent<BarrelDistortionEffect>().enabled);
+                Assert.DoesNotContain(EngineHost.LogLines, l => l.Contains("shader not found"));
                 Assert.False(avatar.GetComponent<VALNODEXActorController>().CanMove);
 
                 calibration.SlideDistortion.GetComponent<Slider>().value = 2.1f;

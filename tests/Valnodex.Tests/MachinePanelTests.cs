@@ -13,8 +13,7 @@ using Xunit;
 namespace Valnodex.Tests
 {
     // J22: a machine's information panels, as its scene holds them: tagged entries (icon and info bubble) with
-    // titles, values and a PDF; in AR the Vuforia camera and the AR panel, whose toolbar holds the mode and
-    // language toggles; in VR the VR panel.
+    // titles, values and a PDF, and the VR panel; in AR the desktop AR rig with its AR panel.
     public class MachinePanelTests : EngineTest
     {
         // Which roles show each entry: setter, maintenance, logistic, quality.
@@ -31,12 +30,24 @@ namespace Valnodex.Tests
         void Open(string viewer)
         {
             File.WriteAllLines(IniPath, new[] { "ViewerType=" + viewer });
-            EngineHost.RegisterScene("Machine", () => Build(viewer == "DesktopAR"));
+            Scenes.Register();
+            EngineHost.RegisterScene("Machine", () =>
+            {
+                Build();
+                if (viewer == "DesktopAR")
+                {
+                    UnityEngine.Object.Instantiate(Resources.Load("Actors/ActorCameraAR"));
+                }
+                else
+                {
+                    Scenes.Node("Camera", null, typeof(Camera)).tag = "MainCamera";
+                }
+            });
             SceneManager.LoadScene("Machine");
             EngineHost.Frames(3);
         }
 
-        void Build(bool ar)
+        void Build()
         {
             Transform canvas = Scenes.Node("Machine", null, typeof(RectTransform), typeof(Canvas), typeof(ConnectionManager)).transform;
             machine = canvas.gameObject.AddComponent<GroupViewModeController>();
@@ -82,23 +93,8 @@ namespace Valnodex.Tests
             values.Maintenance01Value = Scenes.UI<Text>("Electrical", bubbles[1].transform);
             values.Maintenance02Value = Scenes.UI<Text>("Mechanical", bubbles[1].transform);
 
-            Camera camera = Scenes.Node(ar ? "ARCamera" : "Camera", null, typeof(Camera)).GetComponent<Camera>();
-            camera.tag = "MainCamera";
             vr = Scenes.UI<PanelVRController>("PanelVR", null);
             Menu(vr, vr.transform);
-            if (ar)
-            {
-                camera.gameObject.AddComponent<VuforiaBehaviour>();
-                camera.gameObject.AddComponent<VuforiaFocusMode>();
-                PanelARController panel = Scenes.UI<PanelARController>("PanelAR", camera.transform);
-                panel.gameObject.AddComponent<Canvas>();
-                panel.panelInfosLigne = Scenes.UI<RectTransform>("PanelInfosLigne", panel.transform).gameObject;
-                PanelInfosARController infosAR = Scenes.UI<PanelInfosARController>("PanelInfosAR", panel.transform);
-                panel.panelInfosAR = infosAR.gameObject;
-                panel.panelInfosARToolbar = infosAR.Toolbar = Scenes.UI<RectTransform>("Toolbar", infosAR.transform).gameObject;
-                Scenes.UI<Text>("Label", infosAR.Toolbar.transform);
-                Menu(panel, infosAR.Toolbar.transform);
-            }
         }
 
         void Value(string name, string label, PrideRel.NumberFormat format, string unit, float constant, float coeff)
@@ -188,6 +184,42 @@ namespace Valnodex.Tests
                 Assert.False(panel.panelInfosARToolbar.activeSelf);
             }
             Assert.Equal(Color.green, icons[1].GetComponent<Image>().color);
+        }
+
+        // A desktop AR user in a world that holds the machine: a language change with no bubble open relabels the
+        // hidden toolbar, and the bubbles open in the rig's AR panel.
+        [Fact]
+        public void ADesktopArUserChangesLanguageAndOpensABubbleInTheArPanel()
+        {
+            Action<Scene, LoadSceneMode> machineInWorld = (scene, mode) =>
+            {
+                if (scene.name == "MetaverseMekanisk")
+                {
+                    EngineHost.Build(Build);
+                }
+            };
+            SceneManager.sceneLoaded += machineInWorld;
+            try
+            {
+                File.WriteAllLines(IniPath, new[] { "ActorType=ThirdPerson", "ViewerType=DesktopAR" });
+                Scenes.Click(SelectWorld(1).btnJoin);
+                EngineHost.Frames(4);
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= machineInWorld;
+            }
+            PanelARController panel = PanelARController.Instance;
+
+            Click(panel.ToggleFrench);
+            Assert.Equal("Logistique", Label(panel.ToggleModeLogistic).text);
+            Assert.Equal("Régleur", panel.panelInfosARToolbar.GetComponentInChildren<Text>(true).text);
+            Click(icons[0]);
+            Assert.Same(panel.panelInfosAR.transform, bubbles[0].transform.parent);
+            Assert.True(panel.panelInfosARToolbar.activeSelf);
+            Assert.Equal("Régleur", Label(panel.panelInfosARToolbar, "Label").text);
+            Assert.Equal("Vitesse réelle", Label(bubbles[0], "Speed/Label").text);
+            Assert.DoesNotContain(EngineHost.LogLines, l => l.StartsWith("Exception: "));
         }
 
         [Fact]

@@ -143,6 +143,7 @@ namespace Valnodex.Tests
             EnterAsThirdPerson();
             Toggle toggle = GameObject.Find("ToggleFPS").GetComponent<Toggle>();
             Text counter = Manager.PresenterFlatModeObject.transform.Find("ViewFPS").GetComponent<Text>();
+            Assert.False(counter.enabled);
 
             toggle.isOn = true;
             EngineHost.Frames(40);
