@@ -16,8 +16,9 @@ namespace Valnodex.Example
             Node("PopupInfos", Node("CanvasPanel", Node("Popups", board.transform).transform).transform, typeof(RectTransform));
             // The counter starts hidden, as its option starts off.
             GameObject fps = UI<Text>("ViewFPS", board.transform).gameObject;
-            fps.AddComponent<CanvasGroup>().alpha = 0;
-            fps.GetComponent<CanvasGroup>().blocksRaycasts = fps.GetComponent<CanvasGroup>().interactable = false;
+            CanvasGroup hidden = fps.AddComponent<CanvasGroup>();
+            hidden.alpha = 0;
+            hidden.blocksRaycasts = hidden.interactable = false;
             fps.AddComponent<FPSCounter>();
             fps.tag = "FPS";
             EngineHost.RegisterPrefab("SpatialUI/PresenterHoloBoardModePrefab", board);

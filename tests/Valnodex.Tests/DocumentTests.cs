@@ -159,10 +159,7 @@ namespace Valnodex.Tests
             Assert.Equal(Vector3.left, sphere.normals[0]);
             Assert.Equal(new[] { 2, 0, 4 }, sphere.GetTriangles(0)[..3]);
 
-            Input.SetButton("Selection1L", true);
-            EngineHost.Frame();
-            Input.SetButton("Selection1L", false);
-            EngineHost.Frame();
+            Trigger("Selection1L");
 
             Assert.False(Manager.Viewer360Active);
             Assert.True(viewer == null);

@@ -88,6 +88,15 @@ namespace Valnodex.Tests
             EngineHost.Frame();
         }
 
+        // A button pressed for a frame, then let go.
+        protected static void Trigger(string button)
+        {
+            Input.SetButton(button, true);
+            EngineHost.Frame();
+            Input.SetButton(button, false);
+            EngineHost.Frame();
+        }
+
         // A mobile VR user's second selection is a trigger: an axis pulled past half, then let go.
         protected static void PullTrigger()
         {

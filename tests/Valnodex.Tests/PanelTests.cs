@@ -97,10 +97,7 @@ namespace Valnodex.Tests
         {
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(Centre(target)));
             EngineHost.Frame();
-            Input.SetButton("Selection2L", true);
-            EngineHost.Frame();
-            Input.SetButton("Selection2L", false);
-            EngineHost.Frame();
+            Trigger("Selection2L");
         }
 
         [Fact]

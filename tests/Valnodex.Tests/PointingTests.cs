@@ -30,14 +30,6 @@ namespace Valnodex.Tests
             return button;
         }
 
-        static void Trigger(string button)
-        {
-            Input.SetButton(button, true);
-            EngineHost.Frame();
-            Input.SetButton(button, false);
-            EngineHost.Frame();
-        }
-
         [Fact]
         public void TheMouseOverAWorldButtonShowsItsCursorAndClicksIt()
         {

@@ -81,10 +81,7 @@ namespace Valnodex.Tests
             avatar.transform.rotation = Quaternion.identity;
             EngineHost.Frame();
             Input.SetMousePosition(Camera.main.WorldToScreenPoint(renveza._BtnLion_01.transform.position));
-            Input.SetButton("Selection2L", true);
-            EngineHost.Frame();
-            Input.SetButton("Selection2L", false);
-            EngineHost.Frame();
+            Trigger("Selection2L");
 
             Assert.Equal(renveza._SpawnLion.transform.position + offset, avatar.transform.position);
             Assert.True(renveza._DepthBoxKid.activeSelf);

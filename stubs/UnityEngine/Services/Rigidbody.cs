@@ -197,13 +197,14 @@ namespace UnityEngine
                 Array.ForEach(starts, start => lowest = Math.Min(lowest, start.y));
                 foreach (Vector3 start in starts)
                 {
+                    float above = start.y - lowest;
                     foreach (Collider other in others)
                     {
                         float t;
                         Vector3 n;
-                        if (other.enabled && !other.isTrigger && other.attachedRigidbody != this && other.Cast(start + Vector3.up * Skin, Vector3.down, r, out t, out n) && t - (start.y - lowest) <= nearest)
+                        if (other.enabled && !other.isTrigger && other.attachedRigidbody != this && other.Cast(start + Vector3.up * Skin, Vector3.down, r, out t, out n) && t - above <= nearest)
                         {
-                            nearest = t - (start.y - lowest);
+                            nearest = t - above;
                             hit = true;
                         }
                     }
