@@ -55,7 +55,7 @@ namespace Valnodex.Example
                 EngineHost.RegisterPrefab("SpatialUI/PresenterFlatModePrefab", PresenterFlatMode());
                 EngineHost.RegisterPrefab("SpatialUI/Components/ToolBarContainer", PanelContainer("ToolBarContainer", null));
                 EngineHost.RegisterPrefab("SpatialUI/Components/WindowContainer", FloatingWindow());
-                EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction)));
+                EngineHost.RegisterPrefab("SpatialUI/Components/CollapsibleTabContainer", CollapsibleTab());
                 RegisterViewers360();
                 RegisterGizmos();
                 RegisterHoloBoard();
@@ -226,8 +226,8 @@ namespace Valnodex.Example
         {
             Transform manager = Node("VALNODEXPanelManager", null, typeof(RectTransform), typeof(VALNODEXPanelManager), typeof(HiResScreenShots)).transform;
             manager.GetComponent<VALNODEXPanelManager>().StartupConfig = ScriptableObject.CreateInstance<ValnodexStartupConfig>();
-            // The options, a row each, with their images.
-            Transform grid = Node("OptionsGrid", UI<RectTransform>("ContentOptions", manager)).transform;
+            // The options, a row each from the top of the content, below the header, with their images.
+            Transform grid = Stretch(UI<VerticalLayoutGroup>("OptionsGrid", Stretch(UI<RectTransform>("ContentOptions", manager))).transform);
             Selectable[] options =
             {
                 UI<Button>("LevelLoad", grid), UI<Button>("LevelSave", grid), UI<Button>("BarrelDistortion", grid),
@@ -236,14 +236,14 @@ namespace Valnodex.Example
             for (int i = 0; i < options.Length; i++)
             {
                 options[i].gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(90, 20);
-                ((RectTransform)(i < 3 ? options[i].transform : options[i].transform.parent)).anchoredPosition = new Vector2(0, 40 - 22 * i);
+                ((RectTransform)(i < 3 ? options[i].transform : options[i].transform.parent)).sizeDelta = new Vector2(90, 22);
             }
             options[2].gameObject.SetActive(false);
-            // The toolbars' icons lie side by side over the whole toolbar.
+            // The toolbars' icons lie side by side from the toolbar's top left corner, the content sized to them.
             foreach (string name in new[] { "ContentTools", "ContentPanelsAccess", "ContentSelectionEditModes", "ContentSelectionActions" })
             {
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
-                Stretch(toolbar.transform).gameObject.AddComponent<HorizontalLayoutGroup>();
+                Anchor(toolbar.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1)).gameObject.AddComponent<HorizontalLayoutGroup>();
                 toolbar.ToolbarPanel = (RectTransform)toolbar.transform;
                 Set(toolbar, "m_iconSize", 24);
                 Set(toolbar, "m_iconInset", 4);
@@ -327,11 +327,11 @@ namespace Valnodex.Example
             GameObject presenter = Node("PresenterFlatModePrefab", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(PresenterFlatMode));
             presenter.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             presenter.transform.localScale = Vector3.one / presenter.GetComponent<PresenterFlatMode>().Coeff;
-            // The tabs along the left edge, the toolbars side by side along the top, the windows over the whole view,
+            // The tabs one below the other along the left edge under the toolbars, the toolbars side by side along the top, the windows over the whole view,
             // the FPS counter in the top right corner.
             Transform tabs = UI<CanvasGroup>("LeftTabPanel", presenter.transform).transform;
             Anchor(tabs, Vector2.zero, new Vector2(0, 1), new Vector2(0, 0.5f));
-            Stretch(Node("Panels", tabs, typeof(RectTransform)).transform);
+            Stretch(Node("Panels", tabs, typeof(RectTransform), typeof(VerticalLayoutGroup)).transform).offsetMax = new Vector2(0, -30);
             Stretch(UI<CanvasGroup>("FloatingWindows", presenter.transform).transform);
             Transform toolbars = Node("ToolBars", presenter.transform, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup)).transform;
             Anchor(toolbars, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1)).sizeDelta = new Vector2(0, 30);
@@ -385,10 +385,20 @@ namespace Valnodex.Example
             close.AddComponent<ButtonCloseWindowAction>();
             if (pin != null)
             {
-                Anchor(UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject.AddComponent(pin);
+                GameObject pinButton = Anchor(UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject;
+                pinButton.AddComponent<Image>();
+                pinButton.AddComponent(pin);
             }
             Stretch(UI<RectTransform>("Content", panel.transform));
             return container;
+        }
+
+        // A tab of the left tab bar, as wide as the bar.
+        static GameObject CollapsibleTab()
+        {
+            GameObject tab = PanelContainer("CollapsibleTabContainer", typeof(ButtonUnPinWindowAction));
+            ((RectTransform)tab.transform).sizeDelta = new Vector2(150, 200);
+            return tab;
         }
 
         // A floating window, dragged by its header.

@@ -11,7 +11,9 @@ namespace Valnodex.Example
         // The tree browser in the scene graph content, with its leaf and category node prefabs.
         static void BuildSceneGraph(Transform manager)
         {
-            SceneGraphTreeBrowser browser = UI<SceneGraphTreeBrowser>("SceneGraphTree", manager.Find("ContentSceneGraph"));
+            // The tree's rows lie one below the other from the top of the content.
+            SceneGraphTreeBrowser browser = UI<SceneGraphTreeBrowser>("SceneGraphTree", Stretch(manager.Find("ContentSceneGraph")));
+            Stretch(browser.transform).gameObject.AddComponent<VerticalLayoutGroup>();
             Set(browser, "m_leafNodePrefab", TreeNode<SceneGraphLeafNode>("LeafNode"));
             Set(browser, "m_categoryNodePrefab", TreeNode<SceneGraphCategoryNode>("CategoryNode"));
             manager.GetComponent<VALNODEXPanelManager>().SceneGraphBrowser = browser;
@@ -20,48 +22,75 @@ namespace Valnodex.Example
         // A node prefab with its label; a category's also has its fold toggle, which turns the toggle's icon.
         static GameObject TreeNode<T>(string name) where T : Component
         {
+            // A row: its label over it, a category's behind the fold toggle at its left end.
             T node = UI<T>(name, null);
-            Set(node, "m_text", UI<Text>("Label", node.transform));
+            ((RectTransform)node.transform).sizeDelta = new Vector2(140, 16);
+            RectTransform label = Stretch(UI<Text>("Label", node.transform).transform);
+            Set(node, "m_text", label.GetComponent<Text>());
             if (node is SceneGraphCategoryNode)
             {
+                label.offsetMin = new Vector2(18, 0);
                 SceneGraphCategoryIconRotator rotator = UI<SceneGraphCategoryIconRotator>("Fold", node.transform);
-                rotator.ImageRectTransform = UI<Image>("Icon", rotator.transform).rectTransform;
+                Anchor(rotator.transform, new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(0, 0.5f)).sizeDelta = new Vector2(16, 16);
+                rotator.ImageRectTransform = Stretch(UI<Image>("Icon", rotator.transform).transform);
                 rotator.gameObject.AddComponent<Toggle>().onValueChanged.AddPersistentListener(rotator, "RotateFromToggleState");
             }
             EngineHost.RegisterPrefab(null, node.gameObject);
             return node.gameObject;
         }
 
-        // The name and enabled header, the transform fields with their steppers, and the component list's cell.
+        // From the top of the content: the enabled switch and the name, the static switch, the transform fields with their
+        // steppers and the component list, each with its image.
         static void BuildInspector(ValnodexInspectorBrowser inspector)
         {
+            Stretch(inspector.transform);
             InspectorContentToolbar toolbar = inspector.gameObject.AddComponent<InspectorContentToolbar>();
             inspector.ObjectEnabled = UI<Toggle>("ObjectEnabled", inspector.transform);
             inspector.ObjectEnabled.onValueChanged.AddListener(inspector.OnChangeSelectedObjectActive);
-            toolbar.SwitchIsEnable = (RectTransform)inspector.ObjectEnabled.transform;
+            toolbar.SwitchIsEnable = Anchor(inspector.ObjectEnabled.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
             inspector.ObjectName = UI<InputField>("ObjectName", inspector.transform);
             inspector.ObjectName.onEndEdit.AddListener(text => inspector.OnChangeSelectedObjectName());
-            toolbar.InputObjectName = (RectTransform)inspector.ObjectName.transform;
+            toolbar.InputObjectName = Anchor(inspector.ObjectName.transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0, 1));
             inspector.ObjectStatic = UI<Toggle>("ObjectStatic", inspector.transform);
             inspector.ObjectStatic.onValueChanged.AddListener(inspector.OnChangeSelectedObjectStatic);
+            RectTransform isStatic = Anchor(inspector.ObjectStatic.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
+            isStatic.sizeDelta = new Vector2(16, 16);
+            isStatic.anchoredPosition = new Vector2(0, -18);
+            foreach (Selectable header in new Selectable[] { inspector.ObjectEnabled, inspector.ObjectName, inspector.ObjectStatic })
+            {
+                header.gameObject.AddComponent<Image>();
+            }
 
             InspectorController editor = UI<InspectorController>("TransformEditor", inspector.transform);
+            RectTransform fields = Anchor(editor.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
+            fields.sizeDelta = new Vector2(90, 66);
+            fields.anchoredPosition = new Vector2(0, -36);
             Action[] edits = { editor.OnPosX, editor.OnPosY, editor.OnPosZ, editor.OnRotX, editor.OnRotY, editor.OnRotZ, editor.OnScaleX, editor.OnScaleY, editor.OnScaleZ };
             string[] names = { "PosX", "PosY", "PosZ", "RotX", "RotY", "RotZ", "ScaleX", "ScaleY", "ScaleZ" };
             for (int i = 0; i < names.Length; i++)
             {
-                // The fields, with their images, three to a row.
+                // The fields three to a row, each stepper's buttons at its right end.
                 InputField field = UI<InputField>(names[i], editor.transform);
                 field.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(28, 18);
-                field.GetComponent<RectTransform>().anchoredPosition = new Vector2(30 * (i % 3 - 1), 10 - 22 * (i / 3));
+                Anchor(field.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1)).anchoredPosition = new Vector2(30 * (i % 3), -22 * (i / 3));
                 Action edit = edits[i];
                 field.onEndEdit.AddListener(text => edit());
                 Set(editor, names[i], field);
                 StepperNumericField stepper = UI<StepperNumericField>("Stepper", field.transform);
+                Stretch(stepper.transform);
                 stepper.SteppedField = field;
-                UI<Button>("Up", stepper.transform).onClick.AddListener(stepper.OnStepperUpClick);
-                UI<Button>("Down", stepper.transform).onClick.AddListener(stepper.OnStepperDownClick);
+                Button up = UI<Button>("Up", stepper.transform);
+                up.onClick.AddListener(stepper.OnStepperUpClick);
+                Button down = UI<Button>("Down", stepper.transform);
+                down.onClick.AddListener(stepper.OnStepperDownClick);
+                Anchor(up.transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).sizeDelta = new Vector2(8, 9);
+                Anchor(down.transform, new Vector2(1, 0), new Vector2(1, 0), new Vector2(1, 0)).sizeDelta = new Vector2(8, 9);
+                up.gameObject.AddComponent<Image>();
+                down.gameObject.AddComponent<Image>();
             }
+            RectTransform list = Anchor(inspector.InspectorBrowser.grid.transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0, 1));
+            list.sizeDelta = new Vector2(0, 60);
+            list.anchoredPosition = new Vector2(0, -106);
 
             InspectorListCell cell = UI<InspectorListCell>("InspectorListCell", null);
             cell.gameObject.AddComponent<LayoutElement>();

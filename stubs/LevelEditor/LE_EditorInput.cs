@@ -2,7 +2,8 @@
 // creates the project's input devices, updates them each frame and, as their LE_IInputHandler,
 // moves the editor camera and cursor and selects what a click of the cursor, seen from the camera the user sees,
 // hits: an object with an LE_Object, or nothing (LE_EventInterface.OnObjectSelectedInScene); a click while one of
-// the project's input module's selectors is on a canvas is the panel's, not the scene's.
+// the project's input module's selectors is on a canvas is the panel's, not the scene's. A desktop viewer's cursor is
+// the editor's mouse device (LE_InputDeviceMouse), a headset's the project's look device.
 using LE_LevelEditor.Core;
 using LE_LevelEditor.Events;
 using PrideRel;
@@ -21,9 +22,12 @@ namespace LE_LevelEditor.LEInput
         public Vector3 CursorPosition { get; private set; }
         public bool IsCursorAction { get; private set; }
 
+        // A desktop viewer's cursor is the mouse; a headset's is its look.
         private void Start()
         {
-            m_devices = new LE_InputDeviceBase[] { new LE_InputDeviceKeyboard(this), new LE_InputDeviceLook(this) };
+            ViewerType viewer = VALNODEXConfigManager.Instance.viewerType;
+            LE_InputDeviceBase cursor = viewer == ViewerType.DesktopClassic || viewer == ViewerType.DesktopAR ? new LE_InputDeviceMouse(this) : (LE_InputDeviceBase)new LE_InputDeviceLook(this);
+            m_devices = new LE_InputDeviceBase[] { new LE_InputDeviceKeyboard(this), cursor };
         }
 
         private void Update()
@@ -68,6 +72,25 @@ namespace LE_LevelEditor.LEInput
         public void MoveCamera(Vector3 p_fromScreenCoords, Vector3 p_toScreenCoords)
         {
             EditorCamera.transform.Translate((p_toScreenCoords - p_fromScreenCoords) * Time.deltaTime);
+        }
+    }
+
+    // The editor's mouse: the cursor is the mouse position, its action the selection button held.
+    public class LE_InputDeviceMouse : LE_InputDeviceBase
+    {
+        public LE_InputDeviceMouse(LE_IInputHandler p_inputHandler)
+            : base(p_inputHandler)
+        {
+        }
+
+        public override void Update()
+        {
+            m_inputHandler.SetCursorPosition(Input.mousePosition);
+            m_inputHandler.SetIsCursorAction(Input.GetButton("Selection2L"));
+        }
+
+        public override void Destroy()
+        {
         }
     }
 }

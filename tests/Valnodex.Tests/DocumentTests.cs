@@ -68,6 +68,17 @@ namespace Valnodex.Tests
             Assert.All(new[] { fields.PosX, fields.PosY, fields.PosZ, fields.RotX, fields.RotY, fields.RotZ, fields.ScaleX, fields.ScaleY, fields.ScaleZ }, f => Assert.Equal("0", f.text));
         }
 
+        // J10 through the mouse: a third-person desktop user clicks the manual.
+        [Fact]
+        public void ADesktopUsersMouseClickOnTheManualOpensItInTheMediaViewer()
+        {
+            EnterAsThirdPerson();
+
+            MouseClick(GameObject.Find("Manual").transform);
+
+            AssertShown("DocPdf", "Manual");
+        }
+
         [Fact]
         public void APdfDocumentOpensAtItsZoomOrFitsTheViewerWidth()
         {

@@ -106,11 +106,21 @@ namespace Valnodex.Tests
             EngineHost.Frame();
         }
 
-        // The centre of a UI element in the world.
+        // The mouse, on the screen over this element's centre (or this object), clicks what its ray meets.
+        protected static void MouseClick(Transform target)
+        {
+            Vector3 mouse = Camera.main.WorldToScreenPoint(Centre(target));
+            Assert.True(mouse.x >= 0 && mouse.x < Screen.width && mouse.y >= 0 && mouse.y < Screen.height, target.name + " lies off the screen at " + mouse);
+            Input.SetMousePosition(mouse);
+            EngineHost.Frame();
+            Trigger("Selection2L");
+        }
+
+        // The centre of a UI element in the world; a scene object's position.
         protected static Vector3 Centre(Transform element)
         {
-            RectTransform rect = (RectTransform)element;
-            return rect.TransformPoint(rect.rect.center);
+            RectTransform rect = element as RectTransform;
+            return rect != null ? rect.TransformPoint(rect.rect.center) : element.position;
         }
 
         protected static PrideRel.VALNODEXPanelManager Manager

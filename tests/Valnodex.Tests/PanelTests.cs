@@ -24,8 +24,12 @@ namespace Valnodex.Tests
 
         static void Click(ValnodexFramePanel panel, string button)
         {
-            Scenes.Click(panel.transform.Find("Header/" + button));
-            EngineHost.Frame();
+            MouseClick(panel.transform.Find("Header/" + button));
+        }
+
+        static void ClickIcon(string window)
+        {
+            MouseClick(GameObject.Find("Icon" + window).transform);
         }
 
         [Fact]
@@ -69,6 +73,26 @@ namespace Valnodex.Tests
         }
 
         [Fact]
+        public void OpenTabsLieOneBelowTheOtherEachClosedByItsOwnButton()
+        {
+            EnterAsThirdPerson();
+            ClickIcon("Options");
+            ClickIcon("Actors");
+            ValnodexFramePanel library = Panel("ObjectLibraryWindow", PanelType.Tab);
+            ValnodexFramePanel options = Panel("OptionsWindow", PanelType.Tab);
+            ValnodexFramePanel actors = Panel("ActorsWindow", PanelType.Tab);
+
+            Click(actors, "ButtonClose");
+            Assert.Equal(PanelState.Closed, actors.State);
+            Assert.Equal(PanelState.Opened, options.State);
+            Click(library, "ButtonClose");
+            Assert.Equal(PanelState.Closed, library.State);
+            Assert.Equal(PanelState.Opened, options.State);
+            Click(options, "ButtonClose");
+            Assert.Equal(PanelState.Closed, options.State);
+        }
+
+        [Fact]
         public void AFloatingWindowFollowsTheMouseDraggingItsHeader()
         {
             EnterAsThirdPerson();
@@ -90,14 +114,6 @@ namespace Valnodex.Tests
 
             Vector3 moved = Camera.main.WorldToScreenPoint(header.position) - start;
             Assert.True(Vector3.Distance(new Vector3(100, -50, 0), moved) < 0.5f, moved.ToString());
-        }
-
-        // The mouse clicks what its ray meets.
-        static void MouseClick(Transform target)
-        {
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(Centre(target)));
-            EngineHost.Frame();
-            Trigger("Selection2L");
         }
 
         [Fact]
@@ -138,15 +154,16 @@ namespace Valnodex.Tests
         public void TheFpsToggleShowsAndHidesTheCounter()
         {
             EnterAsThirdPerson();
-            Toggle toggle = GameObject.Find("ToggleFPS").GetComponent<Toggle>();
+            ClickIcon("Options");
+            Transform toggle = GameObject.Find("ToggleFPS").transform;
             Text counter = Manager.PresenterFlatModeObject.transform.Find("ViewFPS").GetComponent<Text>();
             Assert.False(counter.enabled);
 
-            toggle.isOn = true;
+            MouseClick(toggle);
             EngineHost.Frames(40);
             Assert.True(counter.enabled);
             Assert.Equal(counter.GetComponent<FPSCounter>().FramesPerSec.ToString(), counter.text);
-            toggle.isOn = false;
+            MouseClick(toggle);
             Assert.False(counter.enabled);
         }
 
@@ -155,7 +172,7 @@ namespace Valnodex.Tests
         {
             EnterAsThirdPerson();
 
-            Scenes.Click(GameObject.Find("BtnHome").transform);
+            MouseClick(GameObject.Find("BtnHome").transform);
             EngineHost.Frames(4);
 
             Assert.Null(PhotonNetwork.room);
@@ -167,8 +184,7 @@ namespace Valnodex.Tests
         {
             EnterAsThirdPerson();
 
-            Scenes.Click(GameObject.Find("BtnScreenshot").transform);
-            EngineHost.Frame();
+            MouseClick(GameObject.Find("BtnScreenshot").transform);
 
             string shot = Manager.GetComponent<HiResScreenShots>().LastShotPath;
             Assert.StartsWith(Path.Combine(Application.dataPath, "screenshots", "screen_" + Screen.width + "x" + Screen.height), Path.GetFullPath(shot));

@@ -67,19 +67,15 @@ namespace Valnodex.Tests
             EnterWithAMachine();
             Toggle fold = Fold("Machine");
 
-            Scenes.Click(fold);
+            MouseClick(fold.transform);
             Assert.Equal(new[] { "Machine" }, Labels<SceneGraphCategoryNode>());
             Assert.Empty(Labels<SceneGraphLeafNode>());
             Assert.Equal(270, fold.transform.Find("Icon").localEulerAngles.z, 3);
 
-            Scenes.Click(fold);
+            MouseClick(fold.transform);
             Assert.Equal(new[] { "Machine", "Arm" }, Labels<SceneGraphCategoryNode>());
             Assert.Equal(new[] { "Gripper", "Base" }, Labels<SceneGraphLeafNode>());
             Assert.Equal(0, fold.transform.Find("Icon").localEulerAngles.z, 3);
-            SceneGraphLeafNode gripper = Manager.SceneGraphBrowser.GetComponentInChildren<SceneGraphLeafNode>();
-            ExecuteEvents.Execute(gripper.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
-            Assert.Equal("Gripper", Manager.SelectedObject.name);
-            Assert.Equal(Color.green, gripper.GetComponentInChildren<Text>().color);
         }
 
         [Fact]
@@ -101,10 +97,9 @@ namespace Valnodex.Tests
             EnterWithAMachine();
             SceneGraphLeafNode[] leaves = Manager.SceneGraphBrowser.GetComponentsInChildren<SceneGraphLeafNode>();
 
-            foreach (SceneGraphLeafNode leaf in new[] { leaves[0], leaves[1] })
-            {
-                ExecuteEvents.Execute(leaf.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
-            }
+            MouseClick(leaves[0].transform);
+            Assert.Equal("Gripper", Manager.SelectedObject.name);
+            MouseClick(leaves[1].transform);
 
             Assert.Equal("Base", Manager.SelectedObject.name);
             Assert.Equal("Base", Manager.InspectorBrowser.ObjectName.text);
@@ -132,8 +127,9 @@ namespace Valnodex.Tests
             EnterWithAMachine();
             Select(machine);
 
+            MouseClick(Manager.InspectorBrowser.ObjectName.transform);
             Scenes.Type(Manager.InspectorBrowser.ObjectName, "Press");
-            Manager.InspectorBrowser.ObjectEnabled.isOn = false;
+            MouseClick(Manager.InspectorBrowser.ObjectEnabled.transform);
 
             Assert.Equal("Press", machine.name);
             Assert.False(machine.activeSelf);
@@ -161,7 +157,7 @@ namespace Valnodex.Tests
             Select(machine);
             InputField posY = Editor.PosY;
 
-            Scenes.Click(posY.transform.Find("Stepper/Up"));
+            MouseClick(posY.transform.Find("Stepper/Up"));
             Assert.Equal("2.1", posY.text);
             posY.DeactivateInputField();
 

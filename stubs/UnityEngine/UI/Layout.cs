@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI layout components: LayoutElement, LayoutGroup, Horizontal- and VerticalLayoutGroup,
-// ContentSizeFitter (engine stand-in, see README). They keep their values; a horizontal group lays its children out.
+// ContentSizeFitter (engine stand-in, see README). They keep their values; a horizontal or vertical group lays its children out.
 using System;
 using UnityEngine.EventSystems;
 
@@ -36,21 +36,14 @@ namespace UnityEngine.UI
     {
     }
 
+    // Lays its active children side by side (horizontal) or one below the other (vertical) from its top left corner,
+    // each at its layout element's minimum size (its own size where none is set), after every frame's updates.
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    // Lays its active children side by side from its top left corner, each at its layout element's minimum size
-    // (its own size where none is set), after every frame's updates.
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
         private void LateUpdate()
         {
-            float x = 0f;
+            bool vertical = this is VerticalLayoutGroup;
+            float offset = 0f;
             foreach (Transform child in transform)
             {
                 RectTransform rect = child as RectTransform;
@@ -70,10 +63,18 @@ namespace UnityEngine.UI
                 }
                 rect.anchorMin = rect.anchorMax = rect.pivot = new Vector2(0f, 1f);
                 rect.sizeDelta = size;
-                rect.anchoredPosition = new Vector2(x, 0f);
-                x += size.x;
+                rect.anchoredPosition = vertical ? new Vector2(0f, -offset) : new Vector2(offset, 0f);
+                offset += vertical ? size.y : size.x;
             }
         }
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
     }
 
     [RequireComponent(typeof(RectTransform))]
