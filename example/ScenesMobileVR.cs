@@ -7,14 +7,13 @@ namespace Valnodex.Example
 {
     public static partial class Scenes
     {
-        // The tracked rig: the main camera between the two eye cameras, whose lens distortion (its shader a blank
-        // placeholder) is off until calibrated. The screen is split: the left half shows the main camera's and the left
-        // eye's view, the right half the right eye's.
+        // The tracked rig: the main camera, over the whole screen, between the two eye cameras, whose lens distortion
+        // (its shader a blank placeholder) is off until calibrated; they split the screen, the left eye's view on its
+        // left half, the right eye's on its right.
         static GameObject CameraDive()
         {
             GameObject rig = Node("ActorCameraDive", null, typeof(VALNODEXCameraDive));
             Node("Camera_middle", rig.transform, typeof(Camera)).tag = "MainCamera";
-            rig.GetComponentInChildren<Camera>().rect = new Rect(0, 0, 0.5f, 1);
             Shader distortion = new Shader { name = "BarrelDistortion" };
             foreach (string eye in new[] { "Camera_left", "Camera_right" })
             {
@@ -27,16 +26,23 @@ namespace Valnodex.Example
         }
 
         // Two slide bars on the calibration layer, saved with calls to the controller's handlers; each spans
-        // the effect's own value (a field of view of 1.69 radians, a zoom of 1) and starts at it.
+        // the effect's own value (a field of view of 1.69 radians, a zoom of 1) and starts at it. They lie one above
+        // the other on a world canvas a metre before the eyes, each 60 cm long.
         static GameObject BarrelDistortionCalibration()
         {
             GameObject calibration = Node("BarrelDistortionCalibration", null, typeof(BarrelDistortionController));
             BarrelDistortionController controller = calibration.GetComponent<BarrelDistortionController>();
-            Transform canvas = UI<Canvas>("Canvas", calibration.transform).transform;
-            controller.SlideDistortion = UI<UISlideBar>("SlideDistortion", canvas);
-            controller.SlideSize = UI<UISlideBar>("SlideSize", canvas);
+            Canvas canvas = UI<Canvas>("Canvas", calibration.transform);
+            canvas.renderMode = RenderMode.WorldSpace;
+            canvas.gameObject.AddComponent<GraphicRaycaster>();
+            canvas.transform.localPosition = new Vector3(0, 0, 1);
+            canvas.transform.localScale = Vector3.one * 0.002f;
+            controller.SlideDistortion = UI<UISlideBar>("SlideDistortion", canvas.transform);
+            controller.SlideSize = UI<UISlideBar>("SlideSize", canvas.transform);
             SlideBar(controller.SlideDistortion, 0, Mathf.PI, 1.69f).onValueChanged.AddPersistentListener(controller, "OnChangeDistotion");
             SlideBar(controller.SlideSize, 0.5f, 2, 1).onValueChanged.AddPersistentListener(controller, "OnChangeSize");
+            ((RectTransform)controller.SlideDistortion.transform).anchoredPosition = new Vector2(0, 25);
+            ((RectTransform)controller.SlideSize.transform).anchoredPosition = new Vector2(0, -25);
             foreach (Transform node in calibration.GetComponentsInChildren<Transform>())
             {
                 node.gameObject.layer = LayerMask.NameToLayer("BarrelDistortionCalibration");
@@ -46,6 +52,7 @@ namespace Valnodex.Example
 
         static Slider SlideBar(UISlideBar bar, float min, float max, float value)
         {
+            bar.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(300, 30);
             Slider slider = bar.gameObject.AddComponent<Slider>();
             slider.minValue = min;
             slider.maxValue = max;

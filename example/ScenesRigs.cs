@@ -67,12 +67,13 @@ namespace Valnodex.Example
             return rig;
         }
 
-        // The Vive avatar keeps its models and its head and hand targets under ActorAvatar, which follows the headset
-        // and which its view shares.
+        // The Vive avatar keeps its models, its head and hand targets and its name label under ActorAvatar, which follows
+        // the headset and which its view shares; ActorAvatar's own view gives the label its owner.
         static GameObject AvatarVive()
         {
             GameObject avatar = Avatar<VALNODEXActorControllerVive>("ActorBaseVive1P");
-            Transform actorAvatar = Node("ActorAvatar", avatar.transform).transform;
+            Transform actorAvatar = Node("ActorAvatar", avatar.transform, typeof(PhotonView)).transform;
+            avatar.transform.Find("ActorName").SetParent(actorAvatar, false);
             avatar.GetComponent<VALNODEXActorControllerVive>().ActorAvatar = actorAvatar;
             avatar.GetComponent<PhotonView>().ObservedComponents.Add(actorAvatar);
             foreach (string model in new[] { "ModelAvatarBase", "AstronautBase", "MercenarySoldier" })
@@ -97,36 +98,47 @@ namespace Valnodex.Example
             return avatar;
         }
 
-        // The desktop AR viewer's camera: the device camera that Vuforia drives, kept in focus, with the AR panel: its
-        // line infos, its info area where a machine's bubbles open, shown with the area's toolbar and its label, and the
-        // role mode and language toggles.
+        // The desktop AR viewer's camera: the device camera that Vuforia drives, kept in focus, with the AR panel, a world
+        // canvas a four-hundredth of a metre a unit: its line infos, its info area where a machine's bubbles open, shown
+        // with the area's toolbar above it (its label and its close-all toggle), the role mode toggles down its left edge
+        // and the language toggles down its right, each labelled as the scene holds them.
         static GameObject CameraAR()
         {
             GameObject rig = Node("ActorCameraAR", null, typeof(Camera), typeof(VuforiaBehaviour), typeof(VuforiaFocusMode));
             rig.tag = "MainCamera";
-            PanelARController panel = Node("PanelAR", rig.transform, typeof(RectTransform), typeof(Canvas), typeof(PanelARController)).GetComponent<PanelARController>();
+            PanelARController panel = Node("PanelAR", rig.transform, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(PanelARController)).GetComponent<PanelARController>();
+            panel.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            panel.transform.localScale = Vector3.one / 400;
             panel.panelInfosLigne = UI<RectTransform>("PanelInfosLigne", panel.transform).gameObject;
             PanelInfosARController infos = UI<PanelInfosARController>("PanelInfosAR", panel.transform);
+            ((RectTransform)infos.transform).sizeDelta = new Vector2(300, 200);
             panel.panelInfosAR = infos.gameObject;
             panel.panelInfosARToolbar = infos.Toolbar = UI<RectTransform>("Toolbar", infos.transform).gameObject;
+            Anchor(infos.Toolbar.transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 0)).sizeDelta = new Vector2(0, 24);
             UI<Text>("Label", infos.Toolbar.transform);
-            ToggleGroup modes = UI<ToggleGroup>("Modes", panel.transform);
-            panel.ToggleModeSetter = ARToggle("ToggleModeSetter", modes, true, panel, "OnToggleModeRegleur");
-            panel.ToggleModeMaintenance = ARToggle("ToggleModeMaintenance", modes, false, panel, "OnToggleModeMaintenance");
-            panel.ToggleModeLogistic = ARToggle("ToggleModeLogistic", modes, false, panel, "OnToggleModeLogistique");
-            panel.ToggleModeQuality = ARToggle("ToggleModeQuality", modes, false, panel, "OnToggleModeQualite");
-            panel.ToggleGroupLanguage = UI<ToggleGroup>("Languages", panel.transform);
-            panel.ToggleDeutsh = ARToggle("ToggleDeutsh", panel.ToggleGroupLanguage, false, null, null);
-            panel.ToggleEnglish = ARToggle("ToggleEnglish", panel.ToggleGroupLanguage, true, null, null);
-            panel.ToggleFrench = ARToggle("ToggleFrench", panel.ToggleGroupLanguage, false, null, null);
+            Toggle closeAll = UI<Toggle>("ToggleCloseAll", infos.Toolbar.transform);
+            closeAll.gameObject.AddComponent<Image>();
+            Anchor(closeAll.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(1, 0.5f)).sizeDelta = new Vector2(20, 20);
+            closeAll.isOn = true;
+            closeAll.onValueChanged.AddPersistentListener(panel, "OnCloseAllInfos");
+            ToggleGroup modes = Column(UI<ToggleGroup>("Modes", panel.transform), 0);
+            panel.ToggleModeSetter = ARToggle("ToggleModeSetter", "Setter", modes, true, panel, "OnToggleModeRegleur");
+            panel.ToggleModeMaintenance = ARToggle("ToggleModeMaintenance", "Maintenance", modes, false, panel, "OnToggleModeMaintenance");
+            panel.ToggleModeLogistic = ARToggle("ToggleModeLogistic", "Logistics", modes, false, panel, "OnToggleModeLogistique");
+            panel.ToggleModeQuality = ARToggle("ToggleModeQuality", "Quality", modes, false, panel, "OnToggleModeQualite");
+            panel.ToggleGroupLanguage = Column(UI<ToggleGroup>("Languages", panel.transform), 1);
+            panel.ToggleDeutsh = ARToggle("ToggleDeutsh", "Deutsch", panel.ToggleGroupLanguage, false, null, null);
+            panel.ToggleEnglish = ARToggle("ToggleEnglish", "English", panel.ToggleGroupLanguage, true, null, null);
+            panel.ToggleFrench = ARToggle("ToggleFrench", "Français", panel.ToggleGroupLanguage, false, null, null);
             return rig;
         }
 
-        // A toggle of the AR panel in its group, with its label, calling the panel's handler when there is one.
-        static Toggle ARToggle(string name, ToggleGroup group, bool on, PanelARController panel, string handler)
+        // A toggle of the AR panel in its group, with its image and label, calling the panel's handler when there is one.
+        static Toggle ARToggle(string name, string label, ToggleGroup group, bool on, PanelARController panel, string handler)
         {
-            Toggle toggle = UI<Toggle>(name, group.transform.parent);
-            UI<Text>("Label", toggle.transform);
+            Toggle toggle = UI<Toggle>(name, group.transform);
+            toggle.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(120, 24);
+            UI<Text>("Label", toggle.transform).text = label;
             toggle.isOn = on;
             toggle.group = group;
             if (handler != null)
@@ -134,6 +146,14 @@ namespace Valnodex.Example
                 toggle.onValueChanged.AddPersistentListener(panel, handler);
             }
             return toggle;
+        }
+
+        // A group whose toggles lie one below the other from the panel's top corner on this side (0 left, 1 right).
+        static ToggleGroup Column(ToggleGroup group, float side)
+        {
+            Anchor(group.transform, new Vector2(side, 1), new Vector2(side, 1), new Vector2(side, 1)).sizeDelta = new Vector2(120, 104);
+            group.gameObject.AddComponent<VerticalLayoutGroup>();
+            return group;
         }
     }
 }

@@ -168,7 +168,12 @@ namespace Valnodex.Tests
             EngineHost.Frame();
             AssertNear(there, other.transform.position);
             Assert.Equal(turned, other.transform.rotation);
-            AssertNear(there + turned * standing, other.GetComponent<VALNODEXActorController>().ActorAvatar.position);
+            Transform body = other.GetComponent<VALNODEXActorController>().ActorAvatar;
+            AssertNear(there + turned * standing, body.position);
+            // His name label hangs over his body.
+            Transform label = other.GetComponentInChildren<FaceToOwnerActor>().transform;
+            Assert.Equal("bob", label.GetComponent<Text>().text);
+            AssertNear(new Vector3(body.position.x, label.position.y, body.position.z), label.position);
 
             // The user walks: the others are sent where the avatar is.
             Vector3 start = mine.transform.position;

@@ -21,6 +21,7 @@ namespace Valnodex.Tests
         // A mobile VR user, who selects a document by looking at it and pulling the trigger.
         void EnterWithHeadset()
         {
+            PhoneVR();
             EnterWorkshop("ActorType=FirstPerson", "ViewerType=MobileVR", "AccountType=Supervisor");
         }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.VR;
 using Valnodex.Example;
 using Xunit;
 
@@ -26,6 +27,8 @@ namespace Valnodex.Tests
             EngineHost.Reset();
             PhotonServer.Reset();
             Input.ResetAll();
+            VRSettings.enabled = false;
+            VRSettings.loadedDeviceName = "";
             EngineHost.LogToConsole = false;
             Root = Path.Combine(Path.GetTempPath(), "valnodex-tests", Guid.NewGuid().ToString("N"));
             EngineHost.DataPath = Path.Combine(Root, "Data");
@@ -78,6 +81,13 @@ namespace Valnodex.Tests
             Assert.Equal("MetaverseMekanisk", SceneManager.GetActiveScene().name);
             Assert.Equal("Mekanisk", PhotonNetwork.room.Name);
             return PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
+        }
+
+        // A phone's VR support on with no device loaded: the rig draws the eyes itself and the gaze is the screen's centre.
+        protected static void PhoneVR()
+        {
+            VRSettings.enabled = true;
+            VRSettings.loadedDeviceName = "None";
         }
 
         // The headset's tracking turns the eye camera so that the gaze meets this point.

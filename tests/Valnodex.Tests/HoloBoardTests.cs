@@ -17,6 +17,10 @@ namespace Valnodex.Tests
 
         PresenterHoloBoardMode EnterWithHeadset(string viewer)
         {
+            if (viewer == "MobileVR")
+            {
+                PhoneVR();
+            }
             avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=" + viewer, "AccountType=Supervisor");
             return PresenterHoloBoardMode.Instance;
         }
@@ -182,42 +186,41 @@ namespace Valnodex.Tests
         [Fact]
         public void TheLensCalibrationSetsTheEyesDistortionAndClosingRestoresTheCameras()
         {
-            VRSettings.loadedDeviceName = "None";
-            try
-            {
-                EnterWithHeadset("MobileVR");
-                Transform button = OpenOptions().Find("BarrelDistortion");
-                Assert.True(button.gameObject.activeSelf);
-                Scenes.Click(button);
-                EngineHost.Frame();
+            EnterWithHeadset("MobileVR");
+            Transform button = OpenOptions().Find("BarrelDistortion");
+            Assert.True(button.gameObject.activeSelf);
+            LookAt(Centre(button));
+            PullTrigger();
 
-                BarrelDistortionController calibration = Object.FindObjectOfType<BarrelDistortionController>();
-                Transform rig = Camera.main.transform.parent;
-                Camera left = rig.Find("Camera_left").GetComponent<Camera>();
-                int mask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration"));
-                Assert.Equal(mask, Camera.main.cullingMask);
-                Assert.Equal(mask, left.cullingMask);
-                Assert.True(left.GetComponent<BarrelDistortionEffect>().enabled);
-                Assert.DoesNotContain(EngineHost.LogLines, l => l.Contains("shader not found"));
-                Assert.False(avatar.GetComponent<VALNODEXActorController>().CanMove);
+            BarrelDistortionController calibration = Object.FindObjectOfType<BarrelDistortionController>();
+            Transform rig = Camera.main.transform.parent;
+            Camera left = rig.Find("Camera_left").GetComponent<Camera>();
+            int mask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration"));
+            Assert.Equal(mask, Camera.main.cullingMask);
+            Assert.Equal(mask, left.cullingMask);
+            Assert.True(left.GetComponent<BarrelDistortionEffect>().enabled);
+            Assert.DoesNotContain(EngineHost.LogLines, l => l.Contains("shader not found"));
+            Assert.False(avatar.GetComponent<VALNODEXActorController>().CanMove);
 
-                calibration.SlideDistortion.GetComponent<Slider>().value = 2.1f;
-                calibration.SlideSize.GetComponent<Slider>().value = 1.4f;
-                Assert.Equal(2.1f, rig.Find("Camera_right").GetComponent<BarrelDistortionEffect>().FOV_Radians);
-                Assert.Equal(2.1f, left.GetComponent<BarrelDistortionEffect>().FOV_Radians);
-                Assert.Equal(1.4f, left.GetComponent<BarrelDistortionEffect>().ZOOM);
-                Assert.Equal(1.4f, rig.Find("Camera_right").GetComponent<BarrelDistortionEffect>().ZOOM);
+            // The gaze on the distortion bar's middle, the trigger held while the head turns to three quarters of it.
+            RectTransform bar = (RectTransform)calibration.SlideDistortion.transform;
+            LookAt(Centre(bar));
+            Input.SetAxis("Selection2L", 1);
+            EngineHost.Frame();
+            LookAt(bar.TransformPoint(new Vector3(bar.rect.width / 4, 0, 0)));
+            Input.SetAxis("Selection2L", 0);
+            EngineHost.Frame();
+            Assert.Equal(0.75f * Mathf.PI, left.GetComponent<BarrelDistortionEffect>().FOV_Radians, 2);
+            Assert.Equal(left.GetComponent<BarrelDistortionEffect>().FOV_Radians, rig.Find("Camera_right").GetComponent<BarrelDistortionEffect>().FOV_Radians);
+            calibration.SlideSize.GetComponent<Slider>().value = 1.4f;
+            Assert.Equal(1.4f, left.GetComponent<BarrelDistortionEffect>().ZOOM);
+            Assert.Equal(1.4f, rig.Find("Camera_right").GetComponent<BarrelDistortionEffect>().ZOOM);
 
-                PressSel1();
-                Assert.True(calibration == null);
-                Assert.Equal(-1, Camera.main.cullingMask);
-                Assert.Equal(-1, left.cullingMask);
-                Assert.True(avatar.GetComponent<VALNODEXActorController>().CanMove);
-            }
-            finally
-            {
-                VRSettings.loadedDeviceName = "";
-            }
+            PressSel1();
+            Assert.True(calibration == null);
+            Assert.Equal(-1, Camera.main.cullingMask);
+            Assert.Equal(-1, left.cullingMask);
+            Assert.True(avatar.GetComponent<VALNODEXActorController>().CanMove);
         }
     }
 }

@@ -186,8 +186,9 @@ namespace Valnodex.Tests
             Assert.Equal(Color.green, icons[1].GetComponent<Image>().color);
         }
 
-        // A desktop AR user in a world that holds the machine: a language change with no bubble open relabels the
-        // hidden toolbar, and the bubbles open in the rig's AR panel.
+        // A desktop AR user in a world that holds the machine clicks the rig's AR panel with the mouse: a language change
+        // with no bubble open relabels the hidden toolbar, a role mode shows its bubbles, which open in the panel, and the
+        // toolbar's close-all toggle closes them.
         [Fact]
         public void ADesktopArUserChangesLanguageAndOpensABubbleInTheArPanel()
         {
@@ -210,16 +211,25 @@ namespace Valnodex.Tests
                 SceneManager.sceneLoaded -= machineInWorld;
             }
             PanelARController panel = PanelARController.Instance;
+            Assert.Equal("Logistics", Label(panel.ToggleModeLogistic).text);
 
-            Click(panel.ToggleFrench);
+            MouseClick(panel.ToggleFrench.transform);
             Assert.Equal("Logistique", Label(panel.ToggleModeLogistic).text);
             Assert.Equal("Régleur", panel.panelInfosARToolbar.GetComponentInChildren<Text>(true).text);
-            Click(icons[0]);
-            Assert.Same(panel.panelInfosAR.transform, bubbles[0].transform.parent);
+            MouseClick(panel.ToggleModeQuality.transform);
+            Assert.True(panel.ToggleModeQuality.isOn);
+            Assert.False(panel.ToggleModeSetter.isOn);
+            Click(icons[2]);
+            Assert.Same(panel.panelInfosAR.transform, bubbles[2].transform.parent);
             Assert.True(panel.panelInfosARToolbar.activeSelf);
-            Assert.Equal("Régleur", Label(panel.panelInfosARToolbar, "Label").text);
-            Assert.Equal("Vitesse réelle", Label(bubbles[0], "Speed/Label").text);
+            Assert.Equal("Qualité", Label(panel.panelInfosARToolbar, "Label").text);
+            Assert.Equal("Contrôle", Label(bubbles[2], "Title").text);
             Assert.DoesNotContain(EngineHost.LogLines, l => l.StartsWith("Exception: "));
+
+            // The toolbar's close-all toggle closes the open bubble.
+            MouseClick(panel.panelInfosARToolbar.transform.Find("ToggleCloseAll"));
+            Assert.False(bubbles[2].activeSelf);
+            Assert.False(panel.panelInfosARToolbar.activeSelf);
         }
 
         [Fact]

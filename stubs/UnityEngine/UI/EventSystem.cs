@@ -68,6 +68,11 @@ namespace UnityEngine.EventSystems
         {
             get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; }
         }
+
+        public Camera pressEventCamera
+        {
+            get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; }
+        }
     }
 
     public struct RaycastResult

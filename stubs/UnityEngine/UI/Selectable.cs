@@ -271,7 +271,8 @@ namespace UnityEngine.UI
     }
 
     // A value between minValue and maxValue; onValueChanged fires when it changes.
-    public class Slider : Selectable
+    // A press or a drag on it sets its value from where the pointer lies along it, from its left end to its right.
+    public class Slider : Selectable, IDragHandler
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float>
@@ -314,6 +315,22 @@ namespace UnityEngine.UI
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
+        }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            base.OnPointerDown(eventData);
+            OnDrag(eventData);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            RectTransform rect = (RectTransform)transform;
+            Vector2 local;
+            if (IsInteractable() && RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, eventData.position, eventData.pressEventCamera, out local))
+            {
+                value = Mathf.Lerp(m_MinValue, m_MaxValue, (local.x - rect.rect.xMin) / rect.rect.width);
+            }
         }
     }
 
