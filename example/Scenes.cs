@@ -243,7 +243,7 @@ namespace Valnodex.Example
             foreach (string name in new[] { "ContentTools", "ContentPanelsAccess", "ContentSelectionEditModes", "ContentSelectionActions" })
             {
                 IconToolbarController toolbar = UI<IconToolbarController>(name, manager);
-                Anchor(toolbar.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1)).gameObject.AddComponent<HorizontalLayoutGroup>();
+                AnchorAt(toolbar.transform, new Vector2(0, 1)).gameObject.AddComponent<HorizontalLayoutGroup>();
                 toolbar.ToolbarPanel = (RectTransform)toolbar.transform;
                 Set(toolbar, "m_iconSize", 24);
                 Set(toolbar, "m_iconInset", 4);
@@ -340,11 +340,11 @@ namespace Valnodex.Example
             Text fps = UI<Text>("ViewFPS", presenter.transform);
             fps.enabled = false;
             fps.gameObject.AddComponent<FPSCounter>();
-            Anchor(fps.transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).sizeDelta = new Vector2(60, 20);
+            AnchorAt(fps.transform, new Vector2(1, 1)).sizeDelta = new Vector2(60, 20);
             // Its actors list fills the manager's grid in the Actors window; its views list, at the right edge, has its own.
             Set(presenter.AddComponent<ActorsList>(), "cellPrefab", Cell<ActorsListCell>("ActorsListCell"));
             ViewsList views = List<ViewsList, ViewsListCell>(presenter);
-            Anchor(views.grid.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(1, 0.5f));
+            AnchorAt(views.grid.transform, new Vector2(1, 0.5f));
             return presenter;
         }
 
@@ -354,6 +354,12 @@ namespace Valnodex.Example
             RectTransform rect = Anchor(node, Vector2.zero, new Vector2(1, 1), new Vector2(0.5f, 0.5f));
             rect.sizeDelta = Vector2.zero;
             return rect;
+        }
+
+        // A node anchored and pivoted at one point of its parent.
+        static RectTransform AnchorAt(Transform node, Vector2 point)
+        {
+            return Anchor(node, point, point, point);
         }
 
         // A node's anchors in its parent and its pivot.
@@ -379,18 +385,22 @@ namespace Valnodex.Example
             RectTransform header = Anchor(UI<Image>("Header", panel.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
             header.sizeDelta = Vector2.zero;
             Stretch(UI<Text>("Title", header).transform).GetComponent<Text>().raycastTarget = false;
-            Anchor(UI<Image>("Icon", header).transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1)).GetComponent<Image>().raycastTarget = false;
-            GameObject close = Anchor(UI<Button>("ButtonClose", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject;
-            close.AddComponent<Image>();
-            close.AddComponent<ButtonCloseWindowAction>();
+            AnchorAt(UI<Image>("Icon", header).transform, new Vector2(0, 1)).GetComponent<Image>().raycastTarget = false;
+            HeaderButton("ButtonClose", header, typeof(ButtonCloseWindowAction));
             if (pin != null)
             {
-                GameObject pinButton = Anchor(UI<Button>(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header).transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).gameObject;
-                pinButton.AddComponent<Image>();
-                pinButton.AddComponent(pin);
+                HeaderButton(pin == typeof(ButtonPinWindowAction) ? "ButtonPin" : "ButtonUnPin", header, pin);
             }
             Stretch(UI<RectTransform>("Content", panel.transform));
             return container;
+        }
+
+        // A header's button at its right end, with its image and its action.
+        static void HeaderButton(string name, Transform header, Type action)
+        {
+            GameObject button = AnchorAt(UI<Button>(name, header).transform, new Vector2(1, 1)).gameObject;
+            button.AddComponent<Image>();
+            button.AddComponent(action);
         }
 
         // A tab of the left tab bar, as wide as the bar.
@@ -406,7 +416,7 @@ namespace Valnodex.Example
         {
             GameObject window = PanelContainer("WindowContainer", typeof(ButtonPinWindowAction));
             // Placed from the top left corner.
-            Anchor(window.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
+            AnchorAt(window.transform, new Vector2(0, 1));
             ValnodexDragPanel drag = window.transform.Find("FramePanel/Header").gameObject.AddComponent<ValnodexDragPanel>();
             drag.TargetRectTransform = (RectTransform)window.transform;
             drag.DragTarget = ValnodexDragPanel.FlatDragTarget.Position;

@@ -31,7 +31,7 @@ namespace Valnodex.Example
             {
                 label.offsetMin = new Vector2(18, 0);
                 SceneGraphCategoryIconRotator rotator = UI<SceneGraphCategoryIconRotator>("Fold", node.transform);
-                Anchor(rotator.transform, new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(0, 0.5f)).sizeDelta = new Vector2(16, 16);
+                AnchorAt(rotator.transform, new Vector2(0, 0.5f)).sizeDelta = new Vector2(16, 16);
                 rotator.ImageRectTransform = Stretch(UI<Image>("Icon", rotator.transform).transform);
                 rotator.gameObject.AddComponent<Toggle>().onValueChanged.AddPersistentListener(rotator, "RotateFromToggleState");
             }
@@ -47,13 +47,13 @@ namespace Valnodex.Example
             InspectorContentToolbar toolbar = inspector.gameObject.AddComponent<InspectorContentToolbar>();
             inspector.ObjectEnabled = UI<Toggle>("ObjectEnabled", inspector.transform);
             inspector.ObjectEnabled.onValueChanged.AddListener(inspector.OnChangeSelectedObjectActive);
-            toolbar.SwitchIsEnable = Anchor(inspector.ObjectEnabled.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
+            toolbar.SwitchIsEnable = AnchorAt(inspector.ObjectEnabled.transform, new Vector2(0, 1));
             inspector.ObjectName = UI<InputField>("ObjectName", inspector.transform);
             inspector.ObjectName.onEndEdit.AddListener(text => inspector.OnChangeSelectedObjectName());
             toolbar.InputObjectName = Anchor(inspector.ObjectName.transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0, 1));
             inspector.ObjectStatic = UI<Toggle>("ObjectStatic", inspector.transform);
             inspector.ObjectStatic.onValueChanged.AddListener(inspector.OnChangeSelectedObjectStatic);
-            RectTransform isStatic = Anchor(inspector.ObjectStatic.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
+            RectTransform isStatic = AnchorAt(inspector.ObjectStatic.transform, new Vector2(0, 1));
             isStatic.sizeDelta = new Vector2(16, 16);
             isStatic.anchoredPosition = new Vector2(0, -18);
             foreach (Selectable header in new Selectable[] { inspector.ObjectEnabled, inspector.ObjectName, inspector.ObjectStatic })
@@ -62,7 +62,7 @@ namespace Valnodex.Example
             }
 
             InspectorController editor = UI<InspectorController>("TransformEditor", inspector.transform);
-            RectTransform fields = Anchor(editor.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1));
+            RectTransform fields = AnchorAt(editor.transform, new Vector2(0, 1));
             fields.sizeDelta = new Vector2(90, 66);
             fields.anchoredPosition = new Vector2(0, -36);
             Action[] edits = { editor.OnPosX, editor.OnPosY, editor.OnPosZ, editor.OnRotX, editor.OnRotY, editor.OnRotZ, editor.OnScaleX, editor.OnScaleY, editor.OnScaleZ };
@@ -72,7 +72,7 @@ namespace Valnodex.Example
                 // The fields three to a row, each stepper's buttons at its right end.
                 InputField field = UI<InputField>(names[i], editor.transform);
                 field.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(28, 18);
-                Anchor(field.transform, new Vector2(0, 1), new Vector2(0, 1), new Vector2(0, 1)).anchoredPosition = new Vector2(30 * (i % 3), -22 * (i / 3));
+                AnchorAt(field.transform, new Vector2(0, 1)).anchoredPosition = new Vector2(30 * (i % 3), -22 * (i / 3));
                 Action edit = edits[i];
                 field.onEndEdit.AddListener(text => edit());
                 Set(editor, names[i], field);
@@ -83,8 +83,8 @@ namespace Valnodex.Example
                 up.onClick.AddListener(stepper.OnStepperUpClick);
                 Button down = UI<Button>("Down", stepper.transform);
                 down.onClick.AddListener(stepper.OnStepperDownClick);
-                Anchor(up.transform, new Vector2(1, 1), new Vector2(1, 1), new Vector2(1, 1)).sizeDelta = new Vector2(8, 9);
-                Anchor(down.transform, new Vector2(1, 0), new Vector2(1, 0), new Vector2(1, 0)).sizeDelta = new Vector2(8, 9);
+                AnchorAt(up.transform, new Vector2(1, 1)).sizeDelta = new Vector2(8, 9);
+                AnchorAt(down.transform, new Vector2(1, 0)).sizeDelta = new Vector2(8, 9);
                 up.gameObject.AddComponent<Image>();
                 down.gameObject.AddComponent<Image>();
             }

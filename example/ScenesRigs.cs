@@ -118,7 +118,7 @@ namespace Valnodex.Example
             UI<Text>("Label", infos.Toolbar.transform);
             Toggle closeAll = UI<Toggle>("ToggleCloseAll", infos.Toolbar.transform);
             closeAll.gameObject.AddComponent<Image>();
-            Anchor(closeAll.transform, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(1, 0.5f)).sizeDelta = new Vector2(20, 20);
+            AnchorAt(closeAll.transform, new Vector2(1, 0.5f)).sizeDelta = new Vector2(20, 20);
             closeAll.isOn = true;
             closeAll.onValueChanged.AddPersistentListener(panel, "OnCloseAllInfos");
             ToggleGroup modes = Column(UI<ToggleGroup>("Modes", panel.transform), 0);
@@ -151,7 +151,7 @@ namespace Valnodex.Example
         // A group whose toggles lie one below the other from the panel's top corner on this side (0 left, 1 right).
         static ToggleGroup Column(ToggleGroup group, float side)
         {
-            Anchor(group.transform, new Vector2(side, 1), new Vector2(side, 1), new Vector2(side, 1)).sizeDelta = new Vector2(120, 104);
+            AnchorAt(group.transform, new Vector2(side, 1)).sizeDelta = new Vector2(120, 104);
             group.gameObject.AddComponent<VerticalLayoutGroup>();
             return group;
         }

@@ -80,8 +80,7 @@ namespace Valnodex.Tests
             avatar.transform.position = renveza._SpawnKid.transform.position + offset;
             avatar.transform.rotation = Quaternion.identity;
             EngineHost.Frame();
-            Input.SetMousePosition(Camera.main.WorldToScreenPoint(renveza._BtnLion_01.transform.position));
-            Trigger("Selection2L");
+            MouseClick(renveza._BtnLion_01.transform);
 
             Assert.Equal(renveza._SpawnLion.transform.position + offset, avatar.transform.position);
             Assert.True(renveza._DepthBoxKid.activeSelf);
