@@ -1,5 +1,6 @@
 // The host's part: the scenes and prefabs Unity would load, built in code.
 using System;
+using System.Linq;
 using System.Reflection;
 using PrideRel;
 using UnityEngine;
@@ -257,9 +258,10 @@ namespace Valnodex.Example
             {
                 Icon<Toggle>("Icon" + window, manager.Find("ContentPanelsAccess")).gameObject.AddComponent<IconToggleAction>().target = window + "Window";
             }
+            // Each content fills its window, as the options' does.
             foreach (string name in new[] { "ObjectLibrary", "SceneGraph", "SpreadSheet", "Views", "Locations", "MediaViewer", "MediaViewer360", "Actors", "VoIP" })
             {
-                UI<RectTransform>("Content" + name, manager);
+                Stretch(UI<RectTransform>("Content" + name, manager));
             }
             Node("Popup_Text_Root", manager);
             BuildMediaViewer(manager);
@@ -269,10 +271,16 @@ namespace Valnodex.Example
             inspector.InspectorBrowser = List<InspectorList, InspectorListCell>(inspector.gameObject);
             BuildInspector(inspector);
             manager.GetComponent<VALNODEXPanelManager>().InspectorBrowser = inspector;
-            // The lists' rows and the VoIP controls sit in their windows' contents.
-            List<ActorsList, ActorsListCell>(manager.gameObject, manager.Find("ContentActors"));
+            // The lists' rows and the VoIP controls sit in their windows' contents, a list's grid filling its content (below
+            // its toolbar where it has one); a 360 spot's row shows its content's kind in an icon slot at its left end.
+            Stretch(List<ActorsList, ActorsListCell>(manager.gameObject, manager.Find("ContentActors")).grid.transform);
             List<ViewsList, ViewsListCell>(manager.gameObject, manager.Find("ContentViews"));
-            List<Viewer360SpotsList, Viewer360SpotsListCell>(manager.gameObject, manager.Find("ContentMediaViewer360"));
+            Stretch(List<Viewer360SpotsList, Viewer360SpotsListCell>(manager.gameObject, manager.Find("ContentMediaViewer360"), cell =>
+            {
+                Transform slot = AnchorAt(UI<RectTransform>("Icon", cell.transform), new Vector2(0, 1));
+                cell.cellContentImage = Stretch(UI<Image>("cellContentImage", slot).transform).GetComponent<Image>();
+                cell.cellContentVideo = Stretch(UI<Image>("cellContentVideo", slot).transform).GetComponent<Image>();
+            }).grid.transform);
             List<LocationsList, LocationsListCell>(manager.gameObject, manager.Find("ContentLocations"));
             List<PrimitivesList, PrimitivesListCell>(manager.gameObject);
             ListToolbars(manager);
@@ -297,24 +305,50 @@ namespace Valnodex.Example
             return icon;
         }
 
-        // A list on its owner, its grid under content (the owner when null).
-        static TList List<TList, TCell>(GameObject owner, Transform content = null) where TList : UIList<TCell> where TCell : Component
+        // A list on its owner, its grid under content (the owner when null), its cells' own parts made by parts.
+        static TList List<TList, TCell>(GameObject owner, Transform content = null, Action<TCell> parts = null) where TList : UIList<TCell> where TCell : Component
         {
             TList list = owner.AddComponent<TList>();
             list.grid = UI<VerticalLayoutGroup>(typeof(TList).Name, content != null ? content : owner.transform);
-            Set(list, "cellPrefab", Cell<TCell>(typeof(TCell).Name));
+            Set(list, "cellPrefab", Cell<TCell>(typeof(TCell).Name, parts));
             return list;
         }
 
-        // A list cell prefab whose unset public component fields each get a child of their type.
-        static T Cell<T>(string name) where T : Component
+        // A list cell prefab, a row as wide as a window's content, whose unset public component fields each get a child of
+        // their type, laid as the cells' SetCellHeight expects: the background and the row's select button (with its image)
+        // under the rest, over the row; the labels over the row, letting the pointer through; every other control (with its
+        // image) and image at the row's right end.
+        static T Cell<T>(string name, Action<T> parts = null) where T : Component
         {
             T cell = UI<T>(name, null);
-            foreach (FieldInfo field in typeof(T).GetFields())
+            ((RectTransform)cell.transform).sizeDelta = new Vector2(140, 16);
+            if (parts != null)
+            {
+                parts(cell);
+            }
+            Func<FieldInfo, bool> under = f => f.Name == "cellBackground" || f.Name.EndsWith("Select");
+            foreach (FieldInfo field in typeof(T).GetFields().OrderBy(f => under(f) ? 0 : 1))
             {
                 if (typeof(Component).IsAssignableFrom(field.FieldType) && field.GetValue(cell) == null)
                 {
-                    field.SetValue(cell, Node(field.Name, cell.transform, typeof(RectTransform), field.FieldType).GetComponent(field.FieldType));
+                    Component part = Node(field.Name, cell.transform, typeof(RectTransform), field.FieldType).GetComponent(field.FieldType);
+                    field.SetValue(cell, part);
+                    if (part is Selectable)
+                    {
+                        part.gameObject.AddComponent<Image>();
+                    }
+                    if (part is Text)
+                    {
+                        ((Text)part).raycastTarget = false;
+                    }
+                    if (part is Text || under(field))
+                    {
+                        Stretch(part.transform);
+                    }
+                    else
+                    {
+                        AnchorAt(part.transform, new Vector2(1, 1));
+                    }
                 }
             }
             EngineHost.RegisterPrefab(null, cell.gameObject);
@@ -342,7 +376,10 @@ namespace Valnodex.Example
             fps.gameObject.AddComponent<FPSCounter>();
             AnchorAt(fps.transform, new Vector2(1, 1)).sizeDelta = new Vector2(60, 20);
             // Its actors list fills the manager's grid in the Actors window; its views list, at the right edge, has its own.
-            Set(presenter.AddComponent<ActorsList>(), "cellPrefab", Cell<ActorsListCell>("ActorsListCell"));
+            ActorsList actors = presenter.AddComponent<ActorsList>();
+            Set(actors, "cellPrefab", Cell<ActorsListCell>("ActorsListCell"));
+            // Made after the line height is told, it has its rows' height from the start: a desktop line's.
+            Set(actors, "_cellHeight", 14);
             ViewsList views = List<ViewsList, ViewsListCell>(presenter);
             AnchorAt(views.grid.transform, new Vector2(1, 0.5f));
             return presenter;

@@ -28,24 +28,36 @@ namespace Valnodex.Example
             EngineHost.RegisterPrefab("SpatialUI/Components/ViewGizmo", view.gameObject);
         }
 
-        // The views and locations windows' toolbars: their buttons create and delete with the manager's lists.
+        // The views and locations windows' toolbars, a row at the top of their content over the list's grid: their buttons,
+        // side by side at the row's right end, create and delete with the manager's lists.
         static void ListToolbars(Transform manager)
         {
             ViewsList views = manager.GetComponent<ViewsList>();
-            ViewsContentToolbar viewsBar = UI<ViewsContentToolbar>("Toolbar", manager.Find("ContentViews"));
+            ViewsContentToolbar viewsBar = ContentToolbar<ViewsContentToolbar>("Toolbar", manager.Find("ContentViews"), views.grid.transform);
             viewsBar.BtnCreate = ToolbarButton("BtnCreate", viewsBar.transform, views.OnViewCreate);
             viewsBar.BtnDelete = ToolbarButton("BtnDelete", viewsBar.transform, views.OnViewDelete);
             LocationsList locations = manager.GetComponent<LocationsList>();
-            LocationContentToolbar locationsBar = UI<LocationContentToolbar>("Toolbar", manager.Find("ContentLocations"));
+            LocationContentToolbar locationsBar = ContentToolbar<LocationContentToolbar>("Toolbar", manager.Find("ContentLocations"), locations.grid.transform);
             locationsBar.BtnCreate = ToolbarButton("BtnCreate", locationsBar.transform, locations.OnLocationCreate);
             locationsBar.BtnDelete = ToolbarButton("BtnDelete", locationsBar.transform, locations.OnLocationDelete);
+        }
+
+        // A content's toolbar, a row at its top that the line height sizes, and the rest below it.
+        static T ContentToolbar<T>(string name, Transform content, Transform rest) where T : Component
+        {
+            ContentController controller = content.gameObject.AddComponent<ContentController>();
+            T toolbar = UI<T>(name, content);
+            controller.ToolbarRect = Anchor(toolbar.transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
+            controller.ContentRect = Stretch(rest);
+            return toolbar;
         }
 
         static RectTransform ToolbarButton(string name, Transform toolbar, UnityAction action)
         {
             Button button = UI<Button>(name, toolbar);
+            button.gameObject.AddComponent<Image>();
             button.onClick.AddListener(action);
-            return (RectTransform)button.transform;
+            return AnchorAt(button.transform, new Vector2(1, 1));
         }
     }
 }

@@ -52,8 +52,8 @@ namespace Valnodex.Example
         static void BuildMediaViewer(Transform manager)
         {
             Transform viewer = manager.Find("ContentMediaViewer");
-            UI<Text>("MediaName", UI<RectTransform>("ToolBar", viewer));
             Transform content = UI<RectTransform>("Content", viewer);
+            Stretch(UI<Text>("MediaName", ContentToolbar<RectTransform>("ToolBar", viewer, content)).transform);
             UI<Image>("DocImage", content);
             PDFViewer pdf = UI<PDFViewer>("DocPdf", content);
             ((RectTransform)pdf.transform).sizeDelta = new Vector2(240, 180);

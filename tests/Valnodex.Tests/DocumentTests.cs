@@ -139,8 +139,7 @@ namespace Valnodex.Tests
         // The user opens the 360 spots window with its quick access icon.
         static void OpenSpots()
         {
-            Scenes.Click(GameObject.Find("IconMediaViewer360").transform);
-            EngineHost.Frame();
+            MouseClick(GameObject.Find("IconMediaViewer360").transform);
         }
 
         static Viewer360SpotsListCell SpotCell(int index)
@@ -155,8 +154,7 @@ namespace Valnodex.Tests
             OpenSpots();
             Viewer360SpotsProperties hall = GameObject.Find("Hall").GetComponent<Viewer360SpotsProperties>();
 
-            Scenes.Click(SpotCell(0).cellShowContent);
-            EngineHost.Frame();
+            MouseClick(SpotCell(0).cellShowContent.transform);
 
             Assert.True(Manager.Viewer360Active);
             Assert.Equal(hall.transform.position, avatar.transform.position);
@@ -202,8 +200,7 @@ namespace Valnodex.Tests
             foreach (StreamingMode mode in new[] { StreamingMode.Direct, StreamingMode.Online })
             {
                 Manager.Viewer360StreamingMode = mode;
-                Scenes.Click(SpotCell(1).cellShowContent);
-                EngineHost.Frame();
+                MouseClick(SpotCell(1).cellShowContent.transform);
 
                 GameObject video = GameObject.Find("Video360(Clone)");
                 Assert.Equal(mode == StreamingMode.Direct, video.GetComponent<MediaPlayerCtrl>().GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING);
@@ -244,7 +241,7 @@ namespace Valnodex.Tests
             float distance = Vector3.Distance(hall, avatar.transform.position);
             Assert.False(SpotCell(1).cellGotoSpot.gameObject.activeSelf);
 
-            Scenes.Click(SpotCell(0).cellGotoSpot);
+            MouseClick(SpotCell(0).cellGotoSpot.transform);
             EngineHost.Frames(30);
             float halfway = Vector3.Distance(hall, avatar.transform.position);
             Assert.InRange(halfway, 0.1f, distance - 0.1f);

@@ -11,13 +11,6 @@ namespace Valnodex.Tests
     // J12 views, J13 locations, J14 actors, J15 networked objects: the list windows of a third-person desktop user.
     public class ListTests : EngineTest
     {
-        // As a toolbar icon opens a window.
-        static void Open(string window)
-        {
-            MessageBroker.Default.Publish(new WindowChangeStateEvent { State = PanelState.Opened, Target = window });
-            EngineHost.Frame();
-        }
-
         static T[] Rows<T>(UIList<T> list) where T : Component
         {
             return list.grid.GetComponentsInChildren<T>();
@@ -34,10 +27,10 @@ namespace Valnodex.Tests
             Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " expected, " + actual + " found");
         }
 
-        // The user clicks a quick access icon; returns the window's tab, whose active rows show.
+        // The user clicks a quick access icon with the mouse; returns the window's tab, whose active rows show.
         static ValnodexFramePanel OpenByIcon(string window)
         {
-            Click(GameObject.Find("Icon" + window).transform);
+            MouseClick(GameObject.Find("Icon" + window).transform);
             ValnodexFramePanel tab = Manager.FramePanelsList.Find(p => p.PanelName == window + "Window" && p.Type == PanelType.Tab);
             Assert.Equal(1, tab.GetComponentInParent<CanvasGroup>().alpha);
             return tab;
@@ -73,10 +66,10 @@ namespace Valnodex.Tests
             avatar.transform.localEulerAngles = new Vector3(0, 90, 0);
             rig.dummyRotation.transform.localEulerAngles = new Vector3(20, 0, 0);
             camera.localPosition = new Vector3(0, 1, -6);
-            Open("ViewsWindow");
+            OpenByIcon("Views");
             Vector3 seen = camera.position;
 
-            Click(toolbar.BtnCreate);
+            MouseClick(toolbar.BtnCreate);
             ViewsListCell row = Rows(list)[0];
             Assert.Equal(new[] { "New View", "View0", "View1", "View2", "View3" }, Rows(list).Select(r => r.cellLabel.text));
 
@@ -84,19 +77,19 @@ namespace Valnodex.Tests
             avatar.transform.rotation = Quaternion.identity;
             rig.dummyRotation.transform.localEulerAngles = Vector3.zero;
             camera.localPosition = new Vector3(0, 0, -5);
-            Click(row.cellGotoSpot);
+            MouseClick(row.cellGotoSpot.transform);
             EngineHost.Frames(31);
             AssertNear(new Vector3(3, 0, 4), avatar.transform.position);
             AssertNear(seen, camera.position);
 
             GameObject marker = GameObject.Find("New View").GetComponent<ViewProperties>().spotZoom.transform.GetChild(0).gameObject;
-            row.cellShowSpots.isOn = true;
+            MouseClick(row.cellShowSpots.transform);
             Assert.True(marker.activeSelf);
-            row.cellShowSpots.isOn = false;
+            MouseClick(row.cellShowSpots.transform);
             Assert.False(marker.activeSelf);
 
             // The row whose spot was shown is the selected one.
-            Click(toolbar.BtnDelete);
+            MouseClick(toolbar.BtnDelete);
             Assert.True(marker == null);
             Assert.Equal(new[] { "View0", "View1", "View2", "View3" }, Rows(list).Select(r => r.cellLabel.text));
         }
@@ -108,21 +101,21 @@ namespace Valnodex.Tests
             LocationsList list = Manager.GetComponent<LocationsList>();
             LocationContentToolbar toolbar = Object.FindObjectOfType<LocationContentToolbar>();
             avatar.transform.position = new Vector3(5, 0, 5);
-            Open("LocationsWindow");
+            OpenByIcon("Locations");
 
-            Click(toolbar.BtnCreate);
+            MouseClick(toolbar.BtnCreate);
             LocationProperties created = GameObject.Find("New Location").GetComponent<LocationProperties>();
             Assert.Equal(new[] { "New Location", "Location0", "Location1", "Location2", "Location3" }, Rows(list).Select(r => r.cellLabel.text));
             AssertNear(new Vector3(5, 0.5f, 5), created.GetLocationPosition());
             Assert.False(created.IconLocationTag.activeSelf);
-            Rows(list)[0].cellShowLocation.isOn = true;
+            MouseClick(Rows(list)[0].cellShowLocation.transform);
             Assert.True(created.IconLocationTag.activeSelf);
 
-            Click(Rows(list)[2].cellGotoLocation);
+            MouseClick(Rows(list)[2].cellGotoLocation.transform);
             Assert.Equal(Scenes.SpawnPoints[1], avatar.transform.position);
 
             // Showing the new location selected its row; the go-to of row 2 selects nothing.
-            Click(toolbar.BtnDelete);
+            MouseClick(toolbar.BtnDelete);
             Assert.True(created == null);
             Assert.Equal(new[] { "Location0", "Location1", "Location2", "Location3" }, Rows(list).Select(r => r.cellLabel.text));
         }
@@ -133,17 +126,17 @@ namespace Valnodex.Tests
             GameObject avatar = EnterAsThirdPerson();
             PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
             PhotonView bobView = PhotonServer.InstantiateAs(bob, "Actors/ActorBase3P", new Vector3(6, 0, 8), Quaternion.identity).GetComponent<PhotonView>();
-            Open("ActorsWindow");
+            OpenByIcon("Actors");
             ActorsList list = Manager.PresenterFlatModeObject.GetComponent<ActorsList>();
             ActorsListCell[] rows = Rows(list);
             Assert.Equal(new[] { PhotonNetwork.player.NickName, "bob" }, rows.Select(r => r.cellActorName.text));
             Assert.False(rows[0].cellFoundActor.gameObject.activeSelf);
 
-            Click(rows[1].cellFoundActor);
+            MouseClick(rows[1].cellFoundActor.transform);
             EngineHost.Frames(61);
             AssertNear(bobView.transform.position, avatar.transform.position);
 
-            Click(rows[1].cellRespawnActor);
+            MouseClick(rows[1].cellRespawnActor.transform);
             string teleport = bobView.viewID + ":Teleport(";
             string sent = Assert.Single(PhotonServer.RpcsReceivedBy(bob), rpc => rpc.StartsWith(teleport));
             Assert.Contains(sent, Scenes.SpawnPoints.Select(p => teleport + p + ")"));
@@ -171,7 +164,7 @@ namespace Valnodex.Tests
             Transform carols = PhotonServer.InstantiateAs(carol, "Actors/ActorBase3P", new Vector3(6, 0, 8), Quaternion.identity).transform;
             PhotonPlayer dave = PhotonServer.AddRemotePlayer("dave");
             PhotonServer.InstantiateAs(dave, "Actors/ActorBase3P", new Vector3(0, 0, 20), Quaternion.identity);
-            Open("ActorsWindow");
+            OpenByIcon("Actors");
             PhotonServer.RemoveRemotePlayer(dave);
             EngineHost.Frame();
             ActorsListCell[] rows = Rows(Manager.PresenterFlatModeObject.GetComponent<ActorsList>());
@@ -180,7 +173,7 @@ namespace Valnodex.Tests
             // bob's row is the cell the user's own row had; carol's is the one dave's had.
             Assert.True(rows[0].cellFoundActor.gameObject.activeSelf);
             Assert.True(rows[0].cellRespawnActor.gameObject.activeSelf);
-            Click(rows[2].cellFoundActor);
+            MouseClick(rows[2].cellFoundActor.transform);
             EngineHost.Frames(61);
             AssertNear(carols.position, avatar.transform.position);
         }
