@@ -99,8 +99,8 @@ namespace Valnodex.Example
         }
 
         // The desktop AR viewer's camera: the device camera that Vuforia drives, kept in focus, with the AR panel, a world
-        // canvas a four-hundredth of a metre a unit: its line infos, its info area where a machine's bubbles open, shown
-        // with the area's toolbar above it (its label and its close-all toggle), the role mode toggles down its left edge
+        // canvas a four-hundredth of a metre a unit: its line infos, its info area where a machine's bubbles open one below
+        // the other under the area's toolbar (its label and its close-all toggle), the role mode toggles down its left edge
         // and the language toggles down its right, each labelled as the scene holds them.
         static GameObject CameraAR()
         {
@@ -112,6 +112,7 @@ namespace Valnodex.Example
             panel.panelInfosLigne = UI<RectTransform>("PanelInfosLigne", panel.transform).gameObject;
             PanelInfosARController infos = UI<PanelInfosARController>("PanelInfosAR", panel.transform);
             ((RectTransform)infos.transform).sizeDelta = new Vector2(300, 200);
+            infos.gameObject.AddComponent<VerticalLayoutGroup>();
             panel.panelInfosAR = infos.gameObject;
             panel.panelInfosARToolbar = infos.Toolbar = UI<RectTransform>("Toolbar", infos.transform).gameObject;
             Anchor(infos.Toolbar.transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 0)).sizeDelta = new Vector2(0, 24);
@@ -138,7 +139,7 @@ namespace Valnodex.Example
         {
             Toggle toggle = UI<Toggle>(name, group.transform);
             toggle.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(120, 24);
-            UI<Text>("Label", toggle.transform).text = label;
+            Stretch(UI<Text>("Label", toggle.transform).transform).GetComponent<Text>().text = label;
             toggle.isOn = on;
             toggle.group = group;
             if (handler != null)
@@ -148,10 +149,13 @@ namespace Valnodex.Example
             return toggle;
         }
 
-        // A group whose toggles lie one below the other from the panel's top corner on this side (0 left, 1 right).
+        // A group whose toggles lie one below the other from the panel's top corner on this side (0 left, 1 right),
+        // below the flat toolbars' row.
         static ToggleGroup Column(ToggleGroup group, float side)
         {
-            AnchorAt(group.transform, new Vector2(side, 1)).sizeDelta = new Vector2(120, 104);
+            RectTransform column = AnchorAt(group.transform, new Vector2(side, 1));
+            column.sizeDelta = new Vector2(120, 104);
+            column.anchoredPosition = new Vector2(0, -30);
             group.gameObject.AddComponent<VerticalLayoutGroup>();
             return group;
         }

@@ -66,6 +66,7 @@ public class ValnodexInspectorBrowser : MonoBehaviour
     {
         if (m_SelectedObject != null)
         {
+            m_SelectedObject.isStatic = ObjectStatic.isOn;
         }
     }
     //--------------------------------------------------------------------

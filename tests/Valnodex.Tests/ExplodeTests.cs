@@ -11,6 +11,29 @@ namespace Valnodex.Tests
     // J20: exploding a machine for every user. J21: showing, hiding and highlighting groups and parts.
     public class ExplodeTests : RoomTest
     {
+        Transform cover, motor;
+        Scrollbar bar;
+
+        // A machine standing in the workshop, its explode scrollbar (under the bar's parent) wired to the controller.
+        GameObject Machine(Type type, Transform barParent)
+        {
+            GameObject machine = Scenes.Node("Machine", null, typeof(PhotonView), type);
+            machine.transform.position = new Vector3(5, 0, 3);
+            cover = Scenes.Node("Cover", machine.transform).transform;
+            cover.localPosition = new Vector3(2, 0, 0);
+            motor = Scenes.Node("Motor", machine.transform).transform;
+            motor.localPosition = new Vector3(0, 1, -1);
+            Component controller = machine.GetComponent(type);
+            if (controller is ValnodexExplodeGroupController)
+            {
+                ((ValnodexExplodeGroupController)controller).TransToExplode = new[] { cover, motor };
+            }
+            bar = Scenes.UI<Scrollbar>("ExplodeBar", barParent);
+            Scenes.Set(controller, "scrollbarExplode", bar);
+            bar.onValueChanged.AddListener((UnityAction<float>)Delegate.CreateDelegate(typeof(UnityAction<float>), controller, "setExplodeCoeff"));
+            return machine;
+        }
+
         [Theory]
         [InlineData(typeof(ValnodexExplodeController), "ValnodexAdjustExplodeControllerCoeff")]
         [InlineData(typeof(ValnodexExplodeGroupController), "ValnodexAdjustExplodeControllerCoeff")]
@@ -18,21 +41,7 @@ namespace Valnodex.Tests
         [InlineData(typeof(ExplodeMode), "AdjustExplodeCoeff")]
         public void TheScrollbarSpreadsThePartsForEveryUserAndZeroPutsThemBack(Type type, string rpc)
         {
-            // A machine standing in the workshop, its explode scrollbar wired to the controller.
-            GameObject machine = Scenes.Node("Machine", null, typeof(PhotonView), type);
-            machine.transform.position = new Vector3(5, 0, 3);
-            Transform cover = Scenes.Node("Cover", machine.transform).transform;
-            cover.localPosition = new Vector3(2, 0, 0);
-            Transform motor = Scenes.Node("Motor", machine.transform).transform;
-            motor.localPosition = new Vector3(0, 1, -1);
-            Component controller = machine.GetComponent(type);
-            if (controller is ValnodexExplodeGroupController)
-            {
-                ((ValnodexExplodeGroupController)controller).TransToExplode = new[] { cover, motor };
-            }
-            Scrollbar bar = Scenes.UI<Scrollbar>("ExplodeBar", null);
-            Scenes.Set(controller, "scrollbarExplode", bar);
-            bar.onValueChanged.AddListener((UnityAction<float>)Delegate.CreateDelegate(typeof(UnityAction<float>), controller, "setExplodeCoeff"));
+            GameObject machine = Machine(type, null);
             JoinRoom();
             PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
             int view = machine.GetComponent<PhotonView>().viewID;
@@ -51,6 +60,34 @@ namespace Valnodex.Tests
             Assert.Equal(new Vector3(2, 0, 0), cover.localPosition);
             Assert.Equal(new Vector3(0, 1, -1), motor.localPosition);
             Assert.Single(PhotonServer.RpcsReceivedBy(bob));
+        }
+
+        // A desktop user presses the machine's explode bar, on a panel before the user, at its middle with the mouse and
+        // drags it to three quarters.
+        [Fact]
+        public void AUserDragsTheExplodeBarWithTheMouseAndThePartsSpread()
+        {
+            EnterAsThirdPerson();
+            Transform eye = Camera.main.transform;
+            Transform panel = Scenes.Node("ExplodePanel", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)).transform;
+            panel.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            panel.position = eye.position + eye.forward * 3;
+            panel.rotation = eye.rotation;
+            panel.localScale = Vector3.one / 100;
+            Machine(typeof(ValnodexExplodeController), panel);
+            bar.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(200, 20);
+            EngineHost.Frame();
+
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(Centre(bar.transform)));
+            Input.SetButton("Selection2L", true);
+            EngineHost.Frame();
+            Assert.Equal(new Vector3(3, 0, 0), cover.localPosition);
+            Input.SetMousePosition(Camera.main.WorldToScreenPoint(bar.transform.TransformPoint(new Vector3(50, 0, 0))));
+            EngineHost.Frame();
+            Input.SetButton("Selection2L", false);
+            EngineHost.Frame();
+            Assert.Equal(0.75f, bar.value, 3);
+            Assert.Equal(new Vector3(0, 1.75f, -1.75f), motor.localPosition);
         }
 
         [Fact]

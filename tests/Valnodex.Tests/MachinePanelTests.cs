@@ -213,6 +213,17 @@ namespace Valnodex.Tests
             PanelARController panel = PanelARController.Instance;
             Assert.Equal("Logistics", Label(panel.ToggleModeLogistic).text);
 
+            // Each toggle is clicked, not its neighbour's label or a flat toolbar's icon over the panel.
+            MouseClick(panel.ToggleDeutsh.transform);
+            Assert.Equal("Logistik", Label(panel.ToggleModeLogistic).text);
+            MouseClick(panel.ToggleEnglish.transform);
+            Assert.Equal("Logistics", Label(panel.ToggleModeLogistic).text);
+            MouseClick(panel.ToggleModeMaintenance.transform);
+            Assert.True(panel.ToggleModeMaintenance.isOn);
+            MouseClick(panel.ToggleModeSetter.transform);
+            Assert.True(panel.ToggleModeSetter.isOn);
+            Assert.False(panel.ToggleModeMaintenance.isOn);
+
             MouseClick(panel.ToggleFrench.transform);
             Assert.Equal("Logistique", Label(panel.ToggleModeLogistic).text);
             Assert.Equal("Régleur", panel.panelInfosARToolbar.GetComponentInChildren<Text>(true).text);
@@ -230,6 +241,17 @@ namespace Valnodex.Tests
             MouseClick(panel.panelInfosARToolbar.transform.Find("ToggleCloseAll"));
             Assert.False(bubbles[2].activeSelf);
             Assert.False(panel.panelInfosARToolbar.activeSelf);
+
+            // Two bubbles that the setter sees open one below the other under the toolbar.
+            MouseClick(panel.ToggleModeSetter.transform);
+            Click(icons[0]);
+            Click(icons[1]);
+            RectTransform[] open = { (RectTransform)panel.panelInfosARToolbar.transform, (RectTransform)bubbles[0].transform, (RectTransform)bubbles[1].transform };
+            for (int i = 1; i < open.Length; i++)
+            {
+                Vector3 above = open[i - 1].TransformPoint(new Vector2(0, open[i - 1].rect.yMin));
+                Assert.True(Vector3.Distance(above, open[i].TransformPoint(new Vector2(0, open[i].rect.yMax))) < 1e-4f, open[i].name + " is not right below " + above);
+            }
         }
 
         [Fact]

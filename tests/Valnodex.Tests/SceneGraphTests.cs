@@ -122,13 +122,16 @@ namespace Valnodex.Tests
         }
 
         [Fact]
-        public void TheHeaderRenamesAndDisablesTheObject()
+        public void TheHeaderRenamesMakesStaticAndDisablesTheObject()
         {
             EnterWithAMachine();
             Select(machine);
 
             MouseClick(Manager.InspectorBrowser.ObjectName.transform);
             Scenes.Type(Manager.InspectorBrowser.ObjectName, "Press");
+            Assert.False(machine.isStatic);
+            MouseClick(Manager.InspectorBrowser.ObjectStatic.transform);
+            Assert.True(machine.isStatic);
             MouseClick(Manager.InspectorBrowser.ObjectEnabled.transform);
 
             Assert.Equal("Press", machine.name);

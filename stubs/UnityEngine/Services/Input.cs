@@ -114,10 +114,11 @@ namespace UnityEngine
             return false;
         }
 
+        // A virtual input's button held reads as its axis at 1, as the input manager's positive button does.
         public static float GetAxis(string axisName)
         {
             float value;
-            return axes.TryGetValue(axisName, out value) ? value : 0f;
+            return axes.TryGetValue(axisName, out value) && value != 0f ? value : GetButton(axisName) ? 1f : 0f;
         }
     }
 }

@@ -231,7 +231,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
+    // A value from 0 to 1; onValueChanged fires when it changes.
+    // A press or a drag on it sets its value from where the pointer lies along it, from its left end to its right.
+    public class Scrollbar : Selectable, IDragHandler
     {
         [Serializable]
         public class ScrollEvent : UnityEvent<float>
@@ -267,6 +269,21 @@ namespace UnityEngine.UI
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
+        }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            base.OnPointerDown(eventData);
+            OnDrag(eventData);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            float along;
+            if (IsInteractable() && Slider.Along((RectTransform)transform, eventData, out along))
+            {
+                value = along;
+            }
         }
     }
 
@@ -325,12 +342,20 @@ namespace UnityEngine.UI
 
         public virtual void OnDrag(PointerEventData eventData)
         {
-            RectTransform rect = (RectTransform)transform;
-            Vector2 local;
-            if (IsInteractable() && RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, eventData.position, eventData.pressEventCamera, out local))
+            float along;
+            if (IsInteractable() && Along((RectTransform)transform, eventData, out along))
             {
-                value = Mathf.Lerp(m_MinValue, m_MaxValue, (local.x - rect.rect.xMin) / rect.rect.width);
+                value = Mathf.Lerp(m_MinValue, m_MaxValue, along);
             }
+        }
+
+        // Where the pointer lies along a bar, seen from the camera of its press: 0 at its left end, 1 at its right.
+        internal static bool Along(RectTransform rect, PointerEventData eventData, out float along)
+        {
+            Vector2 local;
+            bool hit = RectTransformUtility.ScreenPointToLocalPointInRectangle(rect, eventData.position, eventData.pressEventCamera, out local);
+            along = (local.x - rect.rect.xMin) / rect.rect.width;
+            return hit;
         }
     }
 
