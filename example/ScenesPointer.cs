@@ -10,12 +10,12 @@ namespace Valnodex.Example
     public static partial class Scenes
     {
         // The pointer of the avatar: what it hits, what it shares with the others, its looks per state, its animator
-        // controller, its beam, and its body for pads (out of its own rays). The third-person pointer and its beam hang
-        // under the DummyCamera, which the avatar's controller aims along the mouse ray.
+        // controller, its beam, and its body for pads (out of its own rays). The pointer and its beam hang under the
+        // DummyCamera, which the avatar's controller keeps at the eye along the view (the third person's along the mouse ray).
         static void Pointer(GameObject avatar)
         {
             avatar.tag = Tags.player;
-            Transform holder = avatar.GetComponent<VALNODEXActorController3P>() != null ? avatar.transform.Find("DummyCamera") : avatar.transform;
+            Transform holder = avatar.transform.Find("DummyCamera");
             GameObject selector = avatar.transform.Find("Selector").gameObject;
             selector.transform.SetParent(holder, false);
             selector.tag = Tags.selector;

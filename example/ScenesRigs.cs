@@ -91,7 +91,7 @@ namespace Valnodex.Example
                 Node(target, actorAvatar, typeof(DynamicPositionRotation));
             }
             // The right hand's pointer, which also teleports the avatar where it points on the world.
-            Transform selector = avatar.transform.Find("Selector");
+            Transform selector = avatar.transform.Find("DummyCamera/Selector");
             selector.SetParent(Node("SelectorPlacer", actorAvatar.Find("RightHandTarget")).transform, false);
             selector.name = "InteractionSelectorRight";
             selector.gameObject.AddComponent<VALNODEXSelectorTeleporter>().ActorGameObject = avatar;

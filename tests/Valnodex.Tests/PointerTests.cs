@@ -89,6 +89,37 @@ namespace Valnodex.Tests
             Assert.Equal(crate.transform.position, (Vector3)PhotonServer.LastSerializedData(view)[0]);
         }
 
+        // A first-person desktop user turns the view to the crate with the mouse: the pointer lies where the gaze meets
+        // the crate, and a kick sends it along the view.
+        [Fact]
+        public void AFirstPersonUsersPointerLiesOnTheGazeAndKicksAlongTheView()
+        {
+            pointer = EnterWorkshop("ActorType=FirstPerson", "ViewerType=DesktopClassic").GetComponentInChildren<SelectorStateMachine>();
+            Rigidbody crate = GameObject.Find("Crate").GetComponent<Rigidbody>();
+            EngineHost.Frames(30);
+            Transform eye = Camera.main.transform;
+            Vector3 look = crate.transform.position + new Vector3(0, 0.3f, 0) - eye.position;
+            // The view turns five degrees for each unit of the mouse's axes.
+            Input.SetAxis("Mouse X", System.MathF.Atan2(look.x, look.z) * 36 / System.MathF.PI);
+            Input.SetAxis("Mouse Y", System.MathF.Asin(look.y / look.magnitude) * 36 / System.MathF.PI);
+            EngineHost.Frame();
+            Input.SetAxis("Mouse X", 0);
+            Input.SetAxis("Mouse Y", 0);
+            EngineHost.Frames(2);
+            RaycastHit hit;
+            Assert.True(Physics.Raycast(eye.position, eye.forward, out hit) && hit.collider.gameObject == crate.gameObject);
+            Assert.True(Vector3.Distance(hit.point, pointer.transform.position) < 0.05f, pointer.transform.position + " is off the gaze's hit " + hit.point);
+
+            Sel2(true);
+            Sel2(false);
+            Assert.Equal(SelectorState.FreeMove, pointer.ActionState);
+            Sel2(true);
+            Sel2(false);
+            EngineHost.Frames(9);
+            Assert.Equal(eye.forward.x * 200, crate.velocity.x, 2);
+            Assert.Equal(eye.forward.z * 200, crate.velocity.z, 2);
+        }
+
         [Fact]
         public void TheMouseSelectsTheLevelEditorObjectAndTakesIt()
         {
