@@ -368,7 +368,7 @@ namespace Valnodex.Example
             Stretch(Node("Panels", tabs, typeof(RectTransform), typeof(VerticalLayoutGroup)).transform).offsetMax = new Vector2(0, -30);
             Stretch(UI<CanvasGroup>("FloatingWindows", presenter.transform).transform);
             Transform toolbars = Node("ToolBars", presenter.transform, typeof(RectTransform), typeof(CanvasGroup), typeof(HorizontalLayoutGroup)).transform;
-            Anchor(toolbars, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1)).sizeDelta = new Vector2(0, 30);
+            TopRow(toolbars).sizeDelta = new Vector2(0, 30);
             UI<RectTransform>("PopupInfos", presenter.transform);
             // The counter starts hidden, as its option starts off.
             Text fps = UI<Text>("ViewFPS", presenter.transform);
@@ -399,6 +399,12 @@ namespace Valnodex.Example
             return Anchor(node, point, point, point);
         }
 
+        // A node along its parent's top edge, as wide as its parent, hanging down from it.
+        static RectTransform TopRow(Transform node)
+        {
+            return Anchor(node, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
+        }
+
         // A node's anchors in its parent and its pivot.
         static RectTransform Anchor(Transform node, Vector2 min, Vector2 max, Vector2 pivot)
         {
@@ -419,7 +425,7 @@ namespace Valnodex.Example
             // the header's background takes the pointer, its title and icon let it through, its buttons sit at its right end.
             // A toolbar's header, which no line height sizes, has no height.
             Stretch(panel.transform);
-            RectTransform header = Anchor(UI<Image>("Header", panel.transform).transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
+            RectTransform header = TopRow(UI<Image>("Header", panel.transform).transform);
             header.sizeDelta = Vector2.zero;
             Stretch(UI<Text>("Title", header).transform).GetComponent<Text>().raycastTarget = false;
             AnchorAt(UI<Image>("Icon", header).transform, new Vector2(0, 1)).GetComponent<Image>().raycastTarget = false;

@@ -47,7 +47,7 @@ namespace Valnodex.Example
         {
             ContentController controller = content.gameObject.AddComponent<ContentController>();
             T toolbar = UI<T>(name, content);
-            controller.ToolbarRect = Anchor(toolbar.transform, new Vector2(0, 1), new Vector2(1, 1), new Vector2(0.5f, 1));
+            controller.ToolbarRect = TopRow(toolbar.transform);
             controller.ContentRect = Stretch(rest);
             return toolbar;
         }
