@@ -146,42 +146,61 @@ namespace Valnodex.Example
         static void BuildHome()
         {
             Node("EventSystem", null, typeof(EventSystem), typeof(VALNODEXCanvasInputModule));
+            // A world canvas two metres before the rig that the home launcher places under RootHome, which looks along
+            // the world's forward: 600 x 400 units, a three-hundredth of a metre a unit; the input module gives it its camera.
             Transform canvas = Node("HomeCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)).transform;
+            canvas.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            ((RectTransform)canvas).sizeDelta = new Vector2(600, 400);
+            canvas.position = new Vector3(0, 0, 2);
+            canvas.localScale = Vector3.one / 300;
 
             // A scene's objects start in the order they were made: the panel, made first, hides its fields
             // before the login, its parent, shows them for a manual login.
             StartingPanelController startingPanel = UI<StartingPanelController>("StartingPanel", null);
             Transform loginNode = Node("Login", canvas, typeof(RectTransform)).transform;
-            startingPanel.transform.SetParent(loginNode, false);
+            startingPanel.transform.SetParent(Stretch(loginNode), false);
             NucleusAuthentification login = loginNode.gameObject.AddComponent<NucleusAuthentification>();
-            startingPanel.NucleusInfoText = UI<Text>("NucleusInfoText", startingPanel.transform);
-            startingPanel.CommentsText = UI<Text>("CommentsText", startingPanel.transform);
-            startingPanel.FirstConnectGroup = Node("FirstConnectGroup", startingPanel.transform, typeof(RectTransform));
+            // The panel's texts, then its fields and Connect, one below the other from its top left corner.
+            Stretch(startingPanel.transform).gameObject.AddComponent<VerticalLayoutGroup>();
+            startingPanel.NucleusInfoText = Row<Text>("NucleusInfoText", startingPanel.transform, 300);
+            startingPanel.CommentsText = Row<Text>("CommentsText", startingPanel.transform, 300);
+            startingPanel.FirstConnectGroup = Node("FirstConnectGroup", startingPanel.transform, typeof(RectTransform), typeof(VerticalLayoutGroup));
+            ((RectTransform)startingPanel.FirstConnectGroup.transform).sizeDelta = new Vector2(200, 66);
             startingPanel.VirtualKeyboard = Node("VirtualKeyboard", startingPanel.transform, typeof(RectTransform));
-            UIInputField userName = UI<UIInputField>("UserName", startingPanel.FirstConnectGroup.transform);
+            UIInputField userName = Row<UIInputField>("UserName", startingPanel.FirstConnectGroup.transform, 200);
             userName.onEndEdit.AddListener(login.OnSubmitUserName);
-            UIInputField passWord = UI<UIInputField>("PassWord", startingPanel.FirstConnectGroup.transform);
+            UIInputField passWord = Row<UIInputField>("PassWord", startingPanel.FirstConnectGroup.transform, 200);
             passWord.onEndEdit.AddListener(login.OnSubmitPassWord);
-            login.ConnectButton = UI<Button>("Connect", startingPanel.FirstConnectGroup.transform);
+            login.ConnectButton = Row<Button>("Connect", startingPanel.FirstConnectGroup.transform, 200);
             login.ConnectButton.interactable = false;
             login.ConnectButton.onClick.AddListener(login.OnConnect);
 
+            // The worlds' list on the canvas's left half, the selected world's infos one below the other on its right half;
+            // the home sends no line height, so both lists have their rows' height from the start: a headset line's (24 - 4).
             MetaverseList metaverseList = UI<MetaverseList>("MetaverseList", canvas);
+            Anchor(metaverseList.transform, Vector2.zero, new Vector2(0.5f, 1), new Vector2(0.5f, 0.5f)).sizeDelta = Vector2.zero;
             metaverseList.grid = UI<VerticalLayoutGroup>("Grid", metaverseList.transform);
+            Stretch(metaverseList.grid.transform);
             Set(metaverseList, "cellPrefab", Cell<MetaverseListCell>("MetaverseCell"));
+            Set(metaverseList, "_cellHeight", 20);
 
             MetaverseInfos infos = UI<MetaverseInfos>("MetaverseInfos", canvas);
-            infos.MetaverseName = UI<Text>("MetaverseName", infos.transform);
-            infos.MetaverseDescription = UI<Text>("MetaverseDescription", infos.transform);
-            infos.ActiveUser = UI<Text>("ActiveUser", infos.transform);
-            infos.btnJoin = UI<Button>("Join", infos.transform);
+            Anchor(infos.transform, new Vector2(0.5f, 0), new Vector2(1, 1), new Vector2(0.5f, 0.5f)).sizeDelta = Vector2.zero;
+            infos.gameObject.AddComponent<VerticalLayoutGroup>();
+            infos.MetaverseName = Row<Text>("MetaverseName", infos.transform, 280);
+            infos.MetaverseDescription = Row<Text>("MetaverseDescription", infos.transform, 280);
+            infos.ActiveUser = Row<Text>("ActiveUser", infos.transform, 280);
+            infos.btnJoin = Row<Button>("Join", infos.transform, 120);
             UI<Text>("Text", infos.btnJoin.transform);
             infos.btnJoin.onClick.AddListener(infos.onClickJoin);
-            infos.lblLoading = UI<Text>("Loading", infos.transform);
+            infos.lblLoading = Row<Text>("Loading", infos.transform, 280);
             infos.barProgress = UI<Scrollbar>("Progress", infos.transform);
             infos.ConnectedUserList = UI<HomeActorsList>("ConnectedUsers", infos.transform);
+            ((RectTransform)infos.ConnectedUserList.transform).sizeDelta = new Vector2(280, 150);
             infos.ConnectedUserList.grid = UI<VerticalLayoutGroup>("Grid", infos.ConnectedUserList.transform);
+            Stretch(infos.ConnectedUserList.grid.transform);
             Set(infos.ConnectedUserList, "cellPrefab", Cell<ActorsListCell>("ActorCell"));
+            Set(infos.ConnectedUserList, "_cellHeight", 20);
 
             UI<NucleusInfos>("NucleusInfos", canvas);
 
@@ -287,12 +306,30 @@ namespace Valnodex.Example
             manager.gameObject.AddComponent<TeamSpeakClientNucleus>();
             VoIPController voip = manager.gameObject.AddComponent<VoIPController>();
             Transform voipContent = manager.Find("ContentVoIP");
-            voip.enableVoIP = UI<Toggle>("EnableVoIP", voipContent);
-            voip.userName = UI<Text>("UserName", voipContent);
-            voip.serverName = UI<Text>("ServerName", voipContent);
-            voip.channelName = UI<Text>("ChannelName", voipContent);
+            // Its switch and labels a row each from the top of its content, as the options are.
+            voipContent.gameObject.AddComponent<VerticalLayoutGroup>();
+            voip.enableVoIP = Row<Toggle>("EnableVoIP", voipContent, 90);
+            voip.userName = Row<Text>("UserName", voipContent, 140);
+            voip.serverName = Row<Text>("ServerName", voipContent, 140);
+            voip.channelName = Row<Text>("ChannelName", voipContent, 140);
             manager.GetComponent<TeamSpeakClientNucleus>().pushCtrlToTalk = true;
             voip.enableVoIP.onValueChanged.AddListener(manager.GetComponent<TeamSpeakClientNucleus>().OnToggleVoIP);
+        }
+
+        // A row of a column laid one below the other, 22 high: a label letting the pointer through, or a control with its image.
+        static T Row<T>(string name, Transform column, float width) where T : Component
+        {
+            T row = UI<T>(name, column);
+            if (row is Text)
+            {
+                (row as Text).raycastTarget = false;
+            }
+            else
+            {
+                row.gameObject.AddComponent<Image>();
+            }
+            ((RectTransform)row.transform).sizeDelta = new Vector2(width, 22);
+            return row;
         }
 
         // An icon of a toolbar, with its image, in its layout.

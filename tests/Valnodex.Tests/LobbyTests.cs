@@ -1,7 +1,9 @@
+using System.IO;
 using System.Linq;
 using PrideRel;
 using SmartLocalization;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Valnodex.Example;
 using Xunit;
 
@@ -38,6 +40,25 @@ namespace Valnodex.Tests
             Assert.Equal(LanguageManager.Instance.GetTextValue("Home.ActiveUsersZero"), infos.ActiveUser.text);
             Assert.Empty(UserNames(infos));
             Assert.Equal(1, VALNODEXMetaverseManager.Instance.selectedMetaverse);
+        }
+
+        [Fact]
+        public void APhoneVrUserSelectsAWorldByGazeAndTriggerAndJoinsIt()
+        {
+            PhoneVR();
+            File.WriteAllLines(IniPath, new[] { "ActorType=FirstPerson", "ViewerType=MobileVR" });
+            File.WriteAllLines(Path.Combine(EngineHost.PersistentDataPath, "NuSet.con"), new[] { "alice", "secret1" });
+            StartHome(true);
+
+            LookAt(Centre(Object.FindObjectOfType<MetaverseList>().grid.GetComponentsInChildren<MetaverseListCell>()[1].transform));
+            PullTrigger();
+            MetaverseInfos infos = Object.FindObjectOfType<MetaverseInfos>();
+            Assert.Equal("Mekanisk", infos.MetaverseName.text);
+            LookAt(Centre(infos.btnJoin.transform));
+            PullTrigger();
+            EngineHost.Frames(4);
+            Assert.Equal("MetaverseMekanisk", SceneManager.GetActiveScene().name);
+            Assert.Equal("Mekanisk", PhotonNetwork.room.Name);
         }
 
         [Fact]

@@ -60,24 +60,39 @@ namespace Valnodex.Tests
             Assert.Equal(new[] { "ali", "12345" }, File.ReadAllLines(SavedCredentials));
         }
 
+        // A desktop user who clicks the fields, types into them and clicks Connect, then clicks a world's row and Join.
         [Theory]
         [InlineData("al", "1234")]
         [InlineData]
-        public void SavedCredentialsThatFailTheLengthRuleOrAnEmptyFileLeaveTheFieldsToTypeOthers(params string[] saved)
+        public void SavedCredentialsThatFailTheLengthRuleOrAnEmptyFileLeaveTheFieldsToTypeOthersWithTheMouse(params string[] saved)
         {
             File.WriteAllLines(SavedCredentials, saved);
+            File.WriteAllLines(IniPath, new[] { "ActorType=ThirdPerson", "ViewerType=DesktopClassic" });
 
             NucleusAuthentification login = StartHome(true);
             StartingPanelController panel = Panel(login);
             Assert.False(PhotonNetwork.connected);
             Assert.True(panel.FirstConnectGroup.activeInHierarchy);
 
-            InputField[] fields = panel.FirstConnectGroup.GetComponentsInChildren<InputField>();
-            Scenes.Type(fields[0], "alice");
-            Scenes.Type(fields[1], "secret1");
-            Scenes.Click(login.ConnectButton);
+            foreach (string[] field in new[] { new[] { "UserName", "alice" }, new[] { "PassWord", "secret1" } })
+            {
+                MouseClick(GameObject.Find(field[0]).transform);
+                Input.SetInputString(field[1]);
+                EngineHost.Frame();
+            }
+            MouseClick(login.ConnectButton.transform);
             EngineHost.Frames(3);
             Assert.True(PhotonNetwork.insideLobby);
+            Assert.Equal("alice", PhotonNetwork.player.NickName);
+
+            MouseClick(Object.FindObjectOfType<MetaverseList>().grid.GetComponentsInChildren<MetaverseListCell>()[1].cellMetaverseSelect.transform);
+            EngineHost.Frames(2);
+            MetaverseInfos infos = Object.FindObjectOfType<MetaverseInfos>();
+            Assert.Equal("Mekanisk", infos.MetaverseName.text);
+            MouseClick(infos.btnJoin.transform);
+            EngineHost.Frames(4);
+            Assert.Equal("MetaverseMekanisk", SceneManager.GetActiveScene().name);
+            Assert.Equal("Mekanisk", PhotonNetwork.room.Name);
         }
 
         [Fact]

@@ -64,6 +64,22 @@ namespace Valnodex.Tests
         }
 
         [Fact]
+        public void AClickOnTheVoiceSwitchTurnsTheVoiceOffAndAnotherOn()
+        {
+            EnterWithVoice();
+            MouseClick(GameObject.Find("IconVoIP").transform);
+            Toggle voice = VALNODEXPanelManager.Instance.GetComponent<VoIPController>().enableVoIP;
+
+            MouseClick(voice.transform);
+            Assert.False(voice.isOn);
+            Assert.Equal(0, Client.GetClientID());
+            MouseClick(voice.transform);
+            EngineHost.Frames(2);
+            Assert.True(voice.isOn);
+            Assert.NotEqual(0, Client.GetClientID());
+        }
+
+        [Fact]
         public void TheTalkLabelKeepsEachNameWithItsStatusPastTenEvents()
         {
             EnterWithVoice();

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Input and KeyCode (engine stand-in, see README).
 // Input is state the host sets: Set* methods below. "Down"/"Up" are true for the frame in which the
-// host set them; EngineHost.Frame calls Input.EndFrame() at the end of each frame to clear them.
+// host set them, and the typed characters last that frame; EngineHost.Frame calls Input.EndFrame() at the end of each frame to clear them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -26,6 +26,8 @@ namespace UnityEngine
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; private set; }
+        // The characters typed on the keyboard this frame.
+        public static string inputString { get; private set; } = "";
         // No touch screen: the host touches nothing.
         public static int touchCount { get { return 0; } }
 
@@ -45,6 +47,11 @@ namespace UnityEngine
             axes[axisName] = value;
         }
 
+        public static void SetInputString(string characters)
+        {
+            inputString = characters;
+        }
+
         public static void SetMousePosition(Vector3 position)
         {
             mousePosition = position;
@@ -58,6 +65,7 @@ namespace UnityEngine
             up.Clear();
             axes.Clear();
             mousePosition = Vector3.zero;
+            inputString = "";
         }
 
         // Called by EngineHost.Frame at the end of a frame: Down/Up last one frame.
@@ -65,6 +73,7 @@ namespace UnityEngine
         {
             down.Clear();
             up.Clear();
+            inputString = "";
         }
 
         private static void Set(string id, bool pressed)

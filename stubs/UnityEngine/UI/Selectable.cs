@@ -359,8 +359,9 @@ namespace UnityEngine.UI
         }
     }
 
-    // Text the code sets; focus through selection, clicks and ActivateInputField; onEndEdit when focus ends.
-    public class InputField : Selectable, IPointerClickHandler
+    // Text the code sets or the keyboard types while focused; focus through selection, clicks and ActivateInputField;
+    // onEndEdit when focus ends.
+    public class InputField : Selectable, IPointerClickHandler, IUpdateSelectedHandler
     {
         [Serializable]
         public class SubmitEvent : UnityEvent<string>
@@ -454,6 +455,15 @@ namespace UnityEngine.UI
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             ActivateInputField();
+        }
+
+        // The input module sends the selected field its update each frame: it takes the frame's typed characters.
+        public virtual void OnUpdateSelected(BaseEventData eventData)
+        {
+            if (m_AllowInput)
+            {
+                text += Input.inputString;
+            }
         }
     }
 }
