@@ -60,6 +60,8 @@ namespace Valnodex.Example
                 RegisterViewers360();
                 RegisterGizmos();
                 RegisterHoloBoard();
+                // The box that a world's box dropper drops through its pool: a body with its collider.
+                EngineHost.RegisterPrefab("BoxPool", Node("BoxPool", null, typeof(Rigidbody), typeof(BoxCollider)));
             });
             foreach (string cursor in new[] { "CursorDragHorizontal", "CursorDragVertical", "CursorDragBoth" })
             {
@@ -458,10 +460,10 @@ namespace Valnodex.Example
             GameObject container = Node(name, null, typeof(RectTransform), typeof(CanvasGroup), typeof(UICollapsible));
             ValnodexFramePanel panel = UI<ValnodexFramePanel>("FramePanel", container.transform);
             panel.InUse = true;
-            // The panel fills its container, the header its top (the panel sets its height), the content the rest;
+            // The panel fills its container, its background taking the pointer, the header its top (the panel sets its height), the content the rest;
             // the header's background takes the pointer, its title and icon let it through, its buttons sit at its right end.
             // A toolbar's header, which no line height sizes, has no height.
-            Stretch(panel.transform);
+            Stretch(panel.transform).gameObject.AddComponent<Image>();
             RectTransform header = TopRow(UI<Image>("Header", panel.transform).transform);
             header.sizeDelta = Vector2.zero;
             Stretch(UI<Text>("Title", header).transform).GetComponent<Text>().raycastTarget = false;

@@ -48,7 +48,7 @@ namespace Valnodex.Example
             return sphere;
         }
 
-        // The media viewer's content, which DocViewerController on the manager finds by path.
+        // The media viewer's content, which DocViewerController on the manager finds by path; the PDF view fits within it.
         static void BuildMediaViewer(Transform manager)
         {
             Transform viewer = manager.Find("ContentMediaViewer");
@@ -56,7 +56,7 @@ namespace Valnodex.Example
             Stretch(UI<Text>("MediaName", ContentToolbar<RectTransform>("ToolBar", viewer, content)).transform);
             UI<Image>("DocImage", content);
             PDFViewer pdf = UI<PDFViewer>("DocPdf", content);
-            ((RectTransform)pdf.transform).sizeDelta = new Vector2(240, 180);
+            ((RectTransform)pdf.transform).sizeDelta = new Vector2(140, 105);
             pdf.gameObject.AddComponent<PdfScaler>();
             UI<MediaPlayerCtrl>("DocVideo", content);
             manager.gameObject.AddComponent<DocViewerController>();

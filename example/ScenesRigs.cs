@@ -90,9 +90,10 @@ namespace Valnodex.Example
             {
                 Node(target, actorAvatar, typeof(DynamicPositionRotation));
             }
-            // The right hand's pointer, which also teleports the avatar where it points on the world.
+            // The right hand's pointer with its beam, which also teleports the avatar where it points on the world.
             Transform selector = avatar.transform.Find("DummyCamera/Selector");
             selector.SetParent(Node("SelectorPlacer", actorAvatar.Find("RightHandTarget")).transform, false);
+            avatar.transform.Find("DummyCamera/Beam").SetParent(selector.parent, false);
             selector.name = "InteractionSelectorRight";
             selector.gameObject.AddComponent<VALNODEXSelectorTeleporter>().ActorGameObject = avatar;
             return avatar;
@@ -100,8 +101,8 @@ namespace Valnodex.Example
 
         // The desktop AR viewer's camera: the device camera that Vuforia drives, kept in focus, with the AR panel, a world
         // canvas a four-hundredth of a metre a unit: its line infos, its info area where a machine's bubbles open one below
-        // the other under the area's toolbar (its label and its close-all toggle), the role mode toggles down its left edge
-        // and the language toggles down its right, each labelled as the scene holds them.
+        // the other under the area's toolbar (its label and its close-all toggle), the role mode toggles at its bottom left
+        // corner and the language toggles down its right edge, each labelled as the scene holds them.
         static GameObject CameraAR()
         {
             GameObject rig = Node("ActorCameraAR", null, typeof(Camera), typeof(VuforiaBehaviour), typeof(VuforiaFocusMode));
@@ -122,12 +123,12 @@ namespace Valnodex.Example
             AnchorAt(closeAll.transform, new Vector2(1, 0.5f)).sizeDelta = new Vector2(20, 20);
             closeAll.isOn = true;
             closeAll.onValueChanged.AddPersistentListener(panel, "OnCloseAllInfos");
-            ToggleGroup modes = Column(UI<ToggleGroup>("Modes", panel.transform), 0);
+            ToggleGroup modes = Column(UI<ToggleGroup>("Modes", panel.transform), Vector2.zero);
             panel.ToggleModeSetter = ARToggle("ToggleModeSetter", "Setter", modes, true, panel, "OnToggleModeRegleur");
             panel.ToggleModeMaintenance = ARToggle("ToggleModeMaintenance", "Maintenance", modes, false, panel, "OnToggleModeMaintenance");
             panel.ToggleModeLogistic = ARToggle("ToggleModeLogistic", "Logistics", modes, false, panel, "OnToggleModeLogistique");
             panel.ToggleModeQuality = ARToggle("ToggleModeQuality", "Quality", modes, false, panel, "OnToggleModeQualite");
-            panel.ToggleGroupLanguage = Column(UI<ToggleGroup>("Languages", panel.transform), 1);
+            panel.ToggleGroupLanguage = Column(UI<ToggleGroup>("Languages", panel.transform), new Vector2(1, 1));
             panel.ToggleDeutsh = ARToggle("ToggleDeutsh", "Deutsch", panel.ToggleGroupLanguage, false, null, null);
             panel.ToggleEnglish = ARToggle("ToggleEnglish", "English", panel.ToggleGroupLanguage, true, null, null);
             panel.ToggleFrench = ARToggle("ToggleFrench", "Français", panel.ToggleGroupLanguage, false, null, null);
@@ -149,13 +150,13 @@ namespace Valnodex.Example
             return toggle;
         }
 
-        // A group whose toggles lie one below the other from the panel's top corner on this side (0 left, 1 right),
-        // below the flat toolbars' row.
-        static ToggleGroup Column(ToggleGroup group, float side)
+        // A group whose toggles lie one below the other from this corner of the panel, clear of the flat panels: from a
+        // top corner below the flat toolbars' row, from a bottom corner below the flat tabs hanging down the left edge.
+        static ToggleGroup Column(ToggleGroup group, Vector2 corner)
         {
-            RectTransform column = AnchorAt(group.transform, new Vector2(side, 1));
+            RectTransform column = AnchorAt(group.transform, corner);
             column.sizeDelta = new Vector2(120, 104);
-            column.anchoredPosition = new Vector2(0, -30);
+            column.anchoredPosition = new Vector2(0, corner.y * -30);
             group.gameObject.AddComponent<VerticalLayoutGroup>();
             return group;
         }

@@ -78,6 +78,12 @@ namespace Valnodex.Tests
             MouseClick(GameObject.Find("Manual").transform);
 
             AssertShown("DocPdf", "Manual");
+            Assert.Equal("Manual", Manager.SelectedObject.name);
+
+            // A click on the manual shown in the window stays in the window.
+            MouseClick(Content("DocPdf"));
+            AssertShown("DocPdf", "Manual");
+            Assert.Equal("Manual", Manager.SelectedObject.name);
         }
 
         [Fact]
@@ -112,7 +118,7 @@ namespace Valnodex.Tests
             area.parent.localScale = new Vector3(2, 2, 1);
             EngineHost.Frames(5);
 
-            Assert.Equal(new Vector2(120, 90), area.sizeDelta);
+            Assert.Equal(new Vector2(70, 52.5f), area.sizeDelta);
         }
 
         [Fact]

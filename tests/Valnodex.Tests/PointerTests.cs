@@ -121,6 +121,21 @@ namespace Valnodex.Tests
         }
 
         [Fact]
+        public void AViveUsersBeamRunsFromTheHandToThePointer()
+        {
+            GameObject avatar = EnterWorkshop("ActorType=FirstPerson", "ViewerType=Vive");
+            pointer = avatar.GetComponentInChildren<SelectorStateMachine>();
+            Transform hand = NewtonVR.VALNODEXPlayer.Instance.RightHand.transform;
+            hand.rotation = Quaternion.LookRotation(GameObject.Find("Crate").transform.position - hand.position);
+            EngineHost.Frames(3);
+
+            LineRenderer beam = avatar.GetComponentInChildren<LineRenderer>(true);
+            Assert.True(Vector3.Distance(hand.position, beam.GetPosition(0)) < 1e-4f, beam.GetPosition(0) + " is off the hand " + hand.position);
+            Assert.Equal(pointer.transform.position, beam.GetPosition(1));
+            Assert.True(Vector3.Angle(hand.forward, beam.GetPosition(1) - beam.GetPosition(0)) < 1);
+        }
+
+        [Fact]
         public void TheMouseSelectsTheLevelEditorObjectAndTakesIt()
         {
             Enter();

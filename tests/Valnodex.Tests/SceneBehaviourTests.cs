@@ -143,7 +143,7 @@ namespace Valnodex.Tests
             GameObject dropper = Scenes.Node("BoxDropper", null, typeof(PhotonView), typeof(PunSmartPoolBridge), typeof(BoxPoolController));
             dropper.transform.position = new Vector3(0, 3, 0);
             dropper.GetComponent<BoxPoolController>().pool = dropper.GetComponent<PunSmartPoolBridge>();
-            EngineHost.Build(() => EngineHost.RegisterPrefab("BoxPool", Scenes.Node("Box", null, typeof(Rigidbody), typeof(BoxCollider))));
+            Scenes.Register();
             Ground(Vector3.zero, 10);
             JoinRoom();
             PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
