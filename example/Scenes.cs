@@ -193,7 +193,7 @@ namespace Valnodex.Example
             infos.MetaverseDescription = Row<Text>("MetaverseDescription", infos.transform, 280);
             infos.ActiveUser = Row<Text>("ActiveUser", infos.transform, 280);
             infos.btnJoin = Row<Button>("Join", infos.transform, 120);
-            UI<Text>("Text", infos.btnJoin.transform);
+            Stretch(UI<Text>("Text", infos.btnJoin.transform).transform).GetComponent<Text>().raycastTarget = false;
             infos.btnJoin.onClick.AddListener(infos.onClickJoin);
             infos.lblLoading = Row<Text>("Loading", infos.transform, 280);
             infos.barProgress = UI<Scrollbar>("Progress", infos.transform);
@@ -355,8 +355,8 @@ namespace Valnodex.Example
 
         // A list cell prefab, a row as wide as a window's content, whose unset public component fields each get a child of
         // their type, laid as the cells' SetCellHeight expects: the background and the row's select button (with its image)
-        // under the rest, over the row; the labels over the row, letting the pointer through; every other control (with its
-        // image) and image at the row's right end.
+        // under the rest, over the row (a select that the base cell squares to the row's height across the row's middle);
+        // the labels over the row, letting the pointer through; every other control (with its image) and image at the row's right end.
         static T Cell<T>(string name, Action<T> parts = null) where T : Component
         {
             T cell = UI<T>(name, null);
@@ -380,7 +380,11 @@ namespace Valnodex.Example
                     {
                         ((Text)part).raycastTarget = false;
                     }
-                    if (part is Text || under(field))
+                    if (part is Button && under(field) && typeof(T).GetMethod("SetCellHeight").DeclaringType == typeof(UICell))
+                    {
+                        Anchor(part.transform, new Vector2(0, 0.5f), new Vector2(1, 0.5f), new Vector2(0.5f, 0.5f));
+                    }
+                    else if (part is Text || under(field))
                     {
                         Stretch(part.transform);
                     }

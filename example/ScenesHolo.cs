@@ -26,13 +26,15 @@ namespace Valnodex.Example
             HoloFramePanel(toolbar, board);
             EngineHost.RegisterPrefab("SpatialUI/Components/HoloToolBarContainer", toolbar);
 
-            // A holo window's event trigger hands the pointer's drag to its controller.
+            // A holo window, as large as a tab, is dragged by its header: the header's event trigger hands the pointer's drag
+            // to its controller.
             GameObject window = PanelContainer("HoloWindowContainer", typeof(ButtonPinWindowAction));
+            ((RectTransform)window.transform).sizeDelta = new Vector2(150, 200);
             GameObject canvas = HoloFramePanel(window, board);
             HoloPanelController controller = canvas.AddComponent<HoloPanelController>();
             controller.holoCanvas = new HoloCanvas();
             controller.holoCanvas.SetHoloCanvas("Canvas", canvas, Vector2.zero);
-            EventTrigger trigger = canvas.AddComponent<EventTrigger>();
+            EventTrigger trigger = canvas.transform.Find("Header").gameObject.AddComponent<EventTrigger>();
             foreach (EventTriggerType type in new[] { EventTriggerType.BeginDrag, EventTriggerType.Drag })
             {
                 EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
@@ -50,7 +52,7 @@ namespace Valnodex.Example
             canvas.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
             canvas.AddComponent<GraphicRaycaster>();
             canvas.transform.localPosition = new Vector3(0, 0, board.GetComponent<PresenterHoloBoardMode>().HoloSize);
-            canvas.transform.localScale = Vector3.one * 0.005f;
+            canvas.transform.localScale = Vector3.one * 0.5f / ((RectTransform)container.transform).sizeDelta.x;
             return canvas;
         }
     }

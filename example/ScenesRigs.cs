@@ -68,7 +68,8 @@ namespace Valnodex.Example
         }
 
         // The Vive avatar keeps its models, its head and hand targets and its name label under ActorAvatar, which follows
-        // the headset and which its view shares; ActorAvatar's own view gives the label its owner.
+        // the headset and which its view shares; ActorAvatar's own view gives the label its owner and shares the targets,
+        // which follow the owner's headset and controllers.
         static GameObject AvatarVive()
         {
             GameObject avatar = Avatar<VALNODEXActorControllerVive>("ActorBaseVive1P");
@@ -88,7 +89,7 @@ namespace Valnodex.Example
             bone.localPosition = new Vector3(0, 1.7f, 0);
             foreach (string target in new[] { "LeftHandTarget", "RightHandTarget", "HeadTarget" })
             {
-                Node(target, actorAvatar, typeof(DynamicPositionRotation));
+                actorAvatar.GetComponent<PhotonView>().ObservedComponents.Add(Node(target, actorAvatar, typeof(DynamicPositionRotation)).transform);
             }
             // The right hand's pointer with its beam, which also teleports the avatar where it points on the world.
             Transform selector = avatar.transform.Find("DummyCamera/Selector");

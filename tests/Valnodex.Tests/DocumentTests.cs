@@ -100,6 +100,12 @@ namespace Valnodex.Tests
             Select<DocViewerPdf>("Manual");
 
             AssertShown("DocPdf", "Manual");
+            // The document lies within its window: the trigger on its lower part keeps it shown and selected.
+            RectTransform area = (RectTransform)viewer.transform;
+            LookAt(area.TransformPoint(new Vector3(area.rect.center.x, area.rect.yMin + 5, 0)));
+            PullTrigger();
+            AssertShown("DocPdf", "Manual");
+            Assert.Equal("Manual", Manager.SelectedObject.name);
             Assert.True(viewer.IsLoaded);
             Assert.Equal(File.ReadAllBytes(file), viewer.Document);
             Assert.Equal(PDFViewer.PageFittingType.Zoom, viewer.PageFitting);

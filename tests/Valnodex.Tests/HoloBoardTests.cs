@@ -158,6 +158,14 @@ namespace Valnodex.Tests
             PullTrigger();
             Assert.Same(datasheet, Manager.SelectedObject);
             Assert.Equal("Datasheet", Manager.InspectorBrowser.ObjectName.text);
+
+            // On the window's empty part, along its bottom edge, the trigger keeps the selection and moves nothing.
+            RectTransform window = (RectTransform)Panel("InspectorWindow").transform;
+            Vector3 place = window.position;
+            LookAt(window.TransformPoint(new Vector3(window.rect.center.x, window.rect.yMin + 5, 0)));
+            PullTrigger();
+            Assert.Same(datasheet, Manager.SelectedObject);
+            Assert.Equal(place, window.position);
         }
 
         [Fact]

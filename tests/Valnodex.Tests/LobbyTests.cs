@@ -50,10 +50,21 @@ namespace Valnodex.Tests
             File.WriteAllLines(Path.Combine(EngineHost.PersistentDataPath, "NuSet.con"), new[] { "alice", "secret1" });
             StartHome(true);
 
-            LookAt(Centre(Object.FindObjectOfType<MetaverseList>().grid.GetComponentsInChildren<MetaverseListCell>()[1].transform));
+            // Six units below a row's middle the gaze is still on that row; on the world's description, straight above Join,
+            // it joins nothing.
+            Transform[] rows = Object.FindObjectOfType<MetaverseList>().grid.GetComponentsInChildren<MetaverseListCell>().Select(c => c.transform).ToArray();
+            LookAt(Centre(rows[0]) - rows[0].up * 6 * rows[0].lossyScale.y);
             PullTrigger();
             MetaverseInfos infos = Object.FindObjectOfType<MetaverseInfos>();
+            Assert.Equal("Metaverse", infos.MetaverseName.text);
+            LookAt(Centre(rows[1]));
+            PullTrigger();
             Assert.Equal("Mekanisk", infos.MetaverseName.text);
+            Vector3 join = Centre(infos.btnJoin.transform);
+            LookAt(new Vector3(join.x, Centre(infos.MetaverseDescription.transform).y, join.z));
+            PullTrigger();
+            EngineHost.Frames(4);
+            Assert.Equal(Scenes.Home, SceneManager.GetActiveScene().name);
             LookAt(Centre(infos.btnJoin.transform));
             PullTrigger();
             EngineHost.Frames(4);

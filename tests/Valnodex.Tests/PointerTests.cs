@@ -133,6 +133,18 @@ namespace Valnodex.Tests
             Assert.True(Vector3.Distance(hand.position, beam.GetPosition(0)) < 1e-4f, beam.GetPosition(0) + " is off the hand " + hand.position);
             Assert.Equal(pointer.transform.position, beam.GetPosition(1));
             Assert.True(Vector3.Angle(hand.forward, beam.GetPosition(1) - beam.GetPosition(0)) < 1);
+
+            // The others' copy of the avatar, given what its views send, shows the beam from the hand and the pointer.
+            GameObject copy = PhotonServer.InstantiateAs(PhotonServer.AddRemotePlayer("bob", "Mekanisk"), "Actors/ActorBaseVive1P", Vector3.zero, Quaternion.identity);
+            PhotonView[] views = avatar.GetComponentsInChildren<PhotonView>();
+            PhotonView[] copies = copy.GetComponentsInChildren<PhotonView>();
+            for (int i = 0; i < views.Length; i++)
+            {
+                PhotonServer.SendSerializedData(copies[i], PhotonServer.LastSerializedData(views[i]));
+            }
+            EngineHost.Frame();
+            Assert.True(Vector3.Distance(hand.position, copy.GetComponentInChildren<LineRenderer>(true).GetPosition(0)) < 1e-4f);
+            Assert.True(copy.GetComponentInChildren<SelectorStateMachine>().GetComponent<Renderer>().enabled);
         }
 
         [Fact]

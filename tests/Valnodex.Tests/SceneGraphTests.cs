@@ -138,15 +138,24 @@ namespace Valnodex.Tests
             Assert.False(machine.activeSelf);
         }
 
+        // A mouse click selects the field's shown value, which the typed one replaces; a click on another field ends the edit.
+        static void Type(InputField field, string text)
+        {
+            MouseClick(field.transform);
+            Input.SetInputString(text);
+            EngineHost.Frame();
+        }
+
         [Fact]
         public void TypingAPositionRotationOrScaleMovesTheObject()
         {
             EnterWithAMachine();
             Select(machine);
 
-            Scenes.Type(Editor.PosX, "4");
-            Scenes.Type(Editor.RotY, "45");
-            Scenes.Type(Editor.ScaleZ, "3");
+            Type(Editor.PosX, "4");
+            Type(Editor.RotY, "45");
+            Type(Editor.ScaleZ, "3");
+            MouseClick(Editor.PosY.transform);
 
             Assert.Equal(new Vector3(4, 2, -3), machine.transform.position);
             Assert.Equal(45, machine.transform.eulerAngles.y, 3);

@@ -378,6 +378,7 @@ namespace UnityEngine.UI
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         private bool m_AllowInput;
+        private bool m_SelectAll;
 
         public string text
         {
@@ -417,7 +418,7 @@ namespace UnityEngine.UI
             set { m_OnValueChanged = value; }
         }
 
-        // Selects the field and gives it focus.
+        // Selects the field and gives it focus; gaining the focus selects its whole text.
         public void ActivateInputField()
         {
             if (!IsActive() || !IsInteractable())
@@ -429,6 +430,7 @@ namespace UnityEngine.UI
             {
                 es.SetSelectedGameObject(gameObject);
             }
+            m_SelectAll |= !m_AllowInput;
             m_AllowInput = true;
         }
 
@@ -457,12 +459,14 @@ namespace UnityEngine.UI
             ActivateInputField();
         }
 
-        // The input module sends the selected field its update each frame: it takes the frame's typed characters.
+        // The input module sends the selected field its update each frame: it takes the frame's typed characters, which
+        // replace a selected whole text.
         public virtual void OnUpdateSelected(BaseEventData eventData)
         {
-            if (m_AllowInput)
+            if (m_AllowInput && Input.inputString.Length > 0)
             {
-                text += Input.inputString;
+                text = (m_SelectAll ? String.Empty : text) + Input.inputString;
+                m_SelectAll = false;
             }
         }
     }
