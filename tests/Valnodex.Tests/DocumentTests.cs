@@ -102,7 +102,7 @@ namespace Valnodex.Tests
             AssertShown("DocPdf", "Manual");
             // The document lies within its window: the trigger on its lower part keeps it shown and selected.
             RectTransform area = (RectTransform)viewer.transform;
-            LookAt(area.TransformPoint(new Vector3(area.rect.center.x, area.rect.yMin + 5, 0)));
+            LookAt(Centre(area, new Vector2(0, 5 - area.rect.height / 2)));
             PullTrigger();
             AssertShown("DocPdf", "Manual");
             Assert.Equal("Manual", Manager.SelectedObject.name);

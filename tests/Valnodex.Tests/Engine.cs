@@ -126,11 +126,11 @@ namespace Valnodex.Tests
             Trigger("Selection2L");
         }
 
-        // The centre of a UI element in the world; a scene object's position.
-        protected static Vector3 Centre(Transform element)
+        // The centre of a UI element in the world, or the point this far from it in the element's units; a scene object's position.
+        protected static Vector3 Centre(Transform element, Vector2 offset = default(Vector2))
         {
             RectTransform rect = element as RectTransform;
-            return rect != null ? rect.TransformPoint(rect.rect.center) : element.position;
+            return rect != null ? rect.TransformPoint(rect.rect.center + offset) : element.position;
         }
 
         protected static PrideRel.VALNODEXPanelManager Manager

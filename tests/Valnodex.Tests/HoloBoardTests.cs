@@ -162,7 +162,7 @@ namespace Valnodex.Tests
             // On the window's empty part, along its bottom edge, the trigger keeps the selection and moves nothing.
             RectTransform window = (RectTransform)Panel("InspectorWindow").transform;
             Vector3 place = window.position;
-            LookAt(window.TransformPoint(new Vector3(window.rect.center.x, window.rect.yMin + 5, 0)));
+            LookAt(Centre(window, new Vector2(0, 5 - window.rect.height / 2)));
             PullTrigger();
             Assert.Same(datasheet, Manager.SelectedObject);
             Assert.Equal(place, window.position);

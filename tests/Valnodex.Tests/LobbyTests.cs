@@ -53,7 +53,7 @@ namespace Valnodex.Tests
             // Six units below a row's middle the gaze is still on that row; on the world's description, straight above Join,
             // it joins nothing.
             Transform[] rows = Object.FindObjectOfType<MetaverseList>().grid.GetComponentsInChildren<MetaverseListCell>().Select(c => c.transform).ToArray();
-            LookAt(Centre(rows[0]) - rows[0].up * 6 * rows[0].lossyScale.y);
+            LookAt(Centre(rows[0], new Vector2(0, -6)));
             PullTrigger();
             MetaverseInfos infos = Object.FindObjectOfType<MetaverseInfos>();
             Assert.Equal("Metaverse", infos.MetaverseName.text);
