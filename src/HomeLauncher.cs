@@ -93,6 +93,9 @@ public class HomeLauncher : Photon.PunBehaviour{
 			}
 			else if ( Config.viewerType == ViewerType.CastAR )
 			{
+				Object castARCameraPrefab = Resources.Load( "Actors/ActorCameraCastAR" );
+
+				_cameraInstance = (GameObject)Instantiate( castARCameraPrefab );
 			}
 		}
 		else if ( Config.actorType == ActorType.FirstPerson )

@@ -15,6 +15,12 @@ namespace PrideRel
             // Waits until the download completes before reading the bundle.
             yield return www.Send();
             AssetBundle loadedAssetBundle = DownloadHandlerAssetBundle.GetContent(www);
+            // A failed download gives null; log it and end the coroutine.
+            if (loadedAssetBundle == null)
+            {
+                Debug.LogError("Failed to download " + bundleURL + ": " + www.error);
+                yield break;
+            }
 
             GameObject[] assetLoadRequest = loadedAssetBundle.LoadAllAssets<GameObject>();
             yield return assetLoadRequest;

@@ -63,9 +63,9 @@ namespace PrideRel
 			// Write total time
 			TimeSpan total = DateTime.Now - StartReportTime;
 
-			// Minutes and Seconds are the components of the span, not totals, so a run of 1 h 2
-			// min 5 s reads "2mn 5s".
-			IntegrationReportFileWriter.WriteLine("Report total time: " + total.Minutes + "mn " + total.Seconds + "s.");
+			// Whole minutes in total, then the seconds left, so a run of 1 h 2 min 5 s reads
+			// "62mn 5s".
+			IntegrationReportFileWriter.WriteLine("Report total time: " + (int)total.TotalMinutes + "mn " + total.Seconds + "s.");
 			IntegrationReportFileWriter.WriteLine(LineSeparator);
 
 			// Close file

@@ -96,16 +96,16 @@ namespace PrideRel
 		// Load asset
 		public GameObject LoadAsset(string assetBundleName, string assetName)
 		{
-			// The coroutine only starts here, so the returned value is whatever the previous
-			// completed load left, or null on the first call.
+			// The coroutine only starts here, so the asset is returned once a completed load has
+			// left it, and null until then.
 			StartCoroutine(InstantiateGameObjectAsync(assetBundleName, assetName, DoLast));
-			return LastLoadResult;
+			return LastLoadResult != null && LastLoadResult.name == assetName ? LastLoadResult : null;
 		}
 
 		void DoLast()
 		{
-			// Reads the shared operation field, so overlapping loads all see the most recently
-			// started operation.
+			// Reads the shared operation field, which each load sets back to its own operation
+			// before calling this.
 			LastLoadResult = (GameObject) ValnodexCoreAssetBundle.GetAsset<GameObject>();
 		}
 
@@ -115,16 +115,17 @@ namespace PrideRel
 			float startTime = Time.realtimeSinceStartup;
 
 			// Load asset from assetBundle.
-			ValnodexCoreAssetBundle = AssetBundleManager.LoadAssetAsync(assetBundleName, assetName, typeof(GameObject));
+			AssetBundleLoadAssetOperation aOperation = ValnodexCoreAssetBundle = AssetBundleManager.LoadAssetAsync(assetBundleName, assetName, typeof(GameObject));
 
 			// A null operation ends the coroutine without calling doLast, leaving LastLoadResult
 			// unchanged.
-			if (ValnodexCoreAssetBundle == null)
+			if (aOperation == null)
 				yield break;
 
 			// Wait for asset to be loaded
-			yield return StartCoroutine(ValnodexCoreAssetBundle);
+			yield return StartCoroutine(aOperation);
 			
+			ValnodexCoreAssetBundle = aOperation;
 			doLast();
 		}
 

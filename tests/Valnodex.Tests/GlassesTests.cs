@@ -37,6 +37,15 @@ namespace Valnodex.Tests
             return PhotonView.Find(PhotonNetwork.player.ID * 1000 + 1).gameObject;
         }
 
+        // Refused by the cloud, a glasses user stays at home at the manual login, whose launcher gives the glasses their rig.
+        [Fact]
+        public void AGlassesUserRefusedByTheCloudHasTheGlassesRigAtHome()
+        {
+            File.WriteAllLines(IniPath, new[] { "ActorType=ThirdPerson", "ViewerType=CastAR" });
+            StartHome(false);
+            Assert.Equal("RootHome", UnityEngine.Object.FindObjectOfType<CastARCamera>().transform.parent.parent.name);
+        }
+
         [Fact]
         public void TheGlassesStartAndTheCameraPosesAndCapturesItsEyes()
         {

@@ -73,6 +73,10 @@ namespace Valnodex.Tests
             {
                 server.Close();
             }
+            // With the server gone, the download fails: the loader says so and stops.
+            new GameObject("Failed").AddComponent<LoadAssetWeb>().bundleURL = "http://127.0.0.1:" + port + "/machines";
+            FramesUntil(() => EngineHost.LogLines.Exists(l => l.StartsWith("Error: Failed to download")));
+            Assert.DoesNotContain(EngineHost.LogLines, l => l.StartsWith("Exception"));
         }
 
         [Fact]
@@ -83,6 +87,8 @@ namespace Valnodex.Tests
             VALNODEXResourceManager manager = VALNODEXResourceManager.Instance;
             FramesUntil(() => manager.LoadAsset("machines", "Press") != null);
             Assert.Equal("Press", manager.LoadAsset("machines", "Press").name);
+            // The press just loaded is not the asset a load of another name asks for.
+            Assert.Null(manager.LoadAsset("machines", "Gear"));
         }
 
         [Fact]
