@@ -17,6 +17,8 @@ public class ActorLogo : MonoBehaviour {
             Debug.Log("AvatarLogo: " + url); 
             WWW www = new WWW(url);
             yield return www;
+            if (www.error != null)
+                yield break;
             www.LoadImageIntoTexture(tex);
             AvatarLogoPerso = new Material(AvatarLogo);
             Material[] materials = gameObject.GetComponent<SkinnedMeshRenderer>().materials;

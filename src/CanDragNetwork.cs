@@ -8,6 +8,7 @@ using UnityEngine;
 public class CanDragNetwork : Photon.MonoBehaviour {
 
     private Rigidbody m_RigidBody;
+    private bool m_IsDragging;
 
     // Use this for initialization
     void Start () {
@@ -17,7 +18,7 @@ public class CanDragNetwork : Photon.MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // If I'm the owner of this object, I can move it.
-        if (photonView.isMine)
+        if (photonView.isMine && !m_IsDragging)
         {
             m_RigidBody.isKinematic = false;
         }
@@ -46,6 +47,7 @@ public class CanDragNetwork : Photon.MonoBehaviour {
     [PunRPC]
     private void SetIsDragging(bool isDragging)
     {
+        m_IsDragging = isDragging;
         // if true, I can't manipulate this object
         if (isDragging)
         {

@@ -7,6 +7,7 @@ using UnityEngine;
 public class CanRotateNetwork : Photon.MonoBehaviour {
 
     private Rigidbody m_RigidBody;
+    private bool m_IsDragging;
 
     // Use this for initialization
     void Start () {
@@ -16,7 +17,7 @@ public class CanRotateNetwork : Photon.MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // If I'm the owner of this object, I can rotate it.
-        if (photonView.isMine)
+        if (photonView.isMine && !m_IsDragging)
         {
             m_RigidBody.isKinematic = false;
         }
@@ -33,6 +34,7 @@ public class CanRotateNetwork : Photon.MonoBehaviour {
     [PunRPC]
     private void SetIsDragging(bool isDragging)
     {
+        m_IsDragging = isDragging;
         // if true, I can't manipulate this object
         if (isDragging)
         {

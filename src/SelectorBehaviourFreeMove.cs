@@ -14,8 +14,9 @@ public class SelectorBehaviourFreeMove : StateMachineBehaviour {
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         stateMachine = animator.gameObject.GetComponent<SelectorStateMachine>();
-        // Sent to all clients, this one included. The material change below is local.
-        stateMachine.photonView.RPC("SetSelectorState", PhotonTargets.All, (int)SelectorState.FreeMove);
+        // Sent by the owner to all clients, this one included. The material change below is local.
+        if (stateMachine.photonView.isMine)
+            stateMachine.photonView.RPC("SetSelectorState", PhotonTargets.All, (int)SelectorState.FreeMove);
         animator.gameObject.GetComponent<Renderer>().material = stateMachine.selectorFreeMove;
 
         if (stateMachine.photonView.isMine)

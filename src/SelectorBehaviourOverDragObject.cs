@@ -12,7 +12,8 @@ public class SelectorBehaviourOverDragObject : StateMachineBehaviour {
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         stateMachine = animator.gameObject.GetComponent<SelectorStateMachine>();
-        stateMachine.photonView.RPC("SetSelectorState", PhotonTargets.All, (int)SelectorState.OverDragObject);
+        if (stateMachine.photonView.isMine)
+            stateMachine.photonView.RPC("SetSelectorState", PhotonTargets.All, (int)SelectorState.OverDragObject);
         // Reuses the free-move material.
         animator.gameObject.GetComponent<Renderer>().material = stateMachine.selectorFreeMove;
     }

@@ -114,10 +114,10 @@ public class SelectorStateMachine : Photon.MonoBehaviour
             if (pv == null)
             {
                 pv = overedObject.GetComponentInParent<PhotonView>();
-                if (pv == null)
+                if (pv == null && overedObject.transform.parent != null)
                 {
                     // Only reached when the object has a parent; a root object with no PhotonView
-                    // would throw here.
+                    // gets null.
                     pv = overedObject.transform.parent.GetComponentInParent<PhotonView>();
                 }
             }

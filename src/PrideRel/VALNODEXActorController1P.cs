@@ -159,7 +159,7 @@ namespace PrideRel
                             adjSpeed /= 10;
 
                         desiredMove.x = desiredMove.x * adjSpeed;
-                        desiredMove.z = desiredMove.z * movementSettings.CurrentTargetSpeed;
+                        desiredMove.z = desiredMove.z * adjSpeed;
                         desiredMove.y = 0;
 
                         if (m_RigidBody.velocity.sqrMagnitude < (movementSettings.CurrentTargetSpeed * movementSettings.CurrentTargetSpeed))

@@ -48,7 +48,7 @@ namespace PrideRel {
                     modelAvatarBase.SetActive(true);
                     astronautBare.SetActive(false);
                     mercenarySoldierAvatar.SetActive(false);
-                    BoneCamera = transform.Find("ModelAvatarBase/baseAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
+                    BoneCamera = ActorAvatar.Find("ModelAvatarBase/baseAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
                     avatarAnimator.runtimeAnimatorController = modelAvatarBase.GetComponent<Animator>().runtimeAnimatorController;
                     avatarAnimator.avatar = modelAvatarBase.GetComponent<Animator>().avatar;
                     modelAvatarBase.GetComponent<Animator>().enabled = false;
@@ -58,7 +58,7 @@ namespace PrideRel {
                     modelAvatarBase.SetActive(false);
                     astronautBare.SetActive(true);
                     mercenarySoldierAvatar.SetActive(false);
-                    BoneCamera = transform.Find("AstronautBase/AstronautAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
+                    BoneCamera = ActorAvatar.Find("AstronautBase/AstronautAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
                     avatarAnimator.runtimeAnimatorController = astronautBare.GetComponent<Animator>().runtimeAnimatorController;
                     avatarAnimator.avatar = astronautBare.GetComponent<Animator>().avatar;
                     astronautBare.GetComponent<Animator>().enabled = false;
@@ -90,7 +90,7 @@ namespace PrideRel {
                 Vector3 input = GetInput();
 
 
-                if (Mathf.Abs(input.x) > float.Epsilon || Mathf.Abs(input.y) > float.Epsilon || Mathf.Abs(input.z) > float.Epsilon)
+                if (CanMove && photonView.isMine && (Mathf.Abs(input.x) > float.Epsilon || Mathf.Abs(input.y) > float.Epsilon || Mathf.Abs(input.z) > float.Epsilon))
                 {
                     // always move along the camera forward as it is the direction that it being aimed at
                     Vector3 desiredMove = transform.right * input.x + transform.up * input.y + transform.forward * input.z;

@@ -58,7 +58,7 @@ namespace PrideRel
 			rotationX = rotationX % 360;
 			
 			rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
-			rotationY = rotationY % 360;
+			rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
 			
 			if(ActorController != null){
 				transform.position = ActorController.GetCameraAnchorPos();

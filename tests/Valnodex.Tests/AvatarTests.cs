@@ -57,6 +57,13 @@ namespace Valnodex.Tests
             EngineHost.Frames(5);
             Assert.True(controller.Grounded);
             Assert.Equal(start.y, avatar.transform.position.y, 3);
+
+            // Looking far up stops the view at 85 degrees, upright.
+            Input.SetAxis("Mouse Y", 40);
+            EngineHost.Frame();
+            Input.SetAxis("Mouse Y", 0);
+            Assert.Equal(Mathf.Sin(85 * Mathf.Deg2Rad), Camera.main.transform.forward.y, 3);
+            Assert.True(Camera.main.transform.up.y > 0);
         }
 
         [Fact]
@@ -131,6 +138,13 @@ namespace Valnodex.Tests
 
             Vector3 head = Camera.main.transform.position;
             AssertNear(Scenes.SpawnPoints[3], new Vector3(head.x, Scenes.SpawnPoints[3].y, head.z));
+
+            // Flying, an avatar that may not move (as in a 360 view) stays where it is.
+            avatar.GetComponent<VALNODEXActorController>().FlyMode = true;
+            avatar.GetComponent<VALNODEXActorController>().CanMove = false;
+            left.Inputs[EVRButtonId.k_EButton_Axis1].SingleAxis = 1;
+            EngineHost.Frames(2);
+            Assert.True(avatar.GetComponent<Rigidbody>().velocity.magnitude < 0.1f);
         }
 
         [Fact]

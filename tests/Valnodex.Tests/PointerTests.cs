@@ -87,6 +87,11 @@ namespace Valnodex.Tests
             EngineHost.Frames(5);
             Assert.True(Vector3.Distance(start, crate.transform.position) > 5);
             Assert.Equal(crate.transform.position, (Vector3)PhotonServer.LastSerializedData(view)[0]);
+
+            // Dragged, the user's crate stays frozen.
+            PhotonServer.RpcAs(bob, view, "SetIsDragging", PhotonTargets.All, true);
+            EngineHost.Frames(2);
+            Assert.True(crate.isKinematic && !crate.useGravity);
         }
 
         // A first-person desktop user turns the view to the crate with the mouse: the pointer lies where the gaze meets
