@@ -72,6 +72,9 @@ public class ActorsList : UIList <ActorsListCell> {
         int actorId = (actorPhotonId * 1000) + 1;
 
         PhotonView enemyActorPV = PhotonView.Find(actorId);
+        // When the view is not found yet, there is nowhere to go.
+        if (enemyActorPV == null)
+            return;
 
         int playerId = (PhotonNetwork.player.ID * 1000) + 1;
         PhotonView playerActorPV = PhotonView.Find(playerId);

@@ -101,9 +101,10 @@ public class InspectorController : MonoBehaviour
 			{
 
 				SelTransform=VALNODEXPanelManager.Instance.SelectedObject.transform;
+				// An edit of the previous selection is over.
+				EditedField=null;
 
-				// Skips a field that has focus or was the last one selected, so a half-typed value
-				// is not replaced.
+				// Skips a field that has focus, so a half-typed value is not replaced.
 				if(!PosX.isFocused && PosX.gameObject != EditedField)
 				{
 					// "##0.###" keeps at most three decimals and always one integer digit, e.g.
@@ -153,7 +154,9 @@ public class InspectorController : MonoBehaviour
 		else
 		{
 			// With no selection every field reads "0", including scale, and this runs every frame,
-			// so typing is overwritten until something is selected.
+			// so typing is overwritten until something is selected; the next selection, even the
+			// same object, fills the fields again.
+			SelTransform = null;
 			PosX.text = "0";
 			PosY.text = "0";
 			PosZ.text = "0";

@@ -175,6 +175,14 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         OnToggleInfoLigne(false);
     }
 
+    void OnDestroy()
+    {
+        // The language manager outlives a scene change; the destroyed panel stops listening to it.
+        LanguageManager languageManager = FindObjectOfType<LanguageManager>();
+        if (languageManager != null)
+            languageManager.OnChangeLanguage -= OnChangeLanguage;
+    }
+
     public void OnVideoBackgroundConfigChanged() {
         // Overrides the inspector offset; the panel is placed 2 units in front of the camera.
         offset = new Vector3(0, 0, 2);

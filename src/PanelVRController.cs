@@ -91,6 +91,14 @@ public class PanelVRController : MonoBehaviour {
             });
     }
 
+    void OnDestroy()
+    {
+        // The language manager outlives a scene change; the destroyed panel stops listening to it.
+        LanguageManager languageManager = FindObjectOfType<LanguageManager>();
+        if (languageManager != null)
+            languageManager.OnChangeLanguage -= OnChangeLanguage;
+    }
+
 		
     //---------
     // toggle group evemnt

@@ -101,6 +101,8 @@ public abstract class UIList<TCell> : MonoBehaviour where TCell : Component
         if (pooledCells.Count > 0)
         {
             instance = PopPooledCell();
+            // A reused cell may have been parked from the front; it becomes the last row.
+            instance.transform.SetSiblingIndex(grid.transform.childCount - 1);
         }
         else
         {

@@ -66,11 +66,11 @@ namespace PrideRel {
         public void SetHoloCanvas(string name, GameObject newCanvas, Vector2 pos) {
             m_canvas = newCanvas;
             m_canvasPos = pos;
-            // newCanvas must already have a parent, which becomes the pivot. This sets world
-            // rotation, while elsewhere local rotation is set.
+            // newCanvas must already have a parent, which becomes the pivot; its local rotation
+            // is set, as elsewhere.
             m_canvasPivot = m_canvas.transform.parent.gameObject;
             m_canvas.transform.localRotation = Quaternion.identity;
-            m_canvasPivot.transform.rotation = Quaternion.Euler(m_canvasPos.y, m_canvasPos.x, 0.0f);
+            m_canvasPivot.transform.localRotation = Quaternion.Euler(m_canvasPos.y, m_canvasPos.x, 0.0f);
         }
         
         public void MoveHoloCanvas(Vector2 NewPos) {

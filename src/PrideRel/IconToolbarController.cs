@@ -99,7 +99,7 @@ namespace PrideRel
             }
             else
             {
-                ToolbarPanel.sizeDelta = new Vector2(currentWidth, IconSize + IconInset);
+                ToolbarPanel.sizeDelta = new Vector2(HeaderWidth + currentWidth, IconSize + IconInset);
             }
         }
         #endregion

@@ -38,10 +38,7 @@ namespace PrideRel
             {
                 Destroy(Instance);
             }
-            else
-            {
-                Instance = this;
-            }
+            Instance = this;
         }
 
         private void Start()
@@ -75,11 +72,14 @@ namespace PrideRel
 
 			bool myBool = true;
 
-            // Lifts the board 0.6 units above the avatar. actorObject must be set and carry an
-            // VALNODEXActorController, and CloseAll depends on this too.
-            this.transform.position = actorObject.GetComponent<VALNODEXActorController>().ActorAvatar.position + new Vector3(0, 0.6f, 0);
-            // Uses only the avatar's yaw, so the board stays upright even when the avatar tilts.
-            this.transform.rotation = Quaternion.AngleAxis(actorObject.GetComponent<VALNODEXActorController>().ActorAvatar.transform.rotation.eulerAngles.y, Vector3.up);
+            // Lifts the board 0.6 units above the avatar, when there is one; actorObject must
+            // carry an VALNODEXActorController.
+            if (actorObject != null)
+            {
+                this.transform.position = actorObject.GetComponent<VALNODEXActorController>().ActorAvatar.position + new Vector3(0, 0.6f, 0);
+                // Uses only the avatar's yaw, so the board stays upright even when the avatar tilts.
+                this.transform.rotation = Quaternion.AngleAxis(actorObject.GetComponent<VALNODEXActorController>().ActorAvatar.transform.rotation.eulerAngles.y, Vector3.up);
+            }
 
             foreach (ValnodexFramePanel panel in VALNODEXPanelManager.Instance.FramePanelsList)
             {

@@ -166,6 +166,15 @@ namespace Valnodex.Tests
             PullTrigger();
             Assert.Same(datasheet, Manager.SelectedObject);
             Assert.Equal(place, window.position);
+
+            // The field the trigger took shows the next object's transform, and after a deselect the same object's again.
+            GameObject manual = GameObject.Find("Manual");
+            foreach (GameObject next in new[] { manual, null, manual })
+            {
+                LookAt(next != null ? next.transform.position : Camera.main.transform.position + Vector3.up);
+                PullTrigger();
+                Assert.Equal(next != null ? next.transform.position.x.ToString("##0.###") : "0", fields.PosX.text);
+            }
         }
 
         [Fact]

@@ -210,6 +210,19 @@ namespace Valnodex.Tests
             Click(row.cellKillPrimitive);
             Assert.True(crate == null);
             Assert.Empty(Rows(list));
+
+            // Of two rows the first is deleted; a third object's row, in the cell that row had, comes last.
+            GameObject[] crates = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                crates[i] = PhotonNetwork.Instantiate("Crate", Vector3.zero, Quaternion.identity, 0);
+                crates[i].name = "Crate" + i;
+            }
+            list.AddPrimitive(crates[0]);
+            list.AddPrimitive(crates[1]);
+            Click(Rows(list)[0].cellKillPrimitive);
+            list.AddPrimitive(crates[2]);
+            Assert.Equal(new[] { "Crate1", "Crate2" }, Rows(list).Select(r => r.cellLabel.text));
         }
     }
 }

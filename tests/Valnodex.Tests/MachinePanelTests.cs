@@ -158,6 +158,7 @@ namespace Valnodex.Tests
         [Fact]
         public void EachRoleModeShowsItsEntriesAndLabelsTheToolbarInTheCurrentLanguage()
         {
+            SmartLocalization.LanguageManager.SetDontDestroyOnLoad();
             Open("DesktopAR");
             PanelARController panel = PanelARController.Instance;
             Assert.False(vr.gameObject.activeSelf);
@@ -184,6 +185,14 @@ namespace Valnodex.Tests
                 Assert.False(panel.panelInfosARToolbar.activeSelf);
             }
             Assert.Equal(Color.green, icons[1].GetComponent<Image>().color);
+
+            // The scene loaded anew, as a world left and entered again (the login keeps the language manager): the destroyed
+            // panel is no longer relabelled.
+            SceneManager.LoadScene("Machine");
+            EngineHost.Frames(3);
+            Click(PanelARController.Instance.ToggleEnglish);
+            Assert.Equal("Logistics", Label(PanelARController.Instance.ToggleModeLogistic).text);
+            Assert.Equal("Logistique", Label(panel.ToggleModeLogistic).text);
         }
 
         // A desktop AR user in a world that holds the machine clicks the rig's AR panel with the mouse: a language change
@@ -286,6 +295,7 @@ namespace Valnodex.Tests
         [Fact]
         public void ALanguageToggleRelabelsTitlesValuesAndThePdfsFile()
         {
+            SmartLocalization.LanguageManager.SetDontDestroyOnLoad();
             Open("DesktopClassic");
             PDFViewer viewer = pdf.PdfDoc.GetComponent<PDFViewer>();
             Click(icons[0]);
@@ -308,6 +318,14 @@ namespace Valnodex.Tests
             Click(vr.ToggleModeMaintenance);
             Assert.False(icons[0].gameObject.activeInHierarchy);
             Assert.True(icons[1].gameObject.activeInHierarchy);
+
+            // The scene loaded anew: the destroyed panel is no longer relabelled.
+            PanelVRController left = vr;
+            SceneManager.LoadScene("Machine");
+            EngineHost.Frames(3);
+            Click(vr.ToggleEnglish);
+            Assert.Equal("Maintenance", Label(vr.ToggleModeMaintenance).text);
+            Assert.Equal("Wartung", Label(left.ToggleModeMaintenance).text);
         }
 
         [Fact]
