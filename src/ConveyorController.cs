@@ -20,6 +20,8 @@ public class ConveyorController : MonoBehaviour {
 
     void FixedUpdate()
     {
+        // A destroyed body gives no trigger exit, so it is dropped here.
+        ObjectToTransport.RemoveAll(obj => obj == null);
         foreach(Rigidbody obj in ObjectToTransport)
         {
             if (!obj.isKinematic)
@@ -38,7 +40,7 @@ public class ConveyorController : MonoBehaviour {
             }
         }
 
-        // Only one body is removed per physics step, after the loop, because removing inside the
+        // Only one kinematic body is removed per physics step, after the loop, because removing inside the
         // foreach would break enumeration.
         if(lastObject != null)
         {
@@ -65,7 +67,7 @@ public class ConveyorController : MonoBehaviour {
             Debug.Log("out");
             // Exits are not filtered by ownership; removing a body that is not in the list does
             // nothing.
-            lastObject = other.gameObject.GetComponent<Rigidbody>();
+            ObjectToTransport.Remove(other.gameObject.GetComponent<Rigidbody>());
         }
     }
 }

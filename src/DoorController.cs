@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Swings the door open when a player enters the trigger and back when the player leaves.
+/// Swings the door open when a player enters the trigger and back when the last player inside leaves.
 /// </summary>
 public class DoorController : MonoBehaviour {
 
@@ -11,6 +11,7 @@ public class DoorController : MonoBehaviour {
     Vector3 DoorRotationDefault;
     public Vector3 DoorRotationAxis = new Vector3(0,1,0);
     public float DoorRotationAngle = 90f;
+    int PlayersInside;
 
     // Use this for initialization
     void Start () {
@@ -26,7 +27,7 @@ public class DoorController : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player" && ++PlayersInside == 1)
         {
             Sequence TweenDoor = DOTween.Sequence();
             // Open rotation is absolute, axis times angle, not relative to the closed pose; each
@@ -37,7 +38,7 @@ public class DoorController : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player" && --PlayersInside == 0)
         {
             Sequence TweenDoor = DOTween.Sequence();
             TweenDoor.Append(DoorObject.transform.DORotate(DoorRotationDefault, 1));

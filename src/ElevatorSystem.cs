@@ -37,6 +37,8 @@ public class ElevatorSystem : Photon.PunBehaviour
 
     void FixedUpdate()
     {
+        // A player destroyed on the lift (a disconnect) gives no trigger exit, so it is dropped here.
+        Players.RemoveAll(player => player == null);
         foreach (GameObject player in Players)
         {
             Vector3 pos = player.transform.position;

@@ -116,9 +116,10 @@ public class InfoValueController : MonoBehaviour {
 		switch (DataDecimalDigits)
 		{
 			case PrideRel.NumberFormat.Integer:
+				DataFormat = "F0";
+				break;
 			default:
-				// Integer falls back to up to two optional decimals rather than zero decimals;
-				// unknown enum values land here too.
+				// Unknown enum values fall back to up to two optional decimals.
 				DataFormat = "0.##";
 				break;
 			case PrideRel.NumberFormat.Decimal1:

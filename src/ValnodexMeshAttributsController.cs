@@ -25,7 +25,7 @@ public class ValnodexMeshAttributsController : MonoBehaviour {
 	void Start () {
 		// Uses the first Renderer found only. Its shared material is copied once, and StateColor
 		// goes on the copy so the original material is left unchanged.
-		OriginalMaterial = this.Mesh.GetComponentInChildren<Renderer>().sharedMaterial;
+		OriginalMaterial = this.Mesh.GetComponentInChildren<Renderer>(true).sharedMaterial;
 		NewMaterial = Material.Instantiate(OriginalMaterial);
 		NewMaterial.color = StateColor;
 	}
@@ -60,16 +60,16 @@ public class ValnodexMeshAttributsController : MonoBehaviour {
 				if(state)
 				{
 					// Swaps between the two stored materials, only ever on the first Renderer.
-					this.Mesh.GetComponentInChildren<Renderer>().sharedMaterial = OriginalMaterial;
+					this.Mesh.GetComponentInChildren<Renderer>(true).sharedMaterial = OriginalMaterial;
 				}else{
-					this.Mesh.GetComponentInChildren<Renderer>().sharedMaterial = NewMaterial;
+					this.Mesh.GetComponentInChildren<Renderer>(true).sharedMaterial = NewMaterial;
 				}
 			}else{
 				if(state)
 				{
-					this.Mesh.GetComponentInChildren<Renderer>().sharedMaterial = NewMaterial;
+					this.Mesh.GetComponentInChildren<Renderer>(true).sharedMaterial = NewMaterial;
 				}else{
-					this.Mesh.GetComponentInChildren<Renderer>().sharedMaterial = OriginalMaterial;
+					this.Mesh.GetComponentInChildren<Renderer>(true).sharedMaterial = OriginalMaterial;
 				}
 			}
 		}

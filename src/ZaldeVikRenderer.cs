@@ -84,12 +84,12 @@ public class ZaldeVikRenderer : MonoBehaviour
 
 		m_MainCamera			= null;
 		m_FinalCamera			= null;
-		// The camera and composite arrays are left null after Reset and are not recreated by Init,
-		// so any later index into them throws.
-		m_ZaldeVikCameras			= null;
+		// The camera and composite arrays are recreated empty, sized for two players as declared,
+		// since Init does not recreate them.
+		m_ZaldeVikCameras			= new ZaldeVikCamera[2];
 
 		m_CachedEyeDistortionShader = null;
-		m_CompositeInfo			= null;
+		m_CompositeInfo			= new ZaldeVikCompositeInfo[2];
 		m_CachedBlitShader = null;
 		m_CachedLatencyShader = null;
 		m_PreviewBlitMaterial = null;
@@ -133,9 +133,9 @@ public class ZaldeVikRenderer : MonoBehaviour
         // Shifts GUI drawing by the game window's top-left so the preview rects, which are in the
         // same space as m_FullGameWindowRect, land at window-relative positions.
         GUI.matrix = Matrix4x4.TRS( new Vector3( -full_gamewindow_rect.left, -full_gamewindow_rect.top, 0 ), Quaternion.identity, Vector3.one );
-		// Loops over m_nNumVIBs rather than m_nNumPlayers, so it expects a composite entry for
-		// every reported player.
-		for ( int nPlayer = 0; nPlayer < zaldevik.m_nNumVIBs; nPlayer++ )
+		// Loops over m_nNumPlayers, the players Init built a composite entry for (none if it
+		// stopped early), rather than over the players reported now.
+		for ( int nPlayer = 0; nPlayer < m_nNumPlayers; nPlayer++ )
 		{
 			RECT	game_window_rect		= zaldevik.m_GlassesPreviewRects[nPlayer];
 

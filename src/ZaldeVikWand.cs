@@ -166,8 +166,8 @@ public class ZaldeVikWand : MonoBehaviour
 			m_qWandOrientation = Quaternion.LookRotation( m_PoseMatrixInv.MultiplyVector(Vector3.forward), m_PoseMatrixInv.MultiplyVector(Vector3.up));
 			
 			// Calculate tip position here
-			m_vTipPosition = m_vWandPosition + m_vTipPositionOffset;
-			m_qTipOrientation = Quaternion.Euler(m_vTipRotationOffset) * m_qWandOrientation;
+			m_vTipPosition = m_vWandPosition + m_qWandOrientation * m_vTipPositionOffset;
+			m_qTipOrientation = m_qWandOrientation * Quaternion.Euler(m_vTipRotationOffset);
 
 			//apply to driven obj
 			if ( m_bDoUpdateTransform )

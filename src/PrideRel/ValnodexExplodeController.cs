@@ -17,15 +17,15 @@ namespace PrideRel
 		private Vector3 rotationPieces = new Vector3(270,180,0);
 		public Scrollbar scrollbarExplode;
 
-		private Dictionary<string,Vector3> originelPositions = new Dictionary<string,Vector3>();
+		private Dictionary<Transform,Vector3> originelPositions = new Dictionary<Transform,Vector3>();
 
 		// Use this for initialization
 		void Start () {
-			// The result starts with this transform, which Update leaves in place. Positions are stored by name, so children
-			// that share a name share one stored position, and the last one wins.
+			// The result starts with this transform, which Update leaves in place. Positions are stored by transform, so
+			// children that share a name keep their own.
 			transToExplode =  this.transform.GetComponentsInChildren<Transform>();
 			for(int i=0;i< transToExplode.Length;i++){
-				originelPositions[transToExplode[i].name] = transToExplode[i].localPosition;
+				originelPositions[transToExplode[i]] = transToExplode[i].localPosition;
 			}
 		}
 		
@@ -36,7 +36,7 @@ namespace PrideRel
 			if(explodeCoeff != oldExplodeCoeff){
 				oldExplodeCoeff = explodeCoeff;
 				for(int i=1;i< transToExplode.Length;i++){
-					transToExplode[i].localPosition = originelPositions[transToExplode[i].name]*(1f+explodeCoeff*multiplier);
+					transToExplode[i].localPosition = originelPositions[transToExplode[i]]*(1f+explodeCoeff*multiplier);
 				}
 			}
 		}

@@ -18,7 +18,7 @@ namespace PrideRel
 		private Vector3 rotationPieces = new Vector3(270,180,0);
 		public Scrollbar scrollbarExplode;
 
-		private Dictionary<string,Vector3> originelPositions = new Dictionary<string,Vector3>();
+		private Dictionary<Transform,Vector3> originelPositions = new Dictionary<Transform,Vector3>();
 
 		// Use this for initialization
 		void Start () {
@@ -30,9 +30,9 @@ namespace PrideRel
 			}
 			
 			for(int i=0;i< TransToExplode.Length;i++){
-				// Stored by name, so listed transforms that share a name share one stored
+				// Stored by transform, so listed transforms that share a name keep their own
 				// position.
-				originelPositions[TransToExplode[i].name] = TransToExplode[i].localPosition;
+				originelPositions[TransToExplode[i]] = TransToExplode[i].localPosition;
 			}
 		}
 		
@@ -41,7 +41,7 @@ namespace PrideRel
 			if(explodeCoeff != oldExplodeCoeff){
 				oldExplodeCoeff = explodeCoeff;
 				for(int i=0;i< TransToExplode.Length;i++){
-					TransToExplode[i].localPosition = originelPositions[TransToExplode[i].name]*(1f+explodeCoeff*multiplier);
+					TransToExplode[i].localPosition = originelPositions[TransToExplode[i]]*(1f+explodeCoeff*multiplier);
 				}
 			}
 		}

@@ -29,12 +29,18 @@ namespace PrideRel
 
 		public override void OnJoinedRoom()
 		{
-			// Every client that joins sends its DefaultVisible to all, which resets the group for
-			// everyone already in the room.
-			this.OnToggleVisibilityGroup(this.DefaultVisible);
+			// A client that joins shows DefaultVisible itself; the buffered calls of the room, replayed
+			// after this, then bring it to the shared state.
+			this.RpcToggleVisibilityGroup(this.DefaultVisible);
 		}
 		
 		public void OnToggleVisibilityGroup(bool state){
+			// A toggle set by RpcToggleVisibilityGroup calls this with the state its targets already
+			// show, which is not sent again.
+			if(this.TargetObjects.Length > 0 && this.TargetObjects[0].activeSelf == state)
+			{
+				return;
+			}
 			// AllBuffered runs the call locally as well and replays it, in order, to clients that
 			// join later.
 			photonView.RPC("RpcToggleVisibilityGroup", PhotonTargets.AllBuffered, (object)state);

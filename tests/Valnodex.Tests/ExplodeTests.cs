@@ -11,7 +11,7 @@ namespace Valnodex.Tests
     // J20: exploding a machine for every user. J21: showing, hiding and highlighting groups and parts.
     public class ExplodeTests : RoomTest
     {
-        Transform cover, motor;
+        Transform cover, motor, shield;
         Scrollbar bar;
 
         // A machine standing in the workshop, its explode scrollbar (under the bar's parent) wired to the controller.
@@ -23,10 +23,13 @@ namespace Valnodex.Tests
             cover.localPosition = new Vector3(2, 0, 0);
             motor = Scenes.Node("Motor", machine.transform).transform;
             motor.localPosition = new Vector3(0, 1, -1);
+            // A third part, bearing the cover's name for the controller of all the parts, which keeps each part's own position.
+            shield = Scenes.Node(type == typeof(ValnodexExplodeController) ? "Cover" : "Shield", machine.transform).transform;
+            shield.localPosition = new Vector3(-2, 0, 0);
             Component controller = machine.GetComponent(type);
             if (controller is ValnodexExplodeGroupController)
             {
-                ((ValnodexExplodeGroupController)controller).TransToExplode = new[] { cover, motor };
+                ((ValnodexExplodeGroupController)controller).TransToExplode = new[] { cover, motor, shield };
             }
             bar = Scenes.UI<Scrollbar>("ExplodeBar", barParent);
             Scenes.Set(controller, "scrollbarExplode", bar);
@@ -50,6 +53,7 @@ namespace Valnodex.Tests
             EngineHost.Frame();
             Assert.Equal(new Vector3(3, 0, 0), cover.localPosition);
             Assert.Equal(new Vector3(0, 1.5f, -1.5f), motor.localPosition);
+            Assert.Equal(new Vector3(-3, 0, 0), shield.localPosition);
             Assert.Equal(new Vector3(5, 0, 3), machine.transform.position);
             Assert.Equal(new[] { view + ":" + rpc + "(0.5)" }, PhotonServer.RpcsReceivedBy(bob));
 
@@ -101,9 +105,11 @@ namespace Valnodex.Tests
             controller.TargetObjects = new[] { Scenes.Node("Pump", null), Scenes.Node("Pipes", null) };
             controller.ToggleCommandes = new[] { toggle };
             controller.DefaultVisible = true;
+            // Bob is in the room first: the user's joining shows the default without resetting the group for him.
+            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob", "Mekanisk");
             JoinRoom();
             Assert.True(toggle.isOn);
-            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
+            Assert.Empty(PhotonServer.RpcsReceivedBy(bob));
 
             toggle.isOn = false;
             Assert.All(controller.TargetObjects, o => Assert.False(o.activeSelf));
@@ -128,12 +134,14 @@ namespace Valnodex.Tests
             ValnodexMeshAttributsController controller = Scenes.Node("ValveAttributs", null, typeof(ValnodexMeshAttributsController)).GetComponent<ValnodexMeshAttributsController>();
             controller.Mesh = part;
             controller.AttribColor = true;
+            controller.AttribVisibility = true;
             EngineHost.Frame();
 
             controller.OnToggleState(true);
             Assert.Equal(Color.red, part.GetComponent<MeshRenderer>().sharedMaterial.color);
             Assert.Equal(Color.white, original.color);
             controller.OnToggleState(false);
+            Assert.False(part.activeSelf);
             Assert.Same(original, part.GetComponent<MeshRenderer>().sharedMaterial);
         }
     }

@@ -111,6 +111,14 @@ namespace Valnodex.Tests
             device.m_WandResults.m_nCurrentButtons = 0;
             EngineHost.Frame();
             Assert.True(wand.GetButtonUp(ButtonA));
+
+            // The wand turned a quarter about its up axis: its tip offsets are in its own axes.
+            device.m_WandPose = Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(0, 90, 0), Vector3.one);
+            wand.m_vTipPositionOffset = new Vector3(0, 0, 1);
+            wand.m_vTipRotationOffset = new Vector3(30, 0, 0);
+            EngineHost.Frame();
+            Assert.True(Vector3.Distance(new Vector3(-1, 0, 0), wand.transform.position) < 1e-4f, wand.transform.position.ToString());
+            Assert.True(Quaternion.Angle(Quaternion.Euler(30, -90, 0), wand.transform.rotation) < 0.01f, wand.transform.eulerAngles.ToString());
         }
     }
 }

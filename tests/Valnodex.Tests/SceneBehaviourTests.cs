@@ -76,12 +76,18 @@ namespace Valnodex.Tests
             Ground(new Vector3(0, -1, 0), 40);
             JoinRoom();
             GameObject avatar = Avatar(PhotonNetwork.player, new Vector3(0, 0, 10));
+            GameObject theirs = Avatar(PhotonServer.AddRemotePlayer("bob"), new Vector3(0, 0, -10));
 
             MoveTo(avatar, new Vector3(0, 0, 1));
+            MoveTo(theirs, new Vector3(0, 0, -1));
             EngineHost.Frames(65);
             AssertRotation(new Vector3(0, 90, 0), door);
 
+            // The door stays open while bob is still inside.
             MoveTo(avatar, new Vector3(0, 0, 10));
+            EngineHost.Frames(65);
+            AssertRotation(new Vector3(0, 90, 0), door);
+            MoveTo(theirs, new Vector3(0, 0, -10));
             EngineHost.Frames(65);
             AssertRotation(Vector3.zero, door);
         }
@@ -97,8 +103,12 @@ namespace Valnodex.Tests
             Scenes.Node("MobileFloor", lift.transform, typeof(PhotonView));
             Ground(new Vector3(7, -0.05f, 0), 6);
             JoinRoom();
+            // Bob steps on first and leaves the room while on the lift.
+            PhotonPlayer bob = PhotonServer.AddRemotePlayer("bob");
+            MoveTo(Avatar(bob, new Vector3(0, 0.95f, 10)), new Vector3(1, 0.95f, 0));
             GameObject avatar = Avatar(PhotonNetwork.player, new Vector3(0, 0.95f, 10));
             MoveTo(avatar, new Vector3(0, 0.95f, 0));
+            PhotonServer.RemoveRemotePlayer(bob);
             Assert.True(avatar.GetComponent<Rigidbody>().isKinematic);
 
             EngineHost.Frames(200);
@@ -125,16 +135,30 @@ namespace Valnodex.Tests
             System.Type[] box = { typeof(PhotonView), typeof(Rigidbody), typeof(BoxCollider) };
             Rigidbody mine = Spawn(PhotonNetwork.player, "Box", Vector3.zero, box).GetComponent<Rigidbody>();
             Rigidbody theirs = Spawn(bob, "Box", new Vector3(2, 0, 0), box).GetComponent<Rigidbody>();
+            Rigidbody gone = Spawn(PhotonNetwork.player, "Box", new Vector3(-2, 0, 0), box).GetComponent<Rigidbody>();
+            Rigidbody held = Spawn(PhotonNetwork.player, "Box", new Vector3(-4, 0, 0), box).GetComponent<Rigidbody>();
+            Rigidbody second = Spawn(PhotonNetwork.player, "Box", new Vector3(4, 0, 0), box).GetComponent<Rigidbody>();
 
             EngineHost.Frames(6);
             Assert.Equal(new Vector3(-1, 0, 0), mine.velocity);
             Assert.Equal(Vector3.zero, theirs.velocity);
             Assert.Equal(new Vector2(Time.time * -0.5f, 0), renderer.materials[2].GetTextureOffset("_MainTex"));
 
+            // A box destroyed on the belt gives no exit; the boxes after it are still pushed.
+            PhotonNetwork.Destroy(gone.gameObject);
+            EngineHost.Frame();
+            second.velocity = Vector3.zero;
+            EngineHost.Frames(3);
+            Assert.Equal(new Vector3(-1, 0, 0), second.velocity);
+
+            // Two boxes leave in one step while a third is held (kinematic).
+            held.isKinematic = true;
+            second.transform.position = new Vector3(-20, 0, 0);
             MoveTo(mine.gameObject, new Vector3(20, 0, 0));
-            mine.velocity = Vector3.zero;
+            mine.velocity = second.velocity = Vector3.zero;
             EngineHost.Frames(6);
             Assert.Equal(Vector3.zero, mine.velocity);
+            Assert.Equal(Vector3.zero, second.velocity);
         }
 
         [Fact]

@@ -1,9 +1,10 @@
-// Stand-in for Unity's UnityEngine.Rigidbody, ForceMode and RigidbodyConstraints (engine stand-in, see
+// Stand-in for Unity's UnityEngine.Rigidbody, ForceMode, RigidbodyConstraints and MissingReferenceException (engine stand-in, see
 // README). AddForce changes the velocity by ForceMode; MovePosition sets the Transform.
 // Each fixed step a non-kinematic body gets gravity (when on) and drag, and moves by its velocity on
 // the axes not frozen; moving down, it stops on top of the first solid collider below it and loses its
 // downward speed; one whose lower end starts inside the collider below is lifted onto its top. No other
-// collision response, no rotation.
+// collision response, no rotation. A destroyed body's isKinematic and MovePosition throw
+// MissingReferenceException, as in Unity.
 using System;
 
 namespace UnityEngine
@@ -20,6 +21,11 @@ namespace UnityEngine
         FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
         FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public class MissingReferenceException : SystemException
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Rigidbody : Component
@@ -58,7 +64,7 @@ namespace UnityEngine
 
         public bool isKinematic
         {
-            get { return m_IsKinematic; }
+            get { Alive(); return m_IsKinematic; }
             set { m_IsKinematic = value; }
         }
 
@@ -129,7 +135,16 @@ namespace UnityEngine
 
         public void MovePosition(Vector3 position)
         {
+            Alive();
             transform.position = position;
+        }
+
+        private void Alive()
+        {
+            if (m_Destroyed)
+            {
+                throw new MissingReferenceException("The object of type 'Rigidbody' has been destroyed but you are still trying to access it.");
+            }
         }
 
         const float Gravity = -9.81f;
