@@ -40,8 +40,8 @@ public class ConveyorController : MonoBehaviour {
             }
         }
 
-        // Only one kinematic body is removed per physics step, after the loop, because removing inside the
-        // foreach would break enumeration.
+        // Only one kinematic body is removed per physics step, after the loop, because removing
+        // inside the foreach would break enumeration.
         if(lastObject != null)
         {
             ObjectToTransport.Remove(lastObject);
