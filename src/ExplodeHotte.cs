@@ -16,16 +16,16 @@ public class ExplodeHotte : Photon.MonoBehaviour
     public float multiplier = 1.0F;//x pour amplifier ou multiplier le rayon d'écartement des pieces
     
     private Vector3 rotationPieces = new Vector3(270, 180, 0);
-    private Dictionary<string, Vector3> originelPositions = new Dictionary<string, Vector3>();
+    private Dictionary<Transform, Vector3> originelPositions = new Dictionary<Transform, Vector3>();
 
     // Use this for initialization
     void Start()
     {
-        // Rest positions are keyed by child name, so duplicate names share the last one seen and
+        // Rest positions are keyed by child, so children sharing a name keep their own, and
         // children added later throw in Update.
         for(int i = 0; i < transform.childCount; i++)
         {
-            originelPositions[transform.GetChild(i).name] = transform.GetChild(i).localPosition;
+            originelPositions[transform.GetChild(i)] = transform.GetChild(i).localPosition;
         }
     }
 
@@ -39,7 +39,7 @@ public class ExplodeHotte : Photon.MonoBehaviour
             {
                 // Scales each rest position, so coefficient 0.5 with multiplier 2 doubles every
                 // distance; a piece at the pivot never moves.
-                transform.GetChild(i).localPosition = originelPositions[transform.GetChild(i).name] * (1 + explodeCoeff * multiplier);
+                transform.GetChild(i).localPosition = originelPositions[transform.GetChild(i)] * (1 + explodeCoeff * multiplier);
             }
         }
     }

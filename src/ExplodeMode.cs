@@ -14,15 +14,15 @@ public class ExplodeMode : Photon.MonoBehaviour
     private float oldExplodeCoeff;
     
     private Vector3 rotationPieces = new Vector3(270, 180, 0);
-    private Dictionary<string, Vector3> originelPositions = new Dictionary<string, Vector3>();
+    private Dictionary<Transform, Vector3> originelPositions = new Dictionary<Transform, Vector3>();
 
     // Use this for initialization
     void Start()
     {
-        // Rest positions are keyed by child name, so duplicate names share the last entry.
+        // Rest positions are keyed by child, so children sharing a name keep their own.
         for(int i = 0; i < transform.childCount; i++)
         {
-            originelPositions[transform.GetChild(i).name] = transform.GetChild(i).localPosition;
+            originelPositions[transform.GetChild(i)] = transform.GetChild(i).localPosition;
         }
     }
 
@@ -35,7 +35,7 @@ public class ExplodeMode : Photon.MonoBehaviour
             for (int i = 0; i < transform.childCount; i++)
             {
                 // Coefficient 1 puts each piece at twice its rest distance from the pivot.
-                transform.GetChild(i).localPosition = originelPositions[transform.GetChild(i).name] * (1 + explodeCoeff);
+                transform.GetChild(i).localPosition = originelPositions[transform.GetChild(i)] * (1 + explodeCoeff);
             }
         }
     }

@@ -23,8 +23,8 @@ namespace Valnodex.Tests
             cover.localPosition = new Vector3(2, 0, 0);
             motor = Scenes.Node("Motor", machine.transform).transform;
             motor.localPosition = new Vector3(0, 1, -1);
-            // A third part, bearing the cover's name for the controller of all the parts, which keeps each part's own position.
-            shield = Scenes.Node(type == typeof(ValnodexExplodeController) ? "Cover" : "Shield", machine.transform).transform;
+            // A third part, bearing the cover's name for the controllers of all the parts, which keep each part's own position.
+            shield = Scenes.Node(type == typeof(ValnodexExplodeGroupController) ? "Shield" : "Cover", machine.transform).transform;
             shield.localPosition = new Vector3(-2, 0, 0);
             Component controller = machine.GetComponent(type);
             if (controller is ValnodexExplodeGroupController)
