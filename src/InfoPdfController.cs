@@ -57,6 +57,14 @@ public class InfoPdfController : MonoBehaviour {
 	{
 		OnChangeLanguage(LanguageManager.Instance);
 	}
+
+	void OnDestroy()
+	{
+		// The language manager outlives a scene change; the destroyed info stops listening to it.
+		LanguageManager languageManager = FindObjectOfType<LanguageManager>();
+		if (languageManager != null)
+			languageManager.OnChangeLanguage -= OnChangeLanguage;
+	}
 	
 	// Update is called once per frame
 	void Update () {

@@ -25,6 +25,14 @@ public class InfoTitleController : MonoBehaviour {
 	{
 		OnChangeLanguage(LanguageManager.Instance);
 	}
+
+	void OnDestroy()
+	{
+		// The language manager outlives a scene change; the destroyed info stops listening to it.
+		LanguageManager languageManager = FindObjectOfType<LanguageManager>();
+		if (languageManager != null)
+			languageManager.OnChangeLanguage -= OnChangeLanguage;
+	}
 	
 	void OnValidate()
 	{

@@ -319,13 +319,13 @@ namespace Valnodex.Tests
             Assert.False(icons[0].gameObject.activeInHierarchy);
             Assert.True(icons[1].gameObject.activeInHierarchy);
 
-            // The scene loaded anew: the destroyed panel is no longer relabelled.
-            PanelVRController left = vr;
+            // The scene loaded anew: the destroyed panel, title, value and PDF are no longer relabelled.
+            Text[] texts = { Label(vr.ToggleModeMaintenance), Label(bubbles[0], "Title"), Label(bubbles[0], "Speed/Label"), pdf.TitleComponent };
             SceneManager.LoadScene("Machine");
             EngineHost.Frames(3);
             Click(vr.ToggleEnglish);
             Assert.Equal("Maintenance", Label(vr.ToggleModeMaintenance).text);
-            Assert.Equal("Wartung", Label(left.ToggleModeMaintenance).text);
+            Assert.Equal(new[] { "Wartung", "Produktion", "Ist-Geschwindigkeit", "Betriebsanleitung" }, Array.ConvertAll(texts, t => t.text));
         }
 
         [Fact]
