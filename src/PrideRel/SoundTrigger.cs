@@ -5,6 +5,7 @@ namespace PrideRel
 	public class SoundTrigger : MonoBehaviour {
 
 		public AudioSource SampleToPlay;
+		int PlayersInside;
 
 
 		void Start () {
@@ -23,9 +24,10 @@ namespace PrideRel
 		private void OnTriggerEnter(Collider other)
 		{
 			if (other.tag == "Player") {
+				PlayersInside++;
 
-				// Re-entering does not restart a sample that is still playing, while leaving
-				// always stops it.
+				// Re-entering does not restart a sample that is still playing, while the last
+				// player inside leaving stops it.
 				if (!SampleToPlay.isPlaying) {
 					SampleToPlay.Play ();
 				}
@@ -35,7 +37,7 @@ namespace PrideRel
 
 		private void OnTriggerExit(Collider other)
 		{
-			if (other.tag == "Player") {
+			if (other.tag == "Player" && --PlayersInside == 0) {
 				SampleToPlay.Stop ();
 			}//if (other.tag == "Player")
 		}//private void OnTriggerExit(Collider other)

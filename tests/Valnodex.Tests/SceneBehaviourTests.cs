@@ -225,10 +225,15 @@ namespace Valnodex.Tests
             AudioSource sample = Scenes.Node("Sample", zone.transform, typeof(AudioSource)).GetComponent<AudioSource>();
             JoinRoom();
             GameObject avatar = Avatar(PhotonNetwork.player, new Vector3(0, 0, 10));
+            GameObject theirs = Avatar(PhotonServer.AddRemotePlayer("bob"), new Vector3(0, 0, -10));
 
             MoveTo(avatar, Vector3.zero);
+            MoveTo(theirs, new Vector3(0, 0, -1));
             Assert.True(sample.isPlaying);
+            // It plays on while bob is still inside.
             MoveTo(avatar, new Vector3(0, 0, 10));
+            Assert.True(sample.isPlaying);
+            MoveTo(theirs, new Vector3(0, 0, -10));
             Assert.False(sample.isPlaying);
         }
 
