@@ -104,8 +104,8 @@ namespace PrideRel
 
 		void DoLast()
 		{
-			// Reads the shared operation field, which each load sets back to its own operation
-			// before calling this.
+			// Reads the shared operation field, which each load sets to its own operation before
+			// calling this.
 			LastLoadResult = (GameObject) ValnodexCoreAssetBundle.GetAsset<GameObject>();
 		}
 
@@ -115,7 +115,7 @@ namespace PrideRel
 			float startTime = Time.realtimeSinceStartup;
 
 			// Load asset from assetBundle.
-			AssetBundleLoadAssetOperation aOperation = ValnodexCoreAssetBundle = AssetBundleManager.LoadAssetAsync(assetBundleName, assetName, typeof(GameObject));
+			AssetBundleLoadAssetOperation aOperation = AssetBundleManager.LoadAssetAsync(assetBundleName, assetName, typeof(GameObject));
 
 			// A null operation ends the coroutine without calling doLast, leaving LastLoadResult
 			// unchanged.
