@@ -83,13 +83,13 @@ public class HomeLauncher : Photon.PunBehaviour{
 		{
 			if ( Config.viewerType == ViewerType.DesktopClassic )
 			{
-				Object firstPersonCameraPrefab = Resources.Load( "Actors/ActorCamera3P" );
+				Object thirdPersonCameraPrefab = Resources.Load( "Actors/ActorCamera3P" );
 
-				_cameraInstance = (GameObject)Instantiate( firstPersonCameraPrefab );
+				_cameraInstance = (GameObject)Instantiate( thirdPersonCameraPrefab );
 
-				Vector3 aNewHeadDiveCameraPos = new Vector3( 0.0f, 0.0f, 0.0f );
+				Vector3 aNewCameraPos = new Vector3( 0.0f, 0.0f, 0.0f );
 
-				_cameraInstance.transform.localPosition = aNewHeadDiveCameraPos;
+				_cameraInstance.transform.localPosition = aNewCameraPos;
 			}
 			else if ( Config.viewerType == ViewerType.CastAR )
 			{
@@ -106,9 +106,9 @@ public class HomeLauncher : Photon.PunBehaviour{
 
 				_cameraInstance = (GameObject)Instantiate( firstPersonCameraPrefab );
 
-				Vector3 aNewHeadDiveCameraPos = new Vector3( 0.0f, 0.0f, 0.0f );
+				Vector3 aNewCameraPos = new Vector3( 0.0f, 0.0f, 0.0f );
 
-				_cameraInstance.transform.localPosition = aNewHeadDiveCameraPos;
+				_cameraInstance.transform.localPosition = aNewCameraPos;
 			}
 			else if ( Config.viewerType == ViewerType.Oculus || Config.viewerType == ViewerType.OculusMobile )
 			{
@@ -116,9 +116,9 @@ public class HomeLauncher : Photon.PunBehaviour{
 
 				_cameraInstance = (GameObject)Instantiate( firstPersonCameraPrefab );
 
-				Vector3 aNewHeadDiveCameraPos = new Vector3( 0.0f, 0.0f, 0.0f );
+				Vector3 aNewCameraPos = new Vector3( 0.0f, 0.0f, 0.0f );
 
-				_cameraInstance.transform.localPosition = aNewHeadDiveCameraPos;
+				_cameraInstance.transform.localPosition = aNewCameraPos;
 			}
 			else if ( Config.viewerType == ViewerType.Vive )
 			{
@@ -137,9 +137,9 @@ public class HomeLauncher : Photon.PunBehaviour{
 
 				// Shifts the tracked rig down by 1.75 units, so a head tracked about 1.75 units
 				// above the floor ends up near the parent's origin.
-				Vector3 aNewHeadOculusCameraPos = new Vector3( 0.0f, -1.75f, 0.0f );
+				Vector3 aNewCameraPos = new Vector3( 0.0f, -1.75f, 0.0f );
 
-				_cameraInstance.transform.localPosition = aNewHeadOculusCameraPos;
+				_cameraInstance.transform.localPosition = aNewCameraPos;
 			}
 			else if ( Config.viewerType == ViewerType.DesktopClassic )
 			{
@@ -147,9 +147,9 @@ public class HomeLauncher : Photon.PunBehaviour{
 
 				_cameraInstance = (GameObject)Instantiate( firstPersonCameraPrefab );
 
-				Vector3 aNewHeadDiveCameraPos = new Vector3( 0.0f, 0.0f, 0.0f );
+				Vector3 aNewCameraPos = new Vector3( 0.0f, 0.0f, 0.0f );
 
-				_cameraInstance.transform.localPosition = aNewHeadDiveCameraPos;
+				_cameraInstance.transform.localPosition = aNewCameraPos;
 			}
 		}
 
@@ -228,7 +228,7 @@ public class HomeLauncher : Photon.PunBehaviour{
 				Vector3 actorNextPos = new Vector3( -20, 0.0f, -17 );
 				_actorInstance = PhotonNetwork.Instantiate( "Actors/ActorBase3P", actorNextPos, Quaternion.identity, 0 );
 				_actorInstance.GetComponentInChildren<SelectorStateMachine>().SelectorController = VALNODEXCanvasInputModule.Instance.InputSelectors[0];
-				Vector3 aNewHeadDiveCameraPos = new Vector3( 0, 0.0f, 0.0f );
+				Vector3 aNewCameraPos = new Vector3( 0, 0.0f, 0.0f );
 
 				Vector3 aNewHeadCameraPos = new Vector3( 0.0f, 0.0f, -25.0f );
 				Vector3 cameraLookAt = new Vector3( 0, -37, 0 );
@@ -238,7 +238,7 @@ public class HomeLauncher : Photon.PunBehaviour{
 				// Parenting with worldPositionStays false keeps the camera's local offset relative
 				// to the actor rather than its world position.
 				_cameraInstance.transform.SetParent( _actorInstance.gameObject.transform, false );
-				_cameraInstance.transform.localPosition = aNewHeadDiveCameraPos;
+				_cameraInstance.transform.localPosition = aNewCameraPos;
 				_cameraInstance.GetComponent<VALNODEXCamera3P>().SetTarget( _actorInstance );
 
 				_cameraInstance.GetComponent<VALNODEXCamera3P>().dummyRotation.gameObject.transform.localRotation = Quaternion.Euler( aCameraRotate );
@@ -251,12 +251,12 @@ public class HomeLauncher : Photon.PunBehaviour{
 			}
 			else if ( Config.viewerType == ViewerType.CastAR )
 			{
-				Vector3 aNewHeadDiveCameraPos = new Vector3( 0.0f, -10.0f, 0.0f );
+				Vector3 aNewCameraPos = new Vector3( 0.0f, -10.0f, 0.0f );
 
 				Vector3 spawnpos = new Vector3( -5, 0, -10 );
 				_actorInstance = PhotonNetwork.Instantiate( "Actors/ActorBase3P", spawnpos, Quaternion.Euler( new Vector3( 0.0f, 182.0f, 0.0f ) ), 0 );
 				_cameraInstance.transform.SetParent( _actorInstance.gameObject.transform, false );
-				_cameraInstance.transform.localPosition = aNewHeadDiveCameraPos;
+				_cameraInstance.transform.localPosition = aNewCameraPos;
 				_cameraInstance.GetComponentInChildren<VALNODEXCameraCastAR>().SetTarget( _actorInstance );
 			}
 		}
@@ -274,13 +274,13 @@ public class HomeLauncher : Photon.PunBehaviour{
 				_cameraInstance.transform.parent = _actorInstance.gameObject.transform;
 				if ( _cameraInstance.GetComponent<VALNODEXCameraDive>() != null )
 				{
-					_cameraInstance.GetComponent<VALNODEXCameraDive>().SetTarget( _actorInstance as GameObject );
+					_cameraInstance.GetComponent<VALNODEXCameraDive>().SetTarget( _actorInstance );
 				}
 			}
 			else if ( Config.viewerType == ViewerType.Oculus || Config.viewerType == ViewerType.OculusMobile )
 			{
 				_cameraInstance.transform.parent = _actorInstance.gameObject.transform;
-				_cameraInstance.GetComponent<VALNODEXCameraOculus>().SetTarget( _actorInstance as GameObject );
+				_cameraInstance.GetComponent<VALNODEXCameraOculus>().SetTarget( _actorInstance );
 
 			}
 			else if ( Config.viewerType == ViewerType.Vive )
@@ -290,7 +290,7 @@ public class HomeLauncher : Photon.PunBehaviour{
 			else if ( Config.viewerType == ViewerType.DesktopClassic )
 			{
 				_cameraInstance.transform.parent = _actorInstance.gameObject.transform;
-				_cameraInstance.GetComponent<VALNODEXCamera1P>().SetTarget( _actorInstance as GameObject );
+				_cameraInstance.GetComponent<VALNODEXCamera1P>().SetTarget( _actorInstance );
 			}
 		}
 	}
