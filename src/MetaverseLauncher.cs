@@ -118,20 +118,20 @@ public class MetaverseLauncher : PunBehaviour {
 		if(Config.actorType == ActorType.ThirdPerson) {
 			// Only the third-person camera prefab has the presenter panel at this path; a missing
 			// child skips the list rebuild.
-			Transform PanelManager = _cameraInstance.transform.FindChild("DummyRotation/Camera_middle/PresenterFlatMode");
+			Transform presenterPanel = _cameraInstance.transform.FindChild("DummyRotation/Camera_middle/PresenterFlatMode");
 
 			Debug.Log("_cameraInstance: " + _cameraInstance);
 
-			if(PanelManager != null) {
+			if(presenterPanel != null) {
 				Debug.Log("OnPhotonPlayerConnected(PhotonPlayer newPlayer): " + newPlayer);
 				//Update Actor List
-				PanelManager.gameObject.GetComponentInChildren<ActorsList>().OnCreateList();
+				presenterPanel.gameObject.GetComponentInChildren<ActorsList>().OnCreateList();
 				//Update Views List
-				PanelManager.gameObject.GetComponentInChildren<ViewsList>().OnCreateList();
+				presenterPanel.gameObject.GetComponentInChildren<ViewsList>().OnCreateList();
 				//Update Actor List
-				PanelManager.gameObject.GetComponentInChildren<ActorsList>().Refresh();
+				presenterPanel.gameObject.GetComponentInChildren<ActorsList>().Refresh();
 				//Update Views List
-				PanelManager.gameObject.GetComponentInChildren<ViewsList>().Refresh();
+				presenterPanel.gameObject.GetComponentInChildren<ViewsList>().Refresh();
 			}
 
 		}
@@ -150,12 +150,12 @@ public class MetaverseLauncher : PunBehaviour {
 
 
 		if(Config.actorType == ActorType.ThirdPerson) {
-			Transform PanelManager = _cameraInstance.transform.FindChild("DummyRotation/Camera_middle/PresenterFlatMode");
-			if(PanelManager != null) {
+			Transform presenterPanel = _cameraInstance.transform.FindChild("DummyRotation/Camera_middle/PresenterFlatMode");
+			if(presenterPanel != null) {
 				//Update Actor List
-				PanelManager.gameObject.GetComponentInChildren<ActorsList>().Refresh();
+				presenterPanel.gameObject.GetComponentInChildren<ActorsList>().Refresh();
 				//Update Views List
-				PanelManager.gameObject.GetComponentInChildren<ViewsList>().Refresh();
+				presenterPanel.gameObject.GetComponentInChildren<ViewsList>().Refresh();
 			}
 		}
 	}
@@ -175,8 +175,8 @@ public class MetaverseLauncher : PunBehaviour {
 		// combination leaves _cameraInstance null, which later steps dereference.
 		if(Config.actorType == ActorType.ThirdPerson) {
 			if(Config.viewerType == ViewerType.DesktopClassic) {
-				Object VALNODEX_Resource_Cube = Resources.Load("Actors/ActorCamera3P");
-				_cameraInstance =	(GameObject)Instantiate(VALNODEX_Resource_Cube);
+				Object cameraPrefab = Resources.Load("Actors/ActorCamera3P");
+				_cameraInstance =	(GameObject)Instantiate(cameraPrefab);
 				Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
 				_cameraInstance.transform.localPosition = camerPos;
 			} else if (Config.viewerType == ViewerType.CastAR) {
@@ -186,35 +186,35 @@ public class MetaverseLauncher : PunBehaviour {
                 _cameraInstance.transform.localPosition = castPos;
                 Debug.Log("METAVERSE_LAUNCHER: " + _cameraInstance);
             } else if(Config.viewerType == ViewerType.DesktopAR) {
-				Object VALNODEX_ResourceAR_Cube = Resources.Load("Actors/ActorCameraAR");
-				_cameraInstance =	(GameObject)Instantiate(VALNODEX_ResourceAR_Cube);
+				Object arCameraPrefab = Resources.Load("Actors/ActorCameraAR");
+				_cameraInstance =	(GameObject)Instantiate(arCameraPrefab);
 				// DesktopAR turns VR rendering off for the rest of the session.
 				VRSettings.enabled = false;
 				Debug.Log("INSTANCING CAMERA: ActorCameraAR");
 			}
 		} else if(Config.actorType == ActorType.FirstPerson) {
 			if(Config.viewerType == ViewerType.MobileVR) {
-				Object VALNODEX_Resource_Cube = Resources.Load("Actors/ActorCameraDive");
-				_cameraInstance =	(GameObject)Instantiate(VALNODEX_Resource_Cube);
+				Object cameraPrefab = Resources.Load("Actors/ActorCameraDive");
+				_cameraInstance =	(GameObject)Instantiate(cameraPrefab);
 				Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
 				_cameraInstance.transform.localPosition = camerPos;
 			} else
 			if(Config.viewerType == ViewerType.Oculus ||
 			   Config.viewerType == ViewerType.OculusMobile) {
-				Object VALNODEX_Resource_Cube = Resources.Load("Actors/ActorCameraOculus");
-				_cameraInstance =	(GameObject)Instantiate(VALNODEX_Resource_Cube);
+				Object cameraPrefab = Resources.Load("Actors/ActorCameraOculus");
+				_cameraInstance =	(GameObject)Instantiate(cameraPrefab);
 				Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
 				_cameraInstance.transform.localPosition = camerPos;
 			} else
 			if(Config.viewerType == ViewerType.Vive) {
-				Object VALNODEX_Resource_Cube = Resources.Load("Actors/ActorCameraVive");
-				_cameraInstance =	(GameObject)Instantiate(VALNODEX_Resource_Cube);
+				Object cameraPrefab = Resources.Load("Actors/ActorCameraVive");
+				_cameraInstance =	(GameObject)Instantiate(cameraPrefab);
 				Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
 				_cameraInstance.transform.localPosition = camerPos;
 			} else
 			if(Config.viewerType == ViewerType.DesktopClassic) {
-				Object VALNODEX_Resource_Cube = Resources.Load("Actors/ActorCamera1P");
-				_cameraInstance =	(GameObject)Instantiate(VALNODEX_Resource_Cube);
+				Object cameraPrefab = Resources.Load("Actors/ActorCamera1P");
+				_cameraInstance =	(GameObject)Instantiate(cameraPrefab);
 				Vector3 camerPos = new Vector3(0.0f, 0.0f, 0.0f);
 				_cameraInstance.transform.localPosition = camerPos;
 			}
@@ -350,7 +350,7 @@ public class MetaverseLauncher : PunBehaviour {
 				Vector3 newPos = ConnectionView.transform.position - rightOffSet;
 				
 				//Instanciate the prefab
-				_actorInstance = (GameObject)PhotonNetwork.Instantiate(
+				_actorInstance = PhotonNetwork.Instantiate(
 					"Actors/ActorBaseVive1P", 
 					newPos,
 					Quaternion.identity,
@@ -411,7 +411,7 @@ public class MetaverseLauncher : PunBehaviour {
 
 			} else {
 				
-				_actorInstance = (GameObject)PhotonNetwork.Instantiate(
+				_actorInstance = PhotonNetwork.Instantiate(
 					"Actors/ActorBase1P", 
 					ConnectionView.transform.position,
 					Quaternion.identity,
@@ -460,7 +460,7 @@ public class MetaverseLauncher : PunBehaviour {
 		
 		// Every canvas in the scene, including inactive-scene UI that exists now, renders with the
 		// main camera, so this must run after the camera is created.
-		Canvas[] allCanvases = UnityEngine.Object.FindObjectsOfType<Canvas>() as Canvas[];
+		Canvas[] allCanvases = UnityEngine.Object.FindObjectsOfType<Canvas>();
 		foreach(Canvas canvas in allCanvases)
 			canvas.worldCamera = Camera.main;
 		
@@ -470,8 +470,8 @@ public class MetaverseLauncher : PunBehaviour {
 	private void InstantiatePrimitives() {
 
 		// Portals are initialised last, once the camera and actor they may depend on are in place.
-		LaZoneOcclusionPortalsController[] _pPortals = UnityEngine.Object.FindObjectsOfType<LaZoneOcclusionPortalsController>() as LaZoneOcclusionPortalsController[];
-		foreach(LaZoneOcclusionPortalsController portalsController in _pPortals)
+		LaZoneOcclusionPortalsController[] portalsControllers = UnityEngine.Object.FindObjectsOfType<LaZoneOcclusionPortalsController>();
+		foreach(LaZoneOcclusionPortalsController portalsController in portalsControllers)
 			portalsController.Init ();
 	}
 	#endregion
