@@ -104,10 +104,10 @@ public class NucleusAuthentification  : Photon.PunBehaviour
 	{
 		Debug.Log("OnApplicationQuit");
 		
-		Dictionary<string, object> Texts = new Dictionary<string, object>();
-		Texts.Add("Type", "LeftLobby");
-		Texts.Add("Nickname", PhotonNetwork.player.name);
-		PhotonNetwork.WebRpc(String.Empty,Texts);
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters.Add("Type", "LeftLobby");
+		parameters.Add("Nickname", PhotonNetwork.player.name);
+		PhotonNetwork.WebRpc(String.Empty,parameters);
 		
 		PhotonNetwork.networkingPeer.SendOutgoingCommands();
 		while (PhotonNetwork.BackgroundTimeout < 0.005f)
@@ -159,10 +159,10 @@ public class NucleusAuthentification  : Photon.PunBehaviour
 	
 	public override void OnJoinedLobby() 
 	{
-		Dictionary<string, object> Texts = new Dictionary<string, object>();
-		Texts.Add("Type", "JoinedLobby");
-		Texts.Add("Nickname", PhotonNetwork.player.name);
-		PhotonNetwork.WebRpc(String.Empty,Texts);
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		parameters.Add("Type", "JoinedLobby");
+		parameters.Add("Nickname", PhotonNetwork.player.name);
+		PhotonNetwork.WebRpc(String.Empty,parameters);
 	}
 	
 	// When you leave the main lobby or create new room
@@ -201,8 +201,7 @@ public class NucleusAuthentification  : Photon.PunBehaviour
 					
 			if(results["Type"].ToString() == "UpdateRoomList")
 			{
-				object users = results["UserList"] as object;
-				IEnumerable userArray = users as IEnumerable;
+				IEnumerable userArray = results["UserList"] as IEnumerable;
 				List<string> usersList = new List<string>();
 				if (userArray != null)
 				{
