@@ -22,7 +22,7 @@ namespace PrideRel
 		public string assetBundleName;
 
 		// AssetBundles
-		private AssetBundleLoadAssetOperation ValnodexCoreAssetBundle;
+		private AssetBundleLoadAssetOperation LastLoadOperation;
 
 		// Load
 		private GameObject LastLoadResult;
@@ -106,7 +106,7 @@ namespace PrideRel
 		{
 			// Reads the shared operation field, which each load sets to its own operation before
 			// calling this.
-			LastLoadResult = (GameObject) ValnodexCoreAssetBundle.GetAsset<GameObject>();
+			LastLoadResult = LastLoadOperation.GetAsset<GameObject>();
 		}
 
 		protected IEnumerator InstantiateGameObjectAsync(string assetBundleName, string assetName, Action doLast)
@@ -125,7 +125,7 @@ namespace PrideRel
 			// Wait for asset to be loaded
 			yield return StartCoroutine(aOperation);
 			
-			ValnodexCoreAssetBundle = aOperation;
+			LastLoadOperation = aOperation;
 			doLast();
 		}
 
