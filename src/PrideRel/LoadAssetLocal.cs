@@ -20,10 +20,10 @@ namespace PrideRel
                 Debug.LogError("Failed to load " + assetBundleName + "Asset bunle!");
                 yield break;
             }
-            GameObject[] assetLoadRequest = loadedAssetBundle.LoadAllAssets<GameObject>();
-            yield return assetLoadRequest;
-            foreach (var gameObject in assetLoadRequest) {
-                Debug.Log("Asset name: " + gameObject.name);
+            GameObject[] loadedAssets = loadedAssetBundle.LoadAllAssets<GameObject>();
+            yield return loadedAssets;
+            foreach (var asset in loadedAssets) {
+                Debug.Log("Asset name: " + asset.name);
             }
             // false frees the bundle's data but keeps the assets already loaded.
             loadedAssetBundle.Unload(false);

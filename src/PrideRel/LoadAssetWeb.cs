@@ -22,11 +22,11 @@ namespace PrideRel
                 yield break;
             }
 
-            GameObject[] assetLoadRequest = loadedAssetBundle.LoadAllAssets<GameObject>();
-            yield return assetLoadRequest;
-            foreach (var gameObject in assetLoadRequest)
+            GameObject[] loadedAssets = loadedAssetBundle.LoadAllAssets<GameObject>();
+            yield return loadedAssets;
+            foreach (var asset in loadedAssets)
             {
-                Debug.Log("Asset name: " + gameObject.name);
+                Debug.Log("Asset name: " + asset.name);
             }
             // false frees the bundle's data but keeps the assets already loaded.
             loadedAssetBundle.Unload(false);
