@@ -15,7 +15,7 @@ public class VELTEREL_CubeScript : MonoBehaviour {
     void Start () {
         gameObject.GetComponent<Renderer>().material.color = cubeColor;
         cubePos = transform.position;
-        PopulateDicitonary();
+        PopulateDictionary();
     }
 	
 
@@ -35,7 +35,7 @@ public class VELTEREL_CubeScript : MonoBehaviour {
         gameObject.GetComponent<Renderer>().enabled = isVisible;
 	}
 
-    private void PopulateDicitonary()
+    private void PopulateDictionary()
     {
         // Add throws on a repeated key, so this must run only once.
         genericDictionary.Add("Colors", new List<object>());
