@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class MetaverseList : UIList<MetaverseListCell>
 {
     private MetaverseInfos metaverseInfo;
-    private Color colorNormal = new Color(1f, 1f, 1f, 0.25f);
+    private Color colorNormal = GuiSkin.colorNormal;
 
     // How many cells should the list have
     public override int NumberOfCells()
