@@ -5,10 +5,10 @@ namespace PrideRel
     // This event can be used to indicate a change in a window state (docked, undocked, hidden, shown)
     public class WindowChangeStateEvent
     {
+        public PanelState State { get; set; }
         /// <summary>
         /// Target is a plain string and can name any panel; no validation happens here.
         /// </summary>
-        public PanelState State { get; set; }
         public string Target { get; set; }
     }
 
