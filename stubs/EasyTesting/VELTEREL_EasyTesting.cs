@@ -96,7 +96,7 @@ namespace SolveTia
             entry.Type = TypeOf(field.FieldType);
             if (entry.Type == FieldType.Bool && BoolFieldPrefab != null)
             {
-                entry.Widget = (VELTEREL_ET_PrimitiveField)Instantiate(BoolFieldPrefab);
+                entry.Widget = Instantiate(BoolFieldPrefab);
                 entry.Widget.transform.SetParent(FieldsContainer != null ? FieldsContainer : transform, false);
                 entry.Widget.Initialize(field, PathOf(owner.transform) + "/" + script.GetType().Name, entry.Type, script, !field.IsInitOnly);
             }

@@ -692,7 +692,7 @@ public static class PhotonServer
                 templates[i].SetInstantiation(e.viewIds[i], e.actorNr, e.viewIds[0], e.prefabName);
                 templates[i].group = e.group;
             }
-            go = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)prefab, e.position, e.rotation);
+            go = UnityEngine.Object.Instantiate(prefab, e.position, e.rotation);
         }
         finally
         {

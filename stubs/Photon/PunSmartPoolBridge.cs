@@ -12,7 +12,7 @@ public class PunSmartPoolBridge : MonoBehaviour
             Debug.LogError("PunSmartPoolBridge: no pool prefab '" + prefabId + "'.");
             return null;
         }
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)prefab, position, rotation);
+        GameObject go = UnityEngine.Object.Instantiate(prefab, position, rotation);
         go.SetActive(true);
         return go;
     }
