@@ -90,7 +90,7 @@ public class ActorNetwork : Photon.MonoBehaviour {
 
     void OnCollisionEnter(Collision collision)
     {
-        if (collision.gameObject.tag == "CanDrag")
+        if (collision.gameObject.tag == Tags.canDrag)
         {
             if (!collision.gameObject.GetComponent<PhotonView>().isMine)
             {

@@ -33,7 +33,7 @@ public class CanDragNetwork : Photon.MonoBehaviour {
     void OnCollisionEnter(Collision collision)
     {
         // If it's a "CanDrag" object and I'm not the owner, thus I can take it.
-        if (collision.gameObject.tag == "CanDrag" && PhotonNetwork.connected && !collision.gameObject.GetComponent<PhotonView>().isMine)
+        if (collision.gameObject.tag == Tags.canDrag && PhotonNetwork.connected && !collision.gameObject.GetComponent<PhotonView>().isMine)
         {
             // Touching a CanDrag object takes over its physics. The connected check keeps offline
             // sessions from sending requests.
