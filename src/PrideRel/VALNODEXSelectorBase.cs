@@ -69,16 +69,16 @@ namespace PrideRel
         public void Init(int SelectorIndex)
         {
             //let's create a gameobject for our cursor form our parent gameobject (the selector).
-            GameObject tempGameObject = new GameObject("Cursor for " + SelectorGameObject.name);
-            tempGameObject.transform.parent = SelectorGameObject.transform;
+            GameObject cursorGameObject = new GameObject("Cursor for " + SelectorGameObject.name);
+            cursorGameObject.transform.parent = SelectorGameObject.transform;
             // LayerMask.NameToLayer returns -1 if the project has no "UI" layer.
-            tempGameObject.layer = LayerMask.NameToLayer("UI");
+            cursorGameObject.layer = LayerMask.NameToLayer("UI");
 
             //we add our canvas component and renderer
             //BIG NOTE HERE : a cursor should be by itself in an object in order to be worldspace. A canvas isn't made to be world space, only a cursor (that is, by definition, 1 unit wide and 1 unit high)
-            Canvas cursorCanvas = tempGameObject.AddComponent(typeof(Canvas)) as Canvas;
+            Canvas cursorCanvas = cursorGameObject.AddComponent(typeof(Canvas)) as Canvas;
             cursorCanvas.gameObject.AddComponent(typeof(CanvasRenderer));
-            CanvasScaler canvasScaler = tempGameObject.AddComponent(typeof(CanvasScaler)) as CanvasScaler;
+            CanvasScaler canvasScaler = cursorGameObject.AddComponent(typeof(CanvasScaler)) as CanvasScaler;
             // At 10 pixels per unit a 32-pixel sprite spans 3.2 units before the scale set in
             // UpdateCursor.
             canvasScaler.dynamicPixelsPerUnit = 10;
@@ -86,8 +86,8 @@ namespace PrideRel
             //we add a raycast ignore ui component so the canvas cursor isn't detected by it.
             //Not really elegant, emavually will find some other way, or won't.
             //It's nesting the component in the prefab that would avoid it
-            VALNODEXIgnoreUIRaycast ignoreUIRaycast = tempGameObject.AddComponent(typeof(VALNODEXIgnoreUIRaycast)) as VALNODEXIgnoreUIRaycast;
-            GraphicRaycaster graphicRaycaster = tempGameObject.AddComponent(typeof(GraphicRaycaster)) as GraphicRaycaster;
+            VALNODEXIgnoreUIRaycast ignoreUIRaycast = cursorGameObject.AddComponent(typeof(VALNODEXIgnoreUIRaycast)) as VALNODEXIgnoreUIRaycast;
+            GraphicRaycaster graphicRaycaster = cursorGameObject.AddComponent(typeof(GraphicRaycaster)) as GraphicRaycaster;
 
             cursorCanvas.renderMode = RenderMode.WorldSpace;
             // A high sorting order keeps the cursor drawn above other world-space canvases.
@@ -103,16 +103,16 @@ namespace PrideRel
 
             if (UseCursorSprite)
             {
-                CursorImage = tempGameObject.AddComponent(typeof(Image)) as Image;
+                CursorImage = cursorGameObject.AddComponent(typeof(Image)) as Image;
                 // The cursor starts as the cross sprite at index 1.
                 CursorImage.sprite = CursorSprites[1];
                 CursorImage.material = CursorMaterial;
                 CursorImage.SetNativeSize();
             }
 
-            CursorRecTrans = tempGameObject.GetComponent<RectTransform>();
+            CursorRecTrans = cursorGameObject.GetComponent<RectTransform>();
             PointEvents = new PointerEventData(EventSystem.current);
-            PointEvents.pointerId = (int)SelectorIndex;
+            PointEvents.pointerId = SelectorIndex;
         }
 
         // Updates distance and scale of cursor
@@ -124,12 +124,12 @@ namespace PrideRel
                 if (PointEvents.pointerEnter != null)
                 {
                     RectTransform thisRect = PointEvents.pointerEnter.GetComponent<RectTransform>();
-                    Vector3 temp;
+                    Vector3 cursorPosition;
                     // The cursor is only moved when the screen point projects onto the hovered
                     // rect's plane; otherwise it stays where it was.
-                    if (RectTransformUtility.ScreenPointToWorldPointInRectangle(thisRect, PointEvents.position, PointEvents.enterEventCamera, out temp))
+                    if (RectTransformUtility.ScreenPointToWorldPointInRectangle(thisRect, PointEvents.position, PointEvents.enterEventCamera, out cursorPosition))
                     {
-                        CursorRecTrans.position = temp;
+                        CursorRecTrans.position = cursorPosition;
                         CursorRecTrans.rotation = thisRect.rotation;
                         // The default 0.5 gives a scale of 0.005, so a 3.2-unit sprite shows as
                         // 0.016 units.
