@@ -71,7 +71,7 @@ namespace PrideRel
 			ActorController = actorGameObject.GetComponent<VALNODEXActorController3P>();
 			// Local position is saved so reparenting under the actor does not move the rig.
 			Vector3 localPos = this.transform.localPosition;
-			this.transform.parent = ((VALNODEXActorController3P)ActorController).gameObject.transform;
+			this.transform.parent = ActorController.gameObject.transform;
 			this.transform.localPosition = localPos;
 			this.dummyRotation.transform.Rotate(Vector3.right , -rotUpDown);
 			GetComponentInChildren<Camera>().transform.Translate(offset);
