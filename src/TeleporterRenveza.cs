@@ -336,10 +336,10 @@ public class TeleporterRenveza : MonoBehaviour {
 		// player 3's first view is 3001; the player object must be that player's first view.
 		int targetId = PhotonNetwork.player.ID * 1000 + 1;
 		
-		PhotonView myTransform = PhotonView.Find (targetId);
+		PhotonView playerView = PhotonView.Find (targetId);
 
-		offset = myTransform.gameObject.transform.position - SourcePoint.transform.position;
-		myTransform.gameObject.transform.position = DestPoint.transform.position + offset;
+		offset = playerView.gameObject.transform.position - SourcePoint.transform.position;
+		playerView.gameObject.transform.position = DestPoint.transform.position + offset;
 
         // Closes any open presenter boards so they are not left floating at the old location.
         if (PrideRel.PresenterHoloBoardMode.Instance != null)
