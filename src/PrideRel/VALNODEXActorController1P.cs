@@ -56,7 +56,7 @@ namespace PrideRel
         {
 
             GameObject modelAvatarBase = transform.Find("ModelAvatarBase").gameObject;
-            GameObject astronautBare = transform.Find("AstronautBase").gameObject;
+            GameObject astronautBase = transform.Find("AstronautBase").gameObject;
             GameObject mercenarySoldierAvatar = transform.Find("MercenarySoldier").gameObject;
 
             avatarAnimator = gameObject.GetComponent<Animator>();
@@ -65,7 +65,7 @@ namespace PrideRel
             {
                 case "ModelAvatarBase":
                     modelAvatarBase.SetActive(true);
-                    astronautBare.SetActive(false);
+                    astronautBase.SetActive(false);
                     mercenarySoldierAvatar.SetActive(false);
                     BoneCamera = transform.Find("ModelAvatarBase/baseAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
                     avatarAnimator.runtimeAnimatorController = modelAvatarBase.GetComponent<Animator>().runtimeAnimatorController;
@@ -75,18 +75,18 @@ namespace PrideRel
 
                 case "AstronautBase":
                     modelAvatarBase.SetActive(false);
-                    astronautBare.SetActive(true);
+                    astronautBase.SetActive(true);
                     mercenarySoldierAvatar.SetActive(false);
                     BoneCamera = transform.Find("AstronautBase/AstronautAvatar/ORG-hips/ORG-spine/ORG-ribs/ORG-neck/ORG-head/ORG-camera");
-                    avatarAnimator.runtimeAnimatorController = astronautBare.GetComponent<Animator>().runtimeAnimatorController;
-                    avatarAnimator.avatar = astronautBare.GetComponent<Animator>().avatar;
-                    astronautBare.GetComponent<Animator>().enabled = false;
+                    avatarAnimator.runtimeAnimatorController = astronautBase.GetComponent<Animator>().runtimeAnimatorController;
+                    avatarAnimator.avatar = astronautBase.GetComponent<Animator>().avatar;
+                    astronautBase.GetComponent<Animator>().enabled = false;
                     break;
 
                 case "MercenarySoldier":
                 default:
                     modelAvatarBase.SetActive(false);
-                    astronautBare.SetActive(false);
+                    astronautBase.SetActive(false);
                     mercenarySoldierAvatar.SetActive(true);
                     BoneCamera = ActorAvatar.Find("MercenarySoldier/CBH Dummy_Model/CBH Pelvis/CBH Spine/CBH Spine1/CBH Spine2/CBH Neck/CBH Head/CBH Camera");
                     avatarAnimator.runtimeAnimatorController = mercenarySoldierAvatar.GetComponent<Animator>().runtimeAnimatorController;
