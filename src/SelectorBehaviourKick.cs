@@ -9,7 +9,7 @@ public class SelectorBehaviourKick : StateMachineBehaviour {
     /// <summary>
     /// Counts kick frames. It is reset on exit so the next kick starts from zero.
     /// </summary>
-    int isKicked;
+    int kickFrames;
 
     float KickCoef = 20f;
 
@@ -28,15 +28,15 @@ public class SelectorBehaviourKick : StateMachineBehaviour {
     {
         // Applies an impulse of 20 along the selector's forward on each of the first 10 updates,
         // 200 in total per kick.
-        if (stateMachine.photonView.isMine && isKicked < 10)
+        if (stateMachine.photonView.isMine && kickFrames < 10)
         {
             _movingObject.GetComponent<Rigidbody>().AddForce(stateMachine.transform.forward*KickCoef, ForceMode.Impulse);
-            isKicked++;
+            kickFrames++;
         }
     }
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        isKicked = 0;
+        kickFrames = 0;
     }
 }
