@@ -93,7 +93,7 @@ public class SelectorStateMachine : Photon.MonoBehaviour
             AdjustSelectorPosition();
             // Width is computed only locally and reaches other clients through
             // OnPhotonSerializeView.
-            computeBeamWidthAndColor();
+            ComputeBeamWidth();
             AdjustButtons();
         }
        // Runs on every copy, so remote beams follow the position received from the network.
@@ -274,7 +274,7 @@ public class SelectorStateMachine : Photon.MonoBehaviour
         }
     }
 
-    private void computeBeamWidthAndColor()
+    private void ComputeBeamWidth()
     {
         bool isSelButton2LDown = SelectorController.ButtonSel2LeftPressed();
 
