@@ -27,18 +27,18 @@ public class VuforiaFocusMode : MonoBehaviour
     {
         // Continuous autofocus is tried first. If the device refuses it, normal focus is tried
         // next, and if that fails too the focus mode is left unchanged.
-        bool result = Vuforia.CameraDevice.Instance.SetFocusMode(Vuforia.CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO);
+        bool continuousFocusSet = Vuforia.CameraDevice.Instance.SetFocusMode(Vuforia.CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO);
 
-        if (result)
+        if (continuousFocusSet)
         {
             Debug.Log("Successfully enabled Continuous Autofocus mode");
         }
         else
         {
             Debug.Log("can't enable Autofocus mode");
-            bool result2 = Vuforia.CameraDevice.Instance.SetFocusMode(Vuforia.CameraDevice.FocusMode.FOCUS_MODE_NORMAL);
+            bool normalFocusSet = Vuforia.CameraDevice.Instance.SetFocusMode(Vuforia.CameraDevice.FocusMode.FOCUS_MODE_NORMAL);
 
-            if (result2)
+            if (normalFocusSet)
             {
                 Debug.Log("Successfully enabled normal focus mode");
             }
