@@ -22,9 +22,6 @@ public class ActorIK : MonoBehaviour
     /// </summary>
     void OnAnimatorIK()
     {
-        Vector3 modifier = Vector3.zero;
-        modifier.y = transform.position.y;
-
         // Head aims at DummyLookAt's world position plus DummyCamera's local offset, at full
         // weight.
         _animatorActor.SetLookAtPosition(DummyCamera.localPosition + DummyLookAt.position);

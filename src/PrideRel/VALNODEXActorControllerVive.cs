@@ -225,8 +225,6 @@ namespace PrideRel {
 
         private void OnAnimatorIK()
         {
-            var lookPos = Vector3.zero;
-            lookPos.y = transform.position.y;
             avatarAnimator.SetLookAtPosition(dummyCamera.localPosition + dummyLookAt.position);
             avatarAnimator.SetLookAtWeight(1f);
         }
