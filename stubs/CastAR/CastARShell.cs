@@ -115,6 +115,8 @@ namespace CastAR
             }
             Win32.RECT r = GlassesDesktopRects[handle / 3];
             info.m_DesktopRect = new TCastARRect { m_nX = r.left, m_nY = r.top, m_nWidth = r.right - r.left, m_nHeight = r.bottom - r.top };
+            info.m_nEyeDisplayWidth = r.right - r.left;
+            info.m_nEyeDisplayHeight = r.bottom - r.top;
             return true;
         }
 
@@ -177,6 +179,12 @@ namespace CastAR
         public static byte CastAR_GetFrameSync(int vib)
         {
             return (byte)(FrameCount & 1);
+        }
+
+        // Maps value from [inLow, inHigh] onto [outLow, outHigh] linearly.
+        public static float MapRange(float value, float inLow, float inHigh, float outLow, float outHigh)
+        {
+            return outLow + (value - inLow) * (outHigh - outLow) / (inHigh - inLow);
         }
 
         private static bool IsVIB(int vib)

@@ -37,6 +37,19 @@ namespace CastAR
         CASTAR_DMESH_RIGHT_EYE = 1,
     }
 
+    // Array lengths use BOTH; (int)eye == 0 is the left eye.
+    public enum ECastAREyes
+    {
+        CASTAR_EYE_LEFT = 0,
+        CASTAR_EYE_RIGHT = 1,
+        CASTAR_EYE_BOTH = 2,
+    }
+
+    public enum ECastARRenderMode
+    {
+        CASTAR_RENDER_MODE_STENCIL = 0,
+    }
+
     public enum EProjectionType
     {
         GL = 0,
@@ -59,6 +72,12 @@ namespace CastAR
         {
             return new Vector3(x, y, z);
         }
+    }
+
+    public struct TCastARVector2
+    {
+        public float x;
+        public float y;
     }
 
     public struct TCastARMatrix
@@ -104,9 +123,23 @@ namespace CastAR
         public TCastARPeripheralInfo m_PeripheralInfoPortA;
     }
 
+    public struct TCastARDistortionInfo
+    {
+        public double m_flCenterX;
+        public double m_flCenterY;
+        public double m_flDistortionCoeff0;
+        public double m_flDistortionCoeff1;
+        public double m_flDistortionCoeff2;
+    }
+
     public struct TCastARDisplayInfo
     {
         public TCastARRect m_DesktopRect;
+        public TCastARDistortionInfo m_LeftDistortion;
+        public TCastARDistortionInfo m_RightDistortion;
+        public ECastARRenderMode m_nRenderMode;
+        public int m_nEyeDisplayWidth;
+        public int m_nEyeDisplayHeight;
     }
 
     public struct TCastARTrackingParms
@@ -143,10 +176,13 @@ namespace CastAR
 
     public struct TCastARDistortionMeshVert
     {
+        public TCastARVector2 m_vScreenVert;
+        public TCastARVector2 m_vTextureCoord;
     }
 
     public struct TCastARDistortionMeshIndex
     {
+        public int m_nIndex;
     }
 
     public struct TCastARDistortionMeshInfo

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using ZaldeVik;
-using ZaldeVik.Win32;
+using CastAR;
+using static CastAR.Win32;
 
 
 
@@ -12,7 +12,7 @@ using ZaldeVik.Win32;
 /// Singleton MonoBehaviour that renders each player's two eye views into textures, lens-corrects
 /// them onto the glasses' area of the game window and draws a preview with an Exit button.
 /// </summary>
-public class ZaldeVikRenderer : MonoBehaviour
+public class CastARRenderer : MonoBehaviour
 {
 
 	public Camera				m_MainCamera;
@@ -28,13 +28,13 @@ public class ZaldeVikRenderer : MonoBehaviour
 	/// Indexed by player index and filled by RegisterCamera; sized for two players, so a player
 	/// index of 2 or more throws there.
 	/// </summary>
-	public ZaldeVikCamera[]		m_ZaldeVikCameras = new ZaldeVikCamera[2];
+	public CastARCamera[]		m_CastARCameras = new CastARCamera[2];
 
 	/// <summary>
 	/// One entry per player, built by CreateRenderResources; an entry stays null if Init stopped
 	/// before reaching that player.
 	/// </summary>
-	public ZaldeVikCompositeInfo[]m_CompositeInfo = new ZaldeVikCompositeInfo[2];
+	public CastARCompositeInfo[]m_CompositeInfo = new CastARCompositeInfo[2];
 
 	private Material			m_PreviewBlitMaterial;
 	private Material			m_LatencyMaterial;
@@ -46,18 +46,18 @@ public class ZaldeVikRenderer : MonoBehaviour
 	private Coroutine			m_coRenderer;
 
 	// Singleton -- STOP CONFUSING UNITY
-	private static ZaldeVikRenderer		s_Instance				= null;
+	private static CastARRenderer		s_Instance				= null;
 	/// <summary>
 	/// Lazily resolves to the first renderer found in the scene; returns null if none exists, so
 	/// callers must check.
 	/// </summary>
-	public	static ZaldeVikRenderer		Instance
+	public	static CastARRenderer		Instance
 	{
 		get
 		{
 			if ( s_Instance == null )
 			{	
-				ZaldeVikRenderer[] agents = FindObjectsOfType<ZaldeVikRenderer>();
+				CastARRenderer[] agents = FindObjectsOfType<CastARRenderer>();
 
 				if ( agents.Length > 0 )
 				{
@@ -66,7 +66,7 @@ public class ZaldeVikRenderer : MonoBehaviour
 
 				if ( agents.Length > 1 )
 				{
-					Debug.LogWarning( "Multiple ZaldeVikRenderers Found. Using the first!" );
+					Debug.LogWarning( "Multiple CastARRenderers Found. Using the first!" );
 				}
 			}
 
@@ -86,10 +86,10 @@ public class ZaldeVikRenderer : MonoBehaviour
 		m_FinalCamera			= null;
 		// The camera and composite arrays are recreated empty, sized for two players as declared,
 		// since Init does not recreate them.
-		m_ZaldeVikCameras			= new ZaldeVikCamera[2];
+		m_CastARCameras			= new CastARCamera[2];
 
 		m_CachedEyeDistortionShader = null;
-		m_CompositeInfo			= new ZaldeVikCompositeInfo[2];
+		m_CompositeInfo			= new CastARCompositeInfo[2];
 		m_CachedBlitShader = null;
 		m_CachedLatencyShader = null;
 		m_PreviewBlitMaterial = null;
@@ -121,15 +121,15 @@ public class ZaldeVikRenderer : MonoBehaviour
 
 	void OnGUI()
 	{
-		ZaldeVikInterface zaldevik = ZaldeVikInterface.Instance;
-		if ( zaldevik == null )
+		CastARInterface castar = CastARInterface.Instance;
+		if ( castar == null )
 		    return;
 		
-		if ( !zaldevik.m_bShowPreview )
+		if ( !castar.m_bShowPreview )
 			return;
 		
 		Matrix4x4	save_mat = GUI.matrix;
-		RECT		full_gamewindow_rect	= zaldevik.m_FullGameWindowRect;
+		RECT		full_gamewindow_rect	= castar.m_FullGameWindowRect;
         // Shifts GUI drawing by the game window's top-left so the preview rects, which are in the
         // same space as m_FullGameWindowRect, land at window-relative positions.
         GUI.matrix = Matrix4x4.TRS( new Vector3( -full_gamewindow_rect.left, -full_gamewindow_rect.top, 0 ), Quaternion.identity, Vector3.one );
@@ -137,7 +137,7 @@ public class ZaldeVikRenderer : MonoBehaviour
 		// stopped early), rather than over the players reported now.
 		for ( int nPlayer = 0; nPlayer < m_nNumPlayers; nPlayer++ )
 		{
-			RECT	game_window_rect		= zaldevik.m_GlassesPreviewRects[nPlayer];
+			RECT	game_window_rect		= castar.m_GlassesPreviewRects[nPlayer];
 
 			// Each preview rect holds both eyes side by side, so each eye gets half the width; for
 			// example, 800 wide gives two 400-wide halves.
@@ -153,7 +153,7 @@ public class ZaldeVikRenderer : MonoBehaviour
 			GUI.DrawTexture (right_rect, m_CompositeInfo[nPlayer].m_EyeTargets[1], ScaleMode.StretchToFill, false);
 		}
 		
-		RECT	full_preview_rect	= zaldevik.m_FullPreviewRect;
+		RECT	full_preview_rect	= castar.m_FullPreviewRect;
 		if ( GUI.Button( new Rect( full_preview_rect.right  - 175, full_preview_rect.bottom - 75, 150, 50 ), "Exit" ) )
 		{
 			Application.Quit();
@@ -178,7 +178,7 @@ public class ZaldeVikRenderer : MonoBehaviour
 	
 	IEnumerator CO_DoRender()
 	{
-		ZaldeVikInterface zaldevik = ZaldeVikInterface.Instance;
+		CastARInterface castar = CastARInterface.Instance;
 
 		while( true )
 		{
@@ -190,7 +190,7 @@ public class ZaldeVikRenderer : MonoBehaviour
 			{
 				// Tracking parameters are set for each player before that player's capture, so the
 				// camera uses that player's settings.
-				zaldevik.SetTrackingParms( nPlayer );
+				castar.SetTrackingParms( nPlayer );
 
 				RenderPlayer( nPlayer );
 			}
@@ -223,40 +223,40 @@ public class ZaldeVikRenderer : MonoBehaviour
 		m_FinalCamera.cullingMask	= 0;
 		m_FinalCamera.backgroundColor = Color.black;
 
-		m_CachedBlitShader			= Resources.Load( "Shaders/ZaldeVikBlit" ) as Shader;
+		m_CachedBlitShader			= Resources.Load( "Shaders/CastARBlit" ) as Shader;
 		if ( null == m_CachedBlitShader )
 		{
-			Debug.LogError( "Unable to load [ZaldeVikBlit.shader]. Is it in a Resource folder?" );
+			Debug.LogError( "Unable to load [CastARBlit.shader]. Is it in a Resource folder?" );
 			// Returns because the preview material below needs this shader; the shaders that
 			// follow only log an error when missing.
 			return;
 		}
 
-		m_CachedEyeDistortionShader	= Resources.Load( "Shaders/ZaldeVik" ) as Shader;
+		m_CachedEyeDistortionShader	= Resources.Load( "Shaders/CastAR" ) as Shader;
 		if ( null == m_CachedEyeDistortionShader )
 		{
-			Debug.LogError( "Unable to load [ZaldeVik.shader]. Is it in a Resource folder?" );
+			Debug.LogError( "Unable to load [CastAR.shader]. Is it in a Resource folder?" );
 		}
-        m_CachedEyeDistortionMeshShader = Resources.Load( "Shaders/ZaldeVikDistortionMesh" ) as Shader;
+        m_CachedEyeDistortionMeshShader = Resources.Load( "Shaders/CastARDistortionMesh" ) as Shader;
         if ( null == m_CachedEyeDistortionMeshShader )
         {
-            Debug.LogError( "Unable to load [ZaldeVikDistortionMesh.shader]. Is it in a Resource folder?" );
+            Debug.LogError( "Unable to load [CastARDistortionMesh.shader]. Is it in a Resource folder?" );
         }
-        m_CachedLatencyShader = Resources.Load( "Shaders/ZaldeVikLatency" ) as Shader;
+        m_CachedLatencyShader = Resources.Load( "Shaders/CastARLatency" ) as Shader;
         if ( null == m_CachedLatencyShader )
         {
-            Debug.LogError( "Unable to load [ZaldeVikLatency.shader]. Is it in a Resource folder?" );
+            Debug.LogError( "Unable to load [CastARLatency.shader]. Is it in a Resource folder?" );
         }
 
 		m_PreviewBlitMaterial = new Material( m_CachedBlitShader );
 		m_LatencyMaterial = new Material( m_CachedLatencyShader );
 
-		ZaldeVikInterface zaldevik		= ZaldeVikInterface.Instance;
-		if ( zaldevik == null )
+		CastARInterface castar		= CastARInterface.Instance;
+		if ( castar == null )
 			return;
 
 		// Fixed here, so players added later get no render resources.
-		m_nNumPlayers				= zaldevik.m_nNumVIBs;
+		m_nNumPlayers				= castar.m_nNumVIBs;
 		for ( int nPlayer = 0; nPlayer < m_nNumPlayers; nPlayer++ )
 		{
 			if ( !CreateRenderResources( nPlayer ) )
@@ -274,31 +274,31 @@ public class ZaldeVikRenderer : MonoBehaviour
 	/// </summary>
 	bool CreateRenderResources( int nPlayerIndex )
 	{
-		ZaldeVikInterface zaldevik	= ZaldeVikInterface.Instance;
-		if ( zaldevik == null )
+		CastARInterface castar	= CastARInterface.Instance;
+		if ( castar == null )
 			return false;
 		
-		TZaldeVikDisplayInfo display_info = zaldevik.GetDisplayInfo(nPlayerIndex);
+		TCastARDisplayInfo display_info = castar.GetDisplayInfo(nPlayerIndex);
 
-		ZaldeVikCompositeInfo info = new ZaldeVikCompositeInfo();
+		CastARCompositeInfo info = new CastARCompositeInfo();
 		info.m_DistortionMesh	= new Mesh[2];
 		//left
-		ZaldeVik.EZaldeVikEyes	eye	= ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_LEFT;
+		CastAR.ECastAREyes	eye	= CastAR.ECastAREyes.CASTAR_EYE_LEFT;
 		int eye_index			= (int)eye;
 		info.m_EyeMats[eye_index]	= CreateEyeDisortionMaterial( nPlayerIndex, eye, display_info );
         info.m_EyeMeshMats[eye_index] = CreateEyeDisortionMeshMaterial( nPlayerIndex, eye, display_info );
 		info.m_EyeTargets[eye_index]= CreateEyeRenderTarget( nPlayerIndex, eye, display_info );
         info.m_DistortionMesh[eye_index]    = CreateDistortionMesh( nPlayerIndex, eye );
 		//right
-		eye						= ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_RIGHT;
+		eye						= CastAR.ECastAREyes.CASTAR_EYE_RIGHT;
 		eye_index				= (int)eye;
 		info.m_EyeMats[eye_index]	= CreateEyeDisortionMaterial( nPlayerIndex, eye, display_info );
         info.m_EyeMeshMats[eye_index] = CreateEyeDisortionMeshMaterial( nPlayerIndex, eye, display_info );
 		info.m_EyeTargets[eye_index]= CreateEyeRenderTarget( nPlayerIndex, eye, display_info );
         info.m_DistortionMesh[eye_index]    = CreateDistortionMesh( nPlayerIndex, eye );
 
-		info.m_GlassesWindowRect= zaldevik.GetGlassesWindowRect( nPlayerIndex );
-		info.m_PreviewWindowRect= zaldevik.GetPreviewWindowRect( nPlayerIndex );
+		info.m_GlassesWindowRect= castar.GetGlassesWindowRect( nPlayerIndex );
+		info.m_PreviewWindowRect= castar.GetPreviewWindowRect( nPlayerIndex );
 
 		m_CompositeInfo[nPlayerIndex]	= info;
 
@@ -309,15 +309,15 @@ public class ZaldeVikRenderer : MonoBehaviour
 	/// Builds one eye's mesh, mapping screen verts from 0..1 into -1..1 clip space with an identity
 	/// transform, so 0.25 becomes -0.5.
 	/// </summary>
-	Mesh CreateDistortionMesh( int nPlayerIndex, ZaldeVik.EZaldeVikEyes eye )
+	Mesh CreateDistortionMesh( int nPlayerIndex, CastAR.ECastAREyes eye )
 	{
-		ZaldeVikInterface zaldevik	= ZaldeVikInterface.Instance;
-		if ( zaldevik == null )
+		CastARInterface castar	= CastARInterface.Instance;
+		if ( castar == null )
 			return null;
 		
-		ZaldeVik.TZaldeVikDistortionMeshInfo    distortion_mesh = zaldevik.GetDistortionMesh( nPlayerIndex );
-        ZaldeVik.TZaldeVikDistortionMeshVert[]  mesh_verts      = eye == ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_LEFT ? distortion_mesh.m_LeftMeshVerts : distortion_mesh.m_RightMeshVerts;
-		ZaldeVik.TZaldeVikDistortionMeshIndex[] mesh_indexes    = eye == ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_LEFT ? distortion_mesh.m_LeftMeshIndexes : distortion_mesh.m_RightMeshIndexes;
+		CastAR.TCastARDistortionMeshInfo    distortion_mesh = castar.GetDistortionMesh( nPlayerIndex );
+        CastAR.TCastARDistortionMeshVert[]  mesh_verts      = eye == CastAR.ECastAREyes.CASTAR_EYE_LEFT ? distortion_mesh.m_LeftMeshVerts : distortion_mesh.m_RightMeshVerts;
+		CastAR.TCastARDistortionMeshIndex[] mesh_indexes    = eye == CastAR.ECastAREyes.CASTAR_EYE_LEFT ? distortion_mesh.m_LeftMeshIndexes : distortion_mesh.m_RightMeshIndexes;
 
 		Vector3[] vertices		= new Vector3[distortion_mesh.m_nNumVerts];
 		Vector2[] uv			= new Vector2[distortion_mesh.m_nNumVerts];
@@ -346,16 +346,16 @@ public class ZaldeVikRenderer : MonoBehaviour
 	}
 
 	// undistorts the eye image and performs pre and post transform such that the disort doesnt push beyond the edges of the render target
-	Material CreateEyeDisortionMaterial( int nPlayerIndex, ZaldeVik.EZaldeVikEyes eye, TZaldeVikDisplayInfo displayInfo )
+	Material CreateEyeDisortionMaterial( int nPlayerIndex, CastAR.ECastAREyes eye, TCastARDisplayInfo displayInfo )
 	{
 		Material mat		= new Material( m_CachedEyeDistortionShader );
 		mat.name			= string.Format( "MAT:{0}:{1}", eye.ToString(), nPlayerIndex );
 
-		TZaldeVikDistortionInfo	distortion = eye == ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_LEFT ? displayInfo.m_LeftDistortion : displayInfo.m_RightDistortion;
+		TCastARDistortionInfo	distortion = eye == CastAR.ECastAREyes.CASTAR_EYE_LEFT ? displayInfo.m_LeftDistortion : displayInfo.m_RightDistortion;
 
 		mat.SetInt(	"g_nFlipVertical", 0 );
 		mat.SetVector(	"distortion_center", new Vector4( (float)distortion.m_flCenterX, (float)distortion.m_flCenterY, 0, 0) );
-		mat.SetInt(		"g_nUseAlphaMask", displayInfo.m_nRenderMode == ZaldeVik.EZaldeVikRenderMode.ZALDEVIK_RENDER_MODE_STENCIL ? 0 : 1 );
+		mat.SetInt(		"g_nUseAlphaMask", displayInfo.m_nRenderMode == CastAR.ECastARRenderMode.CASTAR_RENDER_MODE_STENCIL ? 0 : 1 );
 		mat.SetFloat(	"distortion_coeff0", (float)distortion.m_flDistortionCoeff0 );
 		mat.SetFloat(	"distortion_coeff1", (float)distortion.m_flDistortionCoeff1 );
 		mat.SetFloat(	"distortion_coeff2", (float)distortion.m_flDistortionCoeff2 );
@@ -376,7 +376,7 @@ public class ZaldeVikRenderer : MonoBehaviour
 		return mat;
 	}
 
-    Material CreateEyeDisortionMeshMaterial( int nPlayerIndex, ZaldeVik.EZaldeVikEyes eye, TZaldeVikDisplayInfo displayInfo )
+    Material CreateEyeDisortionMeshMaterial( int nPlayerIndex, CastAR.ECastAREyes eye, TCastARDisplayInfo displayInfo )
     {
         Material mat        = new Material( m_CachedEyeDistortionMeshShader );
 		mat.name			= string.Format( "MAT:DistortionMesh{0}:{1}", eye.ToString(), nPlayerIndex );
@@ -384,7 +384,7 @@ public class ZaldeVikRenderer : MonoBehaviour
         return mat;
     }
 
-	RenderTexture CreateEyeRenderTarget( int nPlayerIndex, ZaldeVik.EZaldeVikEyes eye, TZaldeVikDisplayInfo displayInfo )
+	RenderTexture CreateEyeRenderTarget( int nPlayerIndex, CastAR.ECastAREyes eye, TCastARDisplayInfo displayInfo )
 	{
 		// One target per eye at the eye display size, with a 24-bit depth buffer so each eye's
 		// scene is depth-tested.
@@ -397,17 +397,17 @@ public class ZaldeVikRenderer : MonoBehaviour
 
 	void RenderPlayer( int nPlayerIndex )
 	{
-		if ( m_ZaldeVikCameras[nPlayerIndex] != null )
+		if ( m_CastARCameras[nPlayerIndex] != null )
 		{
-			m_ZaldeVikCameras[nPlayerIndex].ZaldeVikTrackingUpdate();
-			m_ZaldeVikCameras[nPlayerIndex].ZaldeVikCapture();
+			m_CastARCameras[nPlayerIndex].CastARTrackingUpdate();
+			m_CastARCameras[nPlayerIndex].CastARCapture();
 		}
 	}
 
 	public void FinalDraw()
 	{
-		ZaldeVikInterface zaldevik	= ZaldeVikInterface.Instance;
-		if ( zaldevik == null )
+		CastARInterface castar	= CastARInterface.Instance;
+		if ( castar == null )
 			return;
 
 		// Fixed at false, so only the mesh path draws; DrawDistortedEye is not called from here.
@@ -418,19 +418,19 @@ public class ZaldeVikRenderer : MonoBehaviour
 		{
 			if (bNewWay)
             {
-				DrawDistortedEye( nPlayer, ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_LEFT );
-            	DrawDistortedEye( nPlayer, ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_RIGHT );
+				DrawDistortedEye( nPlayer, CastAR.ECastAREyes.CASTAR_EYE_LEFT );
+            	DrawDistortedEye( nPlayer, CastAR.ECastAREyes.CASTAR_EYE_RIGHT );
             }
             else
             {
-                DrawDistortedMeshEye( nPlayer, ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_LEFT );
-                DrawDistortedMeshEye( nPlayer, ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_RIGHT );                
+                DrawDistortedMeshEye( nPlayer, CastAR.ECastAREyes.CASTAR_EYE_LEFT );
+                DrawDistortedMeshEye( nPlayer, CastAR.ECastAREyes.CASTAR_EYE_RIGHT );                
             }
 		}
 		GL.PopMatrix();
 	}
 
-	void DrawDistortedEye( int nPlayerIndex, ZaldeVik.EZaldeVikEyes eye )
+	void DrawDistortedEye( int nPlayerIndex, CastAR.ECastAREyes eye )
 	{
 		RECT	final_window_rect		= m_CompositeInfo[nPlayerIndex].m_GlassesWindowRect;
 		
@@ -450,7 +450,7 @@ public class ZaldeVikRenderer : MonoBehaviour
 			eye_material = m_CompositeInfo[nPlayerIndex].m_EyeMats[(int)eye];
 			eye_rect = new Rect(final_window_rect_draw.x, final_window_rect_draw.y, final_window_rect_draw.width * 0.5f, final_window_rect_draw.height);
 		}
-		else if ( eye == ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_RIGHT )
+		else if ( eye == CastAR.ECastAREyes.CASTAR_EYE_RIGHT )
 		{
 			eye_target = m_CompositeInfo[nPlayerIndex].m_EyeTargets[(int)eye];
 			eye_material = m_CompositeInfo[nPlayerIndex].m_EyeMats[(int)eye];
@@ -467,23 +467,23 @@ public class ZaldeVikRenderer : MonoBehaviour
 		Graphics.DrawTexture( eye_rect, eye_target, eye_material );	
 	}
 
-    void DrawDistortedMeshEye( int nPlayerIndex, ZaldeVik.EZaldeVikEyes eye )
+    void DrawDistortedMeshEye( int nPlayerIndex, CastAR.ECastAREyes eye )
 	{
-        ZaldeVikInterface zaldevik	= ZaldeVikInterface.Instance;
-		if ( zaldevik == null )
+        CastARInterface castar	= CastARInterface.Instance;
+		if ( castar == null )
 			return;
 		
-        RECT	full_gamewindow_rect		= zaldevik.m_FullGameWindowRect;
+        RECT	full_gamewindow_rect		= castar.m_FullGameWindowRect;
 		RECT	final_window_rect		= m_CompositeInfo[nPlayerIndex].m_GlassesWindowRect;
         float eye_width = (final_window_rect.right - final_window_rect.left) * 0.5f;
         float eye_height = final_window_rect.bottom - final_window_rect.top;
 
         // Maps the glasses rect into window-relative pixels; y is measured from the window bottom
         // because GL.Viewport has its origin at the bottom-left.
-        float x = ZaldeVik.ZaldeVikShell.MapRange( final_window_rect.left, full_gamewindow_rect.left, full_gamewindow_rect.right, 0, full_gamewindow_rect.right - full_gamewindow_rect.left );
+        float x = CastAR.CastARShell.MapRange( final_window_rect.left, full_gamewindow_rect.left, full_gamewindow_rect.right, 0, full_gamewindow_rect.right - full_gamewindow_rect.left );
         // The right eye sits one half-width to the right of the left eye in the same glasses rect.
         x += (int)eye == 0 ? 0 : eye_width;
-        float y = ZaldeVik.ZaldeVikShell.MapRange( final_window_rect.bottom, full_gamewindow_rect.bottom, full_gamewindow_rect.top, 0, full_gamewindow_rect.bottom - full_gamewindow_rect.top );
+        float y = CastAR.CastARShell.MapRange( final_window_rect.bottom, full_gamewindow_rect.bottom, full_gamewindow_rect.top, 0, full_gamewindow_rect.bottom - full_gamewindow_rect.top );
 
         Rect	final_window_rect_draw	= new Rect(x, y, eye_width, eye_height);
 
@@ -503,8 +503,8 @@ public class ZaldeVikRenderer : MonoBehaviour
 
 	void DrawFrameSync( int nPlayerIndex )
 	{
-		ZaldeVikInterface zaldevik	= ZaldeVikInterface.Instance;
-		if ( zaldevik != null )
+		CastARInterface castar	= CastARInterface.Instance;
+		if ( castar != null )
 		{
 			RECT	final_window_rect		= m_CompositeInfo[nPlayerIndex].m_GlassesWindowRect;
 			Rect	final_window_rect_draw	= new Rect((int)final_window_rect.left, (int)final_window_rect.top, final_window_rect.right - final_window_rect.left, final_window_rect.bottom - final_window_rect.top);
@@ -523,12 +523,12 @@ public class ZaldeVikRenderer : MonoBehaviour
 		}
 	}
 
-	void DrawEyePreview( int nPlayerIndex, ZaldeVik.EZaldeVikEyes eye )
+	void DrawEyePreview( int nPlayerIndex, CastAR.ECastAREyes eye )
 	{
 		RECT	preview_rect			= m_CompositeInfo[nPlayerIndex].m_PreviewWindowRect;
 		float	client_width			= (preview_rect.right - preview_rect.left)*0.5f;
 		float	client_height			= (preview_rect.bottom - preview_rect.top);
-		float	client_x				= eye == ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_LEFT ? preview_rect.left : preview_rect.left + client_width;
+		float	client_x				= eye == CastAR.ECastAREyes.CASTAR_EYE_LEFT ? preview_rect.left : preview_rect.left + client_width;
 		float	client_y				= preview_rect.top;
 		Rect	client_rect				= new Rect(client_x, client_y, client_width, client_height);
 
@@ -542,20 +542,20 @@ public class ZaldeVikRenderer : MonoBehaviour
 	/// Rejects a second camera for the same player index and keeps the first; the index must be 0
 	/// or 1.
 	/// </summary>
-	public bool RegisterCamera( ZaldeVikCamera cam )
+	public bool RegisterCamera( CastARCamera cam )
 	{
-		if ( m_ZaldeVikCameras[cam.m_nPlayerIndex] != null )
+		if ( m_CastARCameras[cam.m_nPlayerIndex] != null )
 		{
-			Debug.LogWarning( "Duplicate ZaldeVikCameras being registered to the same ID: " + cam.m_nPlayerIndex );
+			Debug.LogWarning( "Duplicate CastARCameras being registered to the same ID: " + cam.m_nPlayerIndex );
 			return false;
 		}
 
-		m_ZaldeVikCameras[cam.m_nPlayerIndex] = cam;
+		m_CastARCameras[cam.m_nPlayerIndex] = cam;
 		return true;
 	}
 
 	[Serializable]
-	public class ZaldeVikCompositeInfo
+	public class CastARCompositeInfo
 	{
 		public RECT		m_GlassesWindowRect;
 		public RECT		m_PreviewWindowRect;
@@ -565,8 +565,8 @@ public class ZaldeVikRenderer : MonoBehaviour
 		/// Arrays are sized by the eye enum's "both" value and indexed by the left and right values
 		/// cast to int.
 		/// </summary>
-		public Material[]			m_EyeMats		= new Material[(int)ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_BOTH];
-        public Material[]			m_EyeMeshMats	= new Material[(int)ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_BOTH];
-		public RenderTexture[]		m_EyeTargets	= new RenderTexture[(int)ZaldeVik.EZaldeVikEyes.ZALDEVIK_EYE_BOTH];
+		public Material[]			m_EyeMats		= new Material[(int)CastAR.ECastAREyes.CASTAR_EYE_BOTH];
+        public Material[]			m_EyeMeshMats	= new Material[(int)CastAR.ECastAREyes.CASTAR_EYE_BOTH];
+		public RenderTexture[]		m_EyeTargets	= new RenderTexture[(int)CastAR.ECastAREyes.CASTAR_EYE_BOTH];
 	}
 }
