@@ -7,7 +7,7 @@ namespace CastAR
 {
     // Answers as a machine with the SDK installed, a game window, and no glasses plugged in
     // (NumVIBs = 0). The host can plug devices in by setting the public values: NumVIBs, what sits on
-    // port A, the glasses' desktop rects, and the tracking poses.
+    // port A, the glasses' desktop rects, the tracking poses and the wand's stick and buttons.
     public static class CastARShell
     {
         public static bool RunningWithDPIScaling = false;
@@ -31,6 +31,7 @@ namespace CastAR
         public static Matrix4x4 RightEyeView = Matrix4x4.identity;
         public static bool WandTracked = false;
         public static Matrix4x4 WandPose = Matrix4x4.identity;
+        public static TCastARWandResults WandResults;
 
         public static bool Initialized { get; private set; }
         public static int FrameCount { get; private set; }
@@ -172,6 +173,7 @@ namespace CastAR
             }
             results.m_bCommonResultsValid = true;
             results.m_CommonResults.m_PoseMatrix.Init(WandPose);
+            wand = WandResults;
             return true;
         }
 

@@ -169,9 +169,17 @@ namespace CastAR
         public TCastARMatrix m_RightEyeViewMatrix;
     }
 
-    // The wand's input state; the project reads none of it through the CastAR names.
+    // Wand button bits; the project names none.
+    public enum ECastARWandButtons : uint
+    {
+    }
+
     public struct TCastARWandResults
     {
+        public int m_nJoystickX;
+        public int m_nJoystickY;
+        public uint m_nCurrentButtons;
+        public uint m_nToggledButtons;
     }
 
     public struct TCastARDistortionMeshVert

@@ -9,7 +9,7 @@ namespace Valnodex.Tests
     // J28: the projected-AR glasses viewer, with one glasses unit and its wand plugged in.
     public class GlassesTests : EngineTest
     {
-        const ZaldeVik.EZaldeVikWandButtons ButtonA = (ZaldeVik.EZaldeVikWandButtons)1;
+        const ECastARWandButtons ButtonA = (ECastARWandButtons)1;
 
         public GlassesTests()
         {
@@ -23,6 +23,9 @@ namespace Valnodex.Tests
             CastARShell.PortAPeripheral = ECastARVIBPeripheralTypes.CASTAR_VIB_PERIPHERAL_TYPE_NONE;
             CastARShell.GlassesTracked = false;
             CastARShell.HeadPose = Matrix4x4.identity;
+            CastARShell.WandTracked = false;
+            CastARShell.WandPose = Matrix4x4.identity;
+            CastARShell.WandResults = new TCastARWandResults();
             base.Dispose();
         }
 
@@ -94,26 +97,24 @@ namespace Valnodex.Tests
         [Fact]
         public void TheWandsButtonsAndPoseReachTheWand()
         {
-            ZaldeVikInterface device = ZaldeVikInterface.Instance;
-            device.m_nNumVIBs = 1;
-            device.m_bWandPresent = true;
-            device.m_bWandTracked = true;
-            device.m_WandPose = Matrix4x4.TRS(new Vector3(-1, 0, 0), Quaternion.identity, Vector3.one);
-            device.m_WandResults.m_nCurrentButtons = (uint)ButtonA;
-            device.m_WandResults.m_nToggledButtons = (uint)ButtonA;
-            ZaldeVikWand wand = new GameObject("Wand").AddComponent<ZaldeVikWand>();
+            CastARShell.WandTracked = true;
+            CastARShell.WandPose = Matrix4x4.TRS(new Vector3(-1, 0, 0), Quaternion.identity, Vector3.one);
+            CastARShell.WandResults.m_nCurrentButtons = (uint)ButtonA;
+            CastARShell.WandResults.m_nToggledButtons = (uint)ButtonA;
+            new GameObject("Glasses").AddComponent<CastARInterface>();
+            CastARWand wand = new GameObject("Wand").AddComponent<CastARWand>();
             EngineHost.Frame();
 
             Assert.Equal(new Vector3(1, 0, 0), wand.transform.position);
             Assert.True(wand.GetButtonDown(ButtonA));
             Assert.False(wand.GetButtonUp(ButtonA));
 
-            device.m_WandResults.m_nCurrentButtons = 0;
+            CastARShell.WandResults.m_nCurrentButtons = 0;
             EngineHost.Frame();
             Assert.True(wand.GetButtonUp(ButtonA));
 
             // The wand turned a quarter about its up axis: its tip offsets are in its own axes.
-            device.m_WandPose = Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(0, 90, 0), Vector3.one);
+            CastARShell.WandPose = Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(0, 90, 0), Vector3.one);
             wand.m_vTipPositionOffset = new Vector3(0, 0, 1);
             wand.m_vTipRotationOffset = new Vector3(30, 0, 0);
             EngineHost.Frame();

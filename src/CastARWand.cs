@@ -1,7 +1,6 @@
 using UnityEngine;
 
-using ZaldeVik;
-using ZaldeVik.Win32;
+using CastAR;
 
 
 
@@ -12,11 +11,11 @@ using ZaldeVik.Win32;
 /// Reads one player's wand from the interface each frame, turns its tracked pose into world space
 /// and exposes the stick and button edge states.
 /// </summary>
-public class ZaldeVikWand : MonoBehaviour
+public class CastARWand : MonoBehaviour
 	{
 		public int m_nPlayerIndex;
 		
-		[Tooltip("Tracking transform origin to inherit. This will probably be the same as the players ZaldeVikCamera origin")]
+		[Tooltip("Tracking transform origin to inherit. This will probably be the same as the players CastARCamera origin")]
 		public UnityEngine.Transform m_OriginTransform;
 		public bool m_bUseOriginTranslation;
 		public bool m_bUseOriginRotationX;
@@ -27,7 +26,7 @@ public class ZaldeVikWand : MonoBehaviour
 		protected uint		m_ButtonsDown;
 		protected uint		m_ButtonsUp;
 
-		public ECastARVIBPeripheralPorts	m_nAccessoryPort = ECastARVIBPeripheralPorts.ZALDEVIK_VIB_PERIPHERAL_PORT_A;
+		public ECastARVIBPeripheralPorts	m_nAccessoryPort = ECastARVIBPeripheralPorts.CASTAR_VIB_PERIPHERAL_PORT_A;
 		[Tooltip("Disable this when you want to derive the wand and drive its position with physics")]
 		public bool m_bDoUpdateTransform = true;
 		[Tooltip("Offset relative to wand tip (in wand coordinates)")]
@@ -40,9 +39,9 @@ public class ZaldeVikWand : MonoBehaviour
 		protected Quaternion m_qTipOrientation = Quaternion.identity;
 		protected Vector2 m_AnalogStick = Vector2.zero;
 		
-		protected TZaldeVikTrackingParms	m_TrackingParms;
-		protected TZaldeVikTrackingResults m_TrackingResults;
-		protected TZaldeVikWandResults	m_WandResults;
+		protected TCastARTrackingParms	m_TrackingParms;
+		protected TCastARTrackingResults m_TrackingResults;
+		protected TCastARWandResults	m_WandResults;
 
 		// matrix of the primary pose tracking sensor
 		protected Matrix4x4 m_CachedPoseMatrix = Matrix4x4.identity;
@@ -70,22 +69,22 @@ public class ZaldeVikWand : MonoBehaviour
 		
 		public virtual void Update()
 		{		
-			ZaldeVikTrackingUpdate();
+			CastARTrackingUpdate();
 		}
 		
-		public virtual void ZaldeVikTrackingUpdate()
+		public virtual void CastARTrackingUpdate()
 		{
-			ZaldeVikInterface zaldevik = ZaldeVikInterface.Instance;
-			if ( zaldevik == null )
+			CastARInterface castar = CastARInterface.Instance;
+			if ( castar == null )
 				return;
 			
 			//////////////////////////////////////////////////////////////////////////
-			if ( !zaldevik.IsPeripheralValid( m_nPlayerIndex, m_nAccessoryPort ) )
+			if ( !castar.IsPeripheralValid( m_nPlayerIndex, m_nAccessoryPort ) )
 				return;
 			
 			// The pose matrix is replaced only by a valid result, so on a failed read the last
 			// good pose is reused instead of snapping to identity.
-			bool	bResult = zaldevik.GetWandResults( m_nPlayerIndex, m_nAccessoryPort, ref m_TrackingParms, ref m_TrackingResults, ref m_WandResults );
+			bool	bResult = castar.GetWandResults( m_nPlayerIndex, m_nAccessoryPort, ref m_TrackingParms, ref m_TrackingResults, ref m_WandResults );
 
 			if ( bResult && m_TrackingResults.m_bCommonResultsValid )
 				m_CachedPoseMatrix		= m_TrackingResults.m_CommonResults.m_PoseMatrix.AsMatrix4x4();
@@ -135,9 +134,9 @@ public class ZaldeVikWand : MonoBehaviour
 			
 			//////////////////////////////////////////////////////////////////////////
 			//get the world transform interface
-			m_flWorldScale			= zaldevik.m_Config.m_flWorldScale;
-			m_vWorldTranslation		= zaldevik.m_Config.m_vWorldTranslation;
-			m_vWorldRotation		= zaldevik.m_Config.m_vWorldRotation;			
+			m_flWorldScale			= castar.m_Config.m_flWorldScale;
+			m_vWorldTranslation		= castar.m_Config.m_vWorldTranslation;
+			m_vWorldRotation		= castar.m_Config.m_vWorldRotation;			
 			
 			//calc a world matrix
 			//the rotation and translation need to use different order/handed matrix calcs
@@ -195,7 +194,7 @@ public class ZaldeVikWand : MonoBehaviour
 		/// <summary>
 		/// True if any bit of the given button mask is currently held.
 		/// </summary>
-		public virtual bool	GetButton( ZaldeVik.EZaldeVikWandButtons button )
+		public virtual bool	GetButton( CastAR.ECastARWandButtons button )
 		{
 			if ( (m_Buttons & (uint)button) == 0 )
 				return false;
@@ -203,7 +202,7 @@ public class ZaldeVikWand : MonoBehaviour
 			return true;
 		}
 
-		public virtual bool GetButtonDown( ZaldeVik.EZaldeVikWandButtons button )
+		public virtual bool GetButtonDown( CastAR.ECastARWandButtons button )
 		{
 			if ( (m_ButtonsDown & (uint)button) == 0 )
 				return false;
@@ -211,7 +210,7 @@ public class ZaldeVikWand : MonoBehaviour
 			return true;
 		}
 
-		public virtual bool GetButtonUp( ZaldeVik.EZaldeVikWandButtons button )
+		public virtual bool GetButtonUp( CastAR.ECastARWandButtons button )
 		{
 			if ( (m_ButtonsUp & (uint)button) == 0 )
 				return false;
