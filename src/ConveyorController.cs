@@ -53,7 +53,7 @@ public class ConveyorController : MonoBehaviour {
     {
         if (other.gameObject.GetComponent<PhotonView>() != null && other.gameObject.GetComponent<PhotonView>().owner == PhotonNetwork.player)
         {
-            if (other.gameObject.GetComponent<Rigidbody>() != null && other.gameObject.tag != "Selector")
+            if (other.gameObject.GetComponent<Rigidbody>() != null && other.gameObject.tag != Tags.selector)
             {
                 ObjectToTransport.Add(other.gameObject.GetComponent<Rigidbody>());
             }
@@ -62,7 +62,7 @@ public class ConveyorController : MonoBehaviour {
 
     private void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.GetComponent<Rigidbody>() != null && other.gameObject.tag != "Selector")
+        if (other.gameObject.GetComponent<Rigidbody>() != null && other.gameObject.tag != Tags.selector)
         {
             Debug.Log("out");
             // Exits are not filtered by ownership; removing a body that is not in the list does

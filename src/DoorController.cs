@@ -27,7 +27,7 @@ public class DoorController : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.tag == "Player" && ++PlayersInside == 1)
+        if (other.gameObject.tag == Tags.player && ++PlayersInside == 1)
         {
             Sequence TweenDoor = DOTween.Sequence();
             // Open rotation is absolute, axis times angle, not relative to the closed pose; each
@@ -38,7 +38,7 @@ public class DoorController : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.tag == "Player" && --PlayersInside == 0)
+        if (other.gameObject.tag == Tags.player && --PlayersInside == 0)
         {
             Sequence TweenDoor = DOTween.Sequence();
             TweenDoor.Append(DoorObject.transform.DORotate(DoorRotationDefault, 1));

@@ -51,7 +51,7 @@ public class ElevatorSystem : Photon.PunBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if(MobileFloor != null && MobileFloor.GetComponent<PhotonView>().isMine && other.tag == "Player" && !Players.Contains(other.gameObject))
+        if(MobileFloor != null && MobileFloor.GetComponent<PhotonView>().isMine && other.tag == Tags.player && !Players.Contains(other.gameObject))
         {
             Debug.Log("yo in");
             Players.Add(other.gameObject);
@@ -63,7 +63,7 @@ public class ElevatorSystem : Photon.PunBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (MobileFloor != null && MobileFloor.GetComponent<PhotonView>().isMine && other.tag == "Player" && Players.Contains(other.gameObject))
+        if (MobileFloor != null && MobileFloor.GetComponent<PhotonView>().isMine && other.tag == Tags.player && Players.Contains(other.gameObject))
         {
             Debug.Log("yo out");
             other.gameObject.GetComponent<Rigidbody>().isKinematic = false;

@@ -38,7 +38,7 @@ public class LaZoneOcclusionPortalsController : MonoBehaviour
     {
         // Only the local player's own avatar switches the view, so remote avatars crossing never
         // change it. Tagged players must carry a PhotonView.
-        if (other.gameObject.tag == "Player" && other.gameObject.GetComponent<PhotonView>().isMine)
+        if (other.gameObject.tag == Tags.player && other.gameObject.GetComponent<PhotonView>().isMine)
         {
             // Leaving above the trigger means the upper level: look up only and hide the heavy
             // lower models.

@@ -36,7 +36,7 @@ public class OcclusionPortalsController : MonoBehaviour {
 		
 		// Only the local player's collider switches portals. Any Player-tagged collider must carry
 		// a PhotonView.
-		if ((other.gameObject.tag == "Player") && (other.gameObject.GetComponent<PhotonView>().isMine == true)) {
+		if ((other.gameObject.tag == Tags.player) && (other.gameObject.GetComponent<PhotonView>().isMine == true)) {
 
 			// A player with a larger z than this trigger opens the first portal and closes the
 			// second.
@@ -51,6 +51,6 @@ public class OcclusionPortalsController : MonoBehaviour {
 
 			}//if ...transform.position.z > ... 
 			
-		}//if (other.gameObject.tag == "Player")
+		}//if (other.gameObject.tag == Tags.player)
 	}//OntriggerEnter
 }

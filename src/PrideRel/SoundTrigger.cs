@@ -23,7 +23,7 @@ namespace PrideRel
 
 		private void OnTriggerEnter(Collider other)
 		{
-			if (other.tag == "Player") {
+			if (other.tag == Tags.player) {
 				PlayersInside++;
 
 				// Re-entering does not restart a sample that is still playing, while the last
@@ -32,14 +32,14 @@ namespace PrideRel
 					SampleToPlay.Play ();
 				}
 
-			}//if (other.tag == "Player")
+			}//if (other.tag == Tags.player)
 		}//private void OnTriggerEnter(Collider other)
 
 		private void OnTriggerExit(Collider other)
 		{
-			if (other.tag == "Player" && --PlayersInside == 0) {
+			if (other.tag == Tags.player && --PlayersInside == 0) {
 				SampleToPlay.Stop ();
-			}//if (other.tag == "Player")
+			}//if (other.tag == Tags.player)
 		}//private void OnTriggerExit(Collider other)
 	}
 }
