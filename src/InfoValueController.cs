@@ -67,7 +67,7 @@ public class InfoValueController : MonoBehaviour {
 	{
 		// Ticks are 100 ns, so dividing by 10,000,000 gives whole seconds; the long division drops
 		// the fraction, so the value changes once per second.
-		TimeSinceMidnight = (System.DateTime.Now.Ticks - TimeMidnight)/10000000;
+		TimeSinceMidnight = (System.DateTime.Now.Ticks - TimeMidnight)/System.TimeSpan.TicksPerSecond;
 
 		// With the defaults the value stays within 1080 ± (150 + 50 + 10), that is 870..1290; each
 		// term's argument advances by 1 radian per Period seconds.

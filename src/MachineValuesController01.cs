@@ -57,7 +57,7 @@ public class MachineValuesController01 : MonoBehaviour {
 	void Update () 
 	{
 		// Whole seconds since midnight; the value moves once per second.
-		TimeSinceMidnight = (System.DateTime.Now.Ticks - TimeMidnight)/10000000;
+		TimeSinceMidnight = (System.DateTime.Now.Ticks - TimeMidnight)/System.TimeSpan.TicksPerSecond;
 		
 		Value01 = Constant01 + Coeff01 * Mathf.Sin((TimeSinceMidnight + Offset01)/Period01);
         Info01Value.text = Value01.ToString("F6");

@@ -82,7 +82,7 @@ public class MachineValuesController02 : MonoBehaviour {
 	void Update () 
 	{
 		// Whole seconds since midnight captured in Start.
-		TimeSinceMidnight = (System.DateTime.Now.Ticks - TimeMidnight)/10000000;
+		TimeSinceMidnight = (System.DateTime.Now.Ticks - TimeMidnight)/System.TimeSpan.TicksPerSecond;
 		
 		Value01 = Constant01
 			+ Coeff01_01 * Mathf.Sin((TimeSinceMidnight + Offset01_01)/Period01_01)

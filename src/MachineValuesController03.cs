@@ -39,7 +39,7 @@ public class MachineValuesController03 : MonoBehaviour {  //Update each frame a 
 	// Update is called once per frame
 	void Update () 
 	{
-		TimeSinceMidnight = (System.DateTime.Now.Ticks - TimeMidnight)/10000000;
+		TimeSinceMidnight = (System.DateTime.Now.Ticks - TimeMidnight)/System.TimeSpan.TicksPerSecond;
 		
 		// Sawtooth countdown from 30 to 0 every 1800 seconds. Example: at 2700 s the fraction is
 		// 1.5 - 1 = 0.5, giving 15.
