@@ -507,7 +507,7 @@ public class CastARRenderer : MonoBehaviour
 		if ( castar != null )
 		{
 			RECT	final_window_rect		= m_CompositeInfo[nPlayerIndex].m_GlassesWindowRect;
-			Rect	final_window_rect_draw	= new Rect((int)final_window_rect.left, (int)final_window_rect.top, final_window_rect.right - final_window_rect.left, final_window_rect.bottom - final_window_rect.top);
+			Rect	final_window_rect_draw	= new Rect(final_window_rect.left, final_window_rect.top, final_window_rect.right - final_window_rect.left, final_window_rect.bottom - final_window_rect.top);
 			
 			RenderTexture	left_target		= m_CompositeInfo[nPlayerIndex].m_EyeTargets[0];
 			Rect			left_rect		= new Rect(final_window_rect_draw.x, final_window_rect_draw.y, final_window_rect_draw.width * 0.5f, final_window_rect_draw.height);

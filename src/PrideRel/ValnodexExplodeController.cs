@@ -47,7 +47,7 @@ namespace PrideRel
 				explodeCoeff = newCoeff;
 	            // Only others receive this call; this client applies the value through Update. It
 	            // is not buffered, so clients that join later do not get it.
-	            photonView.RPC("ValnodexAdjustExplodeControllerCoeff", PhotonTargets.Others, (object)newCoeff);
+	            photonView.RPC("ValnodexAdjustExplodeControllerCoeff", PhotonTargets.Others, newCoeff);
 				
 			}
 		}

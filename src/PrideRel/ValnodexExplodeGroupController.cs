@@ -52,7 +52,7 @@ namespace PrideRel
 				explodeCoeff = newCoeff;
 	            // Only others receive this, unbuffered, so late joiners keep their own value until
 	            // the next change.
-	            photonView.RPC("ValnodexAdjustExplodeControllerCoeff", PhotonTargets.Others, (object)newCoeff);
+	            photonView.RPC("ValnodexAdjustExplodeControllerCoeff", PhotonTargets.Others, newCoeff);
 			}
 		}
 		

@@ -43,7 +43,7 @@ namespace PrideRel
 			}
 			// AllBuffered runs the call locally as well and replays it, in order, to clients that
 			// join later.
-			photonView.RPC("RpcToggleVisibilityGroup", PhotonTargets.AllBuffered, (object)state);
+			photonView.RPC("RpcToggleVisibilityGroup", PhotonTargets.AllBuffered, state);
 		}
 
 		[PunRPC]
