@@ -21,22 +21,22 @@ public class ConveyorController : MonoBehaviour {
     void FixedUpdate()
     {
         // A destroyed body gives no trigger exit, so it is dropped here.
-        ObjectToTransport.RemoveAll(obj => obj == null);
-        foreach(Rigidbody obj in ObjectToTransport)
+        ObjectToTransport.RemoveAll(body => body == null);
+        foreach(Rigidbody body in ObjectToTransport)
         {
-            if (!obj.isKinematic)
+            if (!body.isKinematic)
             {
                 // Only pushes while speed is below 1, giving a rough speed cap along -right.
-                if (obj.velocity.magnitude < 1)
+                if (body.velocity.magnitude < 1)
                 {
-                    obj.AddForce(-transform.right, ForceMode.Impulse);
+                    body.AddForce(-transform.right, ForceMode.Impulse);
                 }
             }
             else
             {
                 // A kinematic body is stopped horizontally and queued for removal.
-                obj.velocity = new Vector3(0, obj.velocity.y, 0);
-                lastObject = obj;
+                body.velocity = new Vector3(0, body.velocity.y, 0);
+                lastObject = body;
             }
         }
 

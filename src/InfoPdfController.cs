@@ -86,21 +86,21 @@ public class InfoPdfController : MonoBehaviour {
 			var rect = GetComponentInParent<RectTransform>();
 			rect.sizeDelta = new Vector2(0, 0);
 			
-			var go = GetComponent<RectTransform>();
-			go.anchorMin = new Vector2(0, 0);
-			go.anchorMax = new Vector2(1, 1);
-			go.offsetMin = new Vector2(0, 0);
-			go.offsetMax = new Vector2(0, 0);
+			var ownRect = GetComponent<RectTransform>();
+			ownRect.anchorMin = new Vector2(0, 0);
+			ownRect.anchorMax = new Vector2(1, 1);
+			ownRect.offsetMin = new Vector2(0, 0);
+			ownRect.offsetMax = new Vector2(0, 0);
 
-			var goHeader = Header.GetComponent<RectTransform>();
-			goHeader.offsetMin = new Vector2(0, 0);
-			goHeader.sizeDelta = new Vector2(0, 48);
+			var headerRect = Header.GetComponent<RectTransform>();
+			headerRect.offsetMin = new Vector2(0, 0);
+			headerRect.sizeDelta = new Vector2(0, 48);
 			
-			var goPdfDoc = PdfDoc.GetComponent<RectTransform>();
-			goPdfDoc.offsetMin = new Vector2(4, 4);
+			var pdfDocRect = PdfDoc.GetComponent<RectTransform>();
+			pdfDocRect.offsetMin = new Vector2(4, 4);
 			// The top inset of 48 matches the header height, so the document sits below the header
 			// with a 4 unit margin elsewhere.
-			goPdfDoc.offsetMax = new Vector2(-4, -48);
+			pdfDocRect.offsetMax = new Vector2(-4, -48);
 		}
 		else
 		{
@@ -108,19 +108,19 @@ public class InfoPdfController : MonoBehaviour {
 			// Restores the parent saved in Start; that is only set in AR viewers.
 			transform.parent = parent;
 			
-			var temp = GetComponentInParent<RectTransform>();
-			temp.sizeDelta = new Vector2(0, 140);
+			var rect = GetComponentInParent<RectTransform>();
+			rect.sizeDelta = new Vector2(0, 140);
 			
-			var go = GetComponent<RectTransform>();
-			go.anchorMin = new Vector2(0, 1);
-			go.anchorMax = new Vector2(1, 1);
-			go.anchoredPosition3D = new Vector3(0, 0, 0);
+			var ownRect = GetComponent<RectTransform>();
+			ownRect.anchorMin = new Vector2(0, 1);
+			ownRect.anchorMax = new Vector2(1, 1);
+			ownRect.anchoredPosition3D = new Vector3(0, 0, 0);
 			// Anchored to the top edge with a fixed height of 390, undoing the full stretch.
-			go.sizeDelta = new Vector2(0, 390);
+			ownRect.sizeDelta = new Vector2(0, 390);
 			
-			var goHeader = Header.GetComponent<RectTransform>();
-			goHeader.offsetMin = new Vector2(0, 0);
-			goHeader.sizeDelta = new Vector2(0, 48);
+			var headerRect = Header.GetComponent<RectTransform>();
+			headerRect.offsetMin = new Vector2(0, 0);
+			headerRect.sizeDelta = new Vector2(0, 48);
 		}
 	}
 	

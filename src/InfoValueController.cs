@@ -101,15 +101,15 @@ public class InfoValueController : MonoBehaviour {
 	{
 		// These components are dereferenced before the null checks below, so all three must be
 		// assigned.
-		RectTransform temp = LabelComponent.GetComponent<RectTransform>();
-		temp.anchorMax = new Vector2(LabelDataSep, temp.anchorMax.y);
+		RectTransform rect = LabelComponent.GetComponent<RectTransform>();
+		rect.anchorMax = new Vector2(LabelDataSep, rect.anchorMax.y);
 
-		temp = DataComponent.GetComponent<RectTransform>();
-		temp.anchorMin = new Vector2(LabelDataSep, temp.anchorMin.y);
-		temp.anchorMax = new Vector2(DataUnitSep, temp.anchorMax.y);
+		rect = DataComponent.GetComponent<RectTransform>();
+		rect.anchorMin = new Vector2(LabelDataSep, rect.anchorMin.y);
+		rect.anchorMax = new Vector2(DataUnitSep, rect.anchorMax.y);
 
-		temp = UnitComponent.GetComponent<RectTransform>();
-		temp.anchorMin = new Vector2(DataUnitSep, temp.anchorMin.y);
+		rect = UnitComponent.GetComponent<RectTransform>();
+		rect.anchorMin = new Vector2(DataUnitSep, rect.anchorMin.y);
 	
 		if(LabelComponent != null)
 		{

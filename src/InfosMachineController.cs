@@ -23,7 +23,7 @@ public class InfosMachineController : MonoBehaviour {
 	RectTransform[] _rectInfos, _rectIcon;
 
 	/// <summary>
-	/// Never changed in the shown code, so the VR branch runs only if this default is altered.
+	/// Never changed in code, so the VR branch runs only if this default is altered.
 	/// </summary>
 	bool IsModeAR = true;
 	
