@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J28: the projected-AR glasses viewer, with one glasses unit and its wand plugged in.
+    // The projected-AR glasses viewer, with one glasses unit and its wand plugged in.
     public class GlassesTests : EngineTest
     {
         const ECastARWandButtons ButtonA = (ECastARWandButtons)1;
