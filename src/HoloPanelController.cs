@@ -41,11 +41,11 @@ public class HoloPanelController : MonoBehaviour
         {
             if (PrideRel.VALNODEXCanvasInputModule.Instance.InputSelectors[i].ButtonSel2LeftPressed())
             {
-                Ray T_Ray = PrideRel.VALNODEXCanvasInputModule.Instance.InputSelectors[i].GetSelectorRay();
+                Ray selectorRay = PrideRel.VALNODEXCanvasInputModule.Instance.InputSelectors[i].GetSelectorRay();
 
                 // The ray meets the plane through the canvas facing it. The bool is ignored, so a
                 // ray parallel to that plane sets LastPos to Vector3.zero.
-                LinePlaneIntersection(out LastPos, T_Ray.origin, T_Ray.direction, -holoCanvas.m_canvas.transform.forward, holoCanvas.m_canvas.transform.position);
+                LinePlaneIntersection(out LastPos, selectorRay.origin, selectorRay.direction, -holoCanvas.m_canvas.transform.forward, holoCanvas.m_canvas.transform.position);
 
                 // Radians: x is measured against the board's right axis, y against its up axis,
                 // negated.
@@ -62,8 +62,8 @@ public class HoloPanelController : MonoBehaviour
         for (int i = 0; i < PrideRel.VALNODEXCanvasInputModule.Instance.InputSelectors.Count; i++) {
             if (PrideRel.VALNODEXCanvasInputModule.Instance.InputSelectors[i].ButtonSel2LeftPressed())
             {
-                Ray T_Ray = PrideRel.VALNODEXCanvasInputModule.Instance.InputSelectors[i].GetSelectorRay();
-                LinePlaneIntersection(out NewPos, T_Ray.origin, T_Ray.direction, -holoCanvas.m_canvas.transform.forward, holoCanvas.m_canvas.transform.position);
+                Ray selectorRay = PrideRel.VALNODEXCanvasInputModule.Instance.InputSelectors[i].GetSelectorRay();
+                LinePlaneIntersection(out NewPos, selectorRay.origin, selectorRay.direction, -holoCanvas.m_canvas.transform.forward, holoCanvas.m_canvas.transform.position);
             }
         }
 
@@ -135,35 +135,35 @@ public class HoloPanelController : MonoBehaviour
     /// </summary>
     public int SegmentIntersections(Vector3 start, Vector3 end, Vector3 center, float radius, out Vector3 intersection1, out Vector3 intersection2)
     {
-        Vector4 vector = ComputeSegmentIntersection(start, end, center, radius);
+        Vector4 coefficients = ComputeSegmentIntersection(start, end, center, radius);
         intersection1 = Vector3.zero;
         intersection2 = Vector3.zero;
 
-        if (vector.w < 0)
+        if (coefficients.w < 0)
         {
             return 0;
         }
-        else if (vector.w == 0)
+        else if (coefficients.w == 0)
         {
             // The tangent case; with floats an exact zero is rare.
-            float x = (-vector.y) / (2 * vector.x);
-            intersection1 = start + x * (end - start);
+            float t = (-coefficients.y) / (2 * coefficients.x);
+            intersection1 = start + t * (end - start);
             return 1;
         }
-        else if (vector.w > 0)
+        else if (coefficients.w > 0)
         {
             Vector3 possibleIntersection1 = Vector3.zero;
             Vector3 possibleIntersection2 = Vector3.zero;
 
-            float x = (-vector.y + Mathf.Sqrt(Mathf.Pow(vector.y, 2) - 4 * vector.x * vector.z)) / (2 * vector.x);
-            possibleIntersection1 = start + x * (end - start);
-            x = (-vector.y - Mathf.Sqrt(Mathf.Pow(vector.y, 2) - 4 * vector.x * vector.z)) / (2 * vector.x);
-            possibleIntersection2 = start + x * (end - start);
+            float t = (-coefficients.y + Mathf.Sqrt(Mathf.Pow(coefficients.y, 2) - 4 * coefficients.x * coefficients.z)) / (2 * coefficients.x);
+            possibleIntersection1 = start + t * (end - start);
+            t = (-coefficients.y - Mathf.Sqrt(Mathf.Pow(coefficients.y, 2) - 4 * coefficients.x * coefficients.z)) / (2 * coefficients.x);
+            possibleIntersection2 = start + t * (end - start);
 
-            float possibleSqrt1 = Vector3.Distance(start, possibleIntersection1);
-            float possibleSqrt2= Vector3.Distance(start, possibleIntersection2);
+            float possibleDistance1 = Vector3.Distance(start, possibleIntersection1);
+            float possibleDistance2= Vector3.Distance(start, possibleIntersection2);
 
-            if (possibleSqrt1 < possibleSqrt2)
+            if (possibleDistance1 < possibleDistance2)
             {
                 intersection1 = possibleIntersection1;
                 intersection2 = possibleIntersection2;
@@ -222,8 +222,7 @@ public class HoloPanelController : MonoBehaviour
         if (tmpDotDenominator != 0)
         {
             tmpLength = tmpDotNumerator / tmpDotDenominator;
-            Vector3 vector = Vector3.Normalize(lineVec) * tmpLength;
-            intersection = linePoint + vector;
+            intersection = linePoint + Vector3.Normalize(lineVec) * tmpLength;
 
             return true;
         }
