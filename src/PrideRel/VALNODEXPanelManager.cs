@@ -257,7 +257,7 @@ namespace PrideRel
                 SceneGraphBrowser.Clear();
                 SceneGraphBrowser.OnLeafNodePointerDown += OnLeafNodePointerDown;
 
-                System.EventHandler<SceneGraphTreeBrowser.NodeInstantiateEventArgs> ld = delegate (object p_object, SceneGraphTreeBrowser.NodeInstantiateEventArgs p_args)
+                System.EventHandler<SceneGraphTreeBrowser.NodeInstantiateEventArgs> onNodeInstantiate = delegate (object p_object, SceneGraphTreeBrowser.NodeInstantiateEventArgs p_args)
                 {
                     // A node counts as a leaf when its Children array is null or empty.
                     if (p_args.Node.Children == null || p_args.Node.Children.Length == 0) // leaf?
@@ -265,7 +265,7 @@ namespace PrideRel
                         uMyGUI.uMyGUI_Draggable draggable = p_args.Instance.GetComponent<uMyGUI.uMyGUI_Draggable>();
                     }
                 };
-                SceneGraphBrowser.OnNodeInstantiate += ld;
+                SceneGraphBrowser.OnNodeInstantiate += onNodeInstantiate;
 
                 SceneGraphBrowser.BuildTree(SetSceneGraphObjectsRecursive(p_root, 0));
             }
@@ -453,10 +453,10 @@ namespace PrideRel
                     // Every canvas in the scene, including ones created outside this manager, gets
                     // the controller camera as its event camera so that pointer rays hit
                     // world-space UI.
-                    Canvas[] all = GameObject.FindObjectsOfType<Canvas>();
-                    foreach (Canvas c in all)
+                    Canvas[] canvases = GameObject.FindObjectsOfType<Canvas>();
+                    foreach (Canvas canvas in canvases)
                     {
-                        c.worldCamera = VALNODEXCanvasInputModule.Instance.ControllerCamera;
+                        canvas.worldCamera = VALNODEXCanvasInputModule.Instance.ControllerCamera;
                     }
 
                     // Run after all panels are registered, so the holoboard can read their states.
@@ -702,16 +702,16 @@ namespace PrideRel
                         windowObj = Instantiate(prefabWindow) as GameObject;
                         windowObj.name = panelName;
                         windowObj.transform.SetParent(parent.Find("FloatingWindows"), false);
-                        ValnodexFramePanel panel1 = windowObj.GetComponentInChildren<ValnodexFramePanel>();
-                        panel1.Content = panelContent;
+                        ValnodexFramePanel windowPanel = windowObj.GetComponentInChildren<ValnodexFramePanel>();
+                        windowPanel.Content = panelContent;
                         // The indexer throws if the icon sprite is missing from the skin atlas.
-                        panel1.PanelIcon = m_SpriteFactory[panelIcon];
-                        panel1.PanelName = panelName;
-                        panel1.Title = title;
-                        panel1.transform.Find("Header/ButtonClose").GetComponent<ButtonCloseWindowAction>().target = panelName;
-                        panel1.transform.Find("Header/ButtonPin").GetComponent<ButtonPinWindowAction>().target = panelContent;
-                        panel1.Type = PanelType.Window;
-                        m_FramePanels.Add(panel1);
+                        windowPanel.PanelIcon = m_SpriteFactory[panelIcon];
+                        windowPanel.PanelName = panelName;
+                        windowPanel.Title = title;
+                        windowPanel.transform.Find("Header/ButtonClose").GetComponent<ButtonCloseWindowAction>().target = panelName;
+                        windowPanel.transform.Find("Header/ButtonPin").GetComponent<ButtonPinWindowAction>().target = panelContent;
+                        windowPanel.Type = PanelType.Window;
+                        m_FramePanels.Add(windowPanel);
 
                         // Position floating windows
                         windowObj.GetComponent<RectTransform>().anchoredPosition = m_HoloWindowsConfigs[panelName].FlatPos;
@@ -723,21 +723,21 @@ namespace PrideRel
                         windowObj = Instantiate(prefabWindow) as GameObject;
                         windowObj.name = panelName;
                         windowObj.transform.SetParent(parent.Find("FloatingWindows"), false);
-                        ValnodexFramePanel panel1 = windowObj.GetComponentInChildren<ValnodexFramePanel>();
-                        panel1.Content = panelContent;
-                        panel1.PanelIcon = m_SpriteFactory[panelIcon];
-                        panel1.PanelName = panelName;
-                        panel1.Title = title;
-                        panel1.transform.Find("Header/ButtonClose").GetComponent<ButtonCloseWindowAction>().target = panelName;
+                        ValnodexFramePanel windowPanel = windowObj.GetComponentInChildren<ValnodexFramePanel>();
+                        windowPanel.Content = panelContent;
+                        windowPanel.PanelIcon = m_SpriteFactory[panelIcon];
+                        windowPanel.PanelName = panelName;
+                        windowPanel.Title = title;
+                        windowPanel.transform.Find("Header/ButtonClose").GetComponent<ButtonCloseWindowAction>().target = panelName;
                         // Holo windows cannot be pinned, so the pin button is hidden. They always
                         // start Closed, whatever IsActive says.
-                        panel1.transform.Find("Header/ButtonPin").gameObject.SetActive(false);
-                        panel1.Type = panelType;
-                        m_FramePanels.Add(panel1);
+                        windowPanel.transform.Find("Header/ButtonPin").gameObject.SetActive(false);
+                        windowPanel.Type = panelType;
+                        m_FramePanels.Add(windowPanel);
 
                         // Position floating windows
                         windowObj.transform.eulerAngles = m_HoloWindowsConfigs[panelName].HoloPos;
-                        panel1.State = PanelState.Closed;
+                        windowPanel.State = PanelState.Closed;
                     }
 
                     //Get Collapsible Tab Container
@@ -747,19 +747,18 @@ namespace PrideRel
                         tabObj = Instantiate(prefabTab) as GameObject;
                         tabObj.name = panelName;
                         tabObj.transform.SetParent(parent.Find("LeftTabPanel/Panels"), false);
-                        ValnodexFramePanel panel1 = tabObj.GetComponentInChildren<ValnodexFramePanel>();
-                        panel1.Content = panelContent;
-                        panel1.PanelIcon = m_SpriteFactory[panelIcon];
-                        panel1.PanelName = panelName;
-                        panel1.Title = title;
-                        panel1.transform.Find("Header/ButtonClose").GetComponent<ButtonCloseWindowAction>().target = panelName;
-                        panel1.transform.Find("Header/ButtonUnPin").GetComponent<ButtonUnPinWindowAction>().target = panelContent;
-                        panel1.Type = panelType;
-                        m_FramePanels.Add(panel1);
+                        ValnodexFramePanel tabPanel = tabObj.GetComponentInChildren<ValnodexFramePanel>();
+                        tabPanel.Content = panelContent;
+                        tabPanel.PanelIcon = m_SpriteFactory[panelIcon];
+                        tabPanel.PanelName = panelName;
+                        tabPanel.Title = title;
+                        tabPanel.transform.Find("Header/ButtonClose").GetComponent<ButtonCloseWindowAction>().target = panelName;
+                        tabPanel.transform.Find("Header/ButtonUnPin").GetComponent<ButtonUnPinWindowAction>().target = panelContent;
+                        tabPanel.Type = panelType;
+                        m_FramePanels.Add(tabPanel);
 
                         // Tabs start open or closed according to IsActive in the layout table.
-                        PanelState panelState = m_HoloWindowsConfigs[panelName].IsActive ? PanelState.Opened : PanelState.Closed;
-                        panel1.State = panelState;
+                        tabPanel.State = m_HoloWindowsConfigs[panelName].IsActive ? PanelState.Opened : PanelState.Closed;
 
                     }
 
@@ -858,10 +857,10 @@ namespace PrideRel
         private void InitSpriteFactory()
         {
             Sprite[] skinIcons = Resources.LoadAll<Sprite>("SpatialUI/Textures/NucleusSkin");
-            foreach (Sprite ic in skinIcons)
+            foreach (Sprite icon in skinIcons)
             {
                 // Add throws on a duplicate sprite name, so names in the atlas must be unique.
-                m_SpriteFactory.Add(ic.name, ic);
+                m_SpriteFactory.Add(icon.name, icon);
             }
         }
 
