@@ -71,9 +71,9 @@ public abstract class UIList<TCell> : MonoBehaviour where TCell : Component
 
         if (numCells < numRows)
         {
-            int num = numRows - numCells;
+            int missingCells = numRows - numCells;
 
-            for (int index = 0; index < num; index++)
+            for (int index = 0; index < missingCells; index++)
             {
                 AddCell();
 
@@ -82,9 +82,9 @@ public abstract class UIList<TCell> : MonoBehaviour where TCell : Component
         }
         else if (numRows < numCells)
         {
-            int num = numCells - numRows;
+            int surplusCells = numCells - numRows;
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < surplusCells; i++)
             {
                 // Always index 0, because each removal shifts the remaining cells down.
                 PushPooledCell(0);
@@ -106,7 +106,7 @@ public abstract class UIList<TCell> : MonoBehaviour where TCell : Component
         }
         else
         {
-            instance = Instantiate(cellPrefab) as TCell;
+            instance = Instantiate(cellPrefab);
 
             instance.name = instance.name.Replace("(Clone)", string.Empty);
             instance.transform.SetParent(grid.transform, false);
@@ -150,11 +150,11 @@ public abstract class UIList<TCell> : MonoBehaviour where TCell : Component
         cells.Clear();
         pooledCells.Clear();
 
-        Transform children = grid.transform;
+        Transform gridTransform = grid.transform;
 
         if (grid != null)
         {
-            for (int i = 0; i < children.childCount; i++)
+            for (int i = 0; i < gridTransform.childCount; i++)
             {
                 Destroy(grid.transform.GetChild(i).gameObject);
             }
