@@ -23,65 +23,65 @@ public class InspectorController : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Select triggers are only wired when actorType is 0; for other actors EditedField is
+		// Select triggers are only wired for a FirstPerson actor; for other actors EditedField is
 		// never set, so only focus guards the fields.
-		if((int)VALNODEXConfigManager.Instance.actorType==0)
+		if(VALNODEXConfigManager.Instance.actorType==ActorType.FirstPerson)
 		{
 			// Each trigger records which field was last selected, so Update will not overwrite
 			// text the user is typing or has just typed.
 			EventTrigger PosXTrigger = PosX.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie0 = new EventTrigger.Entry ();
-			entrie0.eventID = EventTriggerType.Select;
-			entrie0.callback.AddListener( ( data ) => { OnSelectField((PosX).gameObject); } );
-			PosXTrigger.triggers.Add(entrie0);
+			EventTrigger.Entry posXEntry = new EventTrigger.Entry ();
+			posXEntry.eventID = EventTriggerType.Select;
+			posXEntry.callback.AddListener( ( data ) => { OnSelectField(PosX.gameObject); } );
+			PosXTrigger.triggers.Add(posXEntry);
 
 			EventTrigger PosYTrigger = PosY.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie1 = new EventTrigger.Entry ();
-			entrie1.eventID = EventTriggerType.Select;
-			entrie1.callback.AddListener( ( data ) => { OnSelectField((PosY).gameObject); } );
-			PosYTrigger.triggers.Add(entrie1);
+			EventTrigger.Entry posYEntry = new EventTrigger.Entry ();
+			posYEntry.eventID = EventTriggerType.Select;
+			posYEntry.callback.AddListener( ( data ) => { OnSelectField(PosY.gameObject); } );
+			PosYTrigger.triggers.Add(posYEntry);
 
 			EventTrigger PosZTrigger = PosZ.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie2 = new EventTrigger.Entry ();
-			entrie2.eventID = EventTriggerType.Select;
-			entrie2.callback.AddListener( ( data ) => { OnSelectField((PosZ).gameObject); } );
-			PosZTrigger.triggers.Add(entrie2);
+			EventTrigger.Entry posZEntry = new EventTrigger.Entry ();
+			posZEntry.eventID = EventTriggerType.Select;
+			posZEntry.callback.AddListener( ( data ) => { OnSelectField(PosZ.gameObject); } );
+			PosZTrigger.triggers.Add(posZEntry);
 
 			EventTrigger RotXTrigger = RotX.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie3 = new EventTrigger.Entry ();
-			entrie3.eventID = EventTriggerType.Select;
-			entrie3.callback.AddListener( ( data ) => { OnSelectField((RotX).gameObject); } );
-			RotXTrigger.triggers.Add(entrie3);
+			EventTrigger.Entry rotXEntry = new EventTrigger.Entry ();
+			rotXEntry.eventID = EventTriggerType.Select;
+			rotXEntry.callback.AddListener( ( data ) => { OnSelectField(RotX.gameObject); } );
+			RotXTrigger.triggers.Add(rotXEntry);
 
 			EventTrigger RotYTrigger = RotY.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie4 = new EventTrigger.Entry ();
-			entrie4.eventID = EventTriggerType.Select;
-			entrie4.callback.AddListener( ( data ) => { OnSelectField((RotY).gameObject); } );
-			RotYTrigger.triggers.Add(entrie4);
+			EventTrigger.Entry rotYEntry = new EventTrigger.Entry ();
+			rotYEntry.eventID = EventTriggerType.Select;
+			rotYEntry.callback.AddListener( ( data ) => { OnSelectField(RotY.gameObject); } );
+			RotYTrigger.triggers.Add(rotYEntry);
 
 			EventTrigger RotZTrigger = RotZ.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie5 = new EventTrigger.Entry ();
-			entrie5.eventID = EventTriggerType.Select;
-			entrie5.callback.AddListener( ( data ) => { OnSelectField((RotZ).gameObject); } );
-			RotZTrigger.triggers.Add(entrie5);
+			EventTrigger.Entry rotZEntry = new EventTrigger.Entry ();
+			rotZEntry.eventID = EventTriggerType.Select;
+			rotZEntry.callback.AddListener( ( data ) => { OnSelectField(RotZ.gameObject); } );
+			RotZTrigger.triggers.Add(rotZEntry);
 
 			EventTrigger ScaleXTrigger = ScaleX.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie6 = new EventTrigger.Entry ();
-			entrie6.eventID = EventTriggerType.Select;
-			entrie6.callback.AddListener( ( data ) => { OnSelectField((ScaleX).gameObject); } );
-			ScaleXTrigger.triggers.Add(entrie6);
+			EventTrigger.Entry scaleXEntry = new EventTrigger.Entry ();
+			scaleXEntry.eventID = EventTriggerType.Select;
+			scaleXEntry.callback.AddListener( ( data ) => { OnSelectField(ScaleX.gameObject); } );
+			ScaleXTrigger.triggers.Add(scaleXEntry);
 
 			EventTrigger ScaleYTrigger = ScaleY.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie7 = new EventTrigger.Entry ();
-			entrie7.eventID = EventTriggerType.Select;
-			entrie7.callback.AddListener( ( data ) => { OnSelectField((ScaleY).gameObject); } );
-			ScaleYTrigger.triggers.Add(entrie7);
+			EventTrigger.Entry scaleYEntry = new EventTrigger.Entry ();
+			scaleYEntry.eventID = EventTriggerType.Select;
+			scaleYEntry.callback.AddListener( ( data ) => { OnSelectField(ScaleY.gameObject); } );
+			ScaleYTrigger.triggers.Add(scaleYEntry);
 
 			EventTrigger ScaleZTrigger = ScaleZ.gameObject.AddComponent<EventTrigger> ();
-			EventTrigger.Entry entrie8 = new EventTrigger.Entry ();
-			entrie8.eventID = EventTriggerType.Select;
-			entrie8.callback.AddListener( ( data ) => { OnSelectField((ScaleZ).gameObject); } );
-			ScaleZTrigger.triggers.Add(entrie8);
+			EventTrigger.Entry scaleZEntry = new EventTrigger.Entry ();
+			scaleZEntry.eventID = EventTriggerType.Select;
+			scaleZEntry.callback.AddListener( ( data ) => { OnSelectField(ScaleZ.gameObject); } );
+			ScaleZTrigger.triggers.Add(scaleZEntry);
 		}
 	}
 
