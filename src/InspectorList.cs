@@ -9,13 +9,13 @@ public class InspectorList : UIList<InspectorListCell>
 {
 	public override int NumberOfCells()
 	{
-		int ListLenght=0;
+		int listLength=0;
 		if(VALNODEXPanelManager.Instance.SelectedObject!=null)
 		{
 			Component[] components=VALNODEXPanelManager.Instance.SelectedObject.GetComponents<Component>();
-			ListLenght=components.Length;
+			listLength=components.Length;
 		}
-		return ListLenght;
+		return listLength;
 	}
 
 	public override void UpdateCell(int index, InspectorListCell cell)
