@@ -28,7 +28,7 @@ public class ActionView360 : MonoBehaviour {
         // Checked on every physics step while inside; holding the button may reopen it repeatedly.
         if (VALNODEXCanvasInputModule.Instance.IsAnySelectorButtonSel2LeftDown())
         {                       
-            if (other.tag == "Selector" || other.tag == "Player")
+            if (other.tag == Tags.selector || other.tag == Tags.player)
             {               
                 // isMine makes sure only the owning client opens its own viewer.
                 if (PhotonView.Get(other.gameObject) != null && PhotonView.Get(other.gameObject).isMine)
