@@ -20,24 +20,24 @@ public class ActorsListCell : UICell {
 
         if (cellActorName != null)
         {
-            (cellActorName.GetComponent<RectTransform>()).offsetMax = new Vector2(-(float)(newHeight * 3), -1);
+            cellActorName.GetComponent<RectTransform>().offsetMax = new Vector2(-(newHeight * 3), -1);
         }
 
         if(cellActorIsTalking != null)
         {
-            (cellActorIsTalking.GetComponent<RectTransform>()).offsetMax = new Vector2(-(float)(newHeight * 2), 0);
-            (cellActorIsTalking.GetComponent<RectTransform>()).sizeDelta = new Vector2(newHeight, newHeight);
+            cellActorIsTalking.GetComponent<RectTransform>().offsetMax = new Vector2(-(newHeight * 2), 0);
+            cellActorIsTalking.GetComponent<RectTransform>().sizeDelta = new Vector2(newHeight, newHeight);
         }
 
         if (cellFoundActor != null)
         {
-            (cellFoundActor.GetComponent<RectTransform>()).offsetMax = new Vector2(-(float)(newHeight), 0);
-            (cellFoundActor.GetComponent<RectTransform>()).sizeDelta = new Vector2(newHeight, newHeight);
+            cellFoundActor.GetComponent<RectTransform>().offsetMax = new Vector2(-newHeight, 0);
+            cellFoundActor.GetComponent<RectTransform>().sizeDelta = new Vector2(newHeight, newHeight);
         }
 
         if (cellRespawnActor != null)
         {
-            (cellRespawnActor.GetComponent<RectTransform>()).sizeDelta = new Vector2(newHeight, newHeight);
+            cellRespawnActor.GetComponent<RectTransform>().sizeDelta = new Vector2(newHeight, newHeight);
         }
     }
 }

@@ -16,13 +16,13 @@ public class ButtonListCell : UICell {
 
         if (cellLabel != null)
         {
-            (cellLabel.GetComponent<RectTransform>()).offsetMax = new Vector2(1, -1);
-            (cellLabel.GetComponent<RectTransform>()).sizeDelta = new Vector2(newHeight - 2, newHeight - 2);
+            cellLabel.GetComponent<RectTransform>().offsetMax = new Vector2(1, -1);
+            cellLabel.GetComponent<RectTransform>().sizeDelta = new Vector2(newHeight - 2, newHeight - 2);
         }
 
         if (cellButton != null)
         {
-            (cellButton.GetComponent<RectTransform>()).sizeDelta = new Vector2(newHeight, newHeight);
+            cellButton.GetComponent<RectTransform>().sizeDelta = new Vector2(newHeight, newHeight);
         }
     }
 }
