@@ -21,9 +21,9 @@ public class ActorsList : UIList <ActorsListCell> {
 
         int actorPhotonId = PhotonNetwork.playerList[index].ID;
         // Each actor's view ID is taken as player ID × 1000 + 1; e.g. player 3 gives 3001.
-        int actorId = (actorPhotonId * 1000) + 1;
+        int actorViewId = (actorPhotonId * 1000) + 1;
 
-        PhotonView pv = PhotonView.Find(actorId);
+        PhotonView pv = PhotonView.Find(actorViewId);
         // When the view is not found yet, the talk colour is left unchanged.
         if (pv != null)
         {
@@ -69,28 +69,28 @@ public class ActorsList : UIList <ActorsListCell> {
 
     private void onCenterViewOnActor(int actorPhotonId)
     {
-        int actorId = (actorPhotonId * 1000) + 1;
+        int actorViewId = (actorPhotonId * 1000) + 1;
 
-        PhotonView enemyActorPV = PhotonView.Find(actorId);
+        PhotonView targetActorPV = PhotonView.Find(actorViewId);
         // When the view is not found yet, there is nowhere to go.
-        if (enemyActorPV == null)
+        if (targetActorPV == null)
             return;
 
-        int playerId = (PhotonNetwork.player.ID * 1000) + 1;
-        PhotonView playerActorPV = PhotonView.Find(playerId);
-        Vector3 np = enemyActorPV.transform.position;
+        int playerViewId = (PhotonNetwork.player.ID * 1000) + 1;
+        PhotonView playerActorPV = PhotonView.Find(playerViewId);
+        Vector3 targetPosition = targetActorPV.transform.position;
 
-        float travelDistance = Vector3.Distance(playerActorPV.gameObject.transform.position, np);
+        float travelDistance = Vector3.Distance(playerActorPV.gameObject.transform.position, targetPosition);
         // Duration is 0.1 s per unit of distance; 20 units gives a 2 s move.
-        playerActorPV.gameObject.transform.DOMove(np, travelDistance * 0.1f);
+        playerActorPV.gameObject.transform.DOMove(targetPosition, travelDistance * 0.1f);
     }
 
     private void onRespawnActor(int actorPhotonId)
     {
         Debug.Log("onRespawnActor, actor photon id: " + actorPhotonId);
-        int actorId = (actorPhotonId * 1000) + 1;
+        int actorViewId = (actorPhotonId * 1000) + 1;
 
-        PhotonView enemyActorPV = PhotonView.Find(actorId);
+        PhotonView targetActorPV = PhotonView.Find(actorViewId);
 
         spawnSpots = FindObjectOfType<MetaverseLauncher>().actorSpawnSpots;
         // Random.Range with ints excludes the maximum, so every spot can be picked; spawnSpots
@@ -98,7 +98,7 @@ public class ActorsList : UIList <ActorsListCell> {
         GameObject spawnLocation = spawnSpots[Random.Range(0, spawnSpots.Length)];
         Debug.Log("new spawnLocation: " + spawnLocation.transform.position.ToString());
         // Others excludes this client; the chosen player's own copy does the teleport.
-        enemyActorPV.RPC("Teleport", PhotonTargets.Others, new object[] {
+        targetActorPV.RPC("Teleport", PhotonTargets.Others, new object[] {
             spawnLocation.transform.position
         });
     }

@@ -64,8 +64,8 @@ public class PrimitivesList : UIList<PrimitivesListCell>
 
         // PUN numbers view IDs as player ID * 1000 plus a per-player counter, so this picks the
         // local player's first view. For example, player 3 gives 3001.
-        var myPlayerId = PhotonNetwork.player.ID * 1000 + 1;
-        var photonView = PhotonView.Find(myPlayerId);
+        var myViewId = PhotonNetwork.player.ID * 1000 + 1;
+        var photonView = PhotonView.Find(myViewId);
 
 
         float distance = Vector3.Distance(photonView.gameObject.transform.position, primitives[Index].transform.position);

@@ -72,21 +72,21 @@ public class Viewer360SpotsList : UIList<Viewer360SpotsListCell> {
 	private void onGotoSpot(int spotIndex, Viewer360SpotsListCell cell) {
 		// Looks up the view with ID player*1000+1. For player 3 that is view 3001, the first view
 		// in that player's block of 1000 IDs.
-		int CurrentPlayerID = (PhotonNetwork.player.ID*1000)+1;
+		int playerViewId = (PhotonNetwork.player.ID*1000)+1;
 		
-		PhotonView PlayerView = PhotonView.Find(CurrentPlayerID);
+		PhotonView playerView = PhotonView.Find(playerViewId);
 		
 		// Lerp player position to targeted Spot
-		float distance = Vector3.Distance(PlayerView.gameObject.transform.position, viewer360SpotsProperties[spotIndex].GetSpotPosition());
+		float distance = Vector3.Distance(playerView.gameObject.transform.position, viewer360SpotsProperties[spotIndex].GetSpotPosition());
 		
 		// The sequence runs in order: auto-cam starts, the move plays, and auto-cam stops only
 		// after the move completes.
 		Sequence seq = DOTween.Sequence();
-		seq.AppendCallback(PlayerView.gameObject.GetComponentInChildren<PrideRel.VALNODEXCamera3P>().onStartAutoCam);
+		seq.AppendCallback(playerView.gameObject.GetComponentInChildren<PrideRel.VALNODEXCamera3P>().onStartAutoCam);
 		// Takes 0.1 s per unit of distance, so 50 units takes 5 s. A zero distance completes at
 		// once.
-		seq.Append(PlayerView.gameObject.transform.DOMove(viewer360SpotsProperties[spotIndex].GetSpotPosition(), distance*0.1f));
-		seq.AppendCallback(PlayerView.gameObject.GetComponentInChildren<PrideRel.VALNODEXCamera3P>().onStopAutoCam);
+		seq.Append(playerView.gameObject.transform.DOMove(viewer360SpotsProperties[spotIndex].GetSpotPosition(), distance*0.1f));
+		seq.AppendCallback(playerView.gameObject.GetComponentInChildren<PrideRel.VALNODEXCamera3P>().onStopAutoCam);
 	}
 	
 	private void onShowSpot(int spotIndex, Viewer360SpotsListCell cell) {

@@ -82,9 +82,9 @@ public class ViewsList : UIList<ViewsListCell>
         cell.cellShowSpots.isOn = false;
 
         // Photon numbers each player's views in blocks of 1000, so player 3's first view is 3001.
-        int playerId = PhotonNetwork.player.ID * 1000 + 1;
+        int playerViewId = PhotonNetwork.player.ID * 1000 + 1;
 
-        PhotonView playerView = PhotonView.Find(playerId);
+        PhotonView playerView = PhotonView.Find(playerViewId);
 
         float dist = Vector3.Distance(playerView.gameObject.transform.position, ViewPropertiesList[selectionIndex].GetSpotPosition());
 
@@ -125,9 +125,9 @@ public class ViewsList : UIList<ViewsListCell>
 
     public void OnViewCreate()
     {
-        int playerId = PhotonNetwork.player.ID * 1000 + 1;
+        int playerViewId = PhotonNetwork.player.ID * 1000 + 1;
 
-        PhotonView playerView = PhotonView.Find(playerId);
+        PhotonView playerView = PhotonView.Find(playerViewId);
 
         UnityEngine.Object spot = Resources.Load("SpatialUI/Components/ViewGizmo");
         GameObject vSpot = (GameObject)Instantiate(spot);
