@@ -42,9 +42,9 @@ public class PrimitivesList : UIList<PrimitivesListCell>
         Refresh();
     }
 
-    public void delPrimitive(GameObject newPrimitive)
+    public void delPrimitive(GameObject primitive)
     {
-        primitives.Remove(newPrimitive);
+        primitives.Remove(primitive);
         Refresh();
     }
 
@@ -57,10 +57,10 @@ public class PrimitivesList : UIList<PrimitivesListCell>
         }
     }
 
-    private void onGotoPrimitive(int Index, PrimitivesListCell cell)
+    private void onGotoPrimitive(int index, PrimitivesListCell cell)
     {
         // Asks Photon to transfer the object's ownership to the local player.
-        primitives[Index].gameObject.GetComponent<PhotonView>().RequestOwnership();
+        primitives[index].gameObject.GetComponent<PhotonView>().RequestOwnership();
 
         // PUN numbers view IDs as player ID * 1000 plus a per-player counter, so this picks the
         // local player's first view. For example, player 3 gives 3001.
@@ -68,18 +68,18 @@ public class PrimitivesList : UIList<PrimitivesListCell>
         var photonView = PhotonView.Find(myViewId);
 
 
-        float distance = Vector3.Distance(photonView.gameObject.transform.position, primitives[Index].transform.position);
+        float distance = Vector3.Distance(photonView.gameObject.transform.position, primitives[index].transform.position);
         // Travel time grows with distance: 20 units takes 2 seconds.
-        photonView.gameObject.transform.DOMove(primitives[Index].transform.position, distance *0.1f);   
+        photonView.gameObject.transform.DOMove(primitives[index].transform.position, distance *0.1f);   
     }
 
-    private void onKillPrimitive(int Index, PrimitivesListCell cell)
+    private void onKillPrimitive(int index, PrimitivesListCell cell)
     {
-        GameObject cube = primitives[Index];
+        GameObject primitive = primitives[index];
         // The network destroy comes before the list removal, so the row disappears together with
         // the object.
-        PhotonNetwork.Destroy(cube);
+        PhotonNetwork.Destroy(primitive);
 
-        delPrimitive(cube);
+        delPrimitive(primitive);
     }
 }
