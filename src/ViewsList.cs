@@ -129,24 +129,24 @@ public class ViewsList : UIList<ViewsListCell>
 
         PhotonView playerView = PhotonView.Find(playerViewId);
 
-        UnityEngine.Object spot = Resources.Load("SpatialUI/Components/ViewGizmo");
-        GameObject vSpot = (GameObject)Instantiate(spot);
-        vSpot.transform.SetParent(viewListContainer.transform, false);
+        UnityEngine.Object prefab = Resources.Load("SpatialUI/Components/ViewGizmo");
+        GameObject newViewGizmo = (GameObject)Instantiate(prefab);
+        newViewGizmo.transform.SetParent(viewListContainer.transform, false);
         // Clamping turns -1 into 0, so with nothing selected the new view goes first. It uses the
         // same index as the list insert below, keeping children and list in step.
-        vSpot.transform.SetSiblingIndex(Math.Max(0, Math.Min(SelectedIndex, ViewPropertiesList.Count)));
-        vSpot.name = "New View";
+        newViewGizmo.transform.SetSiblingIndex(Math.Max(0, Math.Min(SelectedIndex, ViewPropertiesList.Count)));
+        newViewGizmo.name = "New View";
 
-        ViewProperties vp = vSpot.GetComponent<ViewProperties>();
+        ViewProperties viewProperties = newViewGizmo.GetComponent<ViewProperties>();
 
         // The new view stores the player's current position, both rotations and the camera zoom,
         // which are the same values onGotoSpot plays back.
-        vp.SetSpotPosition(playerView.gameObject.transform.position);
-        vp.SetSpotLeftRightRotation(playerView.gameObject.transform.localEulerAngles);
-        vp.SetSpotUpDownRotation(playerView.gameObject.GetComponentInChildren<VALNODEXCamera3P>().dummyRotation.transform.localEulerAngles);
-        vp.SetSpotZoom(playerView.gameObject.GetComponentInChildren<VALNODEXCamera3P>().gameObject.GetComponentInChildren<Camera>().transform.localPosition);
+        viewProperties.SetSpotPosition(playerView.gameObject.transform.position);
+        viewProperties.SetSpotLeftRightRotation(playerView.gameObject.transform.localEulerAngles);
+        viewProperties.SetSpotUpDownRotation(playerView.gameObject.GetComponentInChildren<VALNODEXCamera3P>().dummyRotation.transform.localEulerAngles);
+        viewProperties.SetSpotZoom(playerView.gameObject.GetComponentInChildren<VALNODEXCamera3P>().gameObject.GetComponentInChildren<Camera>().transform.localPosition);
 
-        ViewPropertiesList.Insert(Math.Max(0, Math.Min(SelectedIndex, ViewPropertiesList.Count)), vp);
+        ViewPropertiesList.Insert(Math.Max(0, Math.Min(SelectedIndex, ViewPropertiesList.Count)), viewProperties);
 
         if (ViewPropertiesList.Count > 0)
         {
