@@ -48,10 +48,10 @@ public class LocationsList : UIList<LocationsListCell>
 			for (int i = 0; i < LocationListContainer.transform.childCount; i++) {
 				// Taken from each child's own subtree; a child without LocationProperties yields
 				// null and fails on the next line.
-				LocationProperties Properties = LocationListContainer.transform.GetChild(i).gameObject.GetComponentInChildren<LocationProperties>();
+				LocationProperties properties = LocationListContainer.transform.GetChild(i).gameObject.GetComponentInChildren<LocationProperties>();
 				// Copies each child's scene name into the label so the two agree from the start.
-				Properties.SetLocationName(LocationListContainer.transform.GetChild(i).name);
-				LocationPropertiesList.Add(Properties);
+				properties.SetLocationName(LocationListContainer.transform.GetChild(i).name);
+				LocationPropertiesList.Add(properties);
 			}
 			if (LocationListContainer.transform.childCount > 0)
 			{
@@ -106,22 +106,22 @@ public class LocationsList : UIList<LocationsListCell>
 		UnityEngine.Object prefab = Resources.Load("SpatialUI/Components/LocationGizmo");
 		GameObject newLocationGizmo = (GameObject)(Instantiate(prefab));
 		
-		var forwardPos = UserController.transform.position;
+		var gizmoPos = UserController.transform.position;
 		// Half a metre above the user's position so the gizmo is not placed at floor level.
-		forwardPos.y += .5f;
+		gizmoPos.y += .5f;
 
 		newLocationGizmo.transform.SetParent(LocationListContainer.transform, true);
 		// Clamped to [0, childCount]; with nothing selected (-1) the new spot goes first. The same
-		// clamp on line 583 keeps list and children at the same index.
+		// clamp below keeps list and children at the same index.
 		newLocationGizmo.transform.SetSiblingIndex(Math.Max(0, Math.Min(SelectedIndex, LocationListContainer.transform.childCount)));
 
-		LocationProperties Properties = newLocationGizmo.GetComponent<LocationProperties>();
+		LocationProperties properties = newLocationGizmo.GetComponent<LocationProperties>();
 
-		Properties.SetLocationPosition(forwardPos);
-		Properties.SetLocationName("New Location");
+		properties.SetLocationPosition(gizmoPos);
+		properties.SetLocationName("New Location");
 		// New spots start hidden, though the row's show toggle state is not set here.
-		Properties.SetLocationVisibility(false);
-		LocationPropertiesList.Insert(Math.Max(0, Math.Min(SelectedIndex, LocationPropertiesList.Count)), Properties);
+		properties.SetLocationVisibility(false);
+		LocationPropertiesList.Insert(Math.Max(0, Math.Min(SelectedIndex, LocationPropertiesList.Count)), properties);
 
 		if (LocationListContainer.transform.childCount > 0)
 		{
