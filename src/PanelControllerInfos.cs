@@ -59,8 +59,8 @@ public class PanelControllerInfos : Photon.PunBehaviour
         _rectInfos = new RectTransform[IconPanel.Length];
         for (int i = 0; i < IconPanel.Length; i++)
         {
-            _rectIcon.SetValue(IconPanel[i].GetComponent<RectTransform>(), i);
-            _rectInfos.SetValue(InfosPanel[i].GetComponent<RectTransform>(), i);
+            _rectIcon[i] = IconPanel[i].GetComponent<RectTransform>();
+            _rectInfos[i] = InfosPanel[i].GetComponent<RectTransform>();
         }
     }
 
@@ -75,8 +75,8 @@ public class PanelControllerInfos : Photon.PunBehaviour
         _rectInfos = new RectTransform[IconPanel.Length];
         for (int i = 0; i < IconPanel.Length; i++)
         {
-            _rectIcon.SetValue(IconPanel[i].GetComponent<RectTransform>(), i);
-            _rectInfos.SetValue(InfosPanel[i].GetComponent<RectTransform>(), i);
+            _rectIcon[i] = IconPanel[i].GetComponent<RectTransform>();
+            _rectInfos[i] = InfosPanel[i].GetComponent<RectTransform>();
             InfosPanel[i].SetActive(false);
         }
     }
@@ -120,11 +120,11 @@ public class PanelControllerInfos : Photon.PunBehaviour
             }
             else
             {
-                Connection connection2 = ConnectionManager.FindConnection(_rectIcon[i], _rectInfos[i]);
-                if (connection2 != null)
+                Connection connection = ConnectionManager.FindConnection(_rectIcon[i], _rectInfos[i]);
+                if (connection != null)
                 {
                     // Clearing the targets marks it so CleanConnections can remove it.
-                    connection2.SetTargets(null, null);
+                    connection.SetTargets(null, null);
                 }
 
                 ConnectionManager.CleanConnections();
