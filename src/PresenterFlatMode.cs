@@ -118,11 +118,11 @@ public class PresenterFlatMode : MonoBehaviour
 
         gameObject.transform.localPosition = offset;
 
-        Vector3 PositionV1 = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, (offset).z));
-        Vector3 PositionV2 = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0, (offset).z));
+        Vector3 PositionV1 = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, offset.z));
+        Vector3 PositionV2 = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0, offset.z));
 
-        Vector3 PositionH1 = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, (offset).z));
-        Vector3 PositionH2 = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, (offset).z));
+        Vector3 PositionH1 = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, offset.z));
+        Vector3 PositionH2 = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, offset.z));
 
         // Width is the world span of the top edge and height the span of the right edge, both at
         // the canvas depth and scaled by Coeff.
@@ -259,10 +259,10 @@ public class PresenterFlatMode : MonoBehaviour
     /// </summary>
     void OnObjectSelectedInScene(object p_obj, LE_ObjectSelectedEvent p_args)
     {
-        PanelState tmp = PanelState.Opened;
+        PanelState toolbarState = PanelState.Opened;
         if (p_args.SelectedObject == null)                
         {
-			tmp = PanelState.Disabled;
+			toolbarState = PanelState.Disabled;
         }
 
         foreach (ValnodexFramePanel panel in VALNODEXPanelManager.Instance.FramePanelsList)
@@ -271,11 +271,11 @@ public class PresenterFlatMode : MonoBehaviour
             {
                 if (panel.PanelName.Equals("SelectionEditModesToolBar"))
                 {
-                    panel.State = tmp;
+                    panel.State = toolbarState;
                 }
                 if (panel.PanelName.Equals("SelectionActionsToolBar"))
                 {
-                    panel.State = tmp;
+                    panel.State = toolbarState;
                 }
             }
         }
