@@ -22,7 +22,7 @@ namespace PrideRel
             // publishes nothing.
             button.OnClickAsObservable()
                 .TakeUntilDestroy(this)
-                .Subscribe(isOn =>
+                .Subscribe(_ =>
                 {
                     MessageBroker.Default.Publish(new WindowChangeStateEvent(){
                         State = PanelState.Closed,

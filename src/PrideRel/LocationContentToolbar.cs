@@ -11,7 +11,7 @@ namespace PrideRel {
 		void Start() {			
 			MessageBroker.Default.Receive<UserInterfaceLineHeightEvent>()
 						.TakeUntilDestroy(this)
-						.Subscribe(_ => OnUserInterfaceLineHeight(_));
+						.Subscribe(OnUserInterfaceLineHeight);
 		}
 
 		/// <summary>
