@@ -70,8 +70,6 @@ namespace PrideRel
 		/// </summary>
 		public void CheckPanelsState(){
 
-			bool myBool = true;
-
             // Lifts the board 0.6 units above the avatar, when there is one; actorObject must
             // carry an VALNODEXActorController.
             if (actorObject != null)
@@ -88,7 +86,7 @@ namespace PrideRel
                     // These three windows do not follow the general rule and are handled below.
                     if ((!panel.PanelName.Equals("ObjectLibraryWindow")) && (!panel.PanelName.Equals("MediaViewerWindow")) && (!panel.PanelName.Equals("InspectorWindow")))
                     {
-                        panel.InUse = ((SelectedObject == null) && (HoloBoardActive == myBool));
+                        panel.InUse = ((SelectedObject == null) && HoloBoardActive);
                     }
                     else
                     {
@@ -96,11 +94,11 @@ namespace PrideRel
 							// The library is forced Opened, so only InUse decides whether it
 							// shows.
 							panel.State = PanelState.Opened;
-							panel.InUse = ((SelectedObject == null) && (HoloBoardActive == myBool));
+							panel.InUse = ((SelectedObject == null) && HoloBoardActive);
 						}else{
 							// The media viewer and inspector follow the board alone, with or
 							// without a selection.
-							panel.InUse = (HoloBoardActive == myBool);
+							panel.InUse = HoloBoardActive;
 						}
                     }//else
 
@@ -111,19 +109,19 @@ namespace PrideRel
                     switch (panel.PanelName)
                     {
                         case "GeneralToolsToolBar":
-                            panel.State = ((SelectedObject == null) && (HoloBoardActive == myBool)) ? PanelState.Opened : PanelState.Closed;
+                            panel.State = ((SelectedObject == null) && HoloBoardActive) ? PanelState.Opened : PanelState.Closed;
                             break;
 
                         case "QwickAccessToolBar":
-                            panel.State = ((SelectedObject == null) && (HoloBoardActive == myBool)) ? PanelState.Opened : PanelState.Closed;
+                            panel.State = ((SelectedObject == null) && HoloBoardActive) ? PanelState.Opened : PanelState.Closed;
                             break;
 
                         case "SelectionEditModesToolBar":
-                            panel.State = ((SelectedObject != null) && (HoloBoardActive == myBool)) ? PanelState.Opened : PanelState.Closed;
+                            panel.State = ((SelectedObject != null) && HoloBoardActive) ? PanelState.Opened : PanelState.Closed;
                             break;
 
                         case "SelectionActionsToolBar":
-                            panel.State = ((SelectedObject != null) && (HoloBoardActive == myBool)) ? PanelState.Opened : PanelState.Closed;
+                            panel.State = ((SelectedObject != null) && HoloBoardActive) ? PanelState.Opened : PanelState.Closed;
                             break;
 
                         default:
@@ -163,7 +161,7 @@ namespace PrideRel
             // Copies the full avatar rotation, unlike the yaw-only placement in CheckPanelsState.
             this.transform.rotation = actorObject.GetComponent<VALNODEXActorController>().ActorAvatar.rotation;
 
-            PanelState myState = PanelState.Closed;
+            PanelState state = PanelState.Closed;
 
             foreach (ValnodexFramePanel panel in VALNODEXPanelManager.Instance.FramePanelsList)
             {
@@ -171,15 +169,15 @@ namespace PrideRel
                 {
                     if (panel.PanelName == "ObjectLibraryWindow")
                     {
-                        myState = PanelState.Opened;
+                        state = PanelState.Opened;
                     }
                     else
                     {
-                        myState = PanelState.Closed;
+                        state = PanelState.Closed;
                     }//else
 
                     //Publish
-                    MessageBroker.Default.Publish(new WindowChangeStateEvent() { State = myState, Target = panel.PanelName });
+                    MessageBroker.Default.Publish(new WindowChangeStateEvent() { State = state, Target = panel.PanelName });
 
                 }//if (panel.Type == PanelType.HoloWindow)
 
@@ -193,14 +191,13 @@ namespace PrideRel
         public void OnSnapPointCloseSelection()
         {
             HoloBoardActive = false;
-            PanelState myState = PanelState.Closed;
 
             foreach (ValnodexFramePanel panel in VALNODEXPanelManager.Instance.FramePanelsList)
             {
                 if (panel.Type == PanelType.HoloWindow)
                 {
                     //Publish
-                    MessageBroker.Default.Publish(new WindowChangeStateEvent() { State = myState, Target = panel.PanelName });
+                    MessageBroker.Default.Publish(new WindowChangeStateEvent() { State = PanelState.Closed, Target = panel.PanelName });
 
                 }//if (panel.Type == PanelType.HoloWindow)
             }//foreach (ValnodexFramePanel panel in VALNODEXPanelManager.Instance.FramePanelsList)
