@@ -243,7 +243,7 @@ namespace Valnodex.Example
             Node("MetaverseLauncher", null, typeof(MetaverseLauncher));
         }
 
-        // The panel contents and lists that SetActorObject moves into the panels; issue 5 fills them.
+        // The panel contents and lists that SetActorObject moves into the panels.
         static void BuildPanelManager()
         {
             Transform manager = Node("VALNODEXPanelManager", null, typeof(RectTransform), typeof(VALNODEXPanelManager), typeof(HiResScreenShots)).transform;
