@@ -188,19 +188,18 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         offset = new Vector3(0, 0, 2);
         transform.localPosition = offset;
 
-        // Screen corners projected at the panel depth; despite the names, screen y = 0 is the
-        // bottom edge.
-        Vector3 topLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, offset.z));
-        Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0, offset.z));
-        Vector3 bottomLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, offset.z));
-        Vector3 bottomRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, offset.z));
+        // Screen corners projected at the panel depth; screen y = 0 is the bottom edge.
+        Vector3 bottomLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, offset.z));
+        Vector3 bottomRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0, offset.z));
+        Vector3 topLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, Camera.main.pixelHeight, offset.z));
+        Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, offset.z));
 
         Debug.Log("Camera: " + Camera.main.fieldOfView);
         Debug.Log("PanelARController, camera Width: " + Camera.main.pixelWidth + ", Height " + Camera.main.pixelHeight);
 
         // World width and height at that depth scaled by 400, which matches a canvas scale of
         // 1/400 world units per pixel; e.g. a 1.5 x 0.9 view gives a 600 x 360 sizeDelta.
-        this.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Vector3.Distance(bottomLeft, bottomRight) * 400, Vector3.Distance(bottomRight, topRight) * 400); ;
+        this.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Vector3.Distance(topLeft, topRight) * 400, Vector3.Distance(topRight, bottomRight) * 400); ;
         Debug.Log("PanelARController, sizeDelta: " + this.gameObject.GetComponent<RectTransform>().sizeDelta);
     }
 
