@@ -199,7 +199,7 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
 
         // World width and height at that depth scaled by 400, which matches a canvas scale of
         // 1/400 world units per pixel; e.g. a 1.5 x 0.9 view gives a 600 x 360 sizeDelta.
-        this.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Vector3.Distance(topLeft, topRight) * 400, Vector3.Distance(topRight, bottomRight) * 400); ;
+        this.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Vector3.Distance(topLeft, topRight) * 400, Vector3.Distance(topRight, bottomRight) * 400);
         Debug.Log("PanelARController, sizeDelta: " + this.gameObject.GetComponent<RectTransform>().sizeDelta);
     }
 

@@ -1069,15 +1069,15 @@ namespace PrideRel
 
                 // Only the UI layer and the calibration layer stay visible. NameToLayer returns -1
                 // for an unknown name, which would give a wrong mask.
-                Camera.main.cullingMask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration")); ;
+                Camera.main.cullingMask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration"));
                 m_360ViewerInstance.SetActive(true);
                 m_360ViewerInstance.transform.position = Camera.main.transform.position;
                 // Only the yaw is copied, so the calibration panel stays level in front of the
                 // actor.
                 m_360ViewerInstance.transform.eulerAngles = new Vector3(0, m_actorObject.transform.eulerAngles.y, 0);
 
-                if (Camera.main.transform.parent.Find("Camera_left")) Camera.main.transform.parent.Find("Camera_left").GetComponent<Camera>().cullingMask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration")); ;
-                if (Camera.main.transform.parent.Find("Camera_right")) Camera.main.transform.parent.Find("Camera_right").GetComponent<Camera>().cullingMask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration")); ;
+                if (Camera.main.transform.parent.Find("Camera_left")) Camera.main.transform.parent.Find("Camera_left").GetComponent<Camera>().cullingMask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration"));
+                if (Camera.main.transform.parent.Find("Camera_right")) Camera.main.transform.parent.Find("Camera_right").GetComponent<Camera>().cullingMask = (1 << LayerMask.NameToLayer("UI")) | (1 << LayerMask.NameToLayer("BarrelDistortionCalibration"));
             }
         }
 
