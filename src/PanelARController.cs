@@ -119,10 +119,9 @@ public class PanelARController : MonoBehaviour, IVideoBackgroundEventHandler
         }
 
         string currentLanguage = LanguageManager.Instance.CurrentlyLoadedCulture.languageCode;
-        LanguageManager languageManager = LanguageManager.Instance;
         // Subscribed before the toggles are set, so setting isOn below may already trigger
         // language handlers.
-        languageManager.OnChangeLanguage += OnChangeLanguage;
+        LanguageManager.Instance.OnChangeLanguage += OnChangeLanguage;
 
         // A language code other than de, en or fr leaves all three toggles as they are in the
         // scene.

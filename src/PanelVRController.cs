@@ -42,8 +42,7 @@ public class PanelVRController : MonoBehaviour {
         groupViewModeController = FindObjectOfType(typeof(GroupViewModeController)) as GroupViewModeController;
 
         string currentLanguage = LanguageManager.Instance.CurrentlyLoadedCulture.languageCode;
-        LanguageManager languageManager = LanguageManager.Instance;
-        languageManager.OnChangeLanguage += OnChangeLanguage;
+        LanguageManager.Instance.OnChangeLanguage += OnChangeLanguage;
 
         // Other language codes leave the toggles as they are in the scene.
         if (currentLanguage == "de")
