@@ -95,11 +95,11 @@ namespace PrideRel
 
 			// Projects the screen origin and the per-axis pointer shift at the panel depth; the
 			// distance between them is the shift in world units.
-			Vector3 a = Camera.main.ScreenToWorldPoint(new Vector3(0,0,m_PresenterFlatMode.offset.z));
+			Vector3 origin = Camera.main.ScreenToWorldPoint(new Vector3(0,0,m_PresenterFlatMode.offset.z));
             
-            Vector3 b = Camera.main.ScreenToWorldPoint(new Vector3(
+            Vector3 shiftedX = Camera.main.ScreenToWorldPoint(new Vector3(
                 (pointerEventData.position.x - OldPointerPos.x), 0, m_PresenterFlatMode.offset.z));
-			Vector3 d = Camera.main.ScreenToWorldPoint(new Vector3(
+			Vector3 shiftedY = Camera.main.ScreenToWorldPoint(new Vector3(
                 0,(pointerEventData.position.y - OldPointerPos.y),m_PresenterFlatMode.offset.z));
 
 			if (DragMode == FlatDragMode.Horizontal || DragMode == FlatDragMode.Both) {
@@ -109,29 +109,29 @@ namespace PrideRel
                 // too.
                 if ((pointerEventData.position.x - OldPointerPos.x) > 0)
                 {
-                    newDragedPos.x += (Vector3.Distance(a,b) * m_PresenterFlatMode.Coeff);
+                    newDragedPos.x += (Vector3.Distance(origin,shiftedX) * m_PresenterFlatMode.Coeff);
                     // With SizeCoeff -1 a rightward move adds width; with +1 it takes width away,
                     // keeping the opposite edge fixed.
-                    newDragedSize.x -= (Vector3.Distance(a,b) * m_PresenterFlatMode.Coeff) * SizeCoeff;
+                    newDragedSize.x -= (Vector3.Distance(origin,shiftedX) * m_PresenterFlatMode.Coeff) * SizeCoeff;
                 }
 				else
 				{
-                    newDragedPos.x -= (Vector3.Distance(a,b) * m_PresenterFlatMode.Coeff);
-                    newDragedSize.x += (Vector3.Distance(a,b) * m_PresenterFlatMode.Coeff) * SizeCoeff;
+                    newDragedPos.x -= (Vector3.Distance(origin,shiftedX) * m_PresenterFlatMode.Coeff);
+                    newDragedSize.x += (Vector3.Distance(origin,shiftedX) * m_PresenterFlatMode.Coeff) * SizeCoeff;
                 }        
 			}
 			if (DragMode == FlatDragMode.Vertical || DragMode == FlatDragMode.Both) {
                 if ((pointerEventData.position.y - OldPointerPos.y) > 0)
                 {
-                    newDragedPos.y += (Vector3.Distance(a,d) * m_PresenterFlatMode.Coeff);
+                    newDragedPos.y += (Vector3.Distance(origin,shiftedY) * m_PresenterFlatMode.Coeff);
                     // Unlike x, the y size follows the position sign, because screen y grows
                     // upward while the edge being dragged sits on the other side.
-                    newDragedSize.y += (Vector3.Distance(a,d) * m_PresenterFlatMode.Coeff) * SizeCoeff;
+                    newDragedSize.y += (Vector3.Distance(origin,shiftedY) * m_PresenterFlatMode.Coeff) * SizeCoeff;
                 }
 				else
 				{
-                    newDragedPos.y -= (Vector3.Distance(a,d) * m_PresenterFlatMode.Coeff);
-                    newDragedSize.y -= (Vector3.Distance(a,d) * m_PresenterFlatMode.Coeff) * SizeCoeff;
+                    newDragedPos.y -= (Vector3.Distance(origin,shiftedY) * m_PresenterFlatMode.Coeff);
+                    newDragedSize.y -= (Vector3.Distance(origin,shiftedY) * m_PresenterFlatMode.Coeff) * SizeCoeff;
 				}
 			}
             
