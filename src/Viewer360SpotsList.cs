@@ -90,8 +90,6 @@ public class Viewer360SpotsList : UIList<Viewer360SpotsListCell> {
 	}
 	
 	private void onShowSpot(int spotIndex, Viewer360SpotsListCell cell) {
-		Viewer360SpotsProperties spotProperty = viewer360SpotsProperties[spotIndex];
-		
-		PrideRel.VALNODEXPanelManager.Instance.Show360Viewer( spotProperty );
+		PrideRel.VALNODEXPanelManager.Instance.Show360Viewer( viewer360SpotsProperties[spotIndex] );
 	}
 }
