@@ -12,8 +12,8 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J16: move the avatar (walk, jump, fly) in first person, third person and Vive, through each viewer's rig.
-    // J24: avatar presentation: name label, head look and place from the network, logo.
+    // Move the avatar (walk, jump, fly) in first person, third person and Vive, through each viewer's rig.
+    // Avatar presentation: name label, head look and place from the network, logo.
     public class AvatarTests : EngineTest
     {
         static void AssertNear(Vector3 expected, Vector3 actual)

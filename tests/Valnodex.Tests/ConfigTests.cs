@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J1: the start-up settings from nucleus.ini, or the default file written.
+    // The start-up settings from nucleus.ini, or the default file written.
     public class ConfigTests : EngineTest
     {
         [Fact]

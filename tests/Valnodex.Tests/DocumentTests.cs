@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J10: a selected object's document in the media viewer. J11: 360 spots, the 360 viewers and the video source.
+    // A selected object's document in the media viewer; 360 spots, the 360 viewers and the video source.
     public class DocumentTests : EngineTest
     {
         static Transform Content(string part)
@@ -49,7 +49,7 @@ namespace Valnodex.Tests
             Assert.Equal(PanelState.Opened, MediaTab().State);
         }
 
-        // J10 and J9 through the level editor's cursor: a mobile VR user looks at the datasheet and pulls the trigger.
+        // Through the level editor's cursor: a mobile VR user looks at the datasheet and pulls the trigger.
         [Fact]
         public void LookingAtTheDatasheetAndPullingTheTriggerOpensItsImageAndTheInspectorShowsItUntilATriggerOnNothing()
         {
@@ -69,7 +69,7 @@ namespace Valnodex.Tests
             Assert.All(new[] { fields.PosX, fields.PosY, fields.PosZ, fields.RotX, fields.RotY, fields.RotZ, fields.ScaleX, fields.ScaleY, fields.ScaleZ }, f => Assert.Equal("0", f.text));
         }
 
-        // J10 through the mouse: a third-person desktop user clicks the manual.
+        // Through the mouse: a third-person desktop user clicks the manual.
         [Fact]
         public void ADesktopUsersMouseClickOnTheManualOpensItInTheMediaViewer()
         {

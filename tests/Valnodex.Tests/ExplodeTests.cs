@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J20: exploding a machine for every user. J21: showing, hiding and highlighting groups and parts.
+    // Exploding a machine for every user; showing, hiding and highlighting groups and parts.
     public class ExplodeTests : RoomTest
     {
         Transform cover, motor, shield;

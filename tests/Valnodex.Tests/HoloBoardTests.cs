@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J6, J7, J17, J27 for headset users: the holoboard that SetActorObject builds in the Holoboard UI mode.
+    // For headset users: the holoboard that SetActorObject builds in the Holoboard UI mode.
     public class HoloBoardTests : EngineTest
     {
         GameObject avatar;
@@ -142,7 +142,7 @@ namespace Valnodex.Tests
             Assert.True(board.transform.InverseTransformPoint(library.transform.position).x > 0.2f);
         }
 
-        // J9: the trigger on a panel is the panel's: the gaze on an inspector field keeps what the gaze selected.
+        // The trigger on a panel is the panel's: the gaze on an inspector field keeps what the gaze selected.
         [Fact]
         public void TheTriggerOnAnInspectorFieldKeepsTheSelection()
         {
@@ -199,7 +199,7 @@ namespace Valnodex.Tests
             Assert.Equal(0, Alpha(library));
         }
 
-        // J27: a mobile VR viewer whose lens distortion is drawn in software gets the calibration in its options.
+        // A mobile VR viewer whose lens distortion is drawn in software gets the calibration in its options.
         [Fact]
         public void TheLensCalibrationSetsTheEyesDistortionAndClosingRestoresTheCameras()
         {

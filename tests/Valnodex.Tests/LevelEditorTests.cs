@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J26: the level editor's keyboard and gaze devices, the supervisor's level buttons, the virtual keyboard panel.
+    // The level editor's keyboard and gaze devices, the supervisor's level buttons, the virtual keyboard panel.
     public class LevelEditorTests : EngineTest
     {
         static Vector3 MoveFor(params KeyCode[] keys)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J12 views, J13 locations, J14 actors, J15 networked objects: the list windows of a third-person desktop user.
+    // Views, locations, actors and networked objects: the list windows of a third-person desktop user.
     public class ListTests : EngineTest
     {
         static T[] Rows<T>(UIList<T> list) where T : Component

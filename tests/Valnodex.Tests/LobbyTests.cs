@@ -9,8 +9,8 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J3: browse the worlds in the home lobby, see a world's details and who is in it.
-    // J5: start the home scene for the configured viewer.
+    // Browse the worlds in the home lobby, see a world's details and who is in it.
+    // Start the home scene for the configured viewer.
     public class LobbyTests : EngineTest
     {
         static string[] UserNames(MetaverseInfos infos)

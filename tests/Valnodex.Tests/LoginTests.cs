@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J2: log in with saved or typed credentials, connect, join the lobby, auto-load a world.
+    // Log in with saved or typed credentials, connect, join the lobby, auto-load a world.
     public class LoginTests : EngineTest
     {
         string SavedCredentials

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J22: a machine's information panels, as its scene holds them: tagged entries (icon and info bubble) with
+    // A machine's information panels, as its scene holds them: tagged entries (icon and info bubble) with
     // titles, values and a PDF, and the VR panel; in AR the desktop AR rig with its AR panel.
     public class MachinePanelTests : EngineTest
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J6: the flat desktop UI of a third-person user: windows, tabs, toolbars, line height. J7: options.
+    // The flat desktop UI of a third-person user: windows, tabs, toolbars, line height, options.
     public class PanelTests : EngineTest
     {
         static ValnodexFramePanel Panel(string name, PanelType type)

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J18: the shared pointer, through the mouse: hover, take, carry and kick the world's crate, select its level editor
+    // The shared pointer, through the mouse: hover, take, carry and kick the world's crate, select its level editor
     // object, see the others' pointers.
     public class PointerTests : EngineTest
     {

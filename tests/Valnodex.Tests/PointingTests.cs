@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J17: point at and click world-space UI with the mouse, the gaze or a Vive hand; cursors.
+    // Point at and click world-space UI with the mouse, the gaze or a Vive hand; cursors.
     public class PointingTests : EngineTest
     {
         int clicks;

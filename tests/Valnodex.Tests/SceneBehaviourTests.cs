@@ -59,7 +59,7 @@ namespace Valnodex.Tests
         }
     }
 
-    // J25: the world's behaviours: doors, lift, conveyor and its box pool, robot arm, boundary, sound and occlusion zones.
+    // The world's behaviours: doors, lift, conveyor and its box pool, robot arm, boundary, sound and occlusion zones.
     public class SceneBehaviourTests : RoomTest
     {
         static void AssertRotation(Vector3 euler, Transform t)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J8: the scene graph tree of the world's Root, its categories folding. J9: the inspector of the selected object.
+    // The scene graph tree of the world's Root, its categories folding; the inspector of the selected object.
     public class SceneGraphTests : EngineTest
     {
         GameObject machine;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J19: teleport: pads (instant, delayed, button), the viewpoint buttons, the VR teleporter.
+    // Teleport: pads (instant, delayed, button), the viewpoint buttons, the VR teleporter.
     public class TeleportTests : EngineTest
     {
         GameObject avatar;

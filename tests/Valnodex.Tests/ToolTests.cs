@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J29 asset bundles, J30 integration report, J31 Easy Testing, J32 curved lines.
+    // Asset bundles, integration report, Easy Testing, curved lines.
     public class ToolTests : EngineTest
     {
         // A bundle file naming the press prefab, in the streaming assets folder.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J23: voice chat through the VoIP toggle, talk status on the avatar and in the actors list, the VoIP window.
+    // Voice chat through the VoIP toggle, talk status on the avatar and in the actors list, the VoIP window.
     public class VoiceTests : EngineTest
     {
         readonly TeamSpeakServer server;

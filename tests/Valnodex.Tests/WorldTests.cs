@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Valnodex.Tests
 {
-    // J4: enter a world: join its room, spawn camera, pointers, avatar and panels; random or fixed spawn point.
+    // Enter a world: join its room, spawn camera, pointers, avatar and panels; random or fixed spawn point.
     public class WorldTests : EngineTest
     {
         static void AssertPointerHandedToAvatar(GameObject avatar)
