@@ -116,8 +116,8 @@ namespace CastAR
             }
             Win32.RECT r = GlassesDesktopRects[handle / 3];
             info.m_DesktopRect = new TCastARRect { m_nX = r.left, m_nY = r.top, m_nWidth = r.right - r.left, m_nHeight = r.bottom - r.top };
-            info.m_nEyeDisplayWidth = r.right - r.left;
-            info.m_nEyeDisplayHeight = r.bottom - r.top;
+            info.m_nEyeDisplayWidth = info.m_DesktopRect.m_nWidth;
+            info.m_nEyeDisplayHeight = info.m_DesktopRect.m_nHeight;
             return true;
         }
 
